@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class HideOnNonAndroid : MonoBehaviour
+{
+
+	void Awake()
+	{
+	}
+
+	void OnEnable()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using privivan.MatchSupport;
+using UnityEngine.Video;
+
+/// <summary>
+/// All behaviour comes from AutoHidingDialog; this type only supplies the type argument.
+/// </summary>
+public class MatchNotification : AutoHidingDialog<MatchNotification>
+{
+}

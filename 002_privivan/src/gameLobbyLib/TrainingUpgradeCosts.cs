@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace privivan.gameLobbyLib
+{
+    [Serializable]
+    public class TrainingUpgradeCosts
+    {
+        public List<TrainingUpgradeCostsRow> Rows;
+    }
+}
