@@ -1,4 +1,4 @@
-using Tactics;
+using static privivan.MatchSupport.Tactics;
 using System.Collections.Generic;
 using System;
 namespace privivan.MatchSupport{

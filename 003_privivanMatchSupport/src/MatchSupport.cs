@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection.Emit;
 
 using privivan.MatchSupport;
-using Tactics;
+using static privivan.MatchSupport.Tactics;
 
 
 /// <summary>

@@ -77,7 +77,7 @@ namespace privivan.MatchSupport {
 		public float calcNumberOfPlayersInPosition() {
 			float rtn = 11;
 			for ( int i = 0; i < players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					Tactics.PlayerPosition playerStartingPosition = players[i].startingPosition;
 					
 					if ( !players[i].primaryPositions.Contains(playerStartingPosition) ) {
@@ -210,7 +210,7 @@ namespace privivan.MatchSupport {
 
 			// Add in the eleven players who are starting
 			for ( int i=0; i<this.players.Count; i++ ) {
-				if ( this.players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( this.players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					players.Add( this.players[i] );
 				}				
 			}
@@ -346,7 +346,7 @@ namespace privivan.MatchSupport {
 			float rating = 0.0f;
 			int j=0;
 			for ( int i=0; i<players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					if ( isATT( players[i].startingPosition ) ) {
 						float playerRating = players[i].calcInMatchDisplayRating();
 						if ( playerRating > 0 ) {
@@ -390,7 +390,7 @@ namespace privivan.MatchSupport {
 			float rating = 0.0f;
 			int j=0;
 			for ( int i=0; i<players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					if ( isDEF( players[i].startingPosition ) ||
 						isGK( players[i].startingPosition ) ) {
 						float playerRating = players[i].calcInMatchDisplayRating();
@@ -500,7 +500,7 @@ namespace privivan.MatchSupport {
 			float rating = 0.0f;
 			int j=0;
 			for ( int i=0; i<players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					if ( isMID( players[i].startingPosition ) ) {
 						float playerRating = players[i].calcInMatchDisplayRating();
 						if ( playerRating > 0 ) {
@@ -530,7 +530,7 @@ namespace privivan.MatchSupport {
 			float rating = 0.0f;
 			int j=0;
 			for ( int i=0; i<players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					float playerRating = players[i].calcInMatchRiskRating();
 					if ( playerRating > 0 ) {
 						rating += playerRating;
@@ -564,7 +564,7 @@ namespace privivan.MatchSupport {
 			int total     = 0;
 			
 			for ( int i=0; i<players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					if ( isDEF( players[i].currentPosition ) ) {
 						ability += (float)players[i].playerAttributes.positioning;
 						total +=1;
@@ -597,7 +597,7 @@ namespace privivan.MatchSupport {
 			float rating = 0.0f;
 			int j=0;
 			for ( int i=0; i<players.Count; i++ ) {
-				if ( players[i].playerStatus == PlayerStatusState.Starting ) {
+				if ( players[i].playerStatus == MatchPlayer.PlayerStatus.OnPitch ) {
 					float playerRating = players[i].calcInMatchFitnessRating();
 					if ( playerRating > 0 ) {
 						rating += playerRating;

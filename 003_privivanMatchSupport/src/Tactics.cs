@@ -375,7 +375,7 @@ namespace privivan.MatchSupport
 
         public enum PlayerDepth
         {
-            GK, DEF, DM, MID, AM, F
+            GK, DEF, DM, MID, AM, F, WIDEMID
         }
 
         /// <summary>

@@ -191,21 +191,21 @@ namespace privivan.gameLobbyLib
             }
             else if (position[0] == MatchSupport.Tactics.PlayerPosition.DC || position[0] == MatchSupport.Tactics.PlayerPosition.DL || position[0] == MatchSupport.Tactics.PlayerPosition.DR)
             {
-                return MatchSupport.Tactics.PlayerDepth.D;
+                return MatchSupport.Tactics.PlayerDepth.DEF;
             }
-            else if (position[0] == PlayerPosition.DM || position[0] == PlayerPosition.DML || position[0] == PlayerPosition.DMR)
+            else if (position[0] == PlayerPosition.DMC || position[0] == PlayerPosition.DML || position[0] == PlayerPosition.DMR)
             {
                 return MatchSupport.Tactics.PlayerDepth.DM;
             }
-            else if (position[0] == PlayerPosition.M || position[0] == PlayerPosition.ML || position[0] == PlayerPosition.MR)
+            else if (position[0] == PlayerPosition.MC || position[0] == PlayerPosition.ML || position[0] == PlayerPosition.MR)
             {
-                return MatchSupport.Tactics.PlayerDepth.M;
+                return MatchSupport.Tactics.PlayerDepth.MID;
             }
-            else if (position[0] == PlayerPosition.AM || position[0] == PlayerPosition.AML || position[0] == PlayerPosition.AMR)
+            else if (position[0] == PlayerPosition.AMC || position[0] == PlayerPosition.AML || position[0] == PlayerPosition.AMR)
             {
                 return MatchSupport.Tactics.PlayerDepth.AM;
             }
-            return MatchSupport.Tactics.PlayerDepth.ST;
+            return MatchSupport.Tactics.PlayerDepth.F;
         }
 
         /// <summary>
@@ -234,20 +234,20 @@ namespace privivan.gameLobbyLib
 
             // Guards against division by zero when every attribute is 0.
             if (offensive + defensiveNHeading == 0)
-                return MatchPlayer.PlayerFocusType.BALANCEDPLAYER;
+                return MatchPlayer.PlayerFocusType.Balanced;
 
             float perc = offensive / (offensive + defensiveNHeading);
             float limits = 0.55f;
 
             if (perc > limits)
-                return MatchPlayer.PlayerFocusType.SKILLEDPLAYER;
+                return MatchPlayer.PlayerFocusType.Skilled;
 
 
             else if (perc < (1 - limits))
-                return MatchPlayer.PlayerFocusType.PHYSICALPLAYER;
+                return MatchPlayer.PlayerFocusType.Physical;
 
 
-            return MatchPlayer.PlayerFocusType.BALANCEDPLAYER;
+            return MatchPlayer.PlayerFocusType.Balanced;
 
         }
 
@@ -261,20 +261,20 @@ namespace privivan.gameLobbyLib
             float gkskill = gkRushing_out + gkAerial_ability;
 
             if (ballControl + gkskill == 0)
-                return MatchPlayer.PlayerFocusType.BALANCEDPLAYER;
+                return MatchPlayer.PlayerFocusType.Balanced;
 
             float perc = ballControl / (ballControl + gkskill);
             float limits = 0.55f;
 
             if (perc > limits)
-                return MatchPlayer.PlayerFocusType.SKILLEDPLAYER;
+                return MatchPlayer.PlayerFocusType.Skilled;
 
 
             else if (perc < (1 - limits))
-                return MatchPlayer.PlayerFocusType.PHYSICALPLAYER;
+                return MatchPlayer.PlayerFocusType.Physical;
 
 
-            return MatchPlayer.PlayerFocusType.BALANCEDPLAYER;
+            return MatchPlayer.PlayerFocusType.Balanced;
 
         }
 
@@ -518,18 +518,18 @@ namespace privivan.gameLobbyLib
             playerSuitabilityList[(int)PlayerPosition.DR] = new float[] { -100, -50, -90, 0, -90, -40, -50, -100, -100, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DR
             // This row's GK cell is +100, unlike the -100 in every other row, so a DM with GK in
             // their list would score 2.0 when played in goal.
-            playerSuitabilityList[(int)PlayerPosition.DM] = new float[] { 100, -40, -90, -90, 0, -90, -50, -40, 0, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DM
+            playerSuitabilityList[(int)PlayerPosition.DMC] = new float[] { 100, -40, -90, -90, 0, -90, -50, -40, 0, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DMC
             playerSuitabilityList[(int)PlayerPosition.DML] = new float[] { -100, -90, -60, -90, -50, 0, -50, -90, -50, -90, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DML
             playerSuitabilityList[(int)PlayerPosition.DMR] = new float[] { -100, -90, -90, -80, -50, -90, 0, -90, -90, -20, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DMR
-            playerSuitabilityList[(int)PlayerPosition.M] = new float[] { -100, -90, -100, -100, -40, -90, -90, 0, -90, -90, -20, -100, -100, -100, -100, -100 }; //PlayerPosition.M
+            playerSuitabilityList[(int)PlayerPosition.MC] = new float[] { -100, -90, -100, -100, -40, -90, -90, 0, -90, -90, -20, -100, -100, -100, -100, -100 }; //PlayerPosition.MC
             playerSuitabilityList[(int)PlayerPosition.ML] = new float[] { -100, -100, -100, -100, -90, -60, -90, -90, 0, -90, -90, -40, -100, -100, -100, -100 }; //PlayerPosition.ML
             playerSuitabilityList[(int)PlayerPosition.MR] = new float[] { -100, -100, -100, -100, -90, -90, -40, -90, -90, 0, -90, -90, -20, -100, -100, -100 }; //PlayerPosition.MR
-            playerSuitabilityList[(int)PlayerPosition.AM] = new float[] { -100, -100, -100, -100, -100, -100, -100, -10, -90, -90, 0, -50, -40, -20, -60, -90 }; //PlayerPosition.AM
+            playerSuitabilityList[(int)PlayerPosition.AMC] = new float[] { -100, -100, -100, -100, -100, -100, -100, -10, -90, -90, 0, -50, -40, -20, -60, -90 }; //PlayerPosition.AMC
             playerSuitabilityList[(int)PlayerPosition.AML] = new float[] { -100, -100, -100, -100, -100, -100, -100, -90, -10, -90, -40, 0, -40, -60, -20, -60 }; //PlayerPosition.AML
             playerSuitabilityList[(int)PlayerPosition.AMR] = new float[] { -100, -100, -100, -100, -100, -100, -100, -90, -90, -10, -40, -50, 0, -90, -60, -20 }; //PlayerPosition.AMR
-            playerSuitabilityList[(int)PlayerPosition.ST] = new float[] { -100, -100, -100, -100, -100, -100, -100, -10, -30, -40, -40, -60, -90, 0, -20, -90 }; //PlayerPosition.ST
-            playerSuitabilityList[(int)PlayerPosition.ST1P] = new float[] { -100, -100, -100, -100, -100, -100, -100, -40, -50, -40, -30, -20, -30, -20, 0, -20 }; //PlayerPosition.ST1P
-            playerSuitabilityList[(int)PlayerPosition.ST2P] = new float[] { -100, -100, -100, -100, -100, -100, -100, -40, -30, -10, -90, -60, -40, -90, -20, 0 }; //PlayerPosition.ST2P
+            playerSuitabilityList[(int)PlayerPosition.FC] = new float[] { -100, -100, -100, -100, -100, -100, -100, -10, -30, -40, -40, -60, -90, 0, -20, -90 }; //PlayerPosition.FC
+            playerSuitabilityList[(int)PlayerPosition.FL] = new float[] { -100, -100, -100, -100, -100, -100, -100, -40, -50, -40, -30, -20, -30, -20, 0, -20 }; //PlayerPosition.FL
+            playerSuitabilityList[(int)PlayerPosition.FR] = new float[] { -100, -100, -100, -100, -100, -100, -100, -40, -30, -10, -90, -60, -40, -90, -20, 0 }; //PlayerPosition.FR
 
 
             List<PlayerPosition> playerCanPlayPosition = position;
@@ -567,22 +567,22 @@ namespace privivan.gameLobbyLib
 
             if (averagedRating >= MatchSettings.STAR_PLATINUM)
             {
-                return MatchPlayer.PlayerStarLevel.PLATINUM;
+                return MatchPlayer.PlayerStarLevel.Platinum;
             }
             if (averagedRating >= MatchSettings.STAR_GOLD)
             {
-                return MatchPlayer.PlayerStarLevel.GOLD;
+                return MatchPlayer.PlayerStarLevel.Gold;
             }
             if (averagedRating >= MatchSettings.STAR_SILVER)
             {
-                return MatchPlayer.PlayerStarLevel.SILVER;
+                return MatchPlayer.PlayerStarLevel.Silver;
             }
             if (averagedRating >= MatchSettings.STAR_BRONZE)
             {
-                return MatchPlayer.PlayerStarLevel.BRONZE;
+                return MatchPlayer.PlayerStarLevel.Bronze;
             }
 
-            return MatchPlayer.PlayerStarLevel.NONE;
+            return MatchPlayer.PlayerStarLevel.Starter;
 
         }
     }

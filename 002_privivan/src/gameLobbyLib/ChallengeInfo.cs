@@ -1,5 +1,4 @@
 using System;
-using PrivivanSDK.DataTypes;
 
 namespace privivan.gameLobbyLib
 {

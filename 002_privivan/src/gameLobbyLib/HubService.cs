@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using privivan.SDK.DataTypes;
-using PrivivanSDK.DataTypes;
 
 namespace privivan.gameLobbyLib
 {

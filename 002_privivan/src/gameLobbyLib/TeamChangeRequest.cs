@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using privivan.MatchSupport;
-using privivan.SDK.DataTypes;
 
 namespace privivan.gameLobbyLib
 {

@@ -117,22 +117,22 @@ namespace privivan.gameLobbyLib {
 			if(basePlayer != null)
 			{
 				PlayerDepth depth = basePlayer.calcPlayerDepth();
-				if(depth == PlayerDepth.DEFENSIVE)
+				if(depth == PlayerDepth.DEF)
 				{
 					trainingPoints+= (shutOuts * majorActionPoints);
 					trainingPoints+= (saves  * minorActionPoints);
-				}else if(depth == PlayerDepth.DEFENSIVEMID)
+				}else if(depth == PlayerDepth.DM)
 				{
 					trainingPoints+= (shutOuts * majorActionPoints);
 					trainingPoints+= (tackleSuccess * minorActionPoints);
 
-				}else if(depth == PlayerDepth.MIDDLEMID || depth == PlayerDepth.ATTACKMID || depth == PlayerDepth.WIDEMID)
+				}else if(depth == PlayerDepth.MID || depth == PlayerDepth.AM || depth == PlayerDepth.WIDEMID)
 				{
 					trainingPoints+= (tackleSuccess * minorActionPoints);
 					trainingPoints+= (assists * minorActionPoints);
 					trainingPoints+= (passSuccess * minorActionPoints);
 				
-				}else if(depth == PlayerDepth.FORWARD)
+				}else if(depth == PlayerDepth.F)
 				{
 					trainingPoints+= (goals * majorActionPoints);
 					trainingPoints+= (shotsOnTarget * minorActionPoints);

@@ -69,7 +69,7 @@ namespace privivan.gameLobbyLib {
 				{
 
 					
-					if(teamPlayers[i].status != PlayerStatus.BENCH)
+					if(teamPlayers[i].status != PlayerStatus.UnusedSub)
 					{
 
 						float next = basePlayers[i].calcDisplayRating(teamPlayers[i]);
@@ -93,20 +93,20 @@ namespace privivan.gameLobbyLib {
 		{
 			if(basePlayers.Count != teamPlayers.Count)
 			{
-				return PlayerStarLevel.NONE;
+				return PlayerStarLevel.Starter;
 			}else{
 				float playerStarValue = calcDisplayRating(basePlayers, teamPlayers);
 				if(playerStarValue >= MatchSettings.STAR_PLATINUM)
 				{
-					return PlayerStarLevel.PLATINUM;
+					return PlayerStarLevel.Platinum;
 				}else if(playerStarValue >= MatchSettings.STAR_GOLD){
-					return PlayerStarLevel.GOLD;
+					return PlayerStarLevel.Gold;
 				}else if(playerStarValue >= MatchSettings.STAR_SILVER){
-					return PlayerStarLevel.SILVER;
+					return PlayerStarLevel.Silver;
 				}else if(playerStarValue >= MatchSettings.STAR_BRONZE){
-					return PlayerStarLevel.BRONZE;
+					return PlayerStarLevel.Bronze;
 				}else{
-					return PlayerStarLevel.NONE;
+					return PlayerStarLevel.Starter;
 				}
 			}
 		}
@@ -269,7 +269,7 @@ namespace privivan.gameLobbyLib {
 				int affectedCount = 0;
 				for(int i = 0; i < players.Count; i++)
 				{
-					if(players[i].position.Contains(PlayerPosition.GOALKEEPER))
+					if(players[i].position.Contains(PlayerPosition.GK))
 					{
 						float next = players[i].calcGKDisplayRating();
 						if(next > 0)
@@ -444,7 +444,7 @@ namespace privivan.gameLobbyLib {
 					}
 
 			}
-			if(player.position.Contains(PlayerPosition.GOALKEEPER))
+			if(player.position.Contains(PlayerPosition.GK))
 			{
 			
 				return player.calcGKDisplayRating() * (1+positionAdustmentsForBasePlayer[indexOfTopRatedPosition]);
