@@ -390,7 +390,7 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
 
         // PlayDirection must be set before each Add call. Corners start at a random end of row 0,
         // laid out against the attacker's direction.
-        if (attemptedAction == MatchPlayer.PlayerAction.CORNER_KICK)
+        if (attemptedAction == MatchPlayer.PlayerAction.Corner)
         {
             PlayDirection = startPositionPlayDirection == PlayDirections.Left
                 ? PlayDirections.Right
@@ -424,8 +424,8 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
             // attemptedAction is overwritten here, so the penalty checks below read
             // ae.attemptedAction.
             attemptedAction = arc
-                ? MatchPlayer.PlayerAction.HIGH_PASS
-                : MatchPlayer.PlayerAction.THROUGH_BALL_PASS;
+                ? MatchPlayer.PlayerAction.LongPass
+                : MatchPlayer.PlayerAction.ThroughBall;
 
             CreateBezier(startPosition, endPosition, arc);
         }
@@ -546,7 +546,7 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
             idleAnimationCount++;
         }
 
-        if (ae.attemptedAction == MatchPlayer.PlayerAction.PENALTYTAKE)
+        if (ae.attemptedAction == MatchPlayer.PlayerAction.Penalty)
         {
             animationSequence.Add(PenaltiesIdleAnimation);
         }
@@ -644,7 +644,7 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
                 });
         }
 
-        if (ae.attemptedAction == MatchPlayer.PlayerAction.PENALTYTAKE)
+        if (ae.attemptedAction == MatchPlayer.PlayerAction.Penalty)
         {
             // The penalty pause is always 2.9 s, whatever the commentary scale.
             PenaltiesIdleAnimation.InNormalizedTime(1 / 2.9f);
@@ -687,13 +687,13 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
 
         switch (MatchPlayer.getTeamForChallengeResult(challengeResult))
         {
-            case MatchPlayer.IconTeam.HOME:
+            case MatchPlayer.IconTeam.TeamInPossession:
 
                 teamId = ae.teamInPossession;
 
                 break;
 
-            case MatchPlayer.IconTeam.AWAY:
+            case MatchPlayer.IconTeam.TeamInOpposition:
 
                 teamId = ae.teamInOppossion;
 
@@ -751,12 +751,12 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
         switch (result)
         {
             // IN PROGRESS
-            case MatchPlayer.ChallengeResult.IN_PROGRESS:
+            case MatchPlayer.ChallengeResult.none:
                 return showSuccess;
 
             // No events
-            case MatchPlayer.ChallengeResult.DEF_BLOCK:
-            case MatchPlayer.ChallengeResult.CONTROL:
+            case MatchPlayer.ChallengeResult.failBlocked:
+            case MatchPlayer.ChallengeResult.success:
                 return false;
 
             // Type events
@@ -774,18 +774,18 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
         switch (attemptedAction)
         {
             // Actions
-            case MatchPlayer.PlayerAction.SHOT:
-            case MatchPlayer.PlayerAction.PENALTYTAKE:
+            case MatchPlayer.PlayerAction.Shot:
+            case MatchPlayer.PlayerAction.Penalty:
             case MatchPlayer.PlayerAction.GK_GOALKICK:
-            case MatchPlayer.PlayerAction.THROUGH_BALL_PASS:
+            case MatchPlayer.PlayerAction.ThroughBall:
                 return true;
         }
 
         switch (result)
         {
             // Challenge
-            case MatchPlayer.ChallengeResult.SAVE:
-            case MatchPlayer.ChallengeResult.GOAL:
+            case MatchPlayer.ChallengeResult.save:
+            case MatchPlayer.ChallengeResult.goal:
             case MatchPlayer.ChallengeResult.CLEARANCE:
             case MatchPlayer.ChallengeResult.DEF_GOAL:
                 return true;
@@ -802,10 +802,10 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
     {
         switch (attemptedAction)
         {
-            case MatchPlayer.PlayerAction.SHOT:
-            case MatchPlayer.PlayerAction.PENALTYTAKE:
+            case MatchPlayer.PlayerAction.Shot:
+            case MatchPlayer.PlayerAction.Penalty:
             case MatchPlayer.PlayerAction.GK_GOALKICK:
-            case MatchPlayer.PlayerAction.THROUGH_BALL_PASS:
+            case MatchPlayer.PlayerAction.ThroughBall:
                 return true;
         }
 
@@ -917,7 +917,7 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
 
         GetPositionIndices(position, out rowIndex, out columnIndex);
 
-        return AddPlayerPosition(GetComponent<RectTransform>().rect, rowIndex, columnIndex, position);
+        return AddPlayerPosition(GetComponent<RectTransform>().rect, rowIndex, columnIndex, position, 0);
     }
 
     /// <summary>
@@ -928,7 +928,7 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
         return AddPlayerPosition(GetComponent<RectTransform>().rect,
             0,
             !cornerToggle ? GridWidth - 1 : 0,
-            0);
+            0, 0);
     }
 
     /// <summary>

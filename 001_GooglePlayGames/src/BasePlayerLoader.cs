@@ -411,6 +411,6 @@ public class BasePlayerLoader : ManualSingleton<BasePlayerLoader>
             return null;
         }
 
-        return AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetBasePlayersURL(requestList), OnBasePlayersRequestSuccessful, silent: true);
+        return AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetBasePlayersURL(requestList), OnBasePlayersRequestSuccessful, failureCallback: delegate { });
     }
 }

@@ -66,22 +66,22 @@ public class ChallengeMatchProgressRow : MonoBehaviour
                 // reused row.
                 switch(item.challengeInfo.reward.prizeCategory)
                 {
-                    case PrizeCategory.Funds:
+                    case PrizeCategory.FUNDS:
                         UIRewardText.text = a + "<sprite name=\"Coins\">";
                         break;
-                    case PrizeCategory.Gold:
+                    case PrizeCategory.COINS:
                         UIRewardText.text = a.GetThousandsString() + "<sprite name=\"Cash\">";
                         break;
-                    case PrizeCategory.LegendPlayer:
+                    case PrizeCategory.PLAYERS:
                         UIRewardText.text = Language.Get("REWARD_PLAYER");
                         break;
-                    case PrizeCategory.Avatar:
+                    case PrizeCategory.AVATAR:
                         UIRewardText.text = Language.Get("REWARD_AVATAR");
                         break;
-                    case PrizeCategory.Badge:
+                    case PrizeCategory.TEAM_BADGE:
                         UIRewardText.text = Language.Get("REWARD_BADGE");
                         break;
-                    case PrizeCategory.TrainingPoints:
+                    case PrizeCategory.TRAINING_POINT_BOOSTS:
                         UIRewardText.text = Language.Get("REWARD_TRAINING_POINTS");
                         break;
                 }    
@@ -112,14 +112,14 @@ public class ChallengeMatchProgressRow : MonoBehaviour
         // This needs Set(ChallengeProgress) to have run first.
         switch (challengeProgress.awardStatus)
         {
-            case AchievementAwardStatus.Unawarded:
+            case AchievementAwardStatus.UNAWARDED:
             {
                 SetAchievementPending();
             }
                 break;
-            case AchievementAwardStatus.Pending:
+            case AchievementAwardStatus.PENDING:
                 break;
-            case AchievementAwardStatus.Awarded:
+            case AchievementAwardStatus.AWARDED:
             {
                 SetAchievementUnawarded();
             }
@@ -130,7 +130,7 @@ public class ChallengeMatchProgressRow : MonoBehaviour
     public void SetAchievementPending()
     {
         // The local status changes before the service call, and the label is refreshed after it.
-        challengeProgress.awardStatus = AchievementAwardStatus.Pending;
+        challengeProgress.awardStatus = AchievementAwardStatus.PENDING;
         ManualSingleton<ChallengeService>.Instance.SetAchievementPending(challengeProgress);
         if (UIDebugStatus != null)
             UIDebugStatus.text = challengeProgress.awardStatus.ToString();
@@ -138,7 +138,7 @@ public class ChallengeMatchProgressRow : MonoBehaviour
     
     public void SetAchievementUnawarded()
     {
-        challengeProgress.awardStatus = AchievementAwardStatus.Unawarded;
+        challengeProgress.awardStatus = AchievementAwardStatus.UNAWARDED;
         ManualSingleton<ChallengeService>.Instance.SetAchievementUnawarded(challengeProgress);
         if (UIDebugStatus != null)
             UIDebugStatus.text = challengeProgress.awardStatus.ToString();

@@ -1,6 +1,5 @@
 using UnityEngine;
-using privivan.gameLobbyLib.HubService;
-using MiniJSON;
+using static privivan.gameLobbyLib.HubService;
 using privivan.MatchSupport;
 using UnityEngine.UI;
 using Facebook.Unity;

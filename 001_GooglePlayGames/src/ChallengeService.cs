@@ -139,7 +139,7 @@ public class ChallengeService : ManualSingleton<ChallengeService>
 
         // Clearing first makes ChallengesAvailable false until the new response arrives.
         Challenges = null;
-        refreshingChallenges = AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetChallengesURL(), OnChallengesRequestSuccessful, onError: delegate (UnityWebRequest www, object param)
+        refreshingChallenges = AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetChallengesURL(), OnChallengesRequestSuccessful, failureCallback: delegate (UnityWebRequest www, object param)
         {
             refreshingChallenges = null;
             // Retries every 2 seconds until a request succeeds.
@@ -191,12 +191,12 @@ public class ChallengeService : ManualSingleton<ChallengeService>
         {
             foreach (ChallengeProgress item in challenge.userProgress)
             {
-                if (item.awardStatus == AchievementAwardStatus.Pending)
+                if (item.awardStatus == AchievementAwardStatus.PENDING)
                 {
                     yield return AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetChallengesUpdateURL(challenge.challengeId, item.id),
                         delegate (UnityWebRequest www, object param)
                         {
-                            item.awardStatus = AchievementAwardStatus.Awarded;
+                            item.awardStatus = AchievementAwardStatus.AWARDED;
                             Checkpoint.ChallengeMatch("MonthlyChallenge_AchievementEarned", item.challengeInfo.title);
                         });
                 }

@@ -70,7 +70,7 @@ public class DailyChallengeService : ManualSingleton<DailyChallengeService>
     {
         if (refreshing == null && ManualSingleton<GameGlobals>.Instance.LocalUser != null)
         {
-            refreshing = AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetDailyChallengeProgressURL(), OnGetDailyChallengeProgressSuccesful, onError: delegate (UnityWebRequest www, object param)
+            refreshing = AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ManualSingleton<GameGlobals>.Instance.GetDailyChallengeProgressURL(), OnGetDailyChallengeProgressSuccesful, null, delegate (UnityWebRequest www, object param)
             {
                 refreshing = null;
                 this.DelayedAction(2, Refresh);

@@ -3,7 +3,7 @@ using privivan.MatchSupport;
 
 public class ExtraPlayersTable : PlayersStatsTable {
 
-  public MatchPlayer.PlayerStatus Type = MatchPlayer.PlayerStatus.Spare;
+  public MatchPlayer.PlayerStatus Type = MatchPlayer.PlayerStatus.NotInMatchSquad;
 
 
   /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using privivan.gameLobbyLib.HubService;
+using static privivan.gameLobbyLib.HubService;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 

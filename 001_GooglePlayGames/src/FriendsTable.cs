@@ -1,7 +1,7 @@
 using UnityEngine;
 using privivan.gameLobbyLib;
 using Tacticsoft;
-using privivan.gameLobbyLib.HubService;
+using static privivan.gameLobbyLib.HubService;
 using UnityEngine.UI;
 
 /// <summary>

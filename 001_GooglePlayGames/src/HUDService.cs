@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 using privivan.gameLobbyLib;
-using privivan.gameLobbyLib.HubService;
+using static privivan.gameLobbyLib.HubService;
 using privivan.MatchSupport;
 
 using MESSAGE_TYPE = privivan.gameLobbyLib.HubService.MESSAGE_TYPE;
@@ -204,10 +204,10 @@ public class HUDService : ManualSingleton<HUDService>
       }
       switch (message.type)
       {
-        case MESSAGE_TYPE.CHALLENGE:
+        case MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE:
           HandleChallenge(message);
           break;
-        case MESSAGE_TYPE.FRIEND_REQUEST:
+        case MESSAGE_TYPE.NEW_FRIENDS_INVITE:
           if (message.toUserID == GameGlobals.Instance.LocalUser.id)
           {
             UpdateFriendRequest(ReceivedFriendRequests, message, message.fromUserID);
@@ -217,8 +217,8 @@ public class HUDService : ManualSingleton<HUDService>
             UpdateFriendRequest(SentFriendRequests, message, message.toUserID);
           }
           break;
-        case MESSAGE_TYPE.FRIEND_REQUEST_REJECTED:
-        case MESSAGE_TYPE.FRIEND_REQUEST_ACCEPTED:
+        case MESSAGE_TYPE.FRIENDS_INVITE_REJECTED:
+        case MESSAGE_TYPE.FRIENDS_INVITE_ACCEPTED:
           if (message.toUserID == GameGlobals.Instance.LocalUser.id)
           {
             UpdateFriendRequest(SentFriendRequests, message, message.fromUserID);
@@ -228,7 +228,7 @@ public class HUDService : ManualSingleton<HUDService>
             UpdateFriendRequest(ReceivedFriendRequests, message, message.toUserID);
           }
           break;
-        case gl.HubService.MESSAGE_TYPE.BC_MESSAGE_DELETED:
+        case gl.HubService.MESSAGE_TYPE.MESSAGE_DELETED:
           MessageDeleted(message);
           break;
         default:
@@ -238,7 +238,7 @@ public class HUDService : ManualSingleton<HUDService>
 
       // Accepted friend requests are deleted on the server after being applied, so they do not
       // come back on the next full load.
-      if (message.type == MESSAGE_TYPE.FRIEND_REQUEST_ACCEPTED)
+      if (message.type == MESSAGE_TYPE.FRIENDS_INVITE_ACCEPTED)
       {
         DeleteMessage(message);
       }
@@ -346,7 +346,7 @@ public class HUDService : ManualSingleton<HUDService>
     if (add)
     {
       // Only a real request creates an entry; an accept or reject for an unknown user is dropped.
-      if (message.type == MESSAGE_TYPE.FRIEND_REQUEST)
+      if (message.type == MESSAGE_TYPE.NEW_FRIENDS_INVITE)
       {
         dict.Add(key, message);
       }
@@ -355,7 +355,7 @@ public class HUDService : ManualSingleton<HUDService>
     {
       switch (message.type)
       {
-        case MESSAGE_TYPE.FRIEND_REQUEST:
+        case MESSAGE_TYPE.NEW_FRIENDS_INVITE:
           // since we got a new request, lets be sure to delete it from the server so that the old version doesn't
           // silently remain there for an unlimited amount of time.
           if (dict[key].messageID >= 0)
@@ -364,7 +364,7 @@ public class HUDService : ManualSingleton<HUDService>
           }
           dict[key] = message;
           break;
-        case MESSAGE_TYPE.FRIEND_REQUEST_ACCEPTED:
+        case MESSAGE_TYPE.FRIENDS_INVITE_ACCEPTED:
           // no need to keep it in local, so just remove it
           dict.Remove(key);
           break;
@@ -398,7 +398,7 @@ public class HUDService : ManualSingleton<HUDService>
 
     switch (message.status)
     {
-      case MESSAGE_STATUS.SENT:
+      case MESSAGE_STATUS.DEFAULT:
         if (message.messageID == ActiveMessageID)
         {
           break;
@@ -419,7 +419,7 @@ public class HUDService : ManualSingleton<HUDService>
           MatchCreator.SendChallengeResponse(message.messageID, HubService.CHALLENGE_RESPONSE.BUSY);
         }
         break;
-      case MESSAGE_STATUS.ACCEPTED:
+      case MESSAGE_STATUS.FRIENDS_CHALLENGE_ACCEPTED:
         if (message.messageID != ActiveMessageID)
         {
           break;
@@ -431,8 +431,8 @@ public class HUDService : ManualSingleton<HUDService>
           message.JoinMatch();
         }
         break;
-      case MESSAGE_STATUS.REJECTED:
-      case MESSAGE_STATUS.BUSY:
+      case MESSAGE_STATUS.FRIENDS_CHALLENGE_REJECTED:
+      case MESSAGE_STATUS.FRIENDS_CHALLENGE_BUSY:
         if (message.messageID != ActiveMessageID)
         {
           break;
@@ -444,7 +444,7 @@ public class HUDService : ManualSingleton<HUDService>
           ManualSingleton<DismissableDialog>.Instance.Show(message.status.GetEnum("TITLE"), message.status.GetEnum(), DialogDisplayStyles.Default);
         }
         break;
-      case MESSAGE_STATUS.CANCELED:
+      case MESSAGE_STATUS.FRIENDS_CHALLENGE_CANCELED:
         if (message.messageID != ActiveMessageID)
         {
           break;
@@ -457,7 +457,7 @@ public class HUDService : ManualSingleton<HUDService>
           ManualSingleton<DismissableDialog>.Instance.Show(message.status.GetEnum("TITLE"), message.status.GetEnum(), DialogDisplayStyles.Default);
         }
         break;
-      case MESSAGE_STATUS.TIMED_OUT:
+      case MESSAGE_STATUS.FRIENDS_CHALLENGE_TIMEDOUT:
         if (message.messageID != ActiveMessageID)
         {
           break;
@@ -489,11 +489,11 @@ public class HUDService : ManualSingleton<HUDService>
     int messageID = ActiveMessageID;
     if (CancelChallengePolling())
     {
-      var response = MatchCreator.SendChallengeResponse(messageID, CHALLENGE_RESPONSE.ACCEPT);
+      var response = MatchCreator.SendChallengeResponse(messageID, CHALLENGE_RESPONSE.ACCEPTED);
 
       if (response != null)
       {
-        MatchMaking.Instance.ConnectTo(ActiveMessageBattleReference, MatchRules.MatchType.FRIEND);
+        MatchMaking.Instance.ConnectTo(ActiveMessageBattleReference, MatchRules.MatchType.FriendMode);
       }
     }
   }
@@ -503,7 +503,7 @@ public class HUDService : ManualSingleton<HUDService>
     int messageID = ActiveMessageID;
     if (CancelChallengePolling())
     {
-      MatchCreator.SendChallengeResponse(messageID, CHALLENGE_RESPONSE.DECLINE);
+      MatchCreator.SendChallengeResponse(messageID, CHALLENGE_RESPONSE.REJECTED);
     }
   }
 
@@ -512,7 +512,7 @@ public class HUDService : ManualSingleton<HUDService>
     int messageID = ActiveMessageID;
     if (CancelChallengePolling())
     {
-      MatchCreator.SendChallengeResponse(messageID, CHALLENGE_RESPONSE.CANCEL);
+      MatchCreator.SendChallengeResponse(messageID, CHALLENGE_RESPONSE.CANCELED);
     }
   }
 

@@ -29,6 +29,7 @@ public class LeagueManager : ManualSingleton<LeagueManager>
 
     public void RefreshLeague()
     {
+        AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ServerInfo.GetLeagueURL(ManualSingleton<SelectedGlobals>.Instance.Team.ActiveUserTeam.id), OnLeagueRequestSuccessful);
     }
 
     void OnLeagueRequestSuccessful(UnityWebRequest www, object param)
@@ -42,6 +43,7 @@ public class LeagueManager : ManualSingleton<LeagueManager>
 
     public void RefreshLeagueTeams()
     {
+        AutoSingleton<WebRequestHandler>.Instance.BeginRequest(ServerInfo.GetLeagueTeamsURL(LeagueID), OnLeagueTeamsRequestSuccessful);
     }
 
     void OnLeagueTeamsRequestSuccessful(UnityWebRequest www, object param)

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using privivan.gameLobbyLib;
+using static FilterComparer;
 
 [RequireComponent(typeof(Button))]
 public class LeagueTableFilter : SelectableBehaviour<LeagueTableFilter>
@@ -47,13 +48,5 @@ public class LeagueTableFilter : SelectableBehaviour<LeagueTableFilter>
             default:
                 return null;
         }
-    }
-    /// <summary>
-    /// Negating the result flips the order, e.g. 3 vs 5 gives -1, reversed gives 1.
-    /// </summary>
-    static int Compare<T>(bool reversed, T a, T b) where T : System.IComparable<T>
-    {
-        var value = a.CompareTo(b);
-        return reversed ? -value : value;
     }
 }

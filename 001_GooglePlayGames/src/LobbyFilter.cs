@@ -21,7 +21,8 @@ public class LobbyFilter : EnumPrefabCollectionItem
         Defence,
         Skill,
         Physical,
-        PenaltyTaking
+        PenaltyTaking,
+        None
     }
 
     public override void Refresh()

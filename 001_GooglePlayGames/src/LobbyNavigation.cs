@@ -87,7 +87,7 @@ public class LobbyNavigation : SceneNavigation
 
         // The challenge list is needed only when returning from a daily challenge, so it is
         // refreshed and awaited only in that case.
-        if (MatchMaking.Instance.SelectedMatchType == MatchRules.MatchType.DailyChallenge)
+        if (MatchMaking.Instance.SelectedMatchType == MatchRules.MatchType.SoloMonthlyChallengeMode)
         {
             ChallengeService.Instance.RefreshChallenges();
             ChallengeService.Instance.OnChallengesUpdated += TryShowFirstScreen;
@@ -107,7 +107,7 @@ public class LobbyNavigation : SceneNavigation
         if (!NewsService.Instance.NewsArticlesAvailable)
             return;
 
-        if (MatchMaking.Instance.SelectedMatchType == MatchRules.MatchType.DailyChallenge)
+        if (MatchMaking.Instance.SelectedMatchType == MatchRules.MatchType.SoloMonthlyChallengeMode)
         {
             if (!ChallengeService.Instance.ChallengesAvailable)
                 return;
@@ -137,7 +137,7 @@ public class LobbyNavigation : SceneNavigation
             {
                 // Pushing Home, MatchTypes and ChallengeMatch first lets Back walk from the
                 // progress screen to the screens the user came through.
-                case MatchRules.MatchType.DailyChallenge:
+                case MatchRules.MatchType.SoloMonthlyChallengeMode:
                     ChallengeService.Instance.OnChallengesUpdated -= TryShowFirstScreen;
                     PushCurrentView(ShowHome);
                     PushCurrentView(ShowMatchTypes);
@@ -145,7 +145,7 @@ public class LobbyNavigation : SceneNavigation
                     ShowChallengeMatchProgress();
                     break;
 
-                case MatchRules.MatchType.Challenge:
+                case MatchRules.MatchType.SoloLadderMode:
                     ShowChallengeMatch();
                     break;
 
@@ -446,12 +446,12 @@ public class LobbyNavigation : SceneNavigation
 
     public void StartRankedMatch()
     {
-        MatchMaking.Instance.TryEnterQueue(MatchRules.MatchType.Ranked);
+        MatchMaking.Instance.TryEnterQueue(MatchRules.MatchType.BattleMode);
     }
 
     public void StartQuickMatch()
     {
-        MatchMaking.Instance.TryEnterQueue(MatchRules.MatchType.Unranked);
+        MatchMaking.Instance.TryEnterQueue(MatchRules.MatchType.UnrankedMode);
     }
 
     /// <summary>

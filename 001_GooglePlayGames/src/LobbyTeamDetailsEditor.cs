@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.Networking;
-using CompleteProject;
 using privivan.gameLobbyLib;
 
 /// <summary>
@@ -170,7 +169,7 @@ public class LobbyTeamDetailsEditor : TeamDetailsEditor
 				{
 					// Likewise the team name is kept across the badge, colour and decal stages and
 					// otherwise reloaded.
-					if (this.editName.Length == 0 || (previousStage != Stages.Stage0 && previousStage != Stages.Color1 && previousStage != Stages.Color2 && previousStage != Stages.Decal))
+					if (this.editName.Length == 0 || (previousStage != Stages.Badge && previousStage != Stages.Color1 && previousStage != Stages.Color2 && previousStage != Stages.Decal))
 					{
                         UserTeam team = ManualSingleton<LocalTeamLoader>.Instance.Team.ActiveUserTeam;
                         string name = team.teamName;

@@ -1,7 +1,4 @@
 using privivan.MatchSupport;
-using privivan.MatchSupport.Teams;
-using privivan.MatchSupport.MatchResult;
-using Ascent.Core.Sports;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using privivan.MatchSupport;
-using privivan.MatchSupport.Tactics;
-using IGameLobbyCommLibJava.MatchSupport;
+using static privivan.MatchSupport.Tactics;
 using Image = UnityEngine.UI.Image;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using privivan.gameLobbyLib;
-using IGameLobbyCommLibJava;
 
 public class MatchChatLog : MonoBehaviour
 {

@@ -115,14 +115,14 @@ public class MatchCommentary : MonoBehaviour
 			reverse = (team != ManualSingleton<LocalTeamLoader>.Instance.Team);
 		}
 
-		if (ct.animationTrigger == CommentaryText.AnimationTrigger.SetFormation) {
+		if (ct.animationTrigger == CommentaryText.AnimationTrigger.FormationChange) {
 			// For SetFormation, ae.number holds the formation value.
 			Icon.Set((privivan.MatchSupport.Tactics.Formation)ae.number, color, reverse);
 		}
-		else if (ct.animationTrigger == CommentaryText.AnimationTrigger.TacticsChange) {
+		else if (ct.animationTrigger == CommentaryText.AnimationTrigger.TacticalChange) {
 			Icon.SetTacticsChange(color, reverse);
 		}
-		else if (ct.animationTrigger == CommentaryText.AnimationTrigger.Substitute) {
+		else if (ct.animationTrigger == CommentaryText.AnimationTrigger.Substitution) {
 			// This coroutine is not stopped, so a second substitution inside duration overlaps the
 			// first one.
 			StartCoroutine( Substitute( ae, ct.displayTime ) );
@@ -172,7 +172,7 @@ public class MatchCommentary : MonoBehaviour
 
     private void OnAnimationTrigger(ActionEvent ae, CommentaryText ct, privivan.MatchSupport.CommentaryText.AnimationTrigger trigger)
     {
-        if (trigger == privivan.MatchSupport.CommentaryText.AnimationTrigger.Start)
+        if (trigger == privivan.MatchSupport.CommentaryText.AnimationTrigger.KickOff)
         {
             AutoSingleton<AudioManager>.Instance.PlayEffect(ManualSingleton<MatchAudioClips>.Instance.Crowd);
             AutoSingleton<AudioManager>.Instance.PlayEffect(ManualSingleton<MatchAudioClips>.Instance.WhistleStart);

@@ -32,22 +32,22 @@ public class MatchEmojiCollection : EnumPrefabCollection<MatchEmoji>
             yield return BattleSyncNotice.MESSAGE_CHAT.HAPPY_EMOJI;
             yield return BattleSyncNotice.MESSAGE_CHAT.THUMBS_UP;
 
-            yield return BattleSyncNotice.MESSAGE_CHAT.NICE_PLAYING;
-            yield return BattleSyncNotice.MESSAGE_CHAT.GOOD_LUCK;
+            yield return BattleSyncNotice.MESSAGE_CHAT.NICEPLAY;
+            yield return BattleSyncNotice.MESSAGE_CHAT.GOODLUCK;
         }
         else if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.MATCH_POST_GAME)
         {
             yield return BattleSyncNotice.MESSAGE_CHAT.PUSHED_CHAT;
             yield return BattleSyncNotice.MESSAGE_CHAT.SAD_EMOJI;
             yield return BattleSyncNotice.MESSAGE_CHAT.WELL_PLAYED;
-            yield return BattleSyncNotice.MESSAGE_CHAT.GOOD_GAME;
+            yield return BattleSyncNotice.MESSAGE_CHAT.GOODGAME;
             yield return BattleSyncNotice.MESSAGE_CHAT.REMATCH;
-            yield return BattleSyncNotice.MESSAGE_CHAT.GOOD_ATTEMPT_BUT_NOT_QUITE;
+            yield return BattleSyncNotice.MESSAGE_CHAT.BADLUCK;
         }
         else
         {
-            yield return BattleSyncNotice.MESSAGE_CHAT.FANCY_PLAY;
-            yield return BattleSyncNotice.MESSAGE_CHAT.GOOD_GAME;
+            yield return BattleSyncNotice.MESSAGE_CHAT.SHOWBOATING;
+            yield return BattleSyncNotice.MESSAGE_CHAT.GOODGAME;
             yield return BattleSyncNotice.MESSAGE_CHAT.KISS;
 
             yield return BattleSyncNotice.MESSAGE_CHAT.WELL_PLAYED;

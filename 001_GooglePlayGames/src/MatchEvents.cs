@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using privivan.Counter;
-using privivan.Network;
 using privivan.MatchSupport;
 using privivan.gameLobbyLib;
 using System.Linq;
 using System.Collections;
 using System;
-using privivan.ConstantsEnums;
 
 /// <summary>
 /// Plays server-supplied event lists as timed commentary while driving the match clock. Playback is
@@ -253,7 +250,7 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 	public void PauseMatch(BattleSyncNotice.BATTLE_STATUS reason)
 	{
 		// A WAITING_FOR_PENALTIES pause is ignored unless the shootout has already begun locally.
-		if (reason == BattleSyncNotice.BATTLE_STATUS.WAITING_FOR_PENALTIES && state != States.Penalities)
+		if (reason == BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE && state != States.Penalities)
 		{
 			return;
 		}
@@ -506,7 +503,7 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 
 			// The takers come from the list at eventListIndex + 1, which is already past the
 			// current entry, so a list must exist at that position.
-			if(evElist.postCommentaryAnimationTrigger == CommentaryText.AnimationTrigger.PenaltyTakersDetails)
+			if(evElist.postCommentaryAnimationTrigger == CommentaryText.AnimationTrigger.Penalties)
 			{
 				var penaltyEventList = eventList[eventListIndex + 1];
 				OnPenaltyTakersReceived(penaltyEventList.actionEventShootout.homeTakers, penaltyEventList.actionEventShootout.awayTakers);
@@ -608,10 +605,10 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 			ae.teamInOppossion = action.gkTeam;
 			ae.playerInPossession = action.playerTaking;
 			ae.teamInPossession = action.teamTaking;
-			ae.attemptedAction = MatchPlayer.PlayerAction.SHOOT;
+			ae.attemptedAction = MatchPlayer.PlayerAction.Shot;
 			ae.ballPosition = Tactics.PlayerPosition.PENALTY;
 			ae.receivingPosition = Tactics.PlayerPosition.NONE;
-			ae.receiveResult = MatchPlayer.ChallengeResult.GOAL;
+			ae.receiveResult = MatchPlayer.ChallengeResult.goal;
 			ae.actionResult = action.outcome;
 
 
@@ -742,27 +739,27 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 			CurrentMinute = MatchSettings.FIRST_HALF;
 			state = States.HalfTime;
 			break;
-		case CommentaryText.AnimationTrigger.HalfTimeHide:
+		case CommentaryText.AnimationTrigger.SecondHalfBegin:
 			CurrentMinute = MatchSettings.FIRST_HALF;
 			state = States.SecondHalf;
 			break;
 		case CommentaryText.AnimationTrigger.FullTime:
 			CurrentMinute = MatchSettings.SECOND_HALF;
 			break;
-		case CommentaryText.AnimationTrigger.FullTimeHide:
+		case CommentaryText.AnimationTrigger.ExtraTimeBegin:
 			CurrentMinute = MatchSettings.SECOND_HALF;
 			break;
-		case CommentaryText.AnimationTrigger.HalfTimeExtraTimeHide:
+		case CommentaryText.AnimationTrigger.SecondHalfExtraTimeBegin:
 			CurrentMinute = MatchSettings.HALF_TIME_EXTRA_TIME;
 			break;
 		case CommentaryText.AnimationTrigger.HalfTimeExtraTime:
 			CurrentMinute = MatchSettings.HALF_TIME_EXTRA_TIME;
 			break;
-		case CommentaryText.AnimationTrigger.PostExtraTime:
+		case CommentaryText.AnimationTrigger.FullTimeExtraTime:
 			CurrentMinute = MatchSettings.EXTRA_TIME;
 			state = States.FullTimeExtraTime;
 			break;
-		case CommentaryText.AnimationTrigger.PenaltyTakersDetails:
+		case CommentaryText.AnimationTrigger.Penalties:
 			CurrentMinute = MatchSettings.EXTRA_TIME;
 			break;
 		case CommentaryText.AnimationTrigger.SendOffNotification:
@@ -786,12 +783,12 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 		case CommentaryText.AnimationTrigger.HalfTime:
 		case CommentaryText.AnimationTrigger.FullTime:
 		case CommentaryText.AnimationTrigger.HalfTimeExtraTime:
-		case CommentaryText.AnimationTrigger.PostExtraTime:
-		case CommentaryText.AnimationTrigger.PenaltyTakersDetails:
+		case CommentaryText.AnimationTrigger.FullTimeExtraTime:
+		case CommentaryText.AnimationTrigger.Penalties:
 			SecondsTimeScale = 0;
 			CurrentSecond = 0;
 
-			if (trigger == CommentaryText.AnimationTrigger.PenaltyTakersDetails)
+			if (trigger == CommentaryText.AnimationTrigger.Penalties)
 			{
 				if (state != States.Penalities)
 				{
@@ -836,8 +833,8 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 	{
 		switch(matchStatus)
 		{
-		case MatchSettings.MatchStatus.HOME_WON_IN_NORMAL_TIME:
-		case MatchSettings.MatchStatus.AWAY_WON_IN_NORMAL_TIME:
+		case MatchSettings.MatchStatus.homeWin:
+		case MatchSettings.MatchStatus.awayWin:
 		case MatchSettings.MatchStatus.BOTH_ABANDONED:
 			return true;
 		}
@@ -870,24 +867,24 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 	{
 		switch (ae.actionResult)
 		{
-			case MatchPlayer.ChallengeResult.PENALTY_GOAL:
+			case MatchPlayer.ChallengeResult.goal:
             Checkpoint.MatchEngine("MatchEngine_GoalScored", CurrentMinute.ToString());
 				break;
-			case MatchPlayer.ChallengeResult.PENALTY_SCORED:
+			case MatchPlayer.ChallengeResult.penalty:
                 Checkpoint.MatchEngine("MatchEngine_PenaltyScored", CurrentMinute.ToString());
                 break;
-			case MatchPlayer.ChallengeResult.RED_CARD:
+			case MatchPlayer.ChallengeResult.foulRed:
 			case MatchPlayer.ChallengeResult.SECOND_YELLOW_CARD:
                 Checkpoint.MatchEngine("MatchEngine_RedCard", CurrentMinute.ToString());
                 break;
 			case MatchPlayer.ChallengeResult.YELLOW_CARD:
-			case MatchPlayer.ChallengeResult.FOUL_YELLOW_CARD:
+			case MatchPlayer.ChallengeResult.foulYellow:
                 Checkpoint.MatchEngine("MatchEngine_YellowCard", CurrentMinute.ToString());
                 break;
-			case MatchPlayer.ChallengeResult.INJURED_SERIOUSLY:
+			case MatchPlayer.ChallengeResult.seriousInjury:
                 Checkpoint.MatchEngine("MatchEngine_SeriousInjury", CurrentMinute.ToString());
                 break;
-			case MatchPlayer.ChallengeResult.INJURED_MINOR:
+			case MatchPlayer.ChallengeResult.nonSeriousInjury:
                 Checkpoint.MatchEngine("MatchEngine_MinorInjury", CurrentMinute.ToString());
                 break;
 		}
@@ -928,7 +925,7 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 
         // Rank-based result analytics apply only to CHALLENGE matches. Other types log an empty
         // result.
-        if (AutoSingleton<MatchMaking>.Instance.SelectedMatchType == MatchRules.MatchType.CHALLENGE)
+        if (AutoSingleton<MatchMaking>.Instance.SelectedMatchType == MatchRules.MatchType.SoloLadderMode)
         {
             if (ManualSingleton<MatchGlobals>.Exists && Globals.TeamsAvailable && ManualSingleton<MatchServerConnection>.Exists == true)
             {
@@ -1094,7 +1091,7 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 				break;
 			case MatchSettings.MatchStatus.RESUMED_MATCH:
 				break;
-			case MatchSettings.MatchStatus.WAITING_EXTRA_TIME:
+			case MatchSettings.MatchStatus.extraTimeRequired:
 				break;
 			case MatchSettings.MatchStatus.RESUMED_EXTRA_TIME:
 				break;
@@ -1108,14 +1105,14 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 		var localValue = (ManualSingleton<LocalTeamLoader>.Instance.Team != Globals.HomeTeam) ? -1 : 1;
 		switch (MatchOutcome.matchStatus)
 		{
-			case MatchSettings.MatchStatus.HOME_WON_IN_NORMAL_TIME:
-			case MatchSettings.MatchStatus.HOME_WON_IN_EXTRA_TIME:
-			case MatchSettings.MatchStatus.HOME_WON_ON_PENALTIES:
+			case MatchSettings.MatchStatus.homeWin:
+			case MatchSettings.MatchStatus.homeWinET:
+			case MatchSettings.MatchStatus.homeWinPen:
 			case MatchSettings.MatchStatus.HOME_WON_ON_WALK_OV:
 				return localValue;
-			case MatchSettings.MatchStatus.AWAY_WON_IN_NORMAL_TIME:
-			case MatchSettings.MatchStatus.AWAY_WON_IN_EXTRA_TIME:
-			case MatchSettings.MatchStatus.AWAY_WON_ON_PENALTIES:
+			case MatchSettings.MatchStatus.awayWin:
+			case MatchSettings.MatchStatus.awayWinET:
+			case MatchSettings.MatchStatus.awayWinPen:
 			case MatchSettings.MatchStatus.AWAY_WON_ON_WALK_OV:
 				return -localValue;
 			case MatchSettings.MatchStatus.BOTH_ABANDONED:

@@ -28,6 +28,7 @@ public class MatchFilter : EnumPrefabCollectionItem
         TeamQuality,
         TeamPositioning,
         Shots,
+        Player
     }
 
     public Image Local;
@@ -46,7 +47,7 @@ public class MatchFilter : EnumPrefabCollectionItem
         var grade = PlayerGrade.GetGradeCollection((FilterTypes)Value);
         float val = grade == null ? 0.5f : grade.val;
         float mult = grade == null ? 100 : grade.mult;
-        MatchFilterValue.FilterGrade filterGrade = grade == null ? MatchFilterValue.FilterGrade.Mid : grade.GetGrade(val);
+        MatchFilterValue.FilterGrade filterGrade = grade == null ? MatchFilterValue.FilterGrade.Avearge : grade.GetGrade(val);
         if (filterStats != null)
         {
             MatchFilterValue filter = null;

@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using privivan.MatchSupport;
 using UnityEngine.UI;
-using UnityEngine.Scripting;
-using Tapjoy;
 
 public class MatchFunctions : MonoBehaviour
 {

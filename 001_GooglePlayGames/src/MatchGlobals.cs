@@ -194,7 +194,7 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
     /// </summary>
     void OnPenaltyShootOutActionEnded(ActionEventShootout aes, PenaltyShootoutAction psa)
     {
-        if(psa.outcome == MatchPlayer.ChallengeResult.Goal)
+        if(psa.outcome == MatchPlayer.ChallengeResult.goal)
         {
             if(psa.teamTaking == 0)
             {
@@ -250,7 +250,7 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
     {
 
         // If we're not in the right state
-        if ( Events.State != MatchEvents.EventStates.Loading) {
+        if ( Events.State != MatchEvents.States.NotStarted) {
             // Warn the user
             Debug.LogError("Incorrect Match Setup Call");
 
@@ -266,7 +266,7 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
         // Update the setup state
         this.setupState = SetupStates.Started;
 
-        Connection.BeginSyncRequest(BattleSyncNotice.MESSAGE_CHAT.DEFAULT);
+        Connection.BeginSyncRequest();
 
         // If we have a callback for the start
         if (OnSetupBegan != null)
@@ -472,10 +472,10 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
             player.playerStats = playerStats[statsIndex++];
 
             //Cooler to see red cards listed as off the pitch for current game
-            if (player.playerStatus != MatchPlayer.PlayerStatus.Dismissed && player.playerStats.redCards > 0) {
+            if (player.playerStatus != MatchPlayer.PlayerStatus.SentOff && player.playerStats.redCards > 0) {
                 // A player who is not yet Dismissed but has a red card is shown as Injured, so
                 // they read as off the pitch.
-                player.playerStatus = MatchPlayer.PlayerStatus.Injured;
+                player.playerStatus = MatchPlayer.PlayerStatus.InjuredOff;
             }
         }
     }

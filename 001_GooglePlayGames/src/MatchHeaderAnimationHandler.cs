@@ -141,7 +141,7 @@ public class MatchHeaderAnimationHandler : MonoBehaviour {
                 int teamIndex = -1;
                 int playerIndex = -1;
                 switch (trigger) {
-                    case CommentaryText.AnimationTrigger.Injured:
+                    case CommentaryText.AnimationTrigger.Injury:
                         teamIndex = (int)ae.teamOne;
                         playerIndex = (int)ae.playerOne;
                         break;
@@ -154,7 +154,7 @@ public class MatchHeaderAnimationHandler : MonoBehaviour {
                 Player player = GetPlayer(MatchGlobals.Instance.GetTeam(teamIndex), playerIndex);
                 if (player != null) {
                     switch (trigger) {
-                        case CommentaryText.AnimationTrigger.Injured:
+                        case CommentaryText.AnimationTrigger.Injury:
                             player.MatchPlayer.playerStats.injured = true;
                             break;
                         case CommentaryText.AnimationTrigger.Booking:
@@ -189,7 +189,7 @@ public class MatchHeaderAnimationHandler : MonoBehaviour {
     bool ShouldUseTeamBackgroundColor(CommentaryText.AnimationTrigger trigger) {
         switch (trigger) {
             case CommentaryText.AnimationTrigger.Goal:
-            case CommentaryText.AnimationTrigger.Injured:
+            case CommentaryText.AnimationTrigger.Injury:
             case CommentaryText.AnimationTrigger.Booking:
             case CommentaryText.AnimationTrigger.OwnGoal:
             case CommentaryText.AnimationTrigger.YellowCard:
@@ -202,8 +202,8 @@ public class MatchHeaderAnimationHandler : MonoBehaviour {
     bool ShouldShowEventBackground(CommentaryText.AnimationTrigger trigger) {
         switch (trigger) {
             case CommentaryText.AnimationTrigger.Goal:
-            case CommentaryText.AnimationTrigger.Save:
-            case CommentaryText.AnimationTrigger.Injured:
+            case CommentaryText.AnimationTrigger.PenaltySave:
+            case CommentaryText.AnimationTrigger.Injury:
             case CommentaryText.AnimationTrigger.Booking:
             case CommentaryText.AnimationTrigger.Saved:
             case CommentaryText.AnimationTrigger.OwnGoal:
@@ -216,7 +216,7 @@ public class MatchHeaderAnimationHandler : MonoBehaviour {
 
     bool ShouldShowPlayerCard(CommentaryText.AnimationTrigger trigger) {
         switch (trigger) {
-            case CommentaryText.AnimationTrigger.Injured:
+            case CommentaryText.AnimationTrigger.Injury:
             case CommentaryText.AnimationTrigger.Booking:
                 return true;
 

@@ -316,21 +316,21 @@ public class MatchMakingUI : MonoBehaviour
         float num2 = num;
         if (num2 >= MatchSettings.STAR_PLATINUM)
         {
-            return MatchPlayer.PlayerStarLevel.StarLevelPlatinum;
+            return MatchPlayer.PlayerStarLevel.Platinum;
         }
         if (num2 >= MatchSettings.STAR_GOLD)
         {
-            return MatchPlayer.PlayerStarLevel.StarLevelGold;
+            return MatchPlayer.PlayerStarLevel.Gold;
         }
         if (num2 >= MatchSettings.STAR_SILVER)
         {
-            return MatchPlayer.PlayerStarLevel.StarLevelSilver;
+            return MatchPlayer.PlayerStarLevel.Silver;
         }
         if (num2 >= MatchSettings.STAR_BRONZE)
         {
-            return MatchPlayer.PlayerStarLevel.StarLevelBronze;
+            return MatchPlayer.PlayerStarLevel.Bronze;
         }
-        return MatchPlayer.PlayerStarLevel.StarLevelNone;
+        return MatchPlayer.PlayerStarLevel.Starter;
     }
 
     public string RandomName()

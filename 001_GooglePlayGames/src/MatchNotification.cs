@@ -1,6 +1,5 @@
 using UnityEngine;
 using privivan.MatchSupport;
-using UnityEngine.Video;
 
 /// <summary>
 /// All behaviour comes from AutoHidingDialog; this type only supplies the type argument.

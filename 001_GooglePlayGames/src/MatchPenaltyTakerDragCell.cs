@@ -59,7 +59,7 @@ public class MatchPenaltyTakerDragCell : SquadPlayerStatCell, IPointerEnterHandl
     {
         if (psa.playerTaking == playerID)
         {
-            GoalIndicator.SetState(psa.outcome == MatchPlayer.ChallengeResult.GOAL ? PenaltyShootoutGoalIndicator.States.Scored : PenaltyShootoutGoalIndicator.States.Missed);
+            GoalIndicator.SetState(psa.outcome == MatchPlayer.ChallengeResult.goal ? PenaltyShootoutGoalIndicator.States.Hit : PenaltyShootoutGoalIndicator.States.Miss);
         }
     }
 
@@ -232,8 +232,8 @@ public class MatchPenaltyTakerDragCell : SquadPlayerStatCell, IPointerEnterHandl
         // only runs when match data exists for both.
         if (this.Player.MatchPlayerAvailable && other.Player.MatchPlayerAvailable)
         {
-            if (this.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SENTOFF ||
-                other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SENTOFF)
+            if (this.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SentOff ||
+                other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SentOff)
             {
                 return;
             }

@@ -48,7 +48,7 @@ public class MatchPointOfInterestHide : MonoBehaviour
             
             // The flag is already set here, so an UNDEFINED or unconnected hit still blocks other
             // elements this frame.
-            if (Type != BattleSyncNotice.VIEWABLE_ACTION.UNDEFINED && ManualSingleton<MatchServerConnection>.Instance != null)
+            if (Type != BattleSyncNotice.VIEWABLE_ACTION.NONE && ManualSingleton<MatchServerConnection>.Instance != null)
             {
                 ManualSingleton<MatchServerConnection>.Instance.SendInterest(Type);
             }

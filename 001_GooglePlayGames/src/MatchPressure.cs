@@ -126,7 +126,7 @@ public class MatchPressure : MonoBehaviour {
 			if(ManualSingleton<MatchEvents>.Instance == null)
 				return;
 
-			bool wasActive = (int)ManualSingleton<MatchEvents>.Instance.State < (int)IEvent.States.ENDED;
+			bool wasActive = (int)ManualSingleton<MatchEvents>.Instance.State < (int)MatchEvents.States.PostMatch;
 			if(gameObject.activeSelf != wasActive)
 				gameObject.SetActive(wasActive);
 

@@ -5,7 +5,6 @@ using System.Text;
 using privivan.gameLobbyLib;
 using privivan.MatchSupport;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Networking;
 
 /// <summary>
@@ -142,24 +141,24 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
             return;
         }
 
-        if (Globals.SetupState == MatchGlobals.States.NotStarted)
+        if (Globals.SetupState == MatchGlobals.SetupStates.NotStarted)
         {
             return;
         }
 
         if (eventListIndex > newestEventListIndex)
         {
-            Events.PauseMatch(BattleSyncNotice.BATTLE_STATUS.INBATTLE);
+            Events.PauseMatch(BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY);
         }
 
         this.newestEventListIndex = eventListIndex;
         // Only one emoji leaves per request, so several queued emojis go out one per sync, about
         // every 2 s.
         this.lastSyncURL = Globals.GetSyncRequestURL(eventListIndex,
-            (messageQueue.Count > 0) ? messageQueue.Dequeue() : BattleSyncNotice.MESSAGE_CHAT.NO_MESSAGE, recentAction);
+            (messageQueue.Count > 0) ? messageQueue.Dequeue() : BattleSyncNotice.MESSAGE_CHAT.NONE, recentAction);
 
         // Don't send if multiple times within a single round.
-        recentAction = BattleSyncNotice.VIEWABLE_ACTION.ACTION_NONE;
+        recentAction = BattleSyncNotice.VIEWABLE_ACTION.NONE;
 
         TrySyncRequest();
     }
@@ -200,13 +199,13 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
         serverEventListIndex = syncNotice.masterEventPos;
 
         if (OnReceivedEmoji != null
-            && syncNotice.theChatMessage != BattleSyncNotice.MESSAGE_CHAT.NO_MESSAGE)
+            && syncNotice.theChatMessage != BattleSyncNotice.MESSAGE_CHAT.NONE)
         {
             OnReceivedEmoji(syncNotice.theChatMessage);
         }
 
         if (OnOpponentInterest != null
-            && syncNotice.opponentActions != BattleSyncNotice.VIEWABLE_ACTION.ACTION_NONE)
+            && syncNotice.opponentActions != BattleSyncNotice.VIEWABLE_ACTION.NONE)
         {
             OnOpponentInterest(syncNotice.opponentActions);
         }
@@ -215,7 +214,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
         // leaves the remote count. Example: counter 5 and local 3 give 2; if remoteBattleChanges
         // was 1, one new remote change is fetched. In that case the status switch below is skipped
         // and previousBattleStatus is left unchanged.
-        if (syncNotice.battleStatus == BattleSyncNotice.BATTLE_STATUS.INBATTLE
+        if (syncNotice.battleStatus == BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY
             && syncNotice.battleChangesCounter > totalBattleChanges)
         {
             logText.Append(" syncNotice.battleChangesCounter=");
@@ -244,8 +243,8 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
         {
             // The reconnect indicator stays only while the status is one of the
             // opponent-disconnected values.
-            if (syncNotice.battleStatus == BattleSyncNotice.BATTLE_STATUS.OPPONENT_DISCONNECTED_SETTING
-                || syncNotice.battleStatus == BattleSyncNotice.BATTLE_STATUS.OPPONENT_DISCONNECTED_PREPARING)
+            if (syncNotice.battleStatus == BattleSyncNotice.BATTLE_STATUS.HOST_CONNECTION_ISSUE
+                || syncNotice.battleStatus == BattleSyncNotice.BATTLE_STATUS.CHALLENGER_CONNECTION_ISSUE)
             {
                 WaitingManager.Instance.Add(WaitingFor.WAITING_FOR_OPPONENT_TO_RECONNECT);
             }
@@ -256,8 +255,8 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
 
             switch (syncNotice.battleStatus)
             {
-                case BattleSyncNotice.BATTLE_STATUS.NOT_ALL_CONNECTED_PREPARING:
-                case BattleSyncNotice.BATTLE_STATUS.NOT_ALL_CONNECTED_SETTING:
+                case BattleSyncNotice.BATTLE_STATUS.PRE_BATTLE_CHALLENGER_READY:
+                case BattleSyncNotice.BATTLE_STATUS.PRE_BATTLE_HOST_READY:
                     if (previousBattleStatus != syncNotice.battleStatus
                         && OnPlayerReady != null)
                     {
@@ -265,13 +264,13 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
                     }
                     // These statuses raise OnPlayerReady once on entry, then share the
                     // MODIFYING_RESUMED handling.
-                    goto case BattleSyncNotice.BATTLE_STATUS.MODIFYING_RESUMED;
-                case BattleSyncNotice.BATTLE_STATUS.READY:
+                    goto case BattleSyncNotice.BATTLE_STATUS.PRE_BATTLE;
+                case BattleSyncNotice.BATTLE_STATUS.WAITING_FOR_A_CHALLENGER:
                     {
                         WaitingManager.Instance.Add(WaitingFor.WAITING_FOR_OPPONENT_TO_CONNECT);
                     }
                     break;
-                case BattleSyncNotice.BATTLE_STATUS.MODIFYING_RESUMED:
+                case BattleSyncNotice.BATTLE_STATUS.PRE_BATTLE:
                     {
                         // The first such reply only starts the pre-match and returns; the rest
                         // runs on later polls.
@@ -297,7 +296,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
 
                         // Leaving READY means the opponent has connected, so the setup is
                         // refreshed with both sides.
-                        if (previousBattleStatus == BattleSyncNotice.BATTLE_STATUS.READY)
+                        if (previousBattleStatus == BattleSyncNotice.BATTLE_STATUS.WAITING_FOR_A_CHALLENGER)
                         {
                             WaitingManager.Instance.Remove(WaitingFor.WAITING_FOR_OPPONENT_TO_CONNECT);
                             Globals.RefreshSetup();
@@ -314,7 +313,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
                         }
                         break;
                     }
-                case BattleSyncNotice.BATTLE_STATUS.INBATTLE:
+                case BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY:
                 // Statuses not listed elsewhere are treated as in battle. Entering from PreMatch
                 // readies up before the match begins.
                 default:
@@ -368,7 +367,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
                     break;
 
                 case BattleSyncNotice.BATTLE_STATUS.DETERMINING_WHO_GOES_THIRD:
-                case BattleSyncNotice.BATTLE_STATUS.PENALTY_WAIT:
+                case BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE:
                 case BattleSyncNotice.BATTLE_STATUS.PENALTY_NEXT:
                     Events.PauseMatch(syncNotice.battleStatus);
 
@@ -378,8 +377,8 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
                     }
                     break;
 
-                case BattleSyncNotice.BATTLE_STATUS.OPPONENT_DISCONNECTED_SETTING:
-                case BattleSyncNotice.BATTLE_STATUS.OPPONENT_DISCONNECTED_PREPARING:
+                case BattleSyncNotice.BATTLE_STATUS.HOST_CONNECTION_ISSUE:
+                case BattleSyncNotice.BATTLE_STATUS.CHALLENGER_CONNECTION_ISSUE:
                     // NeverDisconnect suppresses the reconnect countdown display.
                     if (!ConfigSettings.Instance.Data.NeverDisconnect && OnCountdownUpdated != null)
                     {
@@ -389,8 +388,8 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
                     break;
 
 
-                case BattleSyncNotice.BATTLE_STATUS.ABORTED_BY_SETTING:
-                case BattleSyncNotice.BATTLE_STATUS.ABORTED_FOR_REMATCH:
+                case BattleSyncNotice.BATTLE_STATUS.TERMINATED_HOST_DISCONNECTED:
+                case BattleSyncNotice.BATTLE_STATUS.TERMINATED_CHALLENGER_DISCONNECTED:
                     // Acts only on the first reply with this status, so the dialog or finish
                     // happens once.
                     if (previousBattleStatus != syncNotice.battleStatus
@@ -421,7 +420,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
                     }
                     break;
 
-                case BattleSyncNotice.BATTLE_STATUS.ABORTED_FOR_FAIL:
+                case BattleSyncNotice.BATTLE_STATUS.CHALLENGER_FAILED_TO_JOIN:
                     WaitingManager.Instance.Remove(WaitingFor.WAITING_FOR_OPPONENT_TO_CONNECT);
                     MatchMaking.Instance.Clear();
                     GameNavigation.Instance.LoadLobby();
@@ -459,7 +458,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
     {
         // Relies on enum order: statuses below INBATTLE count as pre-battle. Changes there are
         // only flagged so ReadyUp can post them with forcePost.
-        if (previousBattleStatus < BattleSyncNotice.BATTLE_STATUS.INBATTLE)
+        if (previousBattleStatus < BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY)
         {
             postingBattleChange = false;
             prebattleChangesMade = true;

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using privivan.MatchSupport;
 
 public class MatchTeamRatings : MonoBehaviour
 {
@@ -290,17 +291,17 @@ public class MatchTeamRatings : MonoBehaviour
 
 	MatchFilterValue.FilterGrade GetGradeFromPercent(float percent) 
 	{
-		// Exactly 80 counts as Blue, since only values above 80 are Green.
+		// Exactly 80 counts as AboveAverage, since only values above 80 are Great.
 		if (percent > 80)
-			return MatchFilterValue.FilterGrade.Green;
+			return MatchFilterValue.FilterGrade.Great;
 		else if (percent >= 60)
-			return MatchFilterValue.FilterGrade.Blue;
+			return MatchFilterValue.FilterGrade.AboveAverage;
 		else if (percent >= 40)
-			return MatchFilterValue.FilterGrade.White;
+			return MatchFilterValue.FilterGrade.Avearge;
 		else if (percent >= 20)
-			return MatchFilterValue.FilterGrade.Orange;
+			return MatchFilterValue.FilterGrade.BelowAverage;
 
-		return MatchFilterValue.FilterGrade.Red;
+		return MatchFilterValue.FilterGrade.Poor;
 	}
 
 	int curRisk;

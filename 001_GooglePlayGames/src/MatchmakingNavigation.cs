@@ -52,7 +52,7 @@ public class MatchmakingNavigation : SceneNavigation
             // is shown.
             if (!MatchMaking.Instance.IsMatching)
             {
-                MatchMaking.Instance.TryEnterQueue(MatchRules.MatchType.Ranked);
+                MatchMaking.Instance.TryEnterQueue(MatchRules.MatchType.BattleMode);
             }
             else
             {
@@ -76,10 +76,10 @@ public class MatchmakingNavigation : SceneNavigation
         {
             switch (MatchMaking.Instance.SelectedMatchType)
             {
-                case MatchRules.MatchType.Ranked:
+                case MatchRules.MatchType.BattleMode:
                     modeName = Language.Get("TITLE_BATTLE_MODE");
                     break;
-                case MatchRules.MatchType.Unranked:
+                case MatchRules.MatchType.UnrankedMode:
                     modeName = Language.Get("TITLE_UNRANKED_MODE");
                     break;
             }

@@ -1,9 +1,7 @@
 using privivan.gameLobbyLib;
 using privivan.MatchSupport;
-using privivan.MatchSupport.MatchRules;
-using privivan.MatchSupport.Tactics;
-using Stores;
-using JsonFx.Json;
+using static privivan.MatchSupport.MatchRules;
+using static privivan.MatchSupport.Tactics;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -158,7 +156,7 @@ public static class NetworkedTypeExtensions
     /// <summary>
     /// Sets the personas position on the pitch and is aware to set it at a MatchInstance level, or on a local level.
     /// </summary>
-    public static void SetCurrentPosition(this Player player, int positionIndex, PlayerPosition role)
+    public static void SetCurrentPosition(this Player player, int positionIndex, Tactics.PlayerPosition role)
     {
         if (ManualSingleton<MatchGlobals>.Instance != null)
         {
@@ -181,8 +179,8 @@ public static class NetworkedTypeExtensions
         int myIndex = 0;
         int otherIndex = 0;
 
-        PlayerPosition myPos = PlayerPosition.UNASSIGNED;
-        PlayerPosition otherPos = PlayerPosition.UNASSIGNED;
+        Tactics.PlayerPosition myPos = Tactics.PlayerPosition.NONE;
+        Tactics.PlayerPosition otherPos = Tactics.PlayerPosition.NONE;
 
         // Both positions are read before either is written, so the second SetCurrentPosition still
         // receives the original values. In a match the current position is swapped; outside one,
@@ -240,7 +238,7 @@ public static class NetworkedTypeExtensions
         // Load the local team
         ManualSingleton<RemoteTeamLoader>.Instance.SelectTeam(Team.RequestTeamByUserID(message.toUserID));
         // Connect to the match
-        AutoSingleton<MatchMaking>.Instance.ConnectTo(message.battleReference, MatchType.FRIENDLY);
+        AutoSingleton<MatchMaking>.Instance.ConnectTo(message.battleReference, MatchType.FriendMode);
     }
 
     /// <summary>
@@ -298,11 +296,11 @@ public static class NetworkedTypeExtensions
             //Find first animation trigger that is a penalty, then stop summing
             switch(list[i].animationTrigger)
             {
-                case CommentaryText.AnimationTrigger.PENALTYFOUND_BLOCKED:
+                case CommentaryText.AnimationTrigger.PenaltySave:
                     return sum;
-                case CommentaryText.AnimationTrigger.PENALTYFOUND_CONCEDED:
+                case CommentaryText.AnimationTrigger.Penalty:
                     return sum;
-                case CommentaryText.AnimationTrigger.PENALTYFOUND_MISSED:
+                case CommentaryText.AnimationTrigger.PenaltyMiss:
                     return sum;
             }
         }
@@ -315,44 +313,44 @@ public static class NetworkedTypeExtensions
          // SceneNavigation to be a LobbyNavigation, or the cast gives null.
          switch (THIS.redirection)
         {
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_ARTICLE:
+            case NewsArticlesResponse.REDIRECTION_TYPE.EXTERNAL_BROWSER:
                 Application.OpenURL(THIS.externalURL);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_SHOP_LEGENDS:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SHOP_LEGENDS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowShop(ShopDialog.Areas.Legends);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_SHOP_COINS:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SHOP_COINS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowShop(ShopDialog.Areas.Coins);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_SHOP_CASH:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SHOP_FUNDS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowShop(ShopDialog.Areas.Cash);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_SHOP_AVATAR:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SHOP_AVATARS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowShop(ShopDialog.Areas.Avatars);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_SHOP_BADGES:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SHOP_BADGES:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowShop(ShopDialog.Areas.Badges);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_SHOP_PACKS:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SHOP_PRIZE_PACKS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowShop(ShopDialog.Areas.Packs);
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_CHALLENGE_MATCH:
+            case NewsArticlesResponse.REDIRECTION_TYPE.CHALLENGE_MATCH_MENU:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowChallengeMatch();
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_MATCH_TEAM:
+            case NewsArticlesResponse.REDIRECTION_TYPE.SQUAD_TACTICS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowSquad();
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_RANKED_MATCH:
+            case NewsArticlesResponse.REDIRECTION_TYPE.RANKED_MATCH_QUEUE:
                 Checkpoint.Navigation("Navigation_RankedMatchEntry", "News");
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).StartRankedMatch();
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_USER_SEARCH:
+            case NewsArticlesResponse.REDIRECTION_TYPE.PLAYER_SEARCH_SCREEN:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowPlayerSearchBasic();
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_USER_PROFILE:
+            case NewsArticlesResponse.REDIRECTION_TYPE.MANAGER_INFO:
                 ManualSingleton<SelectedUserDialog>.Instance.Show();
                 break;
-            case NewsArticlesResponse.REDIRECTION_TYPE.REDIRECT_TO_LEADERBOARDS:
+            case NewsArticlesResponse.REDIRECTION_TYPE.LEADERBOARDS:
                 (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowLeaderboards();
                 break;
         }    

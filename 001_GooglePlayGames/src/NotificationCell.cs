@@ -1,6 +1,5 @@
 using UnityEngine;
 using privivan.gameLobbyLib;
-using GameApi;
 using UnityEngine.UI;
 
 /// <summary>

@@ -28,9 +28,9 @@ public class PenaltyShootoutView : MonoBehaviour {
 
   private bool IsTeamTaking(PenaltyShootoutAction action) {
     if(team == ManualSingleton<MatchGlobals>.Instance.HomeTeam) {
-      if(action.teamTaking == MatchTeam.MatchTeamType.HomeTeam)
+      if(action.teamTaking == MatchSettings.HOME_TEAM)
         return true;
-    } else if(action.teamTaking == MatchTeam.MatchTeamType.AwayTeam) {
+    } else if(action.teamTaking == MatchSettings.AWAY_TEAM) {
       return true;
     }
 

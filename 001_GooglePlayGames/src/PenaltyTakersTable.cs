@@ -1,7 +1,5 @@
-using privivan.MatchSupport.MatchResult;
 using System.Collections.Generic;
 using UnityEngine;
-using Mystery.Looping;
 
 
 public class PenaltyTakersTable : TableViewDataSource<MatchPenaltyTakerCell> {

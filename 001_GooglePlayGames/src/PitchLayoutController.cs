@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 
 public abstract class PitchLayoutController<T> : RebuildableBehaviour where T : PlayerPosition {
@@ -89,7 +89,7 @@ public abstract class PitchLayoutController<T> : RebuildableBehaviour where T : 
   }
 
 
-  protected T AddPlayerPosition(Rect playAreaRect, int rowIndex, int columnIndex, PlayerPosition position, float xAlignment)
+  protected T AddPlayerPosition(Rect playAreaRect, int rowIndex, int columnIndex, privivan.MatchSupport.Tactics.PlayerPosition position, float xAlignment)
   {
     T playerPosition = NextPooledItem();
     // Row 0 always gets index 0. Other rows are numbered column by column, GridHeight - 1 per

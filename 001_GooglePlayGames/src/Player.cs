@@ -1,7 +1,7 @@
 using privivan.gameLobbyLib;
 using privivan.MatchSupport;
-using privivan.MatchSupport.MatchRules;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.MatchRules;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 
 /// <summary>
@@ -68,7 +68,7 @@ public class Player
     /// Grabs the current position of a player. If in a match instance, the position could be slightly different from the remote team.
     /// </summary>
     /// <returns></returns>
-    public PlayerPosition GetCurrentPosition()
+    public Tactics.PlayerPosition GetCurrentPosition()
     {
         // Unlike the getters below, this does not check availability, so the chosen view must be
         // set.
@@ -133,7 +133,7 @@ public class Player
         {
             return UserPlayer.status;
         }
-        return MatchPlayer.PlayerStatus.UNCONNECTED;
+        return MatchPlayer.PlayerStatus.NotInMatchSquad;
     }
 
     /// <summary>
@@ -170,18 +170,18 @@ public class Player
                 return false;
             }
             MatchPlayer.PlayerStatus playerStatus = GetPlayerStatus();
-            if (playerStatus == MatchPlayer.PlayerStatus.INJURED || playerStatus == MatchPlayer.PlayerStatus.AWAY)
+            if (playerStatus == MatchPlayer.PlayerStatus.InjuredOff || playerStatus == MatchPlayer.PlayerStatus.NotInMatchSquad)
             {
                 return false;
             }
-            if (playerStatus == MatchPlayer.PlayerStatus.WAITINGON)
+            if (playerStatus == MatchPlayer.PlayerStatus.UnusedSub)
             {
                 // A player in WAITINGON can play if no countdown exists, or if the countdown
                 // allows substitutions.
                 return !ManualSingleton<MatchTacticsChangeCountdown>.Exists || ManualSingleton<MatchTacticsChangeCountdown>.Instance.AllowSubChanges();
             }
         }
-        else if (UserPlayerAvailable && UserPlayer.banStatus > User.BanType.BAN_NONE)
+        else if (UserPlayerAvailable && UserPlayer.banStatus > 0)
         {
             return false;
         }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using UnityEngine.EventSystems;
 using privivan.MatchSupport;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using System.Collections.Generic;
 using System;
 
@@ -144,7 +144,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
     bool ShowingMatchFilter() {
         // The match filter is used only when match globals exist and the battle has reached
         // PREMATCH or later; otherwise the lobby filter applies.
-        return MatchGlobals.Exists && MatchServerConnection.Instance.BattleStatus >= MatchServerConnection.Battle.PREMATCH;
+        return MatchGlobals.Exists && MatchServerConnection.Instance.BattleStatus >= privivan.gameLobbyLib.BattleSyncNotice.BATTLE_STATUS.PRE_BATTLE;
     }
 
     void RefreshStats() {
@@ -210,7 +210,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
             return;
 
         // Players who are not ACTIVE always show suitability, whatever filter is selected.
-        if (Player.GetPlayerStatus() != MatchPlayer.PlayerStatus.ACTIVE)
+        if (Player.GetPlayerStatus() != MatchPlayer.PlayerStatus.OnPitch)
             filter = MatchFilter.FilterTypes.SuitabilityForPosition;
 
         if (!filterColorOnly) {
@@ -261,9 +261,9 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         // sub changes.
         if (this.Player.MatchPlayerAvailable) {
             switch (this.Player.MatchPlayer.playerStatus) {
-                case MatchPlayer.PlayerStatus.ACTIVE:
+                case MatchPlayer.PlayerStatus.OnPitch:
                     return true;
-                case MatchPlayer.PlayerStatus.SUBBED:
+                case MatchPlayer.PlayerStatus.UnusedSub:
                     return ManualSingleton<MatchTacticsChangeCountdown>.Exists
                            ? ManualSingleton<MatchTacticsChangeCountdown>.Instance.AllowSubChanges()
                            : true;
@@ -434,7 +434,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
 
                 if (DisableDragInPrematch
                     && ManualSingleton<MatchServerConnection>.Instance != null
-                    && MatchServerConnection.Instance.BattleStatus < MatchServerConnection.Battle.PREMATCH) {
+                    && MatchServerConnection.Instance.BattleStatus < privivan.gameLobbyLib.BattleSyncNotice.BATTLE_STATUS.PRE_BATTLE) {
                     isDraggable = false;
                 }
 
@@ -575,9 +575,9 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         }
 
         int count = 0;
-        if (Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SUBBED)
+        if (Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub)
             count++;
-        if (other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SUBBED)
+        if (other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub)
             count++;
         // Two substitutes cannot be swapped with each other.
         if (count > 1)
@@ -585,9 +585,9 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
 
         if (MatchGlobals.Exists) {
             //substitutions cannot be made if the player being subbed has an injury or used a red card
-            if (count == 1 || Player.GetCurrentPosition() == PlayerPosition.Unknown || other.Player.GetCurrentPosition() == PlayerPosition.Unknown) {
-                if ((Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.INJURED)
-                    || (other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.INJURED)) {
+            if (count == 1 || Player.GetCurrentPosition() == Tactics.PlayerPosition.NONE || other.Player.GetCurrentPosition() == Tactics.PlayerPosition.NONE) {
+                if ((Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.InjuredOff)
+                    || (other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.InjuredOff)) {
                     return false;
                 }
                 if (Player.MatchPlayer.playerStats.redCards > 0 || other.Player.MatchPlayer.playerStats.redCards > 0) {
@@ -607,8 +607,8 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         }
 
         // A substitution needs the countdown to allow it; ordinary position swaps skip this check.
-        if (Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SUBBED
-            || other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.SUBBED) {
+        if (Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub
+            || other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub) {
 
             if (MatchTacticsChangeCountdown.Instance != null && !MatchTacticsChangeCountdown.Instance.TryBeginSubstitution()) {
                 return;
@@ -688,17 +688,17 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         if (MatchGlobals.Exists) {
             // In a match, the substitute becomes ACTIVE and an ACTIVE partner becomes SUBBED_IN;
             // other statuses are left alone. When neither is SUBBED, status does not change.
-            if (b.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.SUBBED) {
-                if (a.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.ACTIVE) {
-                    a.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.SUBBED_IN;
+            if (b.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.UnusedSub) {
+                if (a.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.OnPitch) {
+                    a.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.SubbedOff;
                 }
-                b.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.ACTIVE;
+                b.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.OnPitch;
             }
-            else if (a.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.SUBBED) {
-                if (b.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.ACTIVE) {
-                    b.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.SUBBED_IN;
+            else if (a.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.UnusedSub) {
+                if (b.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.OnPitch) {
+                    b.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.SubbedOff;
                 }
-                a.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.ACTIVE;
+                a.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.OnPitch;
             }
         }
         else {

@@ -24,7 +24,7 @@ public class PlayerGrade {
         /// the last threshold or when the grade drops below zero.
         /// </summary>
         public MatchFilterValue.FilterGrade GetGrade(float v) {
-            MatchFilterValue.FilterGrade grade = MatchFilterValue.FilterGrade.E;
+            MatchFilterValue.FilterGrade grade = MatchFilterValue.FilterGrade.Poor;
 
             // The direction comes from comparing the first and last thresholds; equal ends, as in
             // all -2s, count as ascending.
@@ -55,48 +55,48 @@ public class PlayerGrade {
     static Lookup<MatchFilter.FilterTypes, GradeCollection> GradeCollections = new Lookup<MatchFilter.FilterTypes, GradeCollection>(key => {
         switch (key) {
             case MatchFilter.FilterTypes.Rating:
-                return new GradeCollection(6f, 1f, MatchFilterValue.FilterGrade.C, new float[] {
+                return new GradeCollection(6f, 1f, MatchFilterValue.FilterGrade.Avearge, new float[] {
                     4f, 5f, 6f, 8f
                 });
             case MatchFilter.FilterTypes.Goals:
                 // The three zeros mean 0 goals stays at E, and any value up to 2 passes all three
                 // zeros, three steps below E.
-                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.E, new float[] {
+                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.Poor, new float[] {
                     0f, 0f, 0f, 2f
                 });
             case MatchFilter.FilterTypes.ShotsOnTarget:
             case MatchFilter.FilterTypes.ShotsOfftarget:
             case MatchFilter.FilterTypes.Shots:
-                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.E, new float[] {
+                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.Poor, new float[] {
                     0f, 1f, 2f, 3f
                 });
             case MatchFilter.FilterTypes.Assists:
-                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.E, new float[] {
+                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.Poor, new float[] {
                     0f, 0f, 0f, 2f
                 });
             case MatchFilter.FilterTypes.Fouls:
             case MatchFilter.FilterTypes.Offside:
-                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.E, new float[] {
+                return new GradeCollection(0f, 1f, MatchFilterValue.FilterGrade.Poor, new float[] {
                     3f, 2f, 1f, 0f
                 });
             case MatchFilter.FilterTypes.PassComplete:
-                return new GradeCollection(.5f, 100f, MatchFilterValue.FilterGrade.C, new float[] {
+                return new GradeCollection(.5f, 100f, MatchFilterValue.FilterGrade.Avearge, new float[] {
                     .2499f, .399f, .6f, .75f
                 });
             case MatchFilter.FilterTypes.TackleComplete:
-                return new GradeCollection(.5f, 100f, MatchFilterValue.FilterGrade.C, new float[] {
+                return new GradeCollection(.5f, 100f, MatchFilterValue.FilterGrade.Avearge, new float[] {
                     .2499f, .399f, .6f, .75f
                 });
             case MatchFilter.FilterTypes.SuitabilityForPosition:
-                return new GradeCollection(-1f, 0f, MatchFilterValue.FilterGrade.A, new float[] {
+                return new GradeCollection(-1f, 0f, MatchFilterValue.FilterGrade.Great, new float[] {
                     -2f, -2f, -2f, -2f
                 });
             case MatchFilter.FilterTypes.TeamQuality:
-                return new GradeCollection(.5f, 1f, MatchFilterValue.FilterGrade.A, new float[] {
+                return new GradeCollection(.5f, 1f, MatchFilterValue.FilterGrade.Great, new float[] {
                     .2499f, .399f, .6f, .75f
                 });
             case MatchFilter.FilterTypes.Possession:
-                return new GradeCollection(.5f, 100f, MatchFilterValue.FilterGrade.A, new float[] {
+                return new GradeCollection(.5f, 100f, MatchFilterValue.FilterGrade.Great, new float[] {
                     .2499f, .399f, .6f, .75f
                 });
         }
@@ -135,7 +135,7 @@ public class PlayerGrade {
         if (collection == null)
             return GetValueColor();
 
-        var grade = MatchFilterValue.FilterGrade.A;
+        var grade = MatchFilterValue.FilterGrade.Great;
 
         // A NaN value is not graded and keeps grade A.
         var f = GetValueFloat();

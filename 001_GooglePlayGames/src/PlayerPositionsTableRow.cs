@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Tacticsoft;
-using privivan.MatchSupport.Tactics;
-using privivan.MatchSupport.Simulator;
+using static privivan.MatchSupport.Tactics;
 
 public class PlayerPositionsTableRow : MonoBehaviour {
     public UIText UIName;

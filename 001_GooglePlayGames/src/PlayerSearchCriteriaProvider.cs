@@ -61,14 +61,13 @@ public class PlayerSearchCriteriaProvider : MonoBehaviour
     {
         switch (field)
         {
-            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.NAME:
+            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FULL_NAME:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_FORMATION:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_MOTTO:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_STADIUM:
-            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_CLUB:
+            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.CLUB_NAME:
                 return PlayerSearchTextCriteria;
 
-            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PLAYERPOSITION1:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.POSITION:
                 return PlayerSearchPositionCriteria;
 

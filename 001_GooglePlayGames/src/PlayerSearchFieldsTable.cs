@@ -56,15 +56,15 @@ public class PlayerSearchFieldsTable : TableViewDataSource<TableViewCell> {
     /// </summary>
     private IEnumerable GetSearchableFeildTypes()
     {
-        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.agetype;
-        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.value;
-        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.firstName;
-        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.preferredPosition;
-        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.quality;
+        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.AGE;
+        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PLAYERVALUE;
+        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FIRSTNAME;
+        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.POSITION;
+        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.QUALITY;
         yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.mostCommonRole;
         yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.rating;
         yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.overall;
-        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.nationality;
+        yield return PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.NATIONALITY;
     }
 
     /// <summary>

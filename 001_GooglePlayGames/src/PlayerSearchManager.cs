@@ -113,7 +113,7 @@ public class PlayerSearchManager : AutoSingleton<PlayerSearchManager>
     private void Start()
     {
         ManualSingleton<SelectedGlobals>.Instance.OnPlayerSelected += OnPlayerSelected;
-        SelectField(PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.firstName);
+        SelectField(PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FIRSTNAME);
     }
 
     /// <summary>
@@ -204,11 +204,11 @@ public class PlayerSearchManager : AutoSingleton<PlayerSearchManager>
     {
         switch (field)
         {
-            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.agetype:
+            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.AGE:
                 criteria.Value0 = "18";
                 criteria.Value1 = "35";
                 break;
-            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.value:
+            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PLAYERVALUE:
                 criteria.Value0 = "0";
                 criteria.Value1 = "100";
                 break;
@@ -322,33 +322,33 @@ public class PlayerSearchManager : AutoSingleton<PlayerSearchManager>
     public Coroutine RequestSortBy(PlayersTableFilter.FilterTypes tableFilter, bool reversed)
     {
         // Any table column not listed below sorts by first name.
-        PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.firstName;
+        PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FIRSTNAME;
 
         switch (tableFilter)
         {
             case PlayersTableFilter.FilterTypes.Age:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.agetype;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.AGE;
                 break;
             case PlayersTableFilter.FilterTypes.Name:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.firstName;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FIRSTNAME;
                 break;
             case PlayersTableFilter.FilterTypes.Nationality:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.NationalityId;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.NATIONALITY;
                 break;
             case PlayersTableFilter.FilterTypes.Position:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.preferredPosition;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.POSITION;
                 break;
             case PlayersTableFilter.FilterTypes.Quality:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.quality;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.QUALITY;
                 break;
             case PlayersTableFilter.FilterTypes.Role:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.preferredPosition;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.POSITION;
                 break;
             case PlayersTableFilter.FilterTypes.Value:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.value;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PLAYERVALUE;
                 break;
             case PlayersTableFilter.FilterTypes.Rating:
-                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.quality;
+                field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.QUALITY;
                 break;
             default:
                 break;
@@ -416,7 +416,7 @@ public class PlayerSearchManager : AutoSingleton<PlayerSearchManager>
 
     private bool ShouldSecondarySortByValue()
     {
-        if (sortBy == PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.firstName)
+        if (sortBy == PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FIRSTNAME)
         {
             return false;
         }

@@ -107,7 +107,7 @@ public class PlayerSearchNumericalCriteria : PlayerSearchCriteria
     {
         switch (field)
         {
-            case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.TRAINING_PACE:
+            case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PACE:
                 MinValue = 0;
                 MaxValue = 100;
                 break;

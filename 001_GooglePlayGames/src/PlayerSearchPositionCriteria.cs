@@ -1,5 +1,5 @@
 using privivan.gameLobbyLib;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,7 +24,7 @@ public class PlayerSearchPositionCriteria : PlayerSearchCriteria
         {
             // The getter returns the enum name, but the setter parses an integer. A name written
             // back fails to parse and resets the index to 0.
-            return ((PlayerPosition)selectedIndex).ToString();
+            return ((privivan.MatchSupport.Tactics.PlayerPosition)selectedIndex).ToString();
         }
         set
         {
@@ -92,6 +92,6 @@ public class PlayerSearchPositionCriteria : PlayerSearchCriteria
 
     private void RefreshSelectedText()
     {
-        UISelectedPositionText.text = SquadPlayerPositionCell.GetText((PlayerPosition)selectedIndex);
+        UISelectedPositionText.text = SquadPlayerPositionCell.GetText((privivan.MatchSupport.Tactics.PlayerPosition)selectedIndex);
     }
 }

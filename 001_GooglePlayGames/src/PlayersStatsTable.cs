@@ -3,10 +3,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Tacticsoft;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using System.Linq;
 using System.Collections.Generic;
-using privivan.MatchSupport.Simulator;
 
 public class PlayersStatsTable : PlayersTable {
     private bool RowPrefabInitialized = false;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Tacticsoft;
 using UnityEngine;
-using UnityEngine.Assertions;
-using privivan.MatchSupport.Tactics;
-using privivan.MatchSupport.Simulator;
+using static privivan.MatchSupport.Tactics;
 
 public class PlayersTable : TableViewDataSource<PlayersTableRow> {
     public PlayersTableRow RowPrefab;

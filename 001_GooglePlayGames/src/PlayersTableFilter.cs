@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System;
-using privivan.MatchSupport.Simulator;
 
 [RequireComponent(typeof(Button))]
 public class PlayersTableFilter : SelectableBehaviour<PlayersTableFilter> {

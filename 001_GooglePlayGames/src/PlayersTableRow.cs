@@ -1,7 +1,7 @@
 using UnityEngine;
 using Tacticsoft;
 using UnityEngine.UI;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 
 public class PlayersTableRow : TableViewCell {
     public ImageStyle SelectedImageStyle;

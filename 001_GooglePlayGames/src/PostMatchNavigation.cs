@@ -73,7 +73,7 @@ public class PostMatchNavigation : SceneNavigation
             HideAll();
         }
 
-        bool rankedVisible = MatchMaking.Instance.SelectedMatchType == MatchRules.MatchType.Ranked;
+        bool rankedVisible = MatchMaking.Instance.SelectedMatchType == MatchRules.MatchType.BattleMode;
         this.rankedVisible.SetActive(rankedVisible);
         this.rankedNotVisible.SetActive(!rankedVisible);
     }
@@ -148,9 +148,9 @@ public class PostMatchNavigation : SceneNavigation
         // Challenge match types skip rewards and return straight to the lobby.
         switch (MatchMaking.Instance.SelectedMatchType)
         {
-            case MatchRules.MatchType.Challenge:
-            case MatchRules.MatchType.DailyChallenge:
-            case MatchRules.MatchType.SingleGameChallenge:
+            case MatchRules.MatchType.SoloLadderMode:
+            case MatchRules.MatchType.SoloMonthlyChallengeMode:
+            case MatchRules.MatchType.PracticeMode:
                 MatchFunctions.DoLoadLobby();
                 break;
 
@@ -184,17 +184,17 @@ public class PostMatchNavigation : SceneNavigation
     {
         switch (MatchMaking.Instance.SelectedMatchType)
         {
-            case MatchRules.MatchType.Challenge:
-            case MatchRules.MatchType.DailyChallenge:
-            case MatchRules.MatchType.SingleGameChallenge:
+            case MatchRules.MatchType.SoloLadderMode:
+            case MatchRules.MatchType.SoloMonthlyChallengeMode:
+            case MatchRules.MatchType.PracticeMode:
                 GameNavigation.Instance.LoadLobby();
                 break;
 
-            case MatchRules.MatchType.Friendly:
+            case MatchRules.MatchType.FriendMode:
                 HUDService.Instance.SendChallenge(RemoteTeamLoader.Instance.LocalTeam.User);
                 break;
 
-            case MatchRules.MatchType.Cup:
+            case MatchRules.MatchType.TournamentMode:
             default:
                 MatchMaking.Instance.TryEnterQueue();
                 break;

@@ -1,5 +1,5 @@
 using privivan.MatchSupport;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using System.Collections;
 using UnityEngine;
 
@@ -69,36 +69,36 @@ public class PostMatchRewardPlayersTable : PooledList<PostMatchRewardPlayer> {
       // twice.
       if(!analyticsDone) {
         // Positions not listed below are reported as goalkeeper.
-        PlayerDepth depth = PlayerDepth.GOALKEEPER;
+        PlayerDepth depth = PlayerDepth.GK;
 
         switch(p.GetCurrentPosition()) {
-          case PlayerPosition.GK:
-            depth = PlayerDepth.GOALKEEPER;
+          case Tactics.PlayerPosition.GK:
+            depth = PlayerDepth.GK;
             break;
-          case PlayerPosition.CDF:
-          case PlayerPosition.CF:
-          case PlayerPosition.CDM:
-            depth = PlayerDepth.DEFENSIVE_MIDFIELD;
+          case Tactics.PlayerPosition.DML:
+          case Tactics.PlayerPosition.DMR:
+          case Tactics.PlayerPosition.DMC:
+            depth = PlayerDepth.DM;
             break;
-          case PlayerPosition.LB:
-          case PlayerPosition.RB:
-          case PlayerPosition.CB:
-            depth = PlayerDepth.DEFENDER;
+          case Tactics.PlayerPosition.DL:
+          case Tactics.PlayerPosition.DR:
+          case Tactics.PlayerPosition.DC:
+            depth = PlayerDepth.DEF;
             break;
-          case PlayerPosition.LW:
-          case PlayerPosition.RW:
-          case PlayerPosition.AMF:
-            depth = PlayerDepth.WIDE_MIDFIELD;
+          case Tactics.PlayerPosition.AML:
+          case Tactics.PlayerPosition.AMR:
+          case Tactics.PlayerPosition.AMC:
+            depth = PlayerDepth.WIDEMID;
             break;
-          case PlayerPosition.LM:
-          case PlayerPosition.RM:
-          case PlayerPosition.CM:
-            depth = PlayerDepth.MIDFIELD;
+          case Tactics.PlayerPosition.ML:
+          case Tactics.PlayerPosition.MR:
+          case Tactics.PlayerPosition.MC:
+            depth = PlayerDepth.MID;
             break;
-          case PlayerPosition.LF:
-          case PlayerPosition.RF:
-          case PlayerPosition.ST:
-            depth = PlayerDepth.STRIKER;
+          case Tactics.PlayerPosition.FL:
+          case Tactics.PlayerPosition.FR:
+          case Tactics.PlayerPosition.FC:
+            depth = PlayerDepth.F;
             break;
         }
 

@@ -1,4 +1,4 @@
-using privivan.MatchSupport.MatchRules;
+using static privivan.MatchSupport.MatchRules;
 using Opencoding.CommandHandlerSystem;
 using UnityEngine;
 
@@ -59,7 +59,7 @@ public class PreMatchNavigation : SceneNavigation
 	void FindMatch()
 	{
 		ManualSingleton<LocalTeamLoader>.Instance.OnBasePlayersUpdated -= FindMatch;
-		AutoSingleton<MatchMaking>.Instance.TryEnterQueue(MatchType.Public);
+		AutoSingleton<MatchMaking>.Instance.TryEnterQueue(MatchType.BattleMode);
 	}
 
 	void OnMatchesAvailable()
@@ -158,7 +158,7 @@ public class PreMatchNavigation : SceneNavigation
 
 			if (!AutoSingleton<MatchMaking>.Instance.IsMatching)
 			{
-				AutoSingleton<MatchMaking>.Instance.TryEnterQueue(MatchType.Public);
+				AutoSingleton<MatchMaking>.Instance.TryEnterQueue(MatchType.BattleMode);
 			}
 			else
 			{
@@ -170,8 +170,8 @@ public class PreMatchNavigation : SceneNavigation
 	bool ShouldShowMatchMaking()
 	{
 		return AutoSingleton<MatchMaking>.Exists &&
-			(AutoSingleton<MatchMaking>.Instance.SelectedMatchType == MatchType.Public ||
-			AutoSingleton<MatchMaking>.Instance.SelectedMatchType == MatchType.Ranked);
+			(AutoSingleton<MatchMaking>.Instance.SelectedMatchType == MatchType.BattleMode ||
+			AutoSingleton<MatchMaking>.Instance.SelectedMatchType == MatchType.UnrankedMode);
 	}
 
 	void RefreshTitle()
@@ -182,10 +182,10 @@ public class PreMatchNavigation : SceneNavigation
 		{
 			switch (AutoSingleton<MatchMaking>.Instance.SelectedMatchType)
 			{
-				case MatchType.Public:
+				case MatchType.BattleMode:
 					title = Language.Get("TITLE_BATTLE_MODE");
 					break;
-				case MatchType.Ranked:
+				case MatchType.UnrankedMode:
 					title = Language.Get("TITLE_UNRANKED_MODE");
 					break;
 			}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using privivan.MatchSupport;
-using privivan.MatchSupport.MatchRules;
+using static privivan.MatchSupport.MatchRules;
 using privivan.gameLobbyLib;
 
 /// <summary>
@@ -65,7 +65,7 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
         CurrentWagerCurrency.gameObject.SetActive(false);
 
 		// If match setup has not begun, the status is fetched once the OnSetupBegan event fires.
-		if (MatchGlobals.Instance.SetupState != MatchGlobals.SendMatchType.Closed)
+		if (MatchGlobals.Instance.SetupState != MatchGlobals.SetupStates.NotStarted)
 		{
 			RefreshWagerStatus();
 		}
@@ -96,7 +96,7 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
         // This is set before SetWagerStatus, so the ACCEPTED label shows the accepted value.
         commitedWager = currentWager.proposedWagerValue;
 
-        SetWagerStatus(BattleSyncNotice.WAGER_STATUS.ACCEPTED);
+        SetWagerStatus(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED);
 
 		PreMatchWagerRequestDialog.Instance.Hide();
 		WebRequestHandler.Instance.BeginRequest(MatchGlobals.Instance.GetAcceptWagerURL(), null, null, RequestURLFailure);
@@ -106,13 +106,13 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
         // The rejected value is remembered, so the next status poll can tell a repeat of the same
         // proposal from a new one.
         rejectedWager = currentWager.proposedWagerValue;
-		SetWagerStatus(BattleSyncNotice.WAGER_STATUS.REJECTED);
+		SetWagerStatus(BattleSyncNotice.WAGER_STATUS.WAGER_REJECTED);
 		WebRequestHandler.Instance.BeginRequest(MatchGlobals.Instance.GetRejectWagerURL(), null, null, RequestURLFailure);
     }
 
 	public void SendWagerRequest() {
         commitedWager = PreMatchWagerRequestDialog.Instance.WagerAmount;
-		SetWagerStatus(BattleSyncNotice.WAGER_STATUS.WAITING_FOR_RESPONSE);
+		SetWagerStatus(BattleSyncNotice.WAGER_STATUS.WAGER_AWAITING_RESPONSE);
 
 		PreMatchWagerRequestDialog.Instance.Hide();
 		WebRequestHandler.Instance.BeginRequest(MatchGlobals.Instance.GetPlaceWagerURL(commitedWager), null, null, RequestURLFailure);
@@ -133,7 +133,7 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
 	private void RefreshWagerStatus() {
 		switch (MatchMaking.Instance.SelectedMatchType)
         {
-            case MatchRules.MatchType.SINGLE_PLAYER_TRAINING:
+            case MatchRules.MatchType.Training:
             case MatchRules.MatchType.SINGLE_PLAYER_DRIVE:
             case MatchRules.MatchType.SINGLE_PLAYER_STARTUP_SCENARIO:
                 CurrentWagerCurrency.gameObject.SetActive(false);
@@ -153,7 +153,7 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
         // a repeat of the rejected value moves to APPROVED.
         switch (currentStatus)
         {
-            case BattleSyncNotice.WAGER_STATUS.PROPOSED:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_RESPONSE_REQUIRED:
                 if (currentWager.proposedWagerValue != rejectedWager) {
                     if (currentWager.proposedWagerValue > commitedWager) {
                         PreMatchWagerResponseDialog.Instance.Show(RemoteTeamLoader.Instance.Team.User.userName,
@@ -184,24 +184,24 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
                 PlaceWagerButton.interactable = true;
       			PlaceWagerStyler.Select(StyleProvider);
                 break;
-            case BattleSyncNotice.WAGER_STATUS.ACCEPTED:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED:
                 RefreshWagerStatus();
                 PlaceWagerButton.interactable = true;
       			PlaceWagerStyler.Select(StyleProvider);
                 break;
-            case BattleSyncNotice.WAGER_STATUS.REJECTED:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_REJECTED:
                 // Falls back to the last confirmed value, so MinWager is based on what both sides
                 // agreed.
                 commitedWager = currentWager.confirmedWagerValue;
                 PlaceWagerButton.interactable = true;
       			PlaceWagerStyler.Select(StyleProvider);
                 break;
-			case BattleSyncNotice.WAGER_STATUS.PROPOSED:
+			case BattleSyncNotice.WAGER_STATUS.WAGER_RESPONSE_REQUIRED:
                 RefreshWagerStatus();
                 PlaceWagerButton.interactable = false;
       			PlaceWagerStyler.Deselect(StyleProvider);
                 break;
-            case BattleSyncNotice.WAGER_STATUS.WAITING_FOR_RESPONSE:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_AWAITING_RESPONSE:
                 PlaceWagerButton.interactable = false;
       			PlaceWagerStyler.Deselect(StyleProvider);
                 break;
@@ -211,10 +211,10 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
         // amount and the currency icon.
         switch (status)
         {
-            case BattleSyncNotice.WAGER_STATUS.PROPOSED:
-            case BattleSyncNotice.WAGER_STATUS.WAITING_FOR_RESPONSE:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_RESPONSE_REQUIRED:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_AWAITING_RESPONSE:
                 break;
-            case BattleSyncNotice.WAGER_STATUS.ACCEPTED:
+            case BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED:
                 UICurrentWagerDisplay.text = Language.GetEnum(status) + " " + commitedWager.ToString();
                 CurrentWagerCurrency.gameObject.SetActive(true);
                 break;

@@ -44,7 +44,7 @@ public class PrizePackResultItem : MonoBehaviour {
 
 		Title.text = set.title;
 		// Grades up to bronze show no grade text.
-		Description.text = set.prizeGrade <= PrizeGrade.BRONZE ? string.Empty : set.prizeGrade.ToString();
+		Description.text = set.prizeGrade <= PrizeGrade.BASIC ? string.Empty : set.prizeGrade.ToString();
 
 		Icon.gameObject.SetActive(false);
 		PlayerCard.gameObject.SetActive(false);
@@ -52,7 +52,7 @@ public class PrizePackResultItem : MonoBehaviour {
 		Avatar.gameObject.SetActive(false);
 
 		// Player prizes hide Contents and use the player card instead.
-		Contents.gameObject.SetActive(set.prizeCategory != PrizeCategory.PLAYER);
+		Contents.gameObject.SetActive(set.prizeCategory != PrizeCategory.PLAYERS);
 
 		cardFront.sprite = PackBackDefinitions.GetPack(quality).cardFront;
 		// Glow colour comes from the prize grade, so cardGradeColors needs an entry per grade.
@@ -76,7 +76,7 @@ public class PrizePackResultItem : MonoBehaviour {
 				Avatar.SetImage(avatarDef.Foreground, false);
 				Avatar.SetColors(ManualSingleton<GameGlobals>.Instance.LocalUser, avatarDef, null, 1);
 				break;
-			case PrizeCategory.PLAYER:
+			case PrizeCategory.PLAYERS:
 				PlayerCard.gameObject.SetActive(true);
 				int playerID = 0;
 
@@ -105,9 +105,9 @@ public class PrizePackResultItem : MonoBehaviour {
 
 				playerAnimator.Play("PlayerCardStart");
 				break;
-			case PrizeCategory.GAME_CURRENCY:
-			case PrizeCategory.WALLET:
-			case PrizeCategory.BOOSTER:
+			case PrizeCategory.COINS:
+			case PrizeCategory.FUNDS:
+			case PrizeCategory.TRAINING_POINT_BOOSTS:
 				// Gives a path such as "PrizeCategories/BOOSTER" from the enum name.
 				icon = GetIconFromCategory(set.prizeCategory);
 				break;
@@ -175,7 +175,7 @@ public class PrizePackResultItem : MonoBehaviour {
 			float glow = value;
 			// Above bronze, glow stops at 0.5 and stays at full. Bronze and below rise and fade
 			// back out.
-			if (glow > 0.5f && set.prizeGrade > PrizeGrade.BRONZE)
+			if (glow > 0.5f && set.prizeGrade > PrizeGrade.BASIC)
 			{
 				glow = 0.5f;
 			}

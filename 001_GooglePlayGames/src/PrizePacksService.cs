@@ -3,7 +3,6 @@ using UnityEngine;
 using privivan.gameLobbyLib;
 using UnityEngine.Networking;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 public class PrizePacksService : ManualSingleton<PrizePacksService>
 {

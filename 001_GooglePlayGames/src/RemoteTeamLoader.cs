@@ -1,4 +1,3 @@
-using privivan.MatchSupport.Simulator;
 
 public class RemoteTeamLoader : TeamLoader<RemoteTeamLoader>{
 

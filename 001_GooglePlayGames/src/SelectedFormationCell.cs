@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Tacticsoft;
-using privivan.MatchSupport.Tactics;
-using privivan.MatchSupport.Simulator;
+using static privivan.MatchSupport.Tactics;
 
 public class SelectedFormationCell : TogglableBehaviour<SelectedFormationCell> {
 	public UIText UIFormationNameText;

@@ -1,9 +1,8 @@
 using UnityEngine;
 using privivan.MatchSupport;
-using privivan.MatchSupport.MatchPlayer;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.MatchPlayer;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine.UI;
-using privivan.UnityGeneral;
 
 /// <summary>
 /// Header button that toggles between the pitch view and a formation list, and opens a substitutes
@@ -194,10 +193,10 @@ public class SelectedFormationDropdown : MonoBehaviour
     {
         if (ManualSingleton<MatchGlobals>.Instance != null)
         {
-            BattleStatus battleStatus = ManualSingleton<MatchServerConnection>.Instance.BattleStatus;
+            privivan.gameLobbyLib.BattleSyncNotice.BATTLE_STATUS battleStatus = ManualSingleton<MatchServerConnection>.Instance.BattleStatus;
             // During a match, substitutes cannot be opened from a position tap until the
             // simulation has completed.
-            bool tacticsLocked = battleStatus < BattleStatus.MatchSimulationComplete;
+            bool tacticsLocked = battleStatus < privivan.gameLobbyLib.BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY;
             if (tacticsLocked)
             {
                 return;
@@ -228,7 +227,7 @@ public class SelectedFormationDropdown : MonoBehaviour
             // We dont save, but we should indicate that a change has been made
             if (outPlayer != null)
             {
-                outPlayer.MatchPlayer.playerStatus = PlayerStatus.Substitute;
+                outPlayer.MatchPlayer.playerStatus = PlayerStatus.UnusedSub;
             }
         }
         else
@@ -237,14 +236,14 @@ public class SelectedFormationDropdown : MonoBehaviour
             // We dont save, but we should indicate that a change has been made
             if (outPlayer != null)
             {
-                outPlayer.UserPlayer.status = PlayerStatus.Unselected;
+                outPlayer.UserPlayer.status = PlayerStatus.NotInMatchSquad;
             }
         }
 
         // We just just add the player if it isn't already selected, otherwise we swap otherwise we're going to generate
         // a not so nice experience
         bool alreadySelected = false;
-        if (previousInPlayerStatus == PlayerStatus.Selected)
+        if (previousInPlayerStatus == PlayerStatus.OnPitch)
         {
             foreach (PlayerCard card in TeamPlayArea.GetUsedObjects())
             {

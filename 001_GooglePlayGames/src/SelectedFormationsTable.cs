@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using privivan.MatchSupport.Tactics;
-using privivan.MatchSupport.MatchPlayer;
+using static privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.MatchPlayer;
 using Tacticsoft;
 using UnityEngine.UI;
 

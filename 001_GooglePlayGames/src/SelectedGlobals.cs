@@ -1,9 +1,9 @@
 using System;
 using privivan.MatchSupport;
 using UnityEngine;
-using privivan.MatchSupport.MatchPlayer;
+using static privivan.MatchSupport.MatchPlayer;
 using UnityEngine.UI;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 
 /// <summary>
 /// Shared lobby selection state (position, player, filter, sort) plus colour and quality-sprite
@@ -290,10 +290,10 @@ public class SelectedGlobals : TeamLoader<SelectedGlobals>
 		}
 	}
     
-    public Color GetPositionColor(PlayerPosition playerPosition)
+    public Color GetPositionColor(Tactics.PlayerPosition playerPosition)
     {
         // Negative or unmapped positions fall back to grey.
-        if ((playerPosition < 0) || (playerPosition >= (PlayerPosition)PositionColors.Length))
+        if ((playerPosition < 0) || (playerPosition >= (Tactics.PlayerPosition)PositionColors.Length))
         {
             return Color.grey;
         }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine.UI;
 
 /// <summary>
@@ -48,7 +48,7 @@ public class SelectedPlayerAttributesAccordion : PooledList<UIAccordionElement>
         DiscardAll();
         
         // Goalkeepers get the Goalkeeping section instead of Attacking and Defending.
-        if (player.BasePlayer.position.Contains(PlayerPosition.GolkeeperCenter))
+        if (player.BasePlayer.position.Contains(privivan.MatchSupport.Tactics.PlayerPosition.GK))
         {
             AddSection(SelectedPlayerAttributesTable.Sections.Goalkeeping);
         }

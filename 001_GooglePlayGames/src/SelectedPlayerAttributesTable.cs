@@ -1,5 +1,5 @@
 using UnityEngine;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine.UI;
 
 /// <summary>

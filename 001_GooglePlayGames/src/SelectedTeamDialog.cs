@@ -1,5 +1,4 @@
-using privivan.UI.Elements;
-using System.Collections.Generic; using privivan.UI.Elements.Base;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using privivan.MatchSupport;
 using privivan.gameLobbyLib;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 
 
 public static class ServerInfo
@@ -160,13 +160,13 @@ public static class ServerInfo
         string depthString = "MID";
         switch (depth)
         {
-            case PlayerDepth.GOALKEEPER:
+            case PlayerDepth.GK:
                 depthString = "GK";
                 break;
-            case PlayerDepth.DEFENDER:
+            case PlayerDepth.DEF:
                 depthString = "DEF";
                 break;
-            case PlayerDepth.ATTACKER:
+            case PlayerDepth.F:
                 depthString = "ATT";
                 break;
         }
@@ -366,6 +366,16 @@ public static class ServerInfo
     {
         return GetURL("client/users/leaderBoard?userID=", userID.ToString(), "&selectionChoice=",
             choice.ToString(), "&startPosition=", resultPosition.ToString(), "&resultSize=", numPerPage.ToString());
+    }
+
+    public static string GetLeagueURL(int userTeamID)
+    {
+        return GetURL("client/league/getLeague?userTeamID=", userTeamID.ToString());
+    }
+
+    public static string GetLeagueTeamsURL(long leagueID)
+    {
+        return GetURL("client/league/getLeagueTeams?leagueID=", leagueID.ToString());
     }
 
     public static string GetFriendInviteURL(int userID, int friendUserID)

@@ -5,11 +5,9 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using privivan.gameLobbyLib;
-using privivan.Store;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using Opencoding.Console;
 using System;
-using Store;
 
 /// <summary>
 /// Team-creation draft screen: lays reward cards out in rows by pitch depth, animates their flips
@@ -77,7 +75,7 @@ public class SplashDraft : MonoBehaviour
     /// </summary>
     public Sprite GetPlayerTypeIcon(DraftedBasePlayer.DraftPlayerType playerType)
     {
-        if (playerType == DraftedBasePlayer.DraftPlayerType.Normal)
+        if (playerType == DraftedBasePlayer.DraftPlayerType.None)
             return null;
         return playerTypes[(int)playerType - 1];
     }
@@ -151,7 +149,7 @@ public class SplashDraft : MonoBehaviour
         SplashSummaryQuestion.OnChange += RefreshCards;
         // Before the account stage Start may not have run yet, so RefreshCards returns early until
         // rowByDepth is filled.
-        if (ManualSingleton<LocalTeamLoader>.Instance.Team.GetRegistrationStage() < RegistrationStages.Account)
+        if (ManualSingleton<LocalTeamLoader>.Instance.Team.GetRegistrationStage() < RegistrationStages.UserCreated)
         {
             RefreshCards();
         }    
@@ -182,8 +180,8 @@ public class SplashDraft : MonoBehaviour
             var depth = tactics.positionDetails[(int)player.position[i]].depth;
             // Wing and StrikerDefender positions are folded into Mid, matching the depths the
             // server assigns to drafted players.
-            if (depth == PlayerDepth.Wing || depth == PlayerDepth.StrikerDefender)
-                depth = PlayerDepth.Mid;
+            if (depth == PlayerDepth.WIDEMID || depth == PlayerDepth.StrikerDefender)
+                depth = PlayerDepth.MID;
             if (depth == draftedPlayer.playerDepth)
             {
                 card.PlayerPositionIcon.UIValueText.text = SquadPlayerPositionCell.GetText(player.position[i]);
@@ -219,7 +217,7 @@ public class SplashDraft : MonoBehaviour
 
         // Once the account exists the squad is known, so players are laid onto the freshly cleared
         // cards.
-        if (ManualSingleton<LocalTeamLoader>.Instance.Team.GetRegistrationStage() >= RegistrationStages.Account)
+        if (ManualSingleton<LocalTeamLoader>.Instance.Team.GetRegistrationStage() >= RegistrationStages.UserCreated)
         {
             ShowPlayers();
         }
@@ -276,7 +274,7 @@ public class SplashDraft : MonoBehaviour
         for (int i = 0; i < players.Count; i++)
         {
             var player = players[i];
-            DraftedBasePlayer.DraftPlayerType playerType = DraftedBasePlayer.DraftPlayerType.Normal;
+            DraftedBasePlayer.DraftPlayerType playerType = DraftedBasePlayer.DraftPlayerType.None;
             var depth = tactics.positionDetails[(int)player.BasePlayer.position[0]].depth;
 
             DraftedBasePlayer draftedPlayer;
@@ -525,7 +523,7 @@ public class SplashDraft : MonoBehaviour
         redraftCard.Card.playerType = newPlayer.draftPlayerType;
         // This is read before the stage is raised, so the redraft step is skipped only if it had
         // not already been done.
-        needSkipToRedraft = ManualSingleton<LocalTeamLoader>.Instance.Team.GetRegistrationStage() < RegistrationStages.RedraftDone;
+        needSkipToRedraft = ManualSingleton<LocalTeamLoader>.Instance.Team.GetRegistrationStage() < RegistrationStages.ReDrafted;
         // The same continuation runs on success and on failure, so the team is refreshed either
         // way.
         ManualSingleton<LocalTeamLoader>.Instance.Team.SetRegistrationStage(RegistrationStages.ReDrafted, OnNewKeyPlayerSuccess2, OnNewKeyPlayerSuccess2);

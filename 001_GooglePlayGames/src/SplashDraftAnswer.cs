@@ -1,5 +1,5 @@
 using privivan.gameLobbyLib;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -23,7 +23,7 @@ public class SplashDraftCard : MonoBehaviour
 
     public int BaseBasePlayerId { get { return basePlayerID; } }
     public Player Player { get { return player; } }
-    public DraftedBasePlayer.DraftPlayerType PlayerType { get { return (card == null) ? DraftedBasePlayer.DraftPlayerType.Normal : card.playerType; } }
+    public DraftedBasePlayer.DraftPlayerType PlayerType { get { return (card == null) ? DraftedBasePlayer.DraftPlayerType.None : card.playerType; } }
     public SplashDraftAnswer.Card Card { get { return card; } }
     public float Side { get { return targetSide; } }
     public SplashDraftPlayer.QualityDesc Quality { get { return card.quality; } }

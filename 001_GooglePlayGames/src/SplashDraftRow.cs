@@ -1,6 +1,6 @@
 using UnityEngine;
 using Opencoding.Console;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using privivan.gameLobbyLib;
 
 public class SplashDraftRow : MonoBehaviour
@@ -29,7 +29,7 @@ public class SplashDraftRow : MonoBehaviour
     /// first empty card, or the first card with no player whose reward type matches, takes the
     /// player.
     /// </summary>
-    public void AddPlayer(Player p, bool flipped = false, DraftedBasePlayer.DraftPlayerType playerType = DraftedBasePlayer.DraftPlayerType.Normal)
+    public void AddPlayer(Player p, bool flipped = false, DraftedBasePlayer.DraftPlayerType playerType = DraftedBasePlayer.DraftPlayerType.None)
     {
         for (int i = 0; i < cards.Length; i++)
         {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Stores;
 
 public class SplashLogin : MonoBehaviour {
 

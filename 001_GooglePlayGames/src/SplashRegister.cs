@@ -1,7 +1,6 @@
 using privivan.gameLobbyLib;
 using Facebook.Unity;
 using Renrivan;
-using Stores;
 
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

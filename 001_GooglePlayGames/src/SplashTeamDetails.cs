@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Renrivan;
-using SimpleJSON;
 using privivan.gameLobbyLib;
 
 public class SplashTeamDetails : TeamDetailsEditor
@@ -82,8 +81,8 @@ public class SplashTeamDetails : TeamDetailsEditor
         else
         {
             //team not  managed to persist its details to the database.
-            teamColors[0] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.NUM_COLOURS);
-            teamColors[1] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.NUM_COLOURS, (int)teamColors[0]);
+            teamColors[0] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.COUNT);
+            teamColors[1] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.COUNT, (int)teamColors[0]);
 
             var unlockedBadges = BadgeDefinitions.UnlockedBadges;
             // Draws from index 1..Count-1, so entry 0 of the unlocked badge list is never picked
@@ -147,13 +146,13 @@ public class SplashTeamDetails : TeamDetailsEditor
             {
                 // Bumps the second colour one step and wraps at NUM_COLOURS, so the last colour
                 // paired with itself becomes colour 0.
-                avatarColors[1] = (ColourChoice.COLOUR_CHOICE)(((int)avatarColors[1] + 1) % (int)ColourChoice.COLOUR_CHOICE.NUM_COLOURS);
+                avatarColors[1] = (ColourChoice.COLOUR_CHOICE)(((int)avatarColors[1] + 1) % (int)ColourChoice.COLOUR_CHOICE.COUNT);
             }
         }
         else
         {
-            avatarColors[0] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.NUM_COLOURS);
-            avatarColors[1] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.NUM_COLOURS, (int)avatarColors[0]);
+            avatarColors[0] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.COUNT);
+            avatarColors[1] = (ColourChoice.COLOUR_CHOICE)GetRandom((int)ColourChoice.COLOUR_CHOICE.COUNT, (int)avatarColors[0]);
 
             if (ManualSingleton<GameGlobals>.Instance.UserSocial != null)
             {

@@ -26,7 +26,7 @@ public class SquadPlayerStatusCell : SquadPlayerStatCell
             {
                 // For a player who has not played, injury wins over a red card, and a red card
                 // wins over a yellow.
-                case MatchPlayer.PlayerStatus.NOTPLAYED:
+                case MatchPlayer.PlayerStatus.OnPitch:
                     if (player.MatchPlayer.playerStats.injured)
                     {
                         AsyncSpriteLoader.Load("PlayerStatus/InjuredOff", image);
@@ -44,7 +44,7 @@ public class SquadPlayerStatusCell : SquadPlayerStatCell
                     }
                     break;
                 case MatchPlayer.PlayerStatus.IN_GOAL:
-                case MatchPlayer.PlayerStatus.SUB_IN:
+                case MatchPlayer.PlayerStatus.UsedSub:
                     // The sprite path is built from the status enum name, so each status routed
                     // here needs a sprite of exactly that name.
                     AsyncSpriteLoader.Load("PlayerStatus/" + player.GetPlayerStatus().ToString(), image);

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Tacticsoft;
 using privivan.gameLobbyLib;
 using privivan.MatchSupport;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 
 public class SubstitutesTable : PlayersStatsTable
 {
@@ -32,7 +32,7 @@ public class SubstitutesTable : PlayersStatsTable
     protected override bool ShouldShowPlayer(Player p)
     {
         if (p.GetPlayerStatus() != MatchPlayer.PlayerStatus.SubbedOff
-                && p.GetPlayerStatus() != MatchPlayer.PlayerStatus.StartingPlayer)
+                && p.GetPlayerStatus() != MatchPlayer.PlayerStatus.OnPitch)
         {
             // valid, show player
         }
@@ -133,10 +133,10 @@ public class SubstitutesTable : PlayersStatsTable
     {
         switch (player.GetPlayerStatus())
         {
-            case MatchPlayer.PlayerStatus.NotSubbedOn:
-            case MatchPlayer.PlayerStatus.StartingPlayer:
+            case MatchPlayer.PlayerStatus.UnusedSub:
+            case MatchPlayer.PlayerStatus.OnPitch:
                 return 1;
-            case MatchPlayer.PlayerStatus.SubbedOn:
+            case MatchPlayer.PlayerStatus.UsedSub:
                 return 2;
         }
 
@@ -156,8 +156,8 @@ public class SubstitutesTable : PlayersStatsTable
         {
             // An impact is computed only when exactly one of the two players is starting or not
             // subbed on. That player is always passed first; otherwise impact stays null.
-            bool startSubNow = player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.StartingPlayer || player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.NotSubbedOn;
-            bool startSubWas = now.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.StartingPlayer || now.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.NotSubbedOn;
+            bool startSubNow = player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.OnPitch || player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.UnusedSub;
+            bool startSubWas = now.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.OnPitch || now.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.UnusedSub;
 
             if (startSubNow != startSubWas)
             {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using privivan.gameLobbyLib;
 using Tacticsoft;
 using privivan.MatchSupport;
-using Language = ManualSingleton<Language>;
 
 public class SubstitutesTableRow : PlayersTableRow
 {

@@ -39,8 +39,8 @@ public class TacticalChangeTest : MonoBehaviour {
 		BattleSyncNotice.BATTLE_STATUS status = matchServerConnection.BattleStatus;
 		switch (status)
 		{
-            case BattleSyncNotice.BATTLE_STATUS.LEFT_MATCH_OPPONENT:
-			case BattleSyncNotice.BATTLE_STATUS.LEFT_MATCH_SELF:
+            case BattleSyncNotice.BATTLE_STATUS.TERMINATED_CHALLENGER_DISCONNECTED:
+			case BattleSyncNotice.BATTLE_STATUS.TERMINATED_HOST_DISCONNECTED:
 			return true;
 		}
 

@@ -715,7 +715,7 @@ public class Team
 		else 
 		{
 			var error = JsonManager.Deserialize<TransferManager.BuyError>(www.downloadHandler.text);
-			if (error == TransferManager.BuyError.SUCCESS)
+			if (error == TransferManager.BuyError.none)
 			{
 				RefreshUser();
 				RefreshUserPlayers();
@@ -775,18 +775,18 @@ public class Team
 			// Hack We Need To Make Sure Position Is Not Held By A Sold Player
 			switch (player.GetPlayerStatus())
 			{
-				case MatchPlayer.PlayerStatus.starting:
-				case MatchPlayer.PlayerStatus.substitution:
+				case MatchPlayer.PlayerStatus.OnPitch:
+				case MatchPlayer.PlayerStatus.UnusedSub:
 				{
 					// A starter or sub being sold hands their slot and status to a spare. If there
 					// is none, it goes to the first player who is not starting. If every remaining
 					// player is starting, spare is null.
-					Player spare = Players.Find(delegate(Player a) {return a.GetPlayerStatus() == MatchPlayer.PlayerStatus.spare;} );
+					Player spare = Players.Find(delegate(Player a) {return a.GetPlayerStatus() == MatchPlayer.PlayerStatus.NotInMatchSquad;} );
 					if (spare == null)
 					{
 						spare = Players.Find(delegate(Player a) 
 							{
-								return a.GetPlayerStatus() != MatchPlayer.PlayerStatus.starting;
+								return a.GetPlayerStatus() != MatchPlayer.PlayerStatus.OnPitch;
 							});
 					}
 					spare.SetCurrentPosition(player.GetPositionIndex(), player.GetCurrentPosition());
@@ -815,7 +815,7 @@ public class Team
 	void OnSellPlayerSuccessful(UnityWebRequest www, System.Object param)
 	{
 		var error = JsonManager.Deserialize<TransferManager.BuyError>(www.downloadHandler.text);
-		if (error == TransferManager.BuyError.SUCCESS)
+		if (error == TransferManager.BuyError.none)
 		{
 			RefreshUser();
 			RefreshUserTeams();
@@ -877,7 +877,7 @@ public class Team
 		{
 			// Analytics record the change as pre-match before processing starts, and as in-match
 			// after that.
-			if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus < MatchServerConnection.BattleStatuses.PROCESSING)
+			if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus < BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY)
 			{
 				Checkpoint.PreMatch("PreMatch_FormationChanged",newFormation.ToString());
 			}
@@ -913,7 +913,7 @@ public class Team
 			if (useMatchTeam)
 			{
 				penaltyTakersAreValidated = false;
-				if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus < MatchServerConnection.BattleStatuses.PROCESSING)
+				if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus < BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY)
 				{
 					Checkpoint.PreMatch("PreMatch_FormationChanged",newTactics.formation.ToString());
 				}
@@ -962,7 +962,7 @@ public class Team
 		{
 			if (useMatchTeam)
 			{
-				if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus < MatchServerConnection.BattleStatuses.PROCESSING)
+				if (ManualSingleton<MatchServerConnection>.Instance.BattleStatus < BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY)
 				{
 					Checkpoint.PreMatch("PreMatch_TacticsChanged"+typeof(T).Name,newValue.ToString());
 				}
@@ -1226,7 +1226,7 @@ public class Team
 		
 		foreach(Player player in Players)
 		{
-			if (player.UserPlayer.status == MatchPlayer.PlayerStatus.starting)
+			if (player.UserPlayer.status == MatchPlayer.PlayerStatus.OnPitch)
 			{
 				if (player.UserPlayer.injuredStatus >0)
 				{
@@ -1251,7 +1251,7 @@ public class Team
 		
 		foreach(Player player in Players)
 		{
-			if (player.UserPlayer.status == MatchPlayer.PlayerStatus.substitution)
+			if (player.UserPlayer.status == MatchPlayer.PlayerStatus.UnusedSub)
 			{
 				++onBenchCount;
 			}
@@ -1309,7 +1309,7 @@ public class Team
 		for (int i = 0; i < Players.Count; i++)
 		{
 			Player mp = Players[i];
-			if((mp.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.starting) && (mp.CanPlay()))
+			if((mp.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.OnPitch) && (mp.CanPlay()))
 			{
 				mPlayers.Add(mp);
 			}
@@ -1322,10 +1322,9 @@ public class Team
 		for (int i = 0; i < takerIds.Count; i++)
 		{
 			int penaltyTakerID = takerIds[i];
-			// BinarySearch with a comparer needs mPlayers sorted by ID, which the sort just above
-			// does. Each taker still on the pitch is removed from mPlayers, so the same player can
+			// Each taker still on the pitch is removed from mPlayers, so the same player can
 			// never be added again below as a duplicate.
-			int index = mPlayers.BinarySearch((Player p) => {return p.GetID().CompareTo(penaltyTakerID);});
+			int index = mPlayers.FindIndex((Player p) => {return p.GetID() == penaltyTakerID;});
 			if(index < 0)
 			{
 				// A taker who is no longer a fit starter is dropped from the list. The index steps

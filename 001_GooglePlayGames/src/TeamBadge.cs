@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using privivan.gameLobbyLib;
-using Language = ManualSingleton<Language>;
 using Tacticsoft;
 
 public class TeamBadge : TableViewCell

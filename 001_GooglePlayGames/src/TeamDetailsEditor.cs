@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using Language = ManualSingleton<Language>;
 public abstract class TeamDetailsEditor : ManualSingleton<TeamDetailsEditor>
 {
     public enum Stages
@@ -198,7 +197,7 @@ public abstract class TeamDetailsEditor : ManualSingleton<TeamDetailsEditor>
         // A failed upload clears the waiting state, reports the error, then re-enters the stage
         // the move started from.
         WaitingManager.Instance.Remove(WaitingFor.UPLOADING_USERTEAM);
-        WebRequestHandler.ReportAsHumanReadable(www);
+        WebRequestHandler.ReportAsHumanReadable(www, DialogDisplayStyles.Default);
         CancelGoTo();
     }
 

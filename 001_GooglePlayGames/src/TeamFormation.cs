@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using privivan.gameLobbyLib;
-using Language = ManualSingleton<Language>;
 
 public class TeamFormation : EnumPrefabCollectionItem
 {

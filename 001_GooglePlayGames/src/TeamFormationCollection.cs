@@ -2,9 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using privivan.gameLobbyLib;
 using privivan.MatchSupport;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using System.Collections;
-using Language = ManualSingleton<Language>;
 
 public class TeamFormationCollection : EnumPrefabCollection<TeamFormation>
 {

@@ -1,4 +1,4 @@
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,9 +16,9 @@ public class TeamFormationSubCollection : EnumPrefabCollection<TeamFormationSub>
   /// order within a row is the order the items are listed.
   /// </summary>
   private Formation[][] customOrder = new Formation[][] {
-    new Formation[] { Formation.ThreeTwoFive, Formation.ThreeThreeFour, Formation.ThreeFourThree, Formation.FourTwoFour },
-    new Formation[] { Formation.FourFourTwo, Formation.FourThreeThree, Formation.FourTwoThreeOne, Formation.FourOneThreeTwo },
-    new Formation[] { Formation.FiveFourOne, Formation.FourFiveOne, Formation.FourOneFourOne, Formation.FiveThreeTwo }
+    new Formation[] { Formation.f325, Formation.f334, Formation.f343, Formation.f424 },
+    new Formation[] { Formation.f442, Formation.f433, Formation.f4231, Formation.f4132 },
+    new Formation[] { Formation.f541, Formation.f451, Formation.f4141, Formation.f532 }
   };
 
   protected override Type GetEnumType() {

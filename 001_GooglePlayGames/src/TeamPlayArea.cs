@@ -2,7 +2,7 @@ using UnityEngine;
 using Tacticsoft;
 using System.Collections.Generic;
 using privivan.gameLobbyLib;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 
 /// <summary>
 /// Lays out one team's players on a 5 by 6 grid according to its formation, and rebuilds whenever
@@ -138,7 +138,7 @@ public class TeamPlayArea : PitchLayoutController<PlayerPosition>
 
 			for (int x = 0; x < formationGrid.Grid[y].Length; x++)
 			{
-				if (formationGrid.Grid[y][x] == PlayerPositionType.None) continue;
+				if (formationGrid.Grid[y][x] == privivan.MatchSupport.Tactics.PlayerPosition.NONE) continue;
 
 				// The pitch grid is indexed [x][y], while the formation grid is indexed [y][x].
 				playerPositions[x][y] = AddPlayerPosition(dimensions, y, x, formationGrid.Grid[y][x], offset);
@@ -159,7 +159,7 @@ public class TeamPlayArea : PitchLayoutController<PlayerPosition>
 			List<BasePlayer> basePlayers = new List<BasePlayer>();
 			List<TeamPlayer> userPlayers = new List<TeamPlayer>();
 			int[] positionIndices = new int[11];
-			List<PlayerPosition> teamPositions = new List<PlayerPosition>();
+			List<privivan.MatchSupport.Tactics.PlayerPosition> teamPositions = new List<privivan.MatchSupport.Tactics.PlayerPosition>();
 			int index = 0;
 			for (int i = 0; i < playerPositions.Length; i++)
 			{

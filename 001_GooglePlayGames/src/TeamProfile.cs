@@ -76,7 +76,7 @@ public class TeamProfile : MonoBehaviour
 		{
 			if (UITeamName != null) UITeamName.text = Language.Get("LOBBY_ADDTEAM");
 			if (TeamBadge != null) TeamBadge.ShowAddTeam();
-			if (TeamQuality != null) TeamQuality.Show(privivan.MatchSupport.MatchPlayer.PlayerStarLevel.OneStar, 0);
+			if (TeamQuality != null) TeamQuality.Show(privivan.MatchSupport.MatchPlayer.PlayerStarLevel.Bronze, 0);
 			if (TeamRank != null) TeamRank.Show(team.User);
 			return;
 		}

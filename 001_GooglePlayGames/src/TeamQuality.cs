@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using privivan.gameLobbyLib;
-using privivan.MatchSupport.MatchPlayer;
+using static privivan.MatchSupport.MatchPlayer;
 
 public class TeamQuality : MonoBehaviour
 {

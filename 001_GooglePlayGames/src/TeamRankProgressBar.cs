@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using privivan.gameLobbyLib;
-using privivan.MatchSupport.Tactics;
+using static privivan.MatchSupport.Tactics;
 
 /// <summary>
 /// Post-match rank bar. A rank is a float: the integer part is the rank and the fraction is

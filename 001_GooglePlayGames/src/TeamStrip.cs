@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using privivan;
-using privivan.generic;
 using privivan.MatchSupport;
 using privivan.gameLobbyLib;
 

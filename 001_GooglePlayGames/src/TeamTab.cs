@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using privivan;
-using privivan.NSPanel;
 using privivan.gameLobbyLib;
 
 public class TeamTab : MonoBehaviour {

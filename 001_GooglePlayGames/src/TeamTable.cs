@@ -2,7 +2,6 @@ using UnityEngine;
 using Generic = System.Collections.Generic;
 
 using privivan;
-using privivan.NSPanel;
 using privivan.gameLobbyLib;
 
 public class TeamTable : PooledList<TeamTableRow> {

@@ -5,7 +5,6 @@ using Generic = System.Collections.Generic;
 using privivan;
 using privivan.gameLobbyLib;
 
-using NextMatchPlayer = privivan.gameLobbyLib.NextMatch.NextMatchPlayer;
 
 public class TeamTableRow : Tacticsoft.TableViewCell {
 

@@ -24,12 +24,12 @@ public class TeamTacticCollection : EnumPrefabCollection<TeamTactic> {
   /// and indexing with them is out of range.
   /// </summary>
   object[][] customOrder = new object[][] {
-    new object[] { Mentality.Attacking, Mentality.High, Mentality.Standard, Mentality.Low, Mentality.Defensive },
-    new object[] { PlayStyle.StreetCrosses, PlayStyle.LongPassing, PlayStyle.OneTouchShortPass, PlayStyle.Possession, PlayStyle.TikiTaka },
-    new object[] { PlayFocus.Goalkeeper, PlayFocus.Defense, PlayFocus.Midfield, PlayFocus.Attack, PlayFocus.Passable },
-    new object[] { Aggression.VeryHigh, Aggression.High, Aggression.Standard, Aggression.Low, Aggression.VeryLow },
-    new object[] { Offside.Deep, Offside.Slight },
-    new object[] { CounterAttack.Keep, CounterAttack.Relax }
+    new object[] { Mentality.allOutAttack, Mentality.attacking, Mentality.balanced, Mentality.defensive, Mentality.ultraDefensive },
+    new object[] { PlayStyle.directPlay, PlayStyle.longBall, PlayStyle.shortPassing, PlayStyle.possessionPlay, PlayStyle.mixed },
+    new object[] { PlayFocus.wide, PlayFocus.central, PlayFocus.left, PlayFocus.right, PlayFocus.mixed },
+    new object[] { Aggression.veryHigh, Aggression.high, Aggression.balanced, Aggression.low, Aggression.veryLow },
+    new object[] { Offside.noOffside, Offside.playOffside },
+    new object[] { CounterAttack.noCounterAttack, CounterAttack.playCounterAttack }
   };
 
   public void OptionSelected(int selection) {

@@ -36,7 +36,7 @@ public class TeamTacticDelta : MonoBehaviour {
     else {
 
       for(int i = 0; i < 5; i++) {
-        SetArrow(i, TacticsChangeValues.TacticalChangeImpact.no_impact);
+        SetArrow(i, TacticsChangeValues.TacticalChangeImpact.NoChange);
       }
     }
   }
@@ -51,22 +51,22 @@ public class TeamTacticDelta : MonoBehaviour {
     
     // This relies on the enum order: values below no_impact are decreases and values above it are
     // increases.
-    if (impact < TacticsChangeValues.TacticalChangeImpact.no_impact) {
+    if (impact < TacticsChangeValues.TacticalChangeImpact.NoChange) {
 
-      img.color = ManualSingleton<SelectedGlobals>.Instance.GetColorFromGrade(MatchFilterValue.FilterGrade.bad);
+      img.color = ManualSingleton<SelectedGlobals>.Instance.GetColorFromGrade(MatchFilterValue.FilterGrade.Poor);
       // Decreases flip the arrow vertically. Increases restore the scale because the same image is
       // reused.
       img.transform.localScale = new Vector3(1f, -1f, 1f);
-      if (impact == TacticsChangeValues.TacticalChangeImpact.major_decrease) {
+      if (impact == TacticsChangeValues.TacticalChangeImpact.MajorDecrease) {
         glow.enabled = true;
         glow.color = img.color;
       }
     }
-    else if (impact > TacticsChangeValues.TacticalChangeImpact.no_impact) {
+    else if (impact > TacticsChangeValues.TacticalChangeImpact.NoChange) {
 
-      img.color = ManualSingleton<SelectedGlobals>.Instance.GetColorFromGrade(MatchFilterValue.FilterGrade.great);
+      img.color = ManualSingleton<SelectedGlobals>.Instance.GetColorFromGrade(MatchFilterValue.FilterGrade.Great);
       img.transform.localScale = Vector3.one;
-      if (impact == TacticsChangeValues.TacticalChangeImpact.major_increase) {
+      if (impact == TacticsChangeValues.TacticalChangeImpact.MajorIncrease) {
         glow.enabled = true;
         glow.color = img.color;
       }
@@ -78,11 +78,11 @@ public class TeamTacticDelta : MonoBehaviour {
 
     // Major changes use the Major sprite, no change uses NoChange, and any other impact uses
     // Minor.
-    if (impact == TacticsChangeValues.TacticalChangeImpact.major_increase 
-      || impact == TacticsChangeValues.TacticalChangeImpact.major_decrease ) {
+    if (impact == TacticsChangeValues.TacticalChangeImpact.MajorIncrease 
+      || impact == TacticsChangeValues.TacticalChangeImpact.MajorDecrease ) {
       img.sprite = Major;
     }
-    else if (impact == TacticsChangeValues.TacticalChangeImpact.no_impact) {
+    else if (impact == TacticsChangeValues.TacticalChangeImpact.NoChange) {
       img.sprite = NoChange;
     }
     else {

@@ -82,7 +82,7 @@ public class TeamTacticQueue : AutoSingleton<TeamTacticQueue> {
   // ===========================================================
   public static bool AddChange(PlayerCard a, PlayerCard b) {
     // It is a swap when neither player is a substitute; otherwise it is a substitution.
-    return Instance.DoAddChange(a.Player.GetPlayerStatus() != PlayerStatus.SUBSTITUTE && b.Player.GetPlayerStatus() != PlayerStatus.SUBSTITUTE ? Types.PlayerSwap : Types.Substitution,
+    return Instance.DoAddChange(a.Player.GetPlayerStatus() != PlayerStatus.UnusedSub && b.Player.GetPlayerStatus() != PlayerStatus.UnusedSub ? Types.PlayerSwap : Types.Substitution,
       a, b);
   }
   

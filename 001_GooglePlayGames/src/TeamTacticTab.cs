@@ -53,7 +53,7 @@ public class TeamTacticTab : Tab
         {
             // Assumes the tactic actions follow TACTIC_MENTALITY in the same order as
             // TeamTacticQueue.Types, e.g. Types value 2 maps to TACTIC_MENTALITY + 2.
-            moti.Type = (BattleSyncNotice.VIEWABLE_ACTION)((int)BattleSyncNotice.VIEWABLE_ACTION.TACTIC_MENTALITY + (int)((TeamTacticQueue.Types)Value));
+            moti.Type = (BattleSyncNotice.VIEWABLE_ACTION)((int)BattleSyncNotice.VIEWABLE_ACTION.TACTICS_0 + (int)((TeamTacticQueue.Types)Value));
         }
 
         var team = Team.GetLoader(TeamType);
@@ -219,7 +219,7 @@ public class TeamTacticTab : Tab
 
             if (changed)
             {
-                TacticCollection.Flash();
+                TacticCollection.Flash(1f);
                 
                 object activeState, queuedState;
                 TeamTacticQueue.GetCurrentState((TeamTacticQueue.Types)Value, out activeState, out queuedState);

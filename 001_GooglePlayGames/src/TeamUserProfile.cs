@@ -1,7 +1,5 @@
-using StoresInternal;
 using UnityEngine;
 using UnityEngine.UI;
-using JsonFx.Json;
 
 /// <summary>
 /// Shows the name, avatar and rank of the user for TeamType; fields left null are skipped.

@@ -6,7 +6,7 @@ using privivan.MatchSupport;
 public class WaitForMatchStatusTest : MonoBehaviour {
     public ServerTest.Clients Client;
     ServerTest.Client client;
-	public BattleSyncNotice.BATTLE_STATUS Status = BattleSyncNotice.BATTLE_STATUS.BEGAN;
+	public BattleSyncNotice.BATTLE_STATUS Status = BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY;
 
 	void Start()
 	{

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Waiting dialog.
 /// </summary>

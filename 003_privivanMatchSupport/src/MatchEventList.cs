@@ -11,7 +11,8 @@ namespace privivan.MatchSupport{
 			Injury,
 			RedCard,
 			PenaltyMiss,
-			KickOff
+			KickOff,
+			YellowCard
 		}
 		public int teamPlayerID;
 		public int incidentMinute;

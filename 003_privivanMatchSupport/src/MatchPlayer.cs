@@ -35,7 +35,11 @@ namespace privivan.MatchSupport{
 			nonSeriousInjury,
 			offside,
 			information,
-			none
+			none,
+			DEF_GOAL,
+			CLEARANCE,
+			SECOND_YELLOW_CARD,
+			YELLOW_CARD
 
 		}
 
@@ -55,7 +59,10 @@ namespace privivan.MatchSupport{
 			ThroughBall,
 			Penalty,
 			PenaltyShootout,
-			OneVOneShot
+			OneVOneShot,
+			GK_GOALKICK,
+			Attack,
+			Tackle
 
 		}
 
@@ -94,7 +101,9 @@ namespace privivan.MatchSupport{
 			InjuredOff,
 			InjuredOnPitch,
 			SentOff,
-			NotInMatchSquad
+			NotInMatchSquad,
+			SubbedOff,
+			IN_GOAL
 		}
 
         public enum PlayerFocusType

@@ -135,7 +135,13 @@ using static privivan.MatchSupport.Tactics;
             draw = 15,
             errorNullMatchData = 16,
             errorNullConfigData = 17,
-            errorCannotReadMatchData = 18
+            errorCannotReadMatchData = 18,
+            NO_START_SCORE = 19,
+            RESUMED_MATCH = 20,
+            RESUMED_EXTRA_TIME = 21,
+            HOME_WON_ON_WALK_OV = 22,
+            AWAY_WON_ON_WALK_OV = 23,
+            BOTH_ABANDONED = 24
         };
 
 
@@ -628,7 +634,14 @@ namespace privivan.MatchSupport
             TournamentMode,
             SoloLadderMode,
             SoloMonthlyChallengeMode,
-            PracticeMode
+            PracticeMode,
+            Training,
+            Seasonal,
+            Seasonal_Division,
+            Seasonal_Final,
+            Unknown,
+            SINGLE_PLAYER_DRIVE,
+            SINGLE_PLAYER_STARTUP_SCENARIO
 
         };
         public MatchType matchType;
@@ -766,7 +779,16 @@ namespace privivan.MatchSupport
             PenaltyMiss,
             Substitution,
             TacticalChange,
-            FormationChange
+            FormationChange,
+            ScoreBannerOn,
+            ScoreBannerOff,
+            SendOffNotification,
+            SendOffSetSize,
+            SendOffBannerOn,
+            Booking,
+            OwnGoal,
+            YellowCard,
+            Saved
            
         }
         public string category;

@@ -363,7 +363,9 @@ namespace privivan.MatchSupport
             AMR,//12 
             FL,//13
             FC,//14
-            FR//15
+            FR,//15
+            PENALTY,//16
+            NONE//17
         }
 
         public enum PlayerSide
@@ -375,7 +377,8 @@ namespace privivan.MatchSupport
 
         public enum PlayerDepth
         {
-            GK, DEF, DM, MID, AM, F, WIDEMID
+            GK, DEF, DM, MID, AM, F, WIDEMID,
+            StrikerDefender
         }
 
         /// <summary>

@@ -53,7 +53,15 @@ namespace privivan.gameLobbyLib
             /// Terminal state: the challenger could not be reached.
             /// </summary>
             TERMINATED_CHALLENGER_DISCONNECTED = 13,            // Challenger wasn't reachable. 
-            TERMINATED_HOST_DISCONNECTED = 14           // Host wasn't reachable
+            TERMINATED_HOST_DISCONNECTED = 14,           // Host wasn't reachable
+            BATTLE_PART1 = 15,
+            BATTLE_PART2 = 16,
+            BATTLE_PART3 = 17,
+            BATTLE_PART4 = 18,
+            MATCH_PAUSED = 19,
+            MATCH_POST_GAME = 20,
+            DETERMINING_WHO_GOES_THIRD = 21,
+            PENALTY_NEXT = 22
         }
 
         /// <summary>
@@ -82,7 +90,17 @@ namespace privivan.gameLobbyLib
             SHOWBOATING,
             WAGER,
             WAITING,
-            DISCONNECTED
+            DISCONNECTED,
+            PUSHED_CHAT,
+            STRATEGIC,
+            HAPPY_EMOJI,
+            THUMBS_UP,
+            THUMBS_DOWN,
+            SAD_EMOJI,
+            WELL_PLAYED,
+            KISS,
+            NICE_TRIES,
+            SEE_YOU
         }
 
         /// <summary>
@@ -122,7 +140,8 @@ namespace privivan.gameLobbyLib
             WAGER_RESPONSE_REQUIRED,    // Wager has been proposed and response is required (Only read by Challenger)
             WAGER_AWAITING_RESPONSE,    // Wager has been proposed and you are awaiting a response (Only read by Host)
             WAGER_ACCEPTED,             // The wager proposal has been accepted.
-            WAGER_REJECTED              // The wager proposal has been rejected.
+            WAGER_REJECTED,              // The wager proposal has been rejected.
+            APPROVED
         }
     }
 }

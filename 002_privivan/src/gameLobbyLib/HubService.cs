@@ -42,7 +42,9 @@ namespace privivan.gameLobbyLib
             NEW_FRIENDS_INVITE,
             FRIENDS_INVITE_ACCEPTED,
             FRIENDS_INVITE_REJECTED,
-            MESSAGE_DELETED
+            MESSAGE_DELETED,
+            ENSLAVER,
+            SELL_ALERT
         }
 
         [Serializable]

@@ -15,7 +15,8 @@ namespace privivan.gameLobbyLib
             FRIENDS,                // List of Friends
             TOP_GOALS_SCORED,       // Top Goals Scorer
             TOP_WIN_PERC,           // Top Win Percentage
-            TOP_CLEAN_SHEETS        // Top Clean Sheets. 
+            TOP_CLEAN_SHEETS,        // Top Clean Sheets. 
+            ENDLESSRUN
         }
     }
 }

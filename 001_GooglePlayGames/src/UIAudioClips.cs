@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIAudioClips : ManualSingleton<UIAudioClips>
+{
+	public AudioClip ButtonPress;
+}

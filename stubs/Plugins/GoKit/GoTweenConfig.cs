@@ -1,0 +1,47 @@
+// Stand-in for GoKit (prime31's tween library): the properties and easing of a tween.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GoTweenConfig
+{
+    internal readonly List<GoTweenProperty> properties = new List<GoTweenProperty>();
+    internal GoEaseType easeType = GoEaseType.Linear;
+
+    public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative = false)
+    {
+        return Add(propertyName, endValue, isRelative);
+    }
+
+    public GoTweenConfig colorProp(string propertyName, Color endValue, bool isRelative = false)
+    {
+        return Add(propertyName, endValue, isRelative);
+    }
+
+    /// <summary>
+    /// Turns a Transform to the given local Euler angles.
+    /// </summary>
+    public GoTweenConfig localRotation(Vector3 endValue, bool isRelative = false)
+    {
+        return Add("localEulerAngles", endValue, isRelative);
+    }
+
+    /// <summary>
+    /// Moves a RectTransform's anchoredPosition (the localPosition of a plain Transform).
+    /// </summary>
+    public GoTweenConfig anchorPosition(Vector3 endValue, bool isRelative = false)
+    {
+        return Add("anchoredPosition", endValue, isRelative);
+    }
+
+    public GoTweenConfig setEaseType(GoEaseType easeType)
+    {
+        this.easeType = easeType;
+        return this;
+    }
+
+    private GoTweenConfig Add(string propertyName, object endValue, bool isRelative)
+    {
+        properties.Add(new GoTweenProperty(propertyName, endValue, isRelative));
+        return this;
+    }
+}

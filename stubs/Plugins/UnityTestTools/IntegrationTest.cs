@@ -1,0 +1,44 @@
+// Stand-in for Unity Test Tools' IntegrationTest: the calls by which an integration test scene
+// reports its outcome, recorded in Results for the test runner to read.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class IntegrationTest
+{
+    public class Result
+    {
+        /// <summary>The reporting test's GameObject (null when none was given).</summary>
+        public GameObject Test;
+        /// <summary>That GameObject's name, taken when the result was reported.</summary>
+        public string Name;
+        public bool Passed;
+        public string Message;
+    }
+
+    public static readonly List<Result> Results = new List<Result>();
+
+    public static void Pass()
+    {
+        Record(null, true, null);
+    }
+
+    public static void Pass(GameObject go)
+    {
+        Record(go, true, null);
+    }
+
+    public static void Fail(GameObject go)
+    {
+        Record(go, false, null);
+    }
+
+    public static void Fail(GameObject go, string reason)
+    {
+        Record(go, false, reason);
+    }
+
+    private static void Record(GameObject go, bool passed, string message)
+    {
+        Results.Add(new Result { Test = go, Name = go != null ? go.name : null, Passed = passed, Message = message });
+    }
+}

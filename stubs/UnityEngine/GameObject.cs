@@ -1,0 +1,223 @@
+// Stand-in for the Unity engine: GameObject, Component and Behaviour (components, activation,
+// GetComponent* searches, Find, tags, SendMessage).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public sealed class GameObject : Object
+    {
+        [NonSerialized] internal readonly List<Component> components = new List<Component>();
+        [NonSerialized] internal bool activeSelfField = true;
+        [NonSerialized] internal bool dontDestroy;
+        [NonSerialized] internal bool isAsset;
+        [NonSerialized] internal int sceneIndex = -1;
+        [NonSerialized] Transform transformField;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false, null) { }
+        public GameObject(string name, params Type[] components) : this(name, components.Any(c => typeof(RectTransform).IsAssignableFrom(c)), null)
+        {
+            foreach (Type t in components)
+                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+        internal GameObject(string name, bool rect, Transform parent)
+        {
+            this.name = name;
+            transformField = rect ? new RectTransform() : new Transform();
+            transformField.gameObjectField = this;
+            components.Add(transformField);
+            if (parent == null) EngineHost.AddRoot(this);
+            else transformField.Attach(parent, -1);
+        }
+
+        public Transform transform { get { return transformField; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool activeSelf { get { return activeSelfField; } }
+        public bool activeInHierarchy { get { return activeSelfField && (transformField.parent == null || transformField.parent.gameObject.activeInHierarchy); } }
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneIndex); } }
+        public bool CompareTag(string t) { return tag == t; }
+
+        /// <summary>Whether the engine runs its behaviours: active and not part of a prefab asset.</summary>
+        internal bool IsLive { get { return !destroyed && activeInHierarchy && !transform.root.gameObject.isAsset; } }
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfField == value) return;
+            bool was = IsLive;
+            activeSelfField = value;
+            bool now = IsLive;
+            if (!was && now) EngineHost.ActivateTree(transform);
+            else if (was && !now) EngineHost.DeactivateTree(transform);
+        }
+
+        /// <summary>Swaps a plain Transform for a RectTransform, as Unity does when a UI component is added.</summary>
+        internal void UseRectTransform()
+        {
+            if (transformField is RectTransform) return;
+            RectTransform rt = new RectTransform();
+            rt.gameObjectField = this;
+            transformField.MoveTo(rt);
+            components[components.IndexOf(transformField)] = rt;
+            transformField.destroyed = true;
+            transformField = rt;
+        }
+
+        internal Component AttachRaw(Type type)
+        {
+            if (typeof(RectTransform).IsAssignableFrom(type)) { UseRectTransform(); return transformField; }
+            Component c = (Component)Serializer.Create(type);
+            c.gameObjectField = this;
+            components.Add(c);
+            if (c is Animator) EngineHost.animators.Add((Animator)c);
+            if (c is MonoBehaviour) EngineHost.Register((MonoBehaviour)c);
+            return c;
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null) return null;
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    if (req != null && GetComponent(req) == null) AddComponent(req);
+            if (typeof(Transform).IsAssignableFrom(type) || NeedsRectTransform(type))
+            {
+                UseRectTransform();
+                if (typeof(Transform).IsAssignableFrom(type)) return transformField;
+            }
+            Component c = AttachRaw(type);
+            Serializer.InitFields(c);
+            if (c is MonoBehaviour && IsLive) EngineHost.Activate((MonoBehaviour)c);
+            return c;
+        }
+        static bool NeedsRectTransform(Type t)
+        {
+            return t.Namespace == "UnityEngine.UI" || t.Namespace == "TMPro" || t == typeof(Canvas);
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
+                .SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
+        }
+        public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var found = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            foreach (Component c in components.ToArray())
+                if (c is MonoBehaviour && !c.destroyed) received |= EngineHost.Send((MonoBehaviour)c, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (Transform t in transform.SelfAndDescendants().ToArray())
+                if (t.gameObject.activeInHierarchy) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>A name finds an active object anywhere; a path ("/Root/Child" or "Root/Child") goes down from a root.</summary>
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            string[] parts = name.TrimStart('/').Split('/');
+            foreach (GameObject root in EngineHost.Roots())
+            {
+                if (parts.Length > 1 || name.StartsWith("/"))
+                {
+                    if (root.name != parts[0] || !root.activeInHierarchy) continue;
+                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                else
+                {
+                    Transform t = root.transform.SelfAndDescendants().FirstOrDefault(x => x.name == name && x.gameObject.activeInHierarchy);
+                    if (t != null) return t.gameObject;
+                }
+            }
+            return null;
+        }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return EngineHost.Roots().SelectMany(r => r.transform.SelfAndDescendants())
+                .Where(t => t.gameObject.tag == tag && t.gameObject.activeInHierarchy).Select(t => t.gameObject).ToArray();
+        }
+    }
+
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject gameObjectField;
+
+        public GameObject gameObject { get { return gameObjectField; } }
+        public Transform transform { get { return gameObjectField.transform; } }
+        internal override string NameOf() { return gameObjectField != null ? gameObjectField.name : ""; }
+        internal override void SetName(string value) { if (gameObjectField != null) gameObjectField.name = value; }
+        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public bool CompareTag(string t) { return gameObject.tag == t; }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
+        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentInChildren(type, includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public void GetComponentsInChildren<T>(List<T> results) { gameObject.GetComponentsInChildren(results); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject.GetComponentsInChildren(includeInactive, results); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        [NonSerialized] internal bool enabledField = true;
+
+        public bool enabled
+        {
+            get { return enabledField; }
+            set
+            {
+                if (enabledField == value) return;
+                enabledField = value;
+                MonoBehaviour mb = this as MonoBehaviour;
+                if (mb == null || !mb.awoken || !gameObject.IsLive) return;
+                if (value) EngineHost.Activate(mb);
+                else EngineHost.Disable(mb);
+            }
+        }
+        public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
+    }
+}

@@ -1,0 +1,431 @@
+// Stand-in for Unity's UnityEngine.UI (Unity UI package). Components hold their values and raise
+// their events; nothing is drawn and layout is not computed (sizes and spacings are held).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        static Material s_DefaultMaterial;
+        [SerializeField] protected Material m_Material;
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] bool m_RaycastTarget = true;
+
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public static Material defaultGraphicMaterial { get { return s_DefaultMaterial ?? (s_DefaultMaterial = new Material { name = "Default UI Material" }); } }
+        public virtual Material material { get { return m_Material != null ? m_Material : defaultGraphicMaterial; } set { m_Material = value; } }
+        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+
+        /// <summary>Fades the rendered tint only, which nothing draws here.</summary>
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1f;
+        Sprite m_OverrideSprite;
+
+        public Type type = Type.Simple;
+        public FillMethod fillMethod = FillMethod.Radial360;
+        public bool preserveAspect;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp(value, 0f, 1f); } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = "";
+        public int fontSize = 14;
+        public float lineSpacing = 1f;
+
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+
+        /// <summary>Rough measure without a font: half the font size per character of the longest line.</summary>
+        public virtual float preferredWidth { get { return m_Text.Split('\n').Max(l => l.Length) * fontSize * 0.5f; } }
+        public virtual float preferredHeight { get { return m_Text.Split('\n').Length * fontSize * lineSpacing * 1.15f; } }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        public Graphic targetGraphic;
+
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+
+        /// <summary>False when this or an enclosing CanvasGroup is not interactable.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable)
+                return false;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                bool ignoreParents = false;
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !g.interactable)
+                        return false;
+                    ignoreParents |= g.enabled && g.ignoreParentGroups;
+                }
+                if (ignoreParents)
+                    break;
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+
+        void Press()
+        {
+            if (IsActive() && IsInteractable())
+                m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left)
+                Press();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        [SerializeField] ToggleGroup m_Group;
+        [SerializeField] bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group { get { return m_Group; } set { m_Group = value; SetToggleGroup(m_Group, true); } }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value)
+                    return;
+                m_IsOn = value;
+                // In a group that may not be all off, the last toggle on stays on (and reports on).
+                if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
+                onValueChanged.Invoke(m_IsOn);
+            }
+        }
+
+        void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null)
+                m_Group.UnregisterToggle(this);
+            if (setMemberValue)
+                m_Group = newGroup;
+            if (newGroup != null && IsActive())
+            {
+                newGroup.RegisterToggle(this);
+                if (isOn)
+                    newGroup.NotifyToggleOn(this);
+            }
+        }
+
+        protected override void OnEnable() { base.OnEnable(); SetToggleGroup(m_Group, false); }
+        protected override void OnDisable() { SetToggleGroup(null, false); base.OnDisable(); }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+                isOn = !isOn;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] bool m_AllowSwitchOff;
+        readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (var t in m_Toggles.ToArray())
+                if (t != toggle)
+                    t.isOn = false;
+        }
+
+        public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
+        public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
+        public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
+        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
+
+        public void SetAllTogglesOff()
+        {
+            bool old = m_AllowSwitchOff;
+            m_AllowSwitchOff = true;
+            foreach (var t in m_Toggles.ToArray())
+                t.isOn = false;
+            m_AllowSwitchOff = old;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] float m_Value;
+        public Direction direction;
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
+        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
+        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
+        public virtual float value { get { return m_Value; } set { Set(value); } }
+
+        public float normalizedValue
+        {
+            get { return m_MaxValue == m_MinValue ? 0f : Mathf.Clamp((m_Value - m_MinValue) / (m_MaxValue - m_MinValue), 0f, 1f); }
+            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * Mathf.Clamp(value, 0f, 1f); }
+        }
+
+        void Set(float input)
+        {
+            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_WholeNumbers)
+                v = Mathf.Round(v);
+            if (v == m_Value)
+                return;
+            m_Value = v;
+            onValueChanged.Invoke(v);
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        [Serializable]
+        public class ScrollEvent : UnityEvent<float> { }
+
+        [SerializeField] float m_Value;
+        [SerializeField] float m_Size = 0.2f;
+        public ScrollEvent onValueChanged = new ScrollEvent();
+
+        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp(value, 0f, 1f); } }
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp(value, 0f, 1f);
+                if (v == m_Value)
+                    return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    /// <summary>The scroll position is held, not derived from the content; a change is reported in
+    /// LateUpdate, as Unity does.</summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        public RectTransform content;
+        public RectTransform viewport;
+        public bool horizontal = true;
+        public bool vertical = true;
+        public Vector2 velocity;
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
+        Vector2 m_Position = new Vector2(0f, 1f);
+        Vector2 m_PrevPosition = new Vector2(0f, 1f);
+
+        public Vector2 normalizedPosition { get { return m_Position; } set { m_Position = value; } }
+        public float horizontalNormalizedPosition { get { return m_Position.x; } set { m_Position.x = value; } }
+        public float verticalNormalizedPosition { get { return m_Position.y; } set { m_Position.y = value; } }
+
+        public virtual void StopMovement() { velocity = Vector2.zero; }
+
+        protected virtual void LateUpdate()
+        {
+            if (m_Position == m_PrevPosition)
+                return;
+            m_PrevPosition = m_Position;
+            onValueChanged.Invoke(m_Position);
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        [SerializeField] string m_Text = "";
+        public Text textComponent;
+        public Graphic placeholder;
+        public ContentType contentType;
+        public int characterLimit;
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+
+        /// <summary>Shown in textComponent; the placeholder shows while empty.</summary>
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                value = value ?? "";
+                if (characterLimit > 0 && value.Length > characterLimit)
+                    value = value.Substring(0, characterLimit);
+                if (m_Text == value)
+                    return;
+                m_Text = value;
+                if (textComponent != null)
+                    textComponent.text = value;
+                if (placeholder != null)
+                    placeholder.enabled = value.Length == 0;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public interface ILayoutElement
+    {
+        void CalculateLayoutInputHorizontal();
+        void CalculateLayoutInputVertical();
+        float minWidth { get; }
+        float preferredWidth { get; }
+        float flexibleWidth { get; }
+        float minHeight { get; }
+        float preferredHeight { get; }
+        float flexibleHeight { get; }
+        int layoutPriority { get; }
+    }
+
+    public interface ILayoutController
+    {
+        void SetLayoutHorizontal();
+        void SetLayoutVertical();
+    }
+
+    public interface ILayoutGroup : ILayoutController { }
+    public interface ILayoutSelfController : ILayoutController { }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class LayoutElement : UIBehaviour, ILayoutElement
+    {
+        [SerializeField] bool m_IgnoreLayout;
+        [SerializeField] float m_MinWidth = -1, m_MinHeight = -1, m_PreferredWidth = -1, m_PreferredHeight = -1, m_FlexibleWidth = -1, m_FlexibleHeight = -1;
+        [SerializeField] int m_LayoutPriority = 1;
+
+        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
+        public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
+        public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
+        public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
+        public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
+        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
+        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
+        public virtual int layoutPriority { get { return m_LayoutPriority; } set { m_LayoutPriority = value; } }
+        public virtual void CalculateLayoutInputHorizontal() { }
+        public virtual void CalculateLayoutInputVertical() { }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class LayoutGroup : UIBehaviour, ILayoutGroup
+    {
+        public RectOffset padding = new RectOffset();
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing;
+        public bool childForceExpandWidth = true;
+        public bool childForceExpandHeight = true;
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+
+        public Vector2 cellSize = new Vector2(100f, 100f);
+        public Vector2 spacing = Vector2.zero;
+        public Constraint constraint;
+        public int constraintCount = 2;
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class ContentSizeFitter : UIBehaviour, ILayoutSelfController
+    {
+        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+
+        public FitMode horizontalFit;
+        public FitMode verticalFit;
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class AspectRatioFitter : UIBehaviour, ILayoutSelfController
+    {
+        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+
+        public AspectMode aspectMode;
+        public float aspectRatio = 1f;
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
+    }
+
+    /// <summary>Layout is not computed, so a rebuild has nothing to do.</summary>
+    public static class LayoutRebuilder
+    {
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+    }
+}
