@@ -852,7 +852,7 @@ public class ActionIndicatorPitch : PitchLayoutController<MatchActionIndicator>
 
         fromPoint += fromTo * fromRadius;
 
-        toPoint -= fromTo * fromRadius;
+        toPoint -= fromTo * toRadius;
 
         lineRect.localPosition = new Vector3(fromPoint.x, fromPoint.y, lineRect.localPosition.z);
 

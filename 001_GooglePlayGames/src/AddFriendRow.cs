@@ -1,4 +1,3 @@
-using System;
 using privivan.gameLobbyLib;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -84,9 +83,10 @@ public class AddFriendRow : MonoBehaviour
 
 	private void SendFriendRequestSuccess(UnityWebRequest www, object param)
 	{
-		// Only the exact body "true" counts as success (ordinal, case-sensitive). Anything else,
-		// including "True", shows the cancelled text.
-		if (String.Equals(www.downloadHandler.text,"true",StringComparison.Ordinal))
+		// The body is the new request's message id (as HUDService reads it); anything else shows
+		// the cancelled text.
+		int id;
+		if (int.TryParse(www.downloadHandler.text, out id))
 		{
 			if (UIButtonText != null)
 			{

@@ -66,10 +66,10 @@ public class ChallengeMatchProgressRow : MonoBehaviour
                 // reused row.
                 switch(item.challengeInfo.reward.prizeCategory)
                 {
-                    case PrizeCategory.FUNDS:
+                    case PrizeCategory.COINS:
                         UIRewardText.text = a + "<sprite name=\"Coins\">";
                         break;
-                    case PrizeCategory.COINS:
+                    case PrizeCategory.FUNDS:
                         UIRewardText.text = a.GetThousandsString() + "<sprite name=\"Cash\">";
                         break;
                     case PrizeCategory.PLAYERS:

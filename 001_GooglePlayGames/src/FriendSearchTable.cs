@@ -74,7 +74,7 @@ public class FriendSearchTable : TableViewDataSource<Tacticsoft.TableViewCell> {
         var row = cell.GetComponent<AddFriendRow>();
 			row.SetFriend(AutoSingleton<FriendSearch>.Instance.Results[rowIndex]);
 
-			if ( rowIndex == GetNumberOfRowsForTableView(tableView) )
+			if ( rowIndex == GetNumberOfRowsForTableView(tableView) - 1 )
 				AutoSingleton<FriendSearch>.Instance.MoreResults();
 
         return cell;

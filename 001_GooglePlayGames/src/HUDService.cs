@@ -156,18 +156,18 @@ public class HUDService : ManualSingleton<HUDService>
       switch (state)
       {
         case States.LoadAll:
-          refreshRequest = WebRequestHandler.Instance.BeginRequest(GameGlobals.Instance.GetHudServiceURL(), OnHudServiceRequestSuccessful);
+          refreshRequest = WebRequestHandler.Instance.BeginRequest(GameGlobals.Instance.GetHudServiceURL(), OnHudServiceRequestSuccessful, null, OnHudServiceRequestFailure);
           break;
         case States.RefreshAll:
           // After the first full load only messages newer than NewestMessageID are requested.
-          refreshRequest = WebRequestHandler.Instance.BeginRequest(GameGlobals.Instance.GetHudServiceURL(NewestMessageID), OnHudServiceRequestSuccessful);
+          refreshRequest = WebRequestHandler.Instance.BeginRequest(GameGlobals.Instance.GetHudServiceURL(NewestMessageID), OnHudServiceRequestSuccessful, null, OnHudServiceRequestFailure);
           break;
         case States.Challenge:
           // While a challenge is being sent or canceled the active message id is not yet known, so
           // polling just waits.
           if (challengeState == ChallengeStates.Refreshing)
           {
-            refreshRequest = WebRequestHandler.Instance.BeginRequest(GameGlobals.Instance.GetHudServiceRefreshMessageURL(ActiveMessageID), OnHudServiceRefreshMessageRequestSuccessful);
+            refreshRequest = WebRequestHandler.Instance.BeginRequest(GameGlobals.Instance.GetHudServiceRefreshMessageURL(ActiveMessageID), OnHudServiceRefreshMessageRequestSuccessful, null, OnHudServiceRequestFailure);
           }
           else
           {
@@ -372,7 +372,7 @@ public class HUDService : ManualSingleton<HUDService>
     }
   }
 
-  void OnHudServiceRequestFailure(object param)
+  void OnHudServiceRequestFailure(UnityEngine.Networking.UnityWebRequest www, object param)
   {
     refreshRequest = null;
     delayedRefreshRequest = this.DelayedAction(RefreshTime, Refresh);

@@ -87,6 +87,8 @@ public class Leaderboards : AutoSingleton<Leaderboards>
     }
     else
     {
+      // Measured before the user's own row is removed, so a full page keeps paging.
+      maxReached = response.List.Count < pageSize;
       // the first entry carries the local user's own leaderboard info
       if (!string.IsNullOrEmpty(response.List[0].leaderboardPosition))
       {
@@ -95,10 +97,6 @@ public class Leaderboards : AutoSingleton<Leaderboards>
         response.List.RemoveAt(0);
       }
       results.AddRange(response.List);
-
-      // Measured after that row is removed, so a full page of 25 with the user's row counts as 24
-      // and ends paging.
-      maxReached = response.List.Count < pageSize;
     }
 
     if (OnUpdated != null)

@@ -163,12 +163,17 @@ public class MatchMaking : AutoSingleton<MatchMaking>
 
 	/// <summary>
 	/// Creates the match controller that persists through the match scenes and begins the setup.
-	/// The remote team must already be selected.
+	/// The remote team must already be selected; a previous match's controller (a rematch from
+	/// the post-match screen) goes first.
 	/// </summary>
 	public virtual void ConnectTo(string battleReference, MatchRules.MatchType matchType)
 	{
 		SelectedMatchType = matchType;
 		isMatching = true;
+		if (ManualSingleton<MatchGlobals>.Exists)
+		{
+			AutoSingleton<GameNavigation>.Instance.CleanUpMatch(false);
+		}
 		AutoSingleton<WaitingManager>.Instance.Remove(WaitingFor.CREATING_MATCH);
 		AutoSingleton<WaitingManager>.Instance.Add(WaitingFor.JOINING_MATCH);
 		GameObject matchControl = this.Create<MatchServerConnection, MatchEvents, MatchGlobals>("Match Controller", false);

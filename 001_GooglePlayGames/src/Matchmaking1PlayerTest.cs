@@ -32,7 +32,7 @@ public class Matchmaking1PlayerTest : MonoBehaviour {
             };
             // The search starts before the match controller is created, so the controller exists
             // before setup can finish.
-            client.MatchServerConnection.FindMatch(team.RequestActiveUserTeam(), null);
+            mm.TryEnterQueue();
             MonoBehaviourExtensions.Create<MatchServerConnection, MatchEvents, MatchGlobals>(this,"Match Controller - " + client.Username, false);
         };
         team.OnBasePlayersUpdated += CreateMatchMaker;

@@ -85,7 +85,7 @@ public class Matchmaking2PlayersTest : MonoBehaviour
                     IntegrationTest.Pass();
             };
 
-            client.MatchServerConnection.FindMatch(team.RequestActiveUserTeam(), null ); 
+            mm.TryEnterQueue(); 
         };
         team.OnBasePlayersUpdated += CreateMatchMaker;
         if (team.BasePlayersAvailable)

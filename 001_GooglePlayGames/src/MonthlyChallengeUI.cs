@@ -108,8 +108,8 @@ public class MonthlyChallengeUI : MonoBehaviour
 						if (monthlyChallenge == null)
 								return;
 						// The end time string is parsed on every refresh, so a malformed value
-						// throws here.
-						endTime = DateTime.Parse (monthlyChallenge.endTime);
+						// throws here. It is UTC and kept as UTC.
+						endTime = DateTime.Parse (monthlyChallenge.endTime, null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
 						TitleText.text = monthlyChallenge.title;
 						DesciptionText.text = monthlyChallenge.description;
 						if (ButtonText != null)

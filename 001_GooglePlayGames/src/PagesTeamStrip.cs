@@ -9,7 +9,7 @@ public class PagesTeamStrip : MonoBehaviour {
 	public int ignore;
 	public Color[] greyColors;
 
-	Team.Types teamType = Team.Types.Local;
+	Team.Types teamType = Team.Types.Home;
 
 	int curPage = -1;
 
@@ -22,9 +22,9 @@ public class PagesTeamStrip : MonoBehaviour {
 
 			UserTeam team = ManualSingleton<LocalTeamLoader>.Instance.Team.ActiveUserTeam;
 
-			// Index 0 is the local team and 1 the other. The other team's strip (index ^ 1)
+			// Index 0 is the home strip and 1 the away strip. The other strip (index ^ 1)
 			// becomes the skipped page, so it cannot be picked here.
-			int index = teamType == Team.Types.Local ? 0 : 1;
+			int index = teamType == Team.Types.Home ? 0 : 1;
 			ignore = ManualSingleton<TeamDetailsEditor>.Instance.teamStrips[index ^ 1];
 			Strip = ManualSingleton<TeamDetailsEditor>.Instance.teamStrips[index];
 			
@@ -74,7 +74,7 @@ public class PagesTeamStrip : MonoBehaviour {
 		}
 		UserTeam team = ManualSingleton<LocalTeamLoader>.Instance.Team.ActiveUserTeam;
 		if (team != null) {
-			if (teamType == Team.Types.Local) {
+			if (teamType == Team.Types.Home) {
 				ManualSingleton<TeamDetailsEditor>.Instance.teamStrips[0] = Strip;
 			} else {
 				ManualSingleton<TeamDetailsEditor>.Instance.teamStrips[1] = Strip;

@@ -108,7 +108,9 @@ public class PrizePacksService : ManualSingleton<PrizePacksService>
 		// The server sends a relative countdown; adding the clock at arrival turns it into an
 		// absolute time, e.g. 3600 s received at 120 s gives nextRewardAt 3720.
 		nextRewardAt = unopenedPacks.secondsToNextReward + Time.realtimeSinceStartup;
-		rewardFrequency = unopenedPacks.frequency;
+		// frequency is a code (1 daily, 2 weekly, 3 monthly); 0 (none) keeps the last interval.
+		if (unopenedPacks.frequency > 0 && unopenedPacks.frequency < 4)
+			rewardFrequency = new float[] { 0, 86400, 604800, 2592000 }[unopenedPacks.frequency];
 		if (UnopenedPrizePacksAvailable && OnUnopenedPrizePacksUpdated != null)
 		{
 			OnUnopenedPrizePacksUpdated();

@@ -250,8 +250,15 @@ public class SelectedFormationDropdown : MonoBehaviour
                 if (card.Player == inPlayer)
                 {
                     alreadySelected = true;
-                    // We don't save, but we should indicate that a change has been made
-                    card.Player.SwapPosition(inPlayer);
+                    // We don't save, but we should indicate that a change has been made. The
+                    // out-player takes the in-player's slot and stays on the pitch.
+                    if (outPlayer != null)
+                    {
+                        inPlayer.SwapPosition(outPlayer);
+                        card.SetPlayer(outPlayer);
+                        if (ManualSingleton<MatchGlobals>.Instance != null) outPlayer.MatchPlayer.playerStatus = PlayerStatus.OnPitch;
+                        else outPlayer.UserPlayer.status = PlayerStatus.OnPitch;
+                    }
                 }
             }
         }

@@ -48,7 +48,7 @@ public class SelectedPlayerAttributesTable : PooledList<SelectedPlayerAttributes
 
     private void OnEnable()
     {
-        ManualSingleton<SelectedGlobals>.Instance.OnPlayerSelected -= RequestRebuild;
+        ManualSingleton<SelectedGlobals>.Instance.OnPlayerSelected += RequestRebuild;
         RequestRebuild();
     }
 

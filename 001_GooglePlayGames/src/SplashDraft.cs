@@ -98,9 +98,7 @@ public class SplashDraft : MonoBehaviour
         }
         while (rows.Count > rowDefs.Length)
         {
-            // This destroys the component, not its GameObject, so the surplus row object stays in
-            // the scene.
-            Destroy(rows[rows.Count - 1]);
+            Destroy(rows[rows.Count - 1].gameObject);
             rows.RemoveAt(rows.Count - 1);
         }
 

@@ -190,6 +190,7 @@ public class SplashRegister : ManualSingleton<SplashRegister>
 	{
 		ManualSingleton<GameGlobals>.Instance.OnRegisterSuccess -= OnRegisterSuccess;
 		ManualSingleton<GameGlobals>.Instance.OnRegisterFailure -= OnRegisterFailure;
+		EndRegister ();
 		ManualSingleton<DismissableDialog>.Instance.Show(title, error, DialogDisplayStyles.Default);
 	}
 

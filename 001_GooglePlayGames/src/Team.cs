@@ -45,6 +45,7 @@ public class Team
 		OnBasePlayersUpdated = null;
 		OnUserPlayersUpdated = null;
 		OnMatchPlayersUpdated = null;
+		OnTacticsUpdated = null;
 		OnRegistrationUpdated = null;
 		filterStats = null;
 	}
@@ -866,9 +867,7 @@ public class Team
 		// to the user team and are saved after a delay.
 		bool useMatchTeam = ManualSingleton<MatchGlobals>.Instance != null;
 		
-		// The old tactics are read from the selected team, not from this one.
-		var oldTactics = (!useMatchTeam) ? ManualSingleton<SelectedGlobals>.Instance.Team.ActiveUserTeam.teamTactics : 
-											ManualSingleton<SelectedGlobals>.Instance.Team.MatchTeam.teamTactics;
+		var oldTactics = (!useMatchTeam) ? ActiveUserTeam.teamTactics : MatchTeam.teamTactics;
 		
 		if (newFormation == oldTactics.formation)
 			return false;
@@ -903,8 +902,7 @@ public class Team
 	{
 		bool useMatchTeam = ManualSingleton<MatchGlobals>.Instance != null;
 
-		Tactics oldTactics = (!useMatchTeam) ? ManualSingleton<SelectedGlobals>.Instance.Team.ActiveUserTeam.teamTactics : 
-											ManualSingleton<SelectedGlobals>.Instance.Team.MatchTeam.teamTactics;
+		Tactics oldTactics = (!useMatchTeam) ? ActiveUserTeam.teamTactics : MatchTeam.teamTactics;
 		
 		bool someTacticWasChanged = false;
 		

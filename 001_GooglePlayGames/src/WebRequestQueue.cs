@@ -149,6 +149,9 @@ public class WebRequestQueue
         else
         {
             Debug.LogError("Queued request " + www.url + " failed after " + retries + " " + WebRequestHandler.GetErrorText(www), null);
+            // The slot is freed so the rest of the queue still goes out.
+            activeRequestCoroutine = null;
+            RequestNext();
             if (request.FailureCallback != null)
             {
                 request.FailureCallback(www, request.Param);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: EngineHost lets a host (the Player, tests) register
 // scenes and step frames in virtual time; it keeps the objects, runs the MonoBehaviour life cycle,
-// coroutines, Invoke timers, animators and the destroy queue, and dumps the hierarchy as text.
+// coroutines, animators and the destroy queue, and dumps the hierarchy as text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,13 +35,11 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        static readonly List<Timer> invokes = new List<Timer>();
         static readonly List<SceneLoad> pendingLoads = new List<SceneLoad>();
         internal static readonly Dictionary<string, List<ClipEvent>> clipEvents = new Dictionary<string, List<ClipEvent>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static bool inEndOfFrame;
 
-        class Timer { public MonoBehaviour owner; public string method; public float at, repeat; }
         class SceneLoad { public int index; public AsyncOperation op; public LoadSceneMode mode; }
         internal class ClipEvent { public float time; public string function; public object arg; }
 
@@ -63,7 +61,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
         internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.Key == name); }
         internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].Key : null; }
-        internal static int SceneCount { get { return scenes.Count; } }
         internal static int ActiveScene { get { return activeScene; } }
 
         internal static AsyncOperation QueueLoad(int index, LoadSceneMode mode)
@@ -108,7 +105,6 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (!mb.destroyed && mb.gameObject.IsLive && mb.awoken) Send(mb, "OnLevelWasLoaded", index);
             anySceneLoaded = true;
-            SceneManager.RaiseLoaded(new Scene(index), mode);
         }
 
         // ---- object registry ----
@@ -119,11 +115,9 @@ namespace UnityEngine
             if (go.sceneIndex < 0) go.sceneIndex = loadingScene >= 0 ? loadingScene : activeScene;
         }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
-        internal static void ReplaceRoot(GameObject go) { }
         internal static List<Transform> RootTransforms(GameObject go) { return roots.Select(r => r.transform).ToList(); }
         internal static void MoveRoot(GameObject go, int index) { roots.Remove(go); roots.Insert(Mathf.Clamp(index, 0, roots.Count), go); }
         internal static IEnumerable<GameObject> Roots() { return roots.Where(r => !r.destroyed && !r.isAsset).ToArray(); }
-        internal static IEnumerable<GameObject> SceneRoots(int index) { return Roots().Where(r => r.sceneIndex == index); }
 
         /// <summary>Takes an object out of the world as a prefab asset: it is not run, found or dumped,
         /// and Instantiate copies it as it is (an active prefab gives active copies).</summary>
@@ -222,7 +216,6 @@ namespace UnityEngine
         {
             if (mb.destroyed) return;
             StopCoroutines(mb, null);
-            CancelInvoke(mb, null);
             if (mb.enableCalled) Disable(mb);
             if (mb.awoken) Send(mb, "OnDestroy");
             mb.destroyed = true;
@@ -347,23 +340,6 @@ namespace UnityEngine
                 if (co.owner == (object)owner && (routine == null || co.routine == routine)) StopCoroutine(co);
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)
-        {
-            invokes.Add(new Timer { owner = mb, method = method, at = time + delay, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(t => t.owner == (object)mb && (method == null || t.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Any(t => t.owner == (object)mb && t.method == method); }
-
-        static void RunInvokes()
-        {
-            foreach (Timer t in invokes.ToArray())
-            {
-                if (t.at > time || !invokes.Contains(t)) continue;
-                if (t.repeat > 0) t.at += t.repeat; else invokes.Remove(t);
-                if (!t.owner.destroyed && t.owner.gameObject.IsLive) Send(t.owner, t.method);
-            }
-        }
-
         // ---- the frame ----
 
         /// <summary>One frame in virtual time.</summary>
@@ -376,7 +352,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (Runs(mb)) Send(mb, "Update");
             RunCoroutines(false);
-            RunInvokes();
             animators.RemoveAll(a => a.destroyed);
             foreach (Animator a in animators.ToArray())
                 if (!a.destroyed && a.enabled && a.gameObject.IsLive) a.Tick();
@@ -431,7 +406,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in roots.ToArray()) DestroyNow(go);
             roots.Clear(); behaviours.Clear(); animators.Clear(); pendingStart.Clear(); coroutines.Clear(); destroyQueue.Clear();
-            invokes.Clear(); pendingLoads.Clear(); scenes.Clear(); clipEvents.Clear(); OpenedUrls.Clear();
+            pendingLoads.Clear(); scenes.Clear(); clipEvents.Clear(); OpenedUrls.Clear();
             time = levelLoadTime = 0; frame = 0;
             activeScene = loadingScene = -1; anySceneLoaded = false; QuitRequested = false;
             PlayerPrefs.Forget();
@@ -488,12 +463,8 @@ namespace UnityEngine
     {
         public static float time { get { return EngineHost.time; } }
         public static float deltaTime { get { return EngineHost.FrameTime; } }
-        public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
-        public static float unscaledTime { get { return EngineHost.time; } }
         public static float realtimeSinceStartup { get { return EngineHost.time; } }
         public static float timeSinceLevelLoad { get { return EngineHost.time - EngineHost.levelLoadTime; } }
-        public static int frameCount { get { return EngineHost.frame; } }
-        public static float timeScale { get; set; } = 1;
     }
 }
 
@@ -509,19 +480,13 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return index; } }
         public bool isLoaded { get { return index >= 0 && EngineHost.ActiveScene == index; } }
         public bool IsValid() { return name != null; }
-        public GameObject[] GetRootGameObjects() { return EngineHost.SceneRoots(index).ToArray(); }
     }
 
     /// <summary>Scenes are the builders registered with EngineHost.RegisterScene; a load happens at the
     /// start of the next frame.</summary>
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        internal static void RaiseLoaded(Scene s, LoadSceneMode m) { if (sceneLoaded != null) sceneLoaded(s, m); }
-        public static int sceneCountInBuildSettings { get { return EngineHost.SceneCount; } }
-        public static Scene GetActiveScene() { return new Scene(EngineHost.ActiveScene); }
         public static Scene GetSceneByBuildIndex(int index) { return new Scene(index); }
-        public static Scene GetSceneByName(string name) { return new Scene(EngineHost.SceneIndex(name)); }
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(name, mode); }
         public static void LoadScene(int index, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(index, mode); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)

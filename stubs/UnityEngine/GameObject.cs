@@ -19,16 +19,13 @@ namespace UnityEngine
         [NonSerialized] Transform transformField;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false, null) { }
-        public GameObject(string name, params Type[] components) : this(name, components.Any(c => typeof(RectTransform).IsAssignableFrom(c)), null)
-        {
-            foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
-        internal GameObject(string name, bool rect, Transform parent)
+        public GameObject(string name) : this(name, (Transform)null) { }
+        /// <summary>Every object gets a RectTransform (the game is all UI), so a transform never gets
+        /// swapped under references held to it.</summary>
+        internal GameObject(string name, Transform parent)
         {
             this.name = name;
-            transformField = rect ? new RectTransform() : new Transform();
+            transformField = new RectTransform();
             transformField.gameObjectField = this;
             components.Add(transformField);
             if (parent == null) EngineHost.AddRoot(this);
@@ -57,21 +54,9 @@ namespace UnityEngine
             else if (was && !now) EngineHost.DeactivateTree(transform);
         }
 
-        /// <summary>Swaps a plain Transform for a RectTransform, as Unity does when a UI component is added.</summary>
-        internal void UseRectTransform()
-        {
-            if (transformField is RectTransform) return;
-            RectTransform rt = new RectTransform();
-            rt.gameObjectField = this;
-            transformField.MoveTo(rt);
-            components[components.IndexOf(transformField)] = rt;
-            transformField.destroyed = true;
-            transformField = rt;
-        }
-
         internal Component AttachRaw(Type type)
         {
-            if (typeof(RectTransform).IsAssignableFrom(type)) { UseRectTransform(); return transformField; }
+            if (typeof(Transform).IsAssignableFrom(type)) return transformField;
             Component c = (Component)Serializer.Create(type);
             c.gameObjectField = this;
             components.Add(c);
@@ -87,19 +72,11 @@ namespace UnityEngine
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
-            if (typeof(Transform).IsAssignableFrom(type) || NeedsRectTransform(type))
-            {
-                UseRectTransform();
-                if (typeof(Transform).IsAssignableFrom(type)) return transformField;
-            }
+            if (typeof(Transform).IsAssignableFrom(type)) return transformField;
             Component c = AttachRaw(type);
             Serializer.InitFields(c);
             if (c is MonoBehaviour && IsLive) EngineHost.Activate((MonoBehaviour)c);
             return c;
-        }
-        static bool NeedsRectTransform(Type t)
-        {
-            return t.Namespace == "UnityEngine.UI" || t.Namespace == "TMPro" || t == typeof(Canvas);
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -136,11 +113,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in transform.SelfAndDescendants().ToArray())
-                if (t.gameObject.activeInHierarchy) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
 
         /// <summary>A name finds an active object anywhere; a path ("/Root/Child" or "Root/Child") goes down from a root.</summary>
         public static GameObject Find(string name)
@@ -163,12 +135,10 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
+        public static GameObject FindGameObjectWithTag(string tag)
         {
             return EngineHost.Roots().SelectMany(r => r.transform.SelfAndDescendants())
-                .Where(t => t.gameObject.tag == tag && t.gameObject.activeInHierarchy).Select(t => t.gameObject).ToArray();
+                .Where(t => t.gameObject.tag == tag && t.gameObject.activeInHierarchy).Select(t => t.gameObject).FirstOrDefault();
         }
     }
 
@@ -198,7 +168,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component

@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        UnityWebRequestAsyncOperation m_Operation;
+        AsyncOperation m_Operation;
 
         public string url;
         public string method = "GET";
@@ -29,26 +29,18 @@ namespace UnityEngine.Networking
         public ulong downloadedBytes { get; private set; }
         public ulong uploadedBytes { get; private set; }
 
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-        {
-            this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
-        }
 
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null); }
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() }; }
 
         /// <summary>Null or empty values are not sent.</summary>
         public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
 
-        public AsyncOperation Send() { return SendWebRequest(); }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public AsyncOperation Send()
         {
             if (m_Operation != null)
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its method cannot be changed");
-            m_Operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            m_Operation = new AsyncOperation();
             byte[] body;
             try
             {
@@ -120,29 +112,15 @@ namespace UnityEngine.Networking
             }
         }
 
-        public void Dispose()
-        {
-            if (downloadHandler != null)
-                downloadHandler.Dispose();
-            if (uploadHandler != null)
-                uploadHandler.Dispose();
-        }
+        /// <summary>Holds no native resources here.</summary>
+        public void Dispose() { }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
-
-    public abstract class DownloadHandler : IDisposable
+    public abstract class DownloadHandler
     {
         internal byte[] m_Data;
 
-        public byte[] data { get { return m_Data; } }
         public string text { get { return m_Data == null || m_Data.Length == 0 ? "" : Encoding.UTF8.GetString(m_Data); } }
-        public bool isDone { get { return m_Data != null; } }
-
-        public virtual void Dispose() { }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
@@ -152,18 +130,13 @@ namespace UnityEngine.Networking
     {
         Texture2D m_Texture;
 
-        public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
-
         public Texture2D texture { get { return m_Texture ?? (m_Texture = new Texture2D(2, 2)); } }
     }
 
-    public abstract class UploadHandler : IDisposable
+    public abstract class UploadHandler
     {
         public byte[] data { get; protected set; }
         public string contentType { get; set; } = "application/octet-stream";
-
-        public virtual void Dispose() { }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler

@@ -10,8 +10,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
-
     public class Object
     {
         [NonSerialized] internal bool destroyed;
@@ -26,9 +24,6 @@ namespace UnityEngine
         }
         internal virtual string NameOf() { return objectName; }
         internal virtual void SetName(string value) { objectName = value ?? ""; }
-
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return instanceId; }
 
         static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -54,10 +49,6 @@ namespace UnityEngine
             if (!Alive(obj)) return;
             EngineHost.QueueDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
-        {
-            if (Alive(obj)) EngineHost.DestroyNow(obj);
-        }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -67,35 +58,23 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object FindObjectOfType(Type type)
         {
-            var found = new List<Object>();
             foreach (GameObject root in EngineHost.Roots())
                 foreach (Transform t in root.transform.SelfAndDescendants())
                     if (t.gameObject.activeInHierarchy)
                     {
-                        if (type.IsInstanceOfType(t.gameObject)) found.Add(t.gameObject);
+                        if (type.IsInstanceOfType(t.gameObject)) return t.gameObject;
                         foreach (Component c in t.gameObject.components)
-                            if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
+                            if (type.IsInstanceOfType(c) && !c.destroyed) return c;
                     }
-            return found.ToArray();
+            return null;
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Serializer.Clone(original, null, false, true); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Serializer.Clone(original, parent, false, true); }
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Serializer.Clone(original, parent, instantiateInWorldSpace, true); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Serializer.Clone(original, null, false, false);
-            Transform t = copy is GameObject ? ((GameObject)(Object)copy).transform : ((Component)(Object)copy).transform;
-            t.position = position; t.rotation = rotation;
-            Serializer.Activate(copy);
-            return copy;
-        }
         public static Object Instantiate(Object original) { return Serializer.Clone(original, null, false, true); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Serializer.Clone(original, parent, instantiateInWorldSpace, true); }
     }
 
     public class MissingReferenceException : Exception
@@ -116,7 +95,7 @@ namespace UnityEngine
             {
                 Object copy = (Object)Create(original.GetType());
                 copy.name = original.name + "(Clone)";
-                CopyFields(original, copy, new Dictionary<Object, Object>(), true);
+                CopyFields(original, copy, new Dictionary<Object, Object>(), IsEngineType(original.GetType()));
                 return copy;
             }
             GameObject srcRoot = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
@@ -128,19 +107,13 @@ namespace UnityEngine
                     CopyFields(pair.Key, pair.Value, map, IsEngineType(pair.Key.GetType()));
             if (parent != null) root.transform.SetParent(parent, worldSpace);
             Object result = original is GameObject ? root : map[original];
-            if (activate) Activate(result);
+            if (activate && root.IsLive) EngineHost.ActivateTree(root.transform);
             return result;
-        }
-
-        internal static void Activate(Object o)
-        {
-            GameObject go = o as GameObject ?? ((Component)o).gameObject;
-            if (go.activeInHierarchy) EngineHost.ActivateTree(go.transform);
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(src.name, src.transform is RectTransform, parent);
+            GameObject go = new GameObject(src.name, parent);
             go.activeSelfField = src.activeSelf;
             go.tag = src.tag;
             go.layer = src.layer;
@@ -192,10 +165,10 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Fields(src.GetType(), all))
                 if (all || Serializable(f.FieldType))
-                    f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, all, depth));
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map, all, depth));
         }
 
-        static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, bool all, int depth)
+        static object CopyValue(object v, Dictionary<Object, Object> map, bool all, int depth)
         {
             if (v == null) return null;
             Type t = v.GetType();
@@ -210,20 +183,20 @@ namespace UnityEngine
             {
                 Array a = (Array)v;
                 Array b = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) b.SetValue(CopyValue(a.GetValue(i), t.GetElementType(), map, all, depth + 1), i);
+                for (int i = 0; i < a.Length; i++) b.SetValue(CopyValue(a.GetValue(i), map, all, depth + 1), i);
                 return b;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList a = (IList)v, b = (IList)Activator.CreateInstance(t);
-                foreach (object e in a) b.Add(CopyValue(e, t.GetGenericArguments()[0], map, all, depth + 1));
+                foreach (object e in a) b.Add(CopyValue(e, map, all, depth + 1));
                 return b;
             }
             if (t.IsValueType)
             {
                 if (IsEngineType(t) || depth >= MaxDepth) return v;
-                object boxed = v;
-                CopyFields(v, boxed = RuntimeHelpers.GetUninitializedObject(t), map, false, depth + 1);
+                object boxed = RuntimeHelpers.GetUninitializedObject(t);
+                CopyFields(v, boxed, map, false, depth + 1);
                 return boxed;
             }
             if (depth < MaxDepth && (IsEngineType(t) || (!all && Serializable(t))))

@@ -1,7 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing). There is no store: initialisation lists the
 // configured products without prices, and every purchase is declined, unless a test's own call
 // has set StandardPurchasingModule.TestPaysNextPurchase.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -26,44 +25,33 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
         void ConfirmPendingPurchase(Product product);
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        internal ProductDefinition(string id) { this.id = id; }
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
     {
-        public string localizedPriceString = "";
-        public string localizedTitle = "";
-        public string localizedDescription = "";
-        public string isoCurrencyCode = "";
-        public decimal localizedPrice;
+        public string localizedPriceString { get { return ""; } }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition) { this.definition = definition; }
+        internal Product(string id) { definition = new ProductDefinition(id); }
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase { get { return true; } }
-        public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
     {
-        internal ProductCollection(Product[] all) { this.all = all; }
-        public Product[] all { get; private set; }
-        public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
+        readonly Product[] m_All;
+        internal ProductCollection(Product[] all) { m_All = all; }
+        public Product WithID(string id) { return m_All.FirstOrDefault(p => p.definition.id == id); }
     }
 
     public class PurchaseEventArgs
@@ -84,13 +72,13 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        internal readonly List<ProductDefinition> m_Products = new List<ProductDefinition>();
+        internal readonly List<string> m_Products = new List<string>();
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            m_Products.Add(new ProductDefinition(id, type));
+            m_Products.Add(id);
             return this;
         }
     }
@@ -99,7 +87,7 @@ namespace UnityEngine.Purchasing
     {
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            var store = new Store(listener, builder.m_Products.Select(d => new Product(d)).ToArray());
+            var store = new Store(listener, builder.m_Products.Select(id => new Product(id)).ToArray());
             listener.OnInitialized(store, store);
         }
 
@@ -111,18 +99,15 @@ namespace UnityEngine.Purchasing
 
             public ProductCollection products { get; private set; }
 
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
-
-            public void InitiatePurchase(Product product)
+            public void InitiatePurchase(string productId)
             {
+                Product product = products.WithID(productId);
                 if (product == null || !StandardPurchasingModule.TestPaysNextPurchase)
                 {
                     m_Listener.OnPurchaseFailed(product, product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
                     return;
                 }
                 StandardPurchasingModule.TestPaysNextPurchase = false;
-                product.transactionID = Guid.NewGuid().ToString("N");
-                product.receipt = "{\"Store\":\"fake\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
                 m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
 

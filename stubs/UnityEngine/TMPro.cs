@@ -5,9 +5,7 @@ namespace TMPro
 {
     public enum TextAlignmentOptions
     {
-        TopLeft = 257, Top = 258, TopRight = 260,
-        Left = 513, Center = 514, Right = 516,
-        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028
+        TopLeft = 257, Left = 513, Right = 516
     }
 
     public abstract class TMP_Text : UnityEngine.UI.MaskableGraphic
@@ -20,7 +18,6 @@ namespace TMPro
 
         /// <summary>Rough measure without a font: half the font size per character of the longest line.</summary>
         public float preferredWidth { get { return m_text.Split('\n').Max(l => l.Length) * fontSize * 0.5f; } }
-        public float preferredHeight { get { return m_text.Split('\n').Length * fontSize * 1.15f; } }
 
         /// <summary>No mesh is built here.</summary>
         public void ForceMeshUpdate() { }

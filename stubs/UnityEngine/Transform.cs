@@ -90,19 +90,6 @@ namespace UnityEngine
             if (index < 0 || index > p.children.Count) p.children.Add(this);
             else p.children.Insert(index, this);
         }
-        /// <summary>Hands hierarchy and placement over to a replacing transform.</summary>
-        internal void MoveTo(Transform t)
-        {
-            Transform p = parentField;
-            int index = p != null ? p.children.IndexOf(this) : -1;
-            if (p != null) p.children[index] = t; else EngineHost.ReplaceRoot(gameObject);
-            t.parentField = p;
-            foreach (Transform c in children) { t.children.Add(c); c.parentField = t; }
-            children.Clear();
-            t.localPositionField = localPositionField;
-            t.localRotationField = localRotationField;
-            t.localScaleField = localScaleField;
-        }
         internal virtual void CopyTo(Transform t)
         {
             t.localPositionField = localPositionField;

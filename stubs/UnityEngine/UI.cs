@@ -21,35 +21,20 @@ namespace UnityEngine.UI
         public virtual Material material { get { return m_Material != null ? m_Material : defaultGraphicMaterial; } set { m_Material = value; } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
         /// <summary>Fades the rendered tint only, which nothing draws here.</summary>
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
-        public virtual void SetAllDirty() { }
         public virtual void SetVerticesDirty() { }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1f;
-        Sprite m_OverrideSprite;
-
-        public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp(value, 0f, 1f); } }
     }
 
@@ -57,19 +42,16 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected string m_Text = "";
         public int fontSize = 14;
-        public float lineSpacing = 1f;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 
         /// <summary>Rough measure without a font: half the font size per character of the longest line.</summary>
         public virtual float preferredWidth { get { return m_Text.Split('\n').Max(l => l.Length) * fontSize * 0.5f; } }
-        public virtual float preferredHeight { get { return m_Text.Split('\n').Length * fontSize * lineSpacing * 1.15f; } }
     }
 
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        public Graphic targetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
@@ -186,7 +168,6 @@ namespace UnityEngine.UI
         public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
         public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
 
         public void SetAllTogglesOff()
         {
@@ -207,27 +188,17 @@ namespace UnityEngine.UI
 
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] float m_Value;
         public Direction direction;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get { return m_Value; } set { Set(value); } }
-
-        public float normalizedValue
-        {
-            get { return m_MaxValue == m_MinValue ? 0f : Mathf.Clamp((m_Value - m_MinValue) / (m_MaxValue - m_MinValue), 0f, 1f); }
-            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * Mathf.Clamp(value, 0f, 1f); }
-        }
 
         void Set(float input)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-                v = Mathf.Round(v);
             if (v == m_Value)
                 return;
             m_Value = v;
@@ -241,10 +212,7 @@ namespace UnityEngine.UI
         public class ScrollEvent : UnityEvent<float> { }
 
         [SerializeField] float m_Value;
-        [SerializeField] float m_Size = 0.2f;
         public ScrollEvent onValueChanged = new ScrollEvent();
-
-        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp(value, 0f, 1f); } }
 
         public float value
         {
@@ -269,20 +237,13 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public Vector2 velocity;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 
         Vector2 m_Position = new Vector2(0f, 1f);
         Vector2 m_PrevPosition = new Vector2(0f, 1f);
 
         public Vector2 normalizedPosition { get { return m_Position; } set { m_Position = value; } }
-        public float horizontalNormalizedPosition { get { return m_Position.x; } set { m_Position.x = value; } }
         public float verticalNormalizedPosition { get { return m_Position.y; } set { m_Position.y = value; } }
-
-        public virtual void StopMovement() { velocity = Vector2.zero; }
 
         protected virtual void LateUpdate()
         {
@@ -295,35 +256,23 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = "";
-        public Text textComponent;
         public Graphic placeholder;
-        public ContentType contentType;
-        public int characterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
 
-        /// <summary>Shown in textComponent; the placeholder shows while empty.</summary>
+        /// <summary>The placeholder shows while the text is empty.</summary>
         public string text
         {
             get { return m_Text; }
             set
             {
                 value = value ?? "";
-                if (characterLimit > 0 && value.Length > characterLimit)
-                    value = value.Substring(0, characterLimit);
                 if (m_Text == value)
                     return;
                 m_Text = value;
-                if (textComponent != null)
-                    textComponent.text = value;
                 if (placeholder != null)
                     placeholder.enabled = value.Length == 0;
                 onValueChanged.Invoke(value);
@@ -383,8 +332,6 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childForceExpandWidth = true;
-        public bool childForceExpandHeight = true;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -398,17 +345,6 @@ namespace UnityEngine.UI
         public Vector2 spacing = Vector2.zero;
         public Constraint constraint;
         public int constraintCount = 2;
-    }
-
-    [RequireComponent(typeof(RectTransform))]
-    public class ContentSizeFitter : UIBehaviour, ILayoutSelfController
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-
-        public FitMode horizontalFit;
-        public FitMode verticalFit;
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -426,6 +362,5 @@ namespace UnityEngine.UI
     public static class LayoutRebuilder
     {
         public static void MarkLayoutForRebuild(RectTransform rect) { }
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the Facebook SDK for Unity: the results its calls pass to their callbacks.
+using System.Collections.Generic;
+
 namespace Facebook.Unity
 {
     public interface IResult
@@ -6,6 +8,15 @@ namespace Facebook.Unity
         string Error { get; }
         bool Cancelled { get; }
         string RawResult { get; }
+        IDictionary<string, object> ResultDictionary { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
+    }
+
+    public interface IGraphResult : IResult
+    {
     }
 
     public interface IPayResult : IResult
@@ -19,10 +30,11 @@ namespace Facebook.Unity
     /// <summary>
     /// The only result here: Facebook is not initialized.
     /// </summary>
-    internal class ResultBase : IPayResult, IAppInviteResult
+    internal class ResultBase : IPayResult, IAppInviteResult, ILoginResult, IGraphResult
     {
         public string Error { get { return "Facebook is not initialized"; } }
         public bool Cancelled { get { return false; } }
         public string RawResult { get { return "{\"error\":\"Facebook is not initialized\"}"; } }
+        public IDictionary<string, object> ResultDictionary { get { return new Dictionary<string, object> { { "error", Error } }; } }
     }
 }

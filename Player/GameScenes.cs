@@ -1,0 +1,99 @@
+using System;
+using UnityEngine;
+using static SceneKit;
+
+/// <summary>
+/// What the game's scenes hold: per scene its roots and their components (references are filled
+/// by SceneKit), and the animation events that the match's clips send.
+/// </summary>
+public static class GameScenes
+{
+	public static void Register()
+	{
+		Fields();
+		ClipEvents();
+		EngineHost.RegisterScene("Splash", Splash);
+		EngineHost.RegisterScene("Lobby", Lobby);
+		EngineHost.RegisterScene("PreMatch", PreMatch);
+		EngineHost.RegisterScene("Match", Match);
+		EngineHost.RegisterScene("PostMatch", PostMatch);
+		EngineHost.RegisterScene(Scenes.Waiting, () => { });
+	}
+
+	/// <summary>The services and the dialogs every scene shares (their OnLevelWasLoaded handlers
+	/// expect to outlive scene loads); made once, by the first scene.</summary>
+	static void Shared()
+	{
+		if (ConfigSettings.Exists)
+			return;
+		GameObject globals = Root("Globals", typeof(ConfigSettings), typeof(VersionInfoLoader), typeof(GameGlobals), typeof(LocalTeamLoader),
+			typeof(RemoteTeamLoader), typeof(SelectedGlobals), typeof(BasePlayerLoader), typeof(SponsorManager), typeof(UnitsManager), typeof(ResourceSprites),
+			typeof(UIAudioClips), typeof(HUDService), typeof(NewsService), typeof(TipOfTheDayService), typeof(AvatarService), typeof(BadgeService),
+			typeof(ChallengeService), typeof(DailyChallengeService), typeof(PrizePacksService), typeof(UserProgressService), typeof(LegendPlayersService),
+			typeof(LeagueManager), typeof(TapJoyHandler), typeof(PRIVIVANAppsFlyer));
+		GameObject ui = Root("UI", typeof(Canvas));
+		Child(ui, "SponsorBackground", typeof(SponsorBackground));
+		Child(ui, "NavigationMenuBar", typeof(NavigationMenuBar));
+		foreach (Type dialog in new[] { typeof(WaitingDialog), typeof(DismissableDialog), typeof(BlockingMessageDialog), typeof(QuestionDialog),
+			typeof(InputDialog), typeof(WebRequestErrorDialog), typeof(SplashStageInfoDialog), typeof(PreMatchWagerRequestDialog), typeof(PreMatchWagerResponseDialog) })
+			Child(ui, dialog.Name, dialog);
+		Finish();
+		UnityEngine.Object.DontDestroyOnLoad(globals);
+		UnityEngine.Object.DontDestroyOnLoad(ui);
+	}
+
+	static void Splash()
+	{
+		Shared();
+		Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
+			typeof(AccountManager), typeof(SplashAudioClips));
+		Root("Header");
+		Root("Footer");
+		GameObject splash = Root("Splash");
+		Child(splash, "Version", typeof(SplashVersionNumber), typeof(UIText));
+		Root("NewTeamBadge");
+		Root("NewTeamShirt");
+		Root("NewTeamManager");
+		Root("NewTeamDraft");
+		Root("TeamDetails", typeof(SplashTeamDetails));
+		Root("PleaseWait", typeof(PleaseWait));
+		Root("Settings", typeof(SettingsManager));
+		Finish();
+	}
+
+	static void Lobby()
+	{
+		Shared();
+		Finish();
+	}
+
+	static void PreMatch()
+	{
+		Shared();
+		Finish();
+	}
+
+	static void Match()
+	{
+		Shared();
+		Finish();
+	}
+
+	static void PostMatch()
+	{
+		Shared();
+		Finish();
+	}
+
+	/// <summary>Where the code needs a reference in a certain place or shape.</summary>
+	static void Fields()
+	{
+		Paths["QuestionDialog.button0Text"] = "Button0/Text";
+		Paths["QuestionDialog.button1Text"] = "Button1/Text";
+	}
+
+	/// <summary>Animation events of the match's clips: state or clip name, time, receiver.</summary>
+	static void ClipEvents()
+	{
+	}
+}
