@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using static SceneKit;
 
 /// <summary>
@@ -88,6 +89,36 @@ public static class GameScenes
 	/// <summary>Where the code needs a reference in a certain place or shape.</summary>
 	static void Fields()
 	{
+		Type[] styler = { typeof(SelectableStyler) }, toggle = { typeof(Toggle) }, text = { typeof(UIText) }, image = { typeof(Image) },
+			animator = { typeof(Animator) }, pages = { typeof(Renrivan.UIPages) };
+		foreach (Type t in new[] { typeof(LeaderboardChoice), typeof(LobbyFilter), typeof(LobbyFilterTab), typeof(MatchEmoji), typeof(MatchFilter),
+			typeof(MatchFilterTab), typeof(PSBTab), typeof(ShopTab), typeof(TeamFormation), typeof(TeamFormationSub), typeof(TeamTactic), typeof(TeamTacticChange) })
+			With[t] = styler;
+		foreach (Type t in new[] { typeof(Tab), typeof(TeamDetailsEditorStageToggle), typeof(SelectedPlayerAttributesTableRowStyler), typeof(TogglableBehaviour<>) })
+			With[t] = toggle;
+		With[typeof(TeamFormationTab)] = With[typeof(TeamTacticTab)] = With[typeof(PopupViewToggle)] = new[] { typeof(SelectableStyler), typeof(Toggle) };
+		foreach (Type t in new[] { typeof(GameObjectNameFromText), typeof(GyroscopeMonitor), typeof(PostMatchExitButton), typeof(TeamName), typeof(TeamUsername),
+			typeof(TipOfTheDayDisplay), typeof(TeamMainColor), typeof(LocalizedText) })
+			With[t] = text;
+		foreach (Type t in new[] { typeof(BoxShine), typeof(MatchPointOfInterest), typeof(MatchPointOfInterestOwner), typeof(MatchTeamInPossessionColor),
+			typeof(SelectedTeamMainColor), typeof(SelectedTeamSecondaryColor), typeof(SplashDisableNextWhenVisible), typeof(UIGradientPro) })
+			With[t] = image;
+		foreach (Type t in new[] { typeof(MatchHeaderAnimationHandler), typeof(MatchHeaderChildAnimationHandler), typeof(PreMatchInOutAnimationController), typeof(UIAnimateWhenEnabled) })
+			With[t] = animator;
+		foreach (Type t in new[] { typeof(PagesAvatar), typeof(PagesTeamBadge), typeof(PagesTeamColor), typeof(PagesTeamDecal), typeof(PagesTeamStrip), typeof(PlayerSearchPages), typeof(PagesNewsArticle) })
+			With[t] = pages;
+		With[typeof(MatchPenaltyTakerDragCell)] = With[typeof(PlayerCard)] = new[] { typeof(Draggable) };
+		With[typeof(MatchDebug)] = With[typeof(SelectableBehaviour<>)] = With[typeof(SelectedFormationDropdown)] = new[] { typeof(Button) };
+		With[typeof(MatchTimeline)] = new[] { typeof(VerticalLayoutGroup) };
+		With[typeof(PitchLayoutController<>)] = With[typeof(TeamPlayArea)] = new[] { typeof(Canvas) };
+		With[typeof(PlayerSearchFieldsTable)] = With[typeof(SelectedFormationsTable)] = new[] { typeof(ToggleGroup) };
+		With[typeof(PostMatchRewardPlayersTable)] = new[] { typeof(CanvasGroup) };
+		With[typeof(PreMatchSwipeEvents)] = With[typeof(SplashSummaryQuestion)] = new[] { typeof(SwipeController) };
+		With[typeof(SelectedTeamVerticalPanelGradient)] = With[typeof(TeamMainColorGradient)] = new[] { typeof(UIGradientPro) };
+		With[typeof(SplashDraft)] = new[] { typeof(SplashDraftAnswer) };
+		With[typeof(TableViewDataSource<>)] = new[] { typeof(Tacticsoft.TableView) };
+		With[typeof(UIAnimatedHighlight)] = new[] { typeof(UtilsVelocityEase) };
+		With[typeof(ShopSaleItem)] = new[] { typeof(LayoutElement) };
 		Paths["QuestionDialog.button0Text"] = "Button0/Text";
 		Paths["QuestionDialog.button1Text"] = "Button1/Text";
 	}

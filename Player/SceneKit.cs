@@ -23,8 +23,11 @@ public static class SceneKit
 	public static readonly HashSet<string> Prefabs = new HashSet<string>();
 	/// <summary>"Type.field" of arrays and lists the code reads elements of -> how many.</summary>
 	public static readonly Dictionary<string, int> Elements = new Dictionary<string, int>();
-	/// <summary>Components an object of a type also holds (as the game's prefabs of it do).</summary>
+	/// <summary>Components an object of a type also holds (as the game's prefabs of it do); a generic
+	/// type definition stands for its constructions.</summary>
 	public static readonly Dictionary<Type, Type[]> With = new Dictionary<Type, Type[]>();
+	/// <summary>"objectName.field" -> the value a scene gives it.</summary>
+	public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
 	static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
 	{
@@ -75,7 +78,7 @@ public static class SceneKit
 		for (Type b = t; b != null; b = b.BaseType)
 		{
 			Type[] more;
-			if (With.TryGetValue(b, out more))
+			if (With.TryGetValue(b, out more) || b.IsGenericType && With.TryGetValue(b.GetGenericTypeDefinition(), out more))
 				foreach (Type m in more)
 					if (go.GetComponent(m) == null)
 						go.AddComponent(m);
@@ -99,7 +102,13 @@ public static class SceneKit
 				if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
 					continue;
 				string key = t.Name.Split('`')[0] + "." + f.Name;
-				object v = f.GetValue(c);
+				object v;
+				if (Values.TryGetValue(c.gameObject.name + "." + f.Name, out v))
+				{
+					f.SetValue(c, v);
+					continue;
+				}
+				v = f.GetValue(c);
 				Type ft = f.FieldType;
 				if (IsRef(ft))
 				{
@@ -130,8 +139,11 @@ public static class SceneKit
 	static object Provide(Component owner, string key, string name, Type t, int depth)
 	{
 		bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || Prefabs.Contains(key);
-		GameObject go;
-		if (!prefab && named.TryGetValue(name, out go))
+		GameObject go = null;
+		Transform own = prefab ? null : owner.transform.Find(name);
+		if (own != null)
+			go = own.gameObject;
+		if (own != null || !prefab && named.TryGetValue(name, out go))
 		{
 			if (t == typeof(GameObject))
 				return go;

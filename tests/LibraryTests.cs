@@ -8,9 +8,9 @@ using static privivan.MatchSupport.Tactics;
 /// <summary>The rules of 002/003 that the jobs rest on, and their wire form.</summary>
 public class LibraryTests
 {
-	static BasePlayer Player(PlayerPosition position, int attribute)
+	static BasePlayer Player(Tactics.PlayerPosition position, int attribute)
 	{
-		var p = new BasePlayer { position = new List<PlayerPosition> { position } };
+		var p = new BasePlayer { position = new List<Tactics.PlayerPosition> { position } };
 		foreach (var f in typeof(BasePlayer).GetFields())
 			if (f.FieldType == typeof(int) && f.Name != "id") f.SetValue(p, attribute);
 		return p;
@@ -22,29 +22,29 @@ public class LibraryTests
 		string json = JsonWriter.Serialize(new User { userName = "a", registrationProgress = 12 });
 		Assert.Contains("\"userName\":\"a\"", json);
 		Assert.Equal(12, JsonReader.Deserialize<User>(json).registrationProgress);
-		Assert.Contains("\"FC\"", JsonWriter.Serialize(new List<PlayerPosition> { PlayerPosition.FC }));
-		Assert.Equal(PlayerPosition.DC, JsonReader.Deserialize<PlayerPosition[]>("[\"DC\"]")[0]);
-		Assert.Equal(PlayerPosition.DC, JsonReader.Deserialize<PlayerPosition[]>("[2]")[0]);
+		Assert.Contains("\"FC\"", JsonWriter.Serialize(new List<Tactics.PlayerPosition> { Tactics.PlayerPosition.FC }));
+		Assert.Equal(Tactics.PlayerPosition.DC, JsonReader.Deserialize<Tactics.PlayerPosition[]>("[\"DC\"]")[0]);
+		Assert.Equal(Tactics.PlayerPosition.DC, JsonReader.Deserialize<Tactics.PlayerPosition[]>("[2]")[0]);
 		Assert.Equal(3, ((object[])JsonReader.Deserialize("[1,\"b\",{}]")).Length);
 	}
 
 	[Fact]
 	public void StarLevelFollowsTheDisplayRating()
 	{
-		Assert.Equal(MatchPlayer.PlayerStarLevel.Starter, Player(PlayerPosition.FC, 5).calcPlayerStarLevel(new TeamPlayer()));
-		Assert.Equal(MatchPlayer.PlayerStarLevel.Platinum, Player(PlayerPosition.FC, 20).calcPlayerStarLevel(new TeamPlayer()));
+		Assert.Equal(MatchPlayer.PlayerStarLevel.Starter, Player(Tactics.PlayerPosition.FC, 5).calcPlayerStarLevel(new TeamPlayer()));
+		Assert.Equal(MatchPlayer.PlayerStarLevel.Platinum, Player(Tactics.PlayerPosition.FC, 20).calcPlayerStarLevel(new TeamPlayer()));
 	}
 
 	[Fact]
 	public void TrainingPointsAndLevelsDependOnDepth()
 	{
-		var forward = Player(PlayerPosition.FC, 5);
+		var forward = Player(Tactics.PlayerPosition.FC, 5);
 		var scorer = new TeamPlayer { goals = 2, shotsOnTarget = 3, saves = 9 };
 		Assert.Equal(PlayerDepth.F, forward.calcPlayerDepth());
 		Assert.Equal(13, scorer.calcTrainingPoints(forward));
 		Assert.Equal(1, scorer.calcTrainingLevel(forward));
 		Assert.Equal(0.3f, scorer.calcTrainingProgressBar(forward), 3);
-		Assert.Equal(0, scorer.calcTrainingPoints(Player(PlayerPosition.MC, 5)));
+		Assert.Equal(0, scorer.calcTrainingPoints(Player(Tactics.PlayerPosition.MC, 5)));
 		scorer.physicalTrainingLevel = 1;
 		Assert.Equal(0, scorer.calcTrainingUpgradePointAvailable(forward));
 	}

@@ -23,7 +23,7 @@ namespace GameServer
 		public User[] Users = new User[2];
 		public MatchEngineData Setup;
 		public int Seed, Changes;
-		public DateTime Created = DateTime.UtcNow;
+		public DateTime Created = Program.Now;
 		public DateTime? BothConnected;
 		public bool Started, Finished, Aborted;
 		public bool[] Connected = new bool[2], Resumed = new bool[2], Paused = new bool[2];
@@ -58,7 +58,7 @@ namespace GameServer
 			public User User;
 			public int UserTeamID;
 			public MatchType Type;
-			public DateTime Start = DateTime.UtcNow;
+			public DateTime Start = Program.Now;
 			public Battle Battle;
 			public bool Told;
 		}
@@ -165,7 +165,7 @@ namespace GameServer
 		static MatchMakerResponse Response(Request r)
 		{
 			var res = new MatchMakerResponse { status = MATCHING_OUTCOME.WAIT, UserID = r.User.id, matchType = r.Type, battleReference = "" };
-			double waited = (DateTime.UtcNow - r.Start).TotalSeconds;
+			double waited = (Program.Now - r.Start).TotalSeconds;
 			if (r.Battle != null)
 			{
 				int side = r.Battle.Side(r.User.id);
@@ -207,7 +207,7 @@ namespace GameServer
 		{
 			int other = 1 - side;
 			b.Connected[side] = true;
-			b.LastSeen[side] = DateTime.UtcNow;
+			b.LastSeen[side] = Program.Now;
 			global::GameServer.Users.Seen(b.Users[side].id);
 			if (chat != null && Enum.TryParse(chat, out BattleSyncNotice.MESSAGE_CHAT m) && m != BattleSyncNotice.MESSAGE_CHAT.NONE)
 				b.Chat[side] = chat;
@@ -223,7 +223,7 @@ namespace GameServer
 			n.wagerStatus = b.WagerState == default(WAGER_STATUS) || b.WagerBy < 0 ? b.WagerState
 				: b.WagerState == WAGER_STATUS.WAGER_RESPONSE_REQUIRED && b.WagerBy == side ? WAGER_STATUS.WAGER_AWAITING_RESPONSE : b.WagerState;
 			bool otherHuman = !b.Users[other].robot;
-			double otherGone = (DateTime.UtcNow - b.LastSeen[other]).TotalSeconds;
+			double otherGone = (Program.Now - b.LastSeen[other]).TotalSeconds;
 			if (b.Aborted)
 			{
 				n.battleStatus = b.Started || b.Connected[other] ? BATTLE_STATUS.TERMINATED_HOST_DISCONNECTED : BATTLE_STATUS.CHALLENGER_FAILED_TO_JOIN;
@@ -233,15 +233,15 @@ namespace GameServer
 			{
 				if (!b.Connected[other])
 				{
-					if ((DateTime.UtcNow - b.Created).TotalSeconds > AbortSeconds * 2)
+					if ((Program.Now - b.Created).TotalSeconds > AbortSeconds * 2)
 						b.Aborted = true;
 					n.battleStatus = b.Aborted ? BATTLE_STATUS.CHALLENGER_FAILED_TO_JOIN : BATTLE_STATUS.WAITING_FOR_A_CHALLENGER;
 					return n;
 				}
 				if (otherHuman && otherGone > AbortSeconds)
 					b.Aborted = true;
-				b.BothConnected = b.BothConnected ?? DateTime.UtcNow;
-				n.countDown = Math.Max(0, PreMatchSeconds - (int)(DateTime.UtcNow - b.BothConnected.Value).TotalSeconds);
+				b.BothConnected = b.BothConnected ?? Program.Now;
+				n.countDown = Math.Max(0, PreMatchSeconds - (int)(Program.Now - b.BothConnected.Value).TotalSeconds);
 				if (b.Aborted)
 					n.battleStatus = BATTLE_STATUS.TERMINATED_HOST_DISCONNECTED;
 				else if (otherHuman && otherGone > DisconnectSeconds)

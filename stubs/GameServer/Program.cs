@@ -31,7 +31,9 @@ namespace GameServer
 		/// <summary>One lock over all state: every request runs alone.</summary>
 		public static readonly object Gate = new object();
 		public static readonly Random Rng = new Random(20240601);
-		public static DateTime Now { get { return DateTime.UtcNow; } }
+		/// <summary>The clock of every timed rule; tests hosting the server set it to the engine's virtual time.</summary>
+		public static Func<DateTime> Clock = () => DateTime.UtcNow;
+		public static DateTime Now { get { return Clock(); } }
 
 		public static void Main(string[] args)
 		{

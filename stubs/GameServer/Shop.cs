@@ -59,10 +59,10 @@ namespace GameServer
 		public static void GrantDailyPack(User u)
 		{
 			Users.Record r = Users.Records[u.id];
-			if (DateTime.UtcNow < r.NextDailyPack)
+			if (Program.Now < r.NextDailyPack)
 				return;
 			Unopened(u.id).Add(1);
-			r.NextDailyPack = DateTime.UtcNow.AddDays(1);
+			r.NextDailyPack = Program.Now.AddDays(1);
 		}
 
 		static HashSet<int> Owned(Dictionary<int, HashSet<int>> owned, int userID)
@@ -116,7 +116,7 @@ namespace GameServer
 			{
 				User u = Users.Find(c.I("userID"));
 				GrantDailyPack(u);
-				return Program.Json(new UnopenendPrizePacks { frequency = 1, secondsToNextReward = Math.Max(0, (int)(Users.Records[u.id].NextDailyPack - DateTime.UtcNow).TotalSeconds), unopenedPacks = Unopened(u.id).Select(Pack).ToArray() });
+				return Program.Json(new UnopenendPrizePacks { frequency = 1, secondsToNextReward = Math.Max(0, (int)(Users.Records[u.id].NextDailyPack - Program.Now).TotalSeconds), unopenedPacks = Unopened(u.id).Select(Pack).ToArray() });
 			});
 			Program.Get(app, "client/purchase/openPrizePack", c =>
 			{

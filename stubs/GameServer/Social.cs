@@ -66,7 +66,7 @@ namespace GameServer
 
 		public static void AddNews(string heading, string content, NewsArticlesResponse.REDIRECTION_TYPE redirection = NewsArticlesResponse.REDIRECTION_TYPE.NONE)
 		{
-			News.Add(new NewsArticlesResponse.NewsArticle { articleID = News.Count + 1, heading = heading, content = content, redirection = redirection, dateDescription = DateTime.UtcNow.ToString("d MMM yyyy"), externalURL = "", image = "" });
+			News.Add(new NewsArticlesResponse.NewsArticle { articleID = News.Count + 1, heading = heading, content = content, redirection = redirection, dateDescription = Program.Now.ToString("d MMM yyyy"), externalURL = "", image = "" });
 		}
 
 		/// <summary>This month's challenge: tiers of games played, won and goals, with the user's progress.</summary>
@@ -75,7 +75,7 @@ namespace GameServer
 
 		static MonthlyChallenge Monthly(User u)
 		{
-			DateTime start = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, 1, 0, 0, 0, DateTimeKind.Utc);
+			DateTime start = new DateTime(Program.Now.Year, Program.Now.Month, 1, 0, 0, 0, DateTimeKind.Utc);
 			var infos = new List<ChallengeInfo>
 			{
 				new ChallengeInfo { Id = 1, requiredValue = 3, title = "Bronze", type = ChallengeInfoType.GAMES_PLAYED, reward = new Prize { id = 1, prizeCategory = PrizeCategory.COINS, title = "10 coins", value = "10" } },
@@ -95,7 +95,7 @@ namespace GameServer
 			return new MonthlyChallenge
 			{
 				challengeId = 1, title = start.ToString("MMMM") + " challenge", description = "Play, win and score this month", imageLink = "", challengeInfo = infos, userProgress = monthly[u.id],
-				challengeTeamId = u.activeUserTeamID, challengeUserId = Battles.Robot(u).id, startTime = start.ToString("o"), endTime = start.AddMonths(1).ToString("o"), nextMatchAvilableDate = DateTime.UtcNow.ToString("o"),
+				challengeTeamId = u.activeUserTeamID, challengeUserId = Battles.Robot(u).id, startTime = start.ToString("o"), endTime = start.AddMonths(1).ToString("o"), nextMatchAvilableDate = Program.Now.ToString("o"),
 			};
 		}
 
@@ -122,7 +122,7 @@ namespace GameServer
 			return new DailyUserChallengeProgress
 			{
 				id = u.id, userId = u.id, gamesPlayed = r.DayPlayed, gamesWon = r.DayWon, friendlyMatches = r.DayFriendly, challengesPlayed = r.DayChallenges,
-				completedChallenges = items.Count(i => i.completed), secondsTillReset = (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds, progressItems = items,
+				completedChallenges = items.Count(i => i.completed), secondsTillReset = (int)(Program.Now.Date.AddDays(1) - Program.Now).TotalSeconds, progressItems = items,
 			};
 		}
 

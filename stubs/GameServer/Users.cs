@@ -17,10 +17,10 @@ namespace GameServer
 		{
 			public UserProgressTrack Progress = new UserProgressTrack();
 			public int Played, Won, Goals, CleanSheets;
-			public DateTime Day = DateTime.UtcNow.Date;
+			public DateTime Day = Program.Now.Date;
 			public int DayPlayed, DayWon, DayFriendly, DayChallenges;
 			public DateTime LastSeen = DateTime.MinValue;
-			public DateTime NextDailyPack = DateTime.UtcNow;
+			public DateTime NextDailyPack = Program.Now;
 		}
 
 		public static readonly Dictionary<int, User> All = new Dictionary<int, User>();
@@ -43,9 +43,9 @@ namespace GameServer
 		public static Record Rec(int id)
 		{
 			Record r = Records[id];
-			if (r.Day != DateTime.UtcNow.Date)
+			if (r.Day != Program.Now.Date)
 			{
-				r.Day = DateTime.UtcNow.Date;
+				r.Day = Program.Now.Date;
 				r.DayPlayed = r.DayWon = r.DayFriendly = r.DayChallenges = 0;
 			}
 			return r;
@@ -75,13 +75,13 @@ namespace GameServer
 
 		public static bool IsOnline(int id)
 		{
-			return All[id].robot || (DateTime.UtcNow - Records[id].LastSeen).TotalSeconds < 30;
+			return All[id].robot || (Program.Now - Records[id].LastSeen).TotalSeconds < 30;
 		}
 
 		public static void Seen(int id)
 		{
 			if (Records.ContainsKey(id))
-				Records[id].LastSeen = DateTime.UtcNow;
+				Records[id].LastSeen = Program.Now;
 		}
 
 		static string Unique(string name)
@@ -109,7 +109,7 @@ namespace GameServer
 				displayAdverts = "true",
 				robot = robot,
 				userSocial = new List<UserSocial>(),
-				lastLogin = DateTime.UtcNow.ToString("o"),
+				lastLogin = Program.Now.ToString("o"),
 			};
 			All[u.id] = u;
 			Records[u.id] = new Record { Progress = new UserProgressTrack { id = u.id, userId = u.id } };
@@ -151,7 +151,7 @@ namespace GameServer
 				User u = Caller(c);
 				if (u == null || u.userName != (c.S("userName") ?? u.userName))
 					throw new Fail(401, "LOGIN_FAILED", "Wrong user name or password");
-				u.lastLogin = DateTime.UtcNow.ToString("o");
+				u.lastLogin = Program.Now.ToString("o");
 				Seen(u.id);
 				return Program.Json(u);
 			});

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game as the Player joins it, against the server stand-in hosted in this process on a
+/// free loopback port whose clock follows the engine's virtual time.
+/// </summary>
+public static class Harness
+{
+	static WebApplication server;
+	static readonly DateTime epoch = DateTime.UtcNow;
+	static readonly string dataPath = EngineHost.DataPath;
+
+	public static string Url { get; private set; }
+
+	/// <summary>A fresh engine and device (empty PlayerPrefs), the Player's scenes, "Splash"
+	/// loaded and run until the version is known.</summary>
+	public static void Start()
+	{
+		if (server == null)
+		{
+			GameServer.Program.Clock = () => epoch.AddSeconds(Time.time);
+			server = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
+			server.StartAsync().Wait();
+			Url = server.Urls.First();
+		}
+		EngineHost.Reset();
+		EngineHost.DataPath = dataPath;
+		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineHost.PersistentDataPath);
+		Program.UseServer(Url);
+		GameScenes.Register();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
+		EngineHost.Run(1);
+	}
+
+	/// <summary>A typed command of the Player.</summary>
+	public static void Do(string line)
+	{
+		string[] w = line.Split(new[] { ' ' }, 2);
+		Program.Run(w[0], w.Length > 1 ? w[1] : "");
+		EngineHost.Run(0.2f);
+	}
+
+	public static void Until(Func<bool> condition, float seconds = 30)
+	{
+		Assert.True(EngineHost.RunUntil(condition, seconds), "timed out; screen:\n" + EngineHost.Dump());
+	}
+
+	public static string Screen { get { return EngineHost.Dump(); } }
+}
