@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -7,7 +9,7 @@ using static SceneKit;
 /// What the game's scenes hold: per scene its roots and their components (references are filled
 /// by SceneKit), and the animation events that the match's clips send.
 /// </summary>
-public static class GameScenes
+public static partial class GameScenes
 {
 	public static void Register()
 	{
@@ -52,37 +54,79 @@ public static class GameScenes
 		Root("Footer");
 		GameObject splash = Root("Splash");
 		Child(splash, "Version", typeof(SplashVersionNumber), typeof(UIText));
-		Root("NewTeamBadge");
+		TeamDetails(Root("NewTeamBadge", typeof(SplashTeamDetails)));
 		Root("NewTeamShirt");
 		Root("NewTeamManager");
 		Root("NewTeamDraft");
-		Root("TeamDetails", typeof(SplashTeamDetails));
 		Root("PleaseWait", typeof(PleaseWait));
-		Root("Settings", typeof(SettingsManager));
 		Finish();
+	}
+
+	/// <summary>The registration stages: the questions with their answers (as the server's draft
+	/// takes them), the answer buttons, and the draft's rows of cards.</summary>
+	static void TeamDetails(GameObject details)
+	{
+		GameObject question = Child(details, "question", typeof(SplashQuestion));
+		GameObject group = Child(question, "Answers", typeof(ToggleGroup));
+		var buttons = new SplashQuestionButton[4];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			GameObject b = Child(group, "Answer" + i, typeof(Toggle), typeof(SplashQuestionButton));
+			b.GetComponent<Toggle>().group = group.GetComponent<ToggleGroup>();
+			int answer = i;
+			b.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) question.GetComponent<SplashQuestion>().SelectAnswer(answer); });
+			buttons[i] = b.GetComponent<SplashQuestionButton>();
+		}
+		Values["question.ansCollections"] = new[] { new SplashQuestion.AnswerCollection { visibility = new[] { group }, answers = buttons } };
+		Question(details, "QnFocus", TeamDetailsEditor.Stages.Focus, RegistrationStages.Focus, RegistrationStages.AvatarSet, "Attacking", "Defensive");
+		Question(details, "QnPlayersType", TeamDetailsEditor.Stages.PlayersType, RegistrationStages.PlayersType, RegistrationStages.Focus, "Skill", "Physical");
+		Question(details, "QnKeyPlayer", TeamDetailsEditor.Stages.KeyPosition, RegistrationStages.KeyPosition, RegistrationStages.PlayersType, "Attack", "Midfield", "Defence", "Goalkeeper");
+		GameObject draft = Child(details, "draft", typeof(SplashDraft));
+		Child(draft, "Row", typeof(SplashDraftRow));
+		Values["draft.rowDefs"] = new[] { PlayerDepth.F, PlayerDepth.MID, PlayerDepth.DEF, PlayerDepth.GK }.Select(d => new SplashDraft.RowDef
+		{
+			containsDepths = d == PlayerDepth.MID ? new[] { d, PlayerDepth.AM, PlayerDepth.DM } : new[] { d }
+		}).ToArray();
+	}
+
+	static void Question(GameObject details, string name, TeamDetailsEditor.Stages stage, RegistrationStages filled, RegistrationStages after, params string[] answers)
+	{
+		GameObject q = Child(details, name, typeof(SplashSummaryQuestion));
+		Values[name + ".question"] = "QUESTION_" + stage.ToString().ToUpper();
+		Values[name + ".whenSelected"] = new[] { stage };
+		Values[name + ".filledStage"] = filled;
+		Values[name + ".canEnterAfterStage"] = after;
+		GameObject list = Child(q, "list");
+		foreach (string a in answers)
+			Child(list, a, typeof(SplashAnswer), typeof(UIText)).GetComponent<UIText>().text = a;
 	}
 
 	static void Lobby()
 	{
 		Shared();
+		LobbyScreens();
+		SquadScreens();
 		Finish();
 	}
 
 	static void PreMatch()
 	{
 		Shared();
+		PreMatchScreens();
 		Finish();
 	}
 
 	static void Match()
 	{
 		Shared();
+		MatchScreens();
 		Finish();
 	}
 
 	static void PostMatch()
 	{
 		Shared();
+		PostMatchScreens();
 		Finish();
 	}
 
@@ -121,6 +165,8 @@ public static class GameScenes
 		With[typeof(ShopSaleItem)] = new[] { typeof(LayoutElement) };
 		Paths["QuestionDialog.button0Text"] = "Button0/Text";
 		Paths["QuestionDialog.button1Text"] = "Button1/Text";
+		Elements["SplashDraftRow.cards"] = 5;
+		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;
 	}
 
 	/// <summary>Animation events of the match's clips: state or clip name, time, receiver.</summary>

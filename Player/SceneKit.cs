@@ -15,7 +15,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class SceneKit
 {
-	const int MaxDepth = 3;
+	const int MaxDepth = 4;
 
 	/// <summary>"Type.field" -> the path of the child made for it, where the code needs a certain shape.</summary>
 	public static readonly Dictionary<string, string> Paths = new Dictionary<string, string>();
@@ -85,6 +85,8 @@ public static class SceneKit
 		}
 		if (c is Button && c.GetComponentInChildren<UIText>(true) == null)
 			Make(go.transform, "Text", typeof(UIText), 99);
+		if (c is Renrivan.UITextInputField && go.GetComponent<InputField>() == null)
+			go.AddComponent<InputField>().placeholder = ((Component)Make(go.transform, "Placeholder", typeof(Text), 99)).GetComponent<Text>();
 		return c;
 	}
 
@@ -128,6 +130,8 @@ public static class SceneKit
 				}
 				else if (v == null && (ft == typeof(Sprite) || ft == typeof(AudioClip)))
 					f.SetValue(c, Resources.Load(f.Name, ft));
+				else if (v == null && ft == typeof(Material))
+					f.SetValue(c, new Material());
 			}
 	}
 
@@ -152,7 +156,7 @@ public static class SceneKit
 		}
 		if (!prefab && t != typeof(GameObject))
 		{
-			Component found = listed.FirstOrDefault(x => x != null && t.IsInstanceOfType(x));
+			Component found = owner.GetComponent(t) ?? listed.FirstOrDefault(x => x != null && t.IsInstanceOfType(x) && x.GetType().Assembly == game);
 			if (found != null)
 				return found;
 		}

@@ -20,8 +20,14 @@ public static class Harness
 	public static string Url { get; private set; }
 
 	/// <summary>A fresh engine and device (empty PlayerPrefs), the Player's scenes, "Splash"
-	/// loaded and run until the version is known.</summary>
+	/// loaded and run for a second.</summary>
 	public static void Start()
+	{
+		Boot();
+		Load();
+	}
+
+	static void Boot()
 	{
 		if (server == null)
 		{
@@ -35,9 +41,38 @@ public static class Harness
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);
 		Program.UseServer(Url);
+	}
+
+	static void Load()
+	{
 		GameScenes.Register();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
 		EngineHost.Run(1);
+	}
+
+	/// <summary>A user registered on the server with a drafted team and registration finished.</summary>
+	public static privivan.gameLobbyLib.User NewUser()
+	{
+		var web = new System.Net.Http.HttpClient();
+		Func<string, string> get = path => web.GetStringAsync(Url + "/" + path).Result;
+		var user = JsonManager.Deserialize<privivan.gameLobbyLib.User>(get("public/registration/createGuestUser"));
+		get("client/userTeam/teamDraft?userTeamID=" + user.activeUserTeamID + "&configFocus=Attacking&configPlayerType=Skilled&configKeyPosition=Striker&isRedraft=false");
+		get("client/users/updateRegistrationProgress?userID=" + user.id + "&registrationProgress=12");
+		return user;
+	}
+
+	/// <summary>Starts with a saved login of a new user, so the game's auto-login goes to the lobby.</summary>
+	public static privivan.gameLobbyLib.User StartInLobby()
+	{
+		Boot();
+		var user = NewUser();
+		PlayerPrefs.SetString("EditorUsername", user.userName);
+		PlayerPrefs.SetString("EditorPassword", user.password);
+		Load();
+		Until(() => SceneNavigation.Instance is LobbyNavigation && LocalTeamLoader.Instance.UserPlayersAvailable
+			&& LocalTeamLoader.Instance.BasePlayersAvailable && NewsService.Instance.NewsArticlesAvailable);
+		EngineHost.Run(1);
+		return user;
 	}
 
 	/// <summary>A typed command of the Player.</summary>

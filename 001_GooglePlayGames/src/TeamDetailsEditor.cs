@@ -124,6 +124,7 @@ public abstract class TeamDetailsEditor : ManualSingleton<TeamDetailsEditor>
     protected override void Awake()
     {
         base.Awake();
+        stages = GetComponentsInChildren<TeamDetailsEditorStageToggle>(true);
 
         foreach (var t in GetComponentsInChildren<SplashSummary>(true))
         {
