@@ -172,5 +172,6 @@ public static partial class GameScenes
 	/// <summary>Animation events of the match's clips: state or clip name, time, receiver.</summary>
 	static void ClipEvents()
 	{
+		MatchClipEvents();
 	}
 }

@@ -156,7 +156,8 @@ public static class SceneKit
 		}
 		if (!prefab && t != typeof(GameObject))
 		{
-			Component found = owner.GetComponent(t) ?? listed.FirstOrDefault(x => x != null && t.IsInstanceOfType(x) && x.GetType().Assembly == game);
+			Component[] all = listed.Where(x => x != null && t.IsInstanceOfType(x)).ToArray();
+			Component found = owner.GetComponent(t) ?? (all.Length == 1 && t != typeof(UIText) || IsSingleton(t) ? all.FirstOrDefault() : null);
 			if (found != null)
 				return found;
 		}
@@ -190,6 +191,14 @@ public static class SceneKit
 		if (depth < MaxDepth)
 			FillAll(go, depth);
 		return c;
+	}
+
+	static bool IsSingleton(Type t)
+	{
+		for (; t != null; t = t.BaseType)
+			if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(ManualSingleton<>) || t.GetGenericTypeDefinition() == typeof(AutoSingleton<>)))
+				return true;
+		return false;
 	}
 
 	static Type Concrete(Type t)

@@ -4,11 +4,19 @@ using Testing;
 public class LoginTest : MonoBehaviour {
 	public ServerTest.Clients Client;
 
+	void Start()
+	{
+		ServerTest.Client client = ServerTest.GetClient( Client );
+		GameGlobals.Instance.OnLoginSuccess += OnLoginSuccess;
+		GameGlobals.Instance.Login( client.Username, client.Password );
+	}
+
 	/// <summary>
 	/// Binds the logged-in user to the chosen client slot and starts loading that user's team.
 	/// </summary>
 	void OnLoginSuccess()
 	{
+		GameGlobals.Instance.OnLoginSuccess -= OnLoginSuccess;
 		ServerTest.Client client = ServerTest.GetClient( Client );
 		client.User = GameGlobals.Instance.LocalUser;
         client.Team = Team.RequestTeam(client.User);

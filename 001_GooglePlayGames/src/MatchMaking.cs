@@ -43,14 +43,17 @@ public class MatchMaking : AutoSingleton<MatchMaking>
 		TryEnterQueue(SelectedMatchType);
 	}
 
-	public void TryEnterQueue(MatchRules.MatchType matchType)
+	/// <summary>
+	/// Queues the local team, or the given one (the integration tests queue two from one client).
+	/// </summary>
+	public void TryEnterQueue(MatchRules.MatchType matchType, Team team = null)
 	{
 		SelectedMatchType = matchType;
 		isMatching = true;
 		robotOffered = false;
 		opponentFound = false;
-		User user = ManualSingleton<GameGlobals>.Instance.LocalUser;
-		Team team = ManualSingleton<LocalTeamLoader>.Instance.Team;
+		User user = team != null ? team.User : ManualSingleton<GameGlobals>.Instance.LocalUser;
+		team = team ?? ManualSingleton<LocalTeamLoader>.Instance.Team;
 		string url = ServerInfo.MatchMakingEnterQueue(matchType, user.id, team.ActiveUserTeam.id, user.GetRankInt(), Mathf.RoundToInt(team.calcDisplayRating()));
 		AutoSingleton<WaitingManager>.Instance.AddWhile(WaitingFor.ENTERING_MATCHMAKING_QUEUE,
 			AutoSingleton<WebRequestHandler>.Instance.BeginRequest(url, OnEnteredQueue, null, OnMatchMakingFailure));

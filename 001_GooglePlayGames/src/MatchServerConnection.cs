@@ -45,6 +45,11 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
     public event Action<BattleSyncNotice.MESSAGE_CHAT> OnReceivedEmoji;
 
     /// <summary>
+    /// Raised with the reason once an events reply has been applied (the integration tests wait on it).
+    /// </summary>
+    public event Action<EventRequestReason> OnRequestEventsSuccess;
+
+    /// <summary>
     /// Measured from the last started or failed sync, and only checked once the request queue is
     /// idle.
     /// </summary>
@@ -582,6 +587,11 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
             homePressureBarValues = requestEventsReturnData.homePressureBarValues;
 
             teamTacticalChangeSummary = requestEventsReturnData.teamTacticalChangeSummary;
+
+            if (OnRequestEventsSuccess != null && param != null)
+            {
+                OnRequestEventsSuccess((EventRequestReason)param);
+            }
         }
         catch (Exception)
         {

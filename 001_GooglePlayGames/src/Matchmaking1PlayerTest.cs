@@ -18,7 +18,7 @@ public class Matchmaking1PlayerTest : MonoBehaviour {
         CreateMatchMaker = () =>
         {
             System.Action OnMatchSetup = null;
-            MatchMaking mm = client.MatchServerConnection.gameObject.AddComponent<MatchMaking>();
+            MatchMaking mm = gameObject.AddComponent<MatchMaking>();
             // The handler is stored in a local so it can remove itself after the first setup.
             mm.OnMatchSetup += OnMatchSetup = () =>
             {
@@ -32,11 +32,21 @@ public class Matchmaking1PlayerTest : MonoBehaviour {
             };
             // The search starts before the match controller is created, so the controller exists
             // before setup can finish.
+            mm.OnMatchmakingOfferRobot += mm.AcceptRobot;
             mm.TryEnterQueue();
             MonoBehaviourExtensions.Create<MatchServerConnection, MatchEvents, MatchGlobals>(this,"Match Controller - " + client.Username, false);
         };
         team.OnBasePlayersUpdated += CreateMatchMaker;
         if (team.BasePlayersAvailable)
             CreateMatchMaker();
+    }
+
+    /// <summary>
+    /// Polls as the matchmaking screen would; no screen loads in the test scene.
+    /// </summary>
+    void Update()
+    {
+        foreach (MatchMaking mm in GetComponents<MatchMaking>())
+            mm.FindOpponent();
     }
 }

@@ -66,7 +66,7 @@ public class Matchmaking2PlayersTest : MonoBehaviour
         System.Action CreateMatchMaker = null;
         CreateMatchMaker = () =>
         {
-            MatchMakingTestOverride mm = client.MatchServerConnection.gameObject.AddComponent<MatchMakingTestOverride>();
+            MatchMakingTestOverride mm = gameObject.AddComponent<MatchMakingTestOverride>();
 
             mm.OnConnectTo += (battleReference, matchType ) =>
             {
@@ -85,10 +85,19 @@ public class Matchmaking2PlayersTest : MonoBehaviour
                     IntegrationTest.Pass();
             };
 
-            mm.TryEnterQueue(); 
+            mm.TryEnterQueue(MatchRules.MatchType.BattleMode, team);
         };
         team.OnBasePlayersUpdated += CreateMatchMaker;
         if (team.BasePlayersAvailable)
             CreateMatchMaker();
+    }
+
+    /// <summary>
+    /// Polls as the matchmaking screen would; no screen loads in the test scene.
+    /// </summary>
+    void Update()
+    {
+        foreach (MatchMaking mm in GetComponents<MatchMaking>())
+            mm.FindOpponent();
     }
 }

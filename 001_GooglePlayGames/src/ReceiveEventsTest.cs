@@ -16,6 +16,7 @@ public class ReceiveEventsTest : MonoBehaviour {
             this.FailTest();
             return;
         }
+        client.MatchServerConnection.OnRequestEventsSuccess += OnRequestEventsSuccess;
         client.MatchServerConnection.ClaimEventsRequest(MatchServerConnection.EventRequestReason.Setup);
 	}
 

@@ -11,6 +11,7 @@ public class TacticalChangeTest : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		ServerTest.Client client = ServerTest.GetClient( Client );
+		client.MatchServerConnection.OnRequestEventsSuccess += OnRequestEventsSuccess;
 		//will trigger an event
 		client.MatchServerConnection.PostBattleChanges(ForceSend, OnRequestFailed);
 	}
