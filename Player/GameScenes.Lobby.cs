@@ -10,7 +10,8 @@ public static partial class GameScenes
 	static void LobbyScreens()
 	{
 		GameObject nav = Root("Navigation", typeof(LobbyNavigation), typeof(LobbyFunctions), typeof(NavigationFunctions), typeof(FriendSearchFunctions),
-			typeof(ShopNavigation), typeof(LobbyAudioClips), typeof(InviteFriends));
+			typeof(LobbyAudioClips), typeof(InviteFriends), typeof(LeagueManager));
+		Values["Navigation.provider"] = "facebook";
 		LobbyFunctions f = nav.GetComponent<LobbyFunctions>();
 		NavigationMenuBar bar = NavigationMenuBar.Instance;
 		Wire(bar.BackButton, f.Back);
@@ -23,80 +24,153 @@ public static partial class GameScenes
 		Values["Navigation.Canvas"] = Root("Canvas", typeof(Canvas)).GetComponent<Canvas>();
 
 		GameObject header = Root("Header", typeof(RectTransform));
-		Child(header, "Manager", typeof(TeamUserProfile), typeof(Button)).GetComponent<TeamUserProfile>().TeamType = Team.Types.Local;
+		GameObject manager = Child(header, "Manager", typeof(TeamUserProfile));
+		manager.GetComponent<TeamUserProfile>().TeamType = Team.Types.Local;
+		Call(manager, null, manager.GetComponent<TeamUserProfile>(), "OnClick");
 		Child(header, "Prizes", typeof(PrizePackCounter));
 		Child(header, "Invites", typeof(InviteCounter));
 		Child(header, "DailyChallenges", typeof(DailyChallengeCounter));
 		Root("Footer", typeof(RectTransform));
-		Root("NewsTicker", typeof(RectTransform), typeof(NewsTicker));
+		GameObject row = Root("NewsTicker", typeof(RectTransform), typeof(NewsTicker));
 		Values["NewsTicker.NewsTickerItemPrefab"] = Prefab("NewsTickerItem", typeof(NewsTickerItem), typeof(UIText), typeof(Button)).GetComponent<NewsTickerItem>();
 
 		GameObject home = Root("Home", typeof(RectTransform));
 		Child(home, "Headline", typeof(HeadlineNews));
 		GameObject news = Child(home, "News", typeof(RectTransform), typeof(PagesNewsArticle));
-		Child(news, "DisplayScrollPages", typeof(Renrivan.UIPages));
-		Child(news, "SelectionScrollPages", typeof(Renrivan.UIPages));
+		Child(Child(news, "DisplayScrollPages", typeof(Renrivan.UIPages)), "Article", typeof(PageNewsArticle));
+		Child(Child(news, "SelectionScrollPages", typeof(Renrivan.UIPages)), "Selector", typeof(PageNewsArticle));
+		Values["Article.PagesNewsArticle"] = null;
+		Values["DisplayScrollPages.loop"] = true;
 		Child(home, "Tip", typeof(TipOfTheDayDisplay));
-		Child(home, "Rank", typeof(TeamRankProgressBar));
-		Child(home, "History", typeof(TeamHistoryStats));
+		Child(home, "RankProgress", typeof(TeamRankProgressBar));
+		Child(home, "TeamHistory", typeof(TeamHistoryStats));
+		Call(home, "InviteFriends", nav.GetComponent<InviteFriends>(), "DoInvite");
 		Buttons(home, f, "ShowMatchTypes", "ShowSquad", "ShowLeague", "ShowLeaderboards", "ShowFindFriend", "ShowChallengeMatch", "ShowPrizes", "ShowShop");
 		Buttons(Root("MatchTypes", typeof(RectTransform)), f, "StartRankedMatch", "StartQuickMatch", "ShowChallengeMatch", "ShowTournaments", "StartPracticeMatch");
 
-		Table(Root("ChallengeMatch", typeof(RectTransform)), "Challenges", typeof(MonthlyChallengesTable), "MonthlyChallengeRowPrefab", typeof(MonthlyChallengeUI));
-		Table(Root("ChallengeMatchProgress", typeof(RectTransform)), "Progress", typeof(ChallengeMatchProgressTable), "RowPrefab", typeof(ChallengeMatchProgressRow));
+		row = Row(Child(Root("ChallengeMatch", typeof(RectTransform)), "Challenges", typeof(MonthlyChallengesTable), typeof(ScrollRect)), "MonthlyChallengeRowPrefab", "Challenge", typeof(MonthlyChallengeUI));
+		Call(row, "ViewButton", row.GetComponent<MonthlyChallengeUI>(), "ShowChallengeProgress");
+		GameObject progress = Child(Root("ChallengeMatchProgress", typeof(RectTransform)), "ProgressTable", typeof(ChallengeMatchProgressTable), typeof(ScrollRect));
+		row = Row(progress, "RowPrefab", "ProgressRow", typeof(ChallengeMatchProgressRow));
+		Call(row, "DebugButton", row.GetComponent<ChallengeMatchProgressRow>(), "DebugToggle");
+		Call(progress, "StartButton", progress.GetComponent<ChallengeMatchProgressTable>(), "StartChallenge");
+		Call(progress, "ResetButton", progress.GetComponent<ChallengeMatchProgressTable>(), "ResetChallenge");
 		Root("DailyChallenge", typeof(RectTransform), typeof(DailyChallengeCounter));
 
 		GameObject find = Root("FindFriend", typeof(RectTransform), typeof(FriendsMenu));
+		FriendsMenu menu = find.GetComponent<FriendsMenu>();
 		Child(find, "searchText", typeof(Renrivan.UITextInputField));
-		GameObject friends = Table(find, "Friends", typeof(FriendsTable), "FriendRowPrefab", typeof(FriendRow));
-		Values["Friends.FriendRequestRowPrefab"] = Prefab("FriendRequestRow", typeof(Tacticsoft.TableViewCell), typeof(FriendRequestRow)).GetComponent<Tacticsoft.TableViewCell>();
-		GameObject results = Table(find, "SearchResults", typeof(FriendSearchTable), "FriendRowPrefab", typeof(AddFriendRow));
+		Call(find, "searchButton", menu, "OnSearch");
+		Call(find, "BackButton", menu, "OnBack");
+		GameObject friends = Child(find, "FriendsList", typeof(FriendsTable), typeof(ScrollRect));
+		row = Row(friends, "FriendRowPrefab", "FriendRow", typeof(FriendRow));
+		Call(row, "VSButton", row.GetComponent<FriendRow>(), "SendChallenge");
+		Call(row, "Manager", row.GetComponent<FriendRow>(), "OnClickManager");
+		row = Row(friends, "FriendRequestRowPrefab", "FriendRequestRow", typeof(FriendRequestRow));
+		Call(row, "Open", row.GetComponent<FriendRequestRow>(), "ShowRequest");
+		GameObject results = Child(find, "SearchResults", typeof(FriendSearchTable), typeof(ScrollRect));
+		row = Row(results, "FriendRowPrefab", "AddFriendRow", typeof(AddFriendRow));
+		Call(row, "Button", row.GetComponent<AddFriendRow>(), "SendFriendRequest");
+		Call(row, "VSButton", row.GetComponent<AddFriendRow>(), "SendChallenge");
+		Call(row, "Manager", row.GetComponent<AddFriendRow>(), "OnClickManager");
 		Values["FindFriend.modeVisibility"] = new[] { friends, results };
-		Root("Friends", typeof(RectTransform));
-		Table(Root("Notifications", typeof(RectTransform)), "Table", typeof(NotificationsTable), "RowPrefab", typeof(NotificationCell));
+		GameObject notes = Child(Root("Notifications", typeof(RectTransform)), "NotificationsTable", typeof(NotificationsTable), typeof(ScrollRect));
+		row = Row(notes, "RowPrefab", "Notification", typeof(NotificationCell));
 
 		GameObject boards = Root("Leaderboards", typeof(RectTransform));
-		Table(boards, "Table", typeof(LeaderboardsTable), "prefab", typeof(LeaderboardRow));
+		GameObject board = Child(boards, "LeaderboardTable", typeof(LeaderboardsTable), typeof(ScrollRect));
+		Child(board, "ourRow", typeof(LeaderboardRow));
+		row = Row(board, "prefab", "Leaderboard", typeof(LeaderboardRow));
+		Call(row, "Manager", row.GetComponent<LeaderboardRow>(), "OnClick");
 		foreach (privivan.gameLobbyLib.LeaderBoardChoices.SELECTION_CHOICE c in Enum.GetValues(typeof(privivan.gameLobbyLib.LeaderBoardChoices.SELECTION_CHOICE)))
 		{
 			Values[c + ".choice"] = c;
-			Child(boards, c.ToString(), typeof(LeaderboardChoice), typeof(Button));
+			GameObject choice = Child(boards, c.ToString(), typeof(LeaderboardChoice), typeof(Button));
+			Call(choice, null, choice.GetComponent<LeaderboardChoice>(), "SetChoice");
 		}
 
 		GameObject league = Prefab("League", typeof(RectTransform));
-		Table(league, "Table", typeof(LeagueTable), "RowPrefab", typeof(LeagueTableRow));
+		row = Row(Child(league, "LeagueTable", typeof(LeagueTable), typeof(ScrollRect)), "RowPrefab", "LeagueRow", typeof(LeagueTableRow));
+		foreach (Type cell in new[] { typeof(LeagueTeamIDCell), typeof(LeagueGamesPlayedCell), typeof(LeagueGoalDifferenceCell), typeof(LeaguePointsCell) })
+			Child(row, cell.Name, cell);
 		Values["Navigation.LeaguePrefab"] = league.GetComponent<RectTransform>();
 
 		GameObject dialogs = Root("Dialogs", typeof(Canvas));
 		GameObject user = Child(dialogs, "SelectedUserDialog", typeof(SelectedUserDialog));
 		Child(user, "UserProfile", typeof(TeamUserProfile));
 		Child(user, "TeamProfile", typeof(TeamProfile));
+		Call(user, "ShowTeamButton", user.GetComponent<SelectedUserDialog>(), "ShowTeam");
+		Child(user, "UserHistory", typeof(TeamHistoryStats));
 		Child(dialogs, "SelectedTeamDialog", typeof(SelectedTeamDialog));
-		Child(dialogs, "FriendRequestDialog", typeof(FriendRequestDialog));
-		Child(dialogs, "ChallengeRequestDialog", typeof(ChallengeRequestDialog));
-		Child(dialogs, "BetaDialog", typeof(BetaDialog));
-		GameObject shop = Child(dialogs, "ShopDialog", typeof(ShopDialog));
-		Child(shop, "coins", typeof(ShopCoinsTable));
-		Child(shop, "cash", typeof(ShopCashTable));
-		Child(shop, "packs", typeof(ShopPacksTable));
-		Child(shop, "legends", typeof(LegendPlayerSearchPages));
-		Child(shop, "badges", typeof(ShopBadgeTable));
-		Child(shop, "avatars", typeof(ShopAvatarTable));
-		foreach (ShopDialog.Areas a in Enum.GetValues(typeof(ShopDialog.Areas)))
-			if (a != ShopDialog.Areas.None)
-			{
-				Values["Tab" + a + ".area"] = a;
-				Child(shop, "Tab" + a, typeof(ShopTab), typeof(Button));
-			}
-		Values["cash.coinsForCash"] = new[]
+		Dialog(dialogs, typeof(FriendRequestDialog), "Accept", "Decline", "Block");
+		Dialog(dialogs, typeof(ChallengeRequestDialog), "Accept", "Decline");
+		GameObject shop = Child(dialogs, "ShopDialog", typeof(ShopDialog), typeof(ShopNavigation));
+		foreach (string area in new[] { "Coins", "Cash", "Packs", "Legends", "Badges", "Avatars" })
+			Call(shop, "Open" + area, shop.GetComponent<ShopNavigation>(), "Open" + area);
+		Values["ShopDialog.coins"] = Items(shop, "CoinsShop", typeof(ShopCoinsTable), typeof(ShopCoinsItem));
+		Values["ShopDialog.cash"] = Items(shop, "CashShop", typeof(ShopCashTable), typeof(ShopCashItem));
+		Values["ShopDialog.packs"] = Items(shop, "PacksShop", typeof(ShopPacksTable), typeof(ShopPackItem));
+		Values["ShopDialog.badges"] = Items(shop, "BadgesShop", typeof(ShopBadgeTable), typeof(ShopBadgeItem));
+		Values["ShopDialog.avatars"] = Items(shop, "AvatarsShop", typeof(ShopAvatarTable), typeof(ShopAvatarItem));
+		GameObject legends = Child(shop, "LegendsShop", typeof(LegendPlayerSearchPages), typeof(RectTransform));
+		Child(legends, "LegendPage", typeof(PSBPage));
+		Values["ShopDialog.legends"] = legends;
+		Values["CashShop.coinsForCash"] = new[]
 		{
 			new ShopCashItem.CoinsForCash { coins = 10, cash = 250000, title = "", iconID = 1, name = "Bag of cash" },
 			new ShopCashItem.CoinsForCash { coins = 50, cash = 1250000, title = "", iconID = 2, name = "Case of cash" },
 			new ShopCashItem.CoinsForCash { coins = 100, cash = 2500000, title = "Best value", iconID = 3, name = "Safe of cash" },
 		};
+		Elements["ShopCashItem.sprites"] = Elements["ShopCoinsItem.sprites"] = 3;
+		Elements["PrizePacksItem.timerDigits"] = 6;
 		GameObject packs = Child(dialogs, "PrizePackDialog", typeof(PrizePackDialog));
+		GameObject pack = Prefab("PrizePack", typeof(PrizePacksItem));
+		Call(pack, "openButton", pack.GetComponent<PrizePacksItem>(), "Open");
+		Call(pack, "buyButton", pack.GetComponent<PrizePacksItem>(), "Buy");
+		Values["Packs.ItemPrefab"] = pack.GetComponent<PrizePacksItem>();
 		Child(packs, "Packs", typeof(PrizePacksTable));
 		Child(dialogs, "PrizePackResultDialog", typeof(PrizePackResultDialog));
+		Values["PrizePackResultDialog.grades"] = Array.ConvertAll(new int[5], i => new PrizePackResultDialog.GradeSpecifics());
+		Elements["PrizePackResultDialog.cardGradeColors"] = Enum.GetValues(typeof(privivan.gameLobbyLib.PrizeGrade)).Length;
+	}
+
+	/// <summary>A table's row prefab: the row component and a cell for the TableView.</summary>
+	static GameObject Row(GameObject table, string field, string name, Type row)
+	{
+		GameObject go = typeof(Tacticsoft.TableViewCell).IsAssignableFrom(row) ? Prefab(name, row) : Prefab(name, typeof(Tacticsoft.TableViewCell), row);
+		Values[table.name + "." + field] = go.GetComponent<Tacticsoft.TableViewCell>();
+		return go;
+	}
+
+	/// <summary>A shop list and its item prefab with a Buy button.</summary>
+	static GameObject Items(GameObject shop, string name, Type list, Type item)
+	{
+		GameObject go = Child(shop, name, list), prefab = Prefab(item.Name, item);
+		Call(prefab, "BuyButton", prefab.GetComponent(item), "Buy");
+		Values[name + ".ItemPrefab"] = prefab.GetComponent(item);
+		return go;
+	}
+
+	/// <summary>A dialog with a button for each of its answers.</summary>
+	static void Dialog(GameObject parent, Type dialog, params string[] answers)
+	{
+		GameObject go = Child(parent, dialog.Name, dialog);
+		foreach (string a in answers)
+			Call(go, a + "Button", go.GetComponent(dialog), a);
+	}
+
+	/// <summary>A button (on parent itself when name is null) that calls target's method, saved as the scene saves it.</summary>
+	static GameObject Call(GameObject parent, string name, Component target, string method)
+	{
+		GameObject go = name == null ? parent : parent.transform.Find(name) != null ? parent.transform.Find(name).gameObject : null;
+		if (go == null)
+			(go = new GameObject(name)).transform.SetParent(parent.transform, false);
+		if (go.GetComponent<Button>() == null)
+			go.AddComponent<Button>();
+		PersistentCall call = go.AddComponent<PersistentCall>();
+		call.target = target;
+		call.method = method;
+		return go;
 	}
 
 	/// <summary>A prefab made of these components (its references filled with the scene's).</summary>
@@ -107,23 +181,11 @@ public static partial class GameScenes
 		return go;
 	}
 
-	/// <summary>A table of rows under parent: the data source with its TableView, and its row prefab.</summary>
-	static GameObject Table(GameObject parent, string name, Type source, string prefabField, Type row)
-	{
-		GameObject table = Child(parent, name, source, typeof(ScrollRect));
-		Type[] types = typeof(Tacticsoft.TableViewCell).IsAssignableFrom(row) ? new[] { row } : new[] { typeof(Tacticsoft.TableViewCell), row };
-		Values[name + "." + prefabField] = Prefab(name + "Row", types).GetComponent<Tacticsoft.TableViewCell>();
-		return table;
-	}
-
 	/// <summary>Buttons named after the LobbyFunctions method each calls.</summary>
 	static void Buttons(GameObject parent, LobbyFunctions f, params string[] methods)
 	{
 		foreach (string m in methods)
-		{
-			var call = (Action)Delegate.CreateDelegate(typeof(Action), f, m);
-			Child(parent, m, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => call());
-		}
+			Call(parent, m, f, m);
 	}
 
 	static void Wire(Button button, Action action)

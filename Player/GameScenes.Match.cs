@@ -8,6 +8,8 @@ public static partial class GameScenes
 	/// <summary>Matchmaking and the pre-match screens (jobs 33-35).</summary>
 	static void PreMatchScreens()
 	{
+		With[typeof(MatchTeamScores)] = With[typeof(MatchTeamScore)] = With[typeof(MatchWinLose)] = With[typeof(MatchSelectedFilterName)] = new[] { typeof(UIText) };
+		With[typeof(MatchTimelineEvent)] = new[] { typeof(LayoutElement) };
 		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions));
 		Root("Header");
 		Root("Footer");
@@ -15,12 +17,15 @@ public static partial class GameScenes
 		GameObject mm = Child(pre, "Matchmaking", typeof(MatchMakingUI));
 		Child(mm, "localReadyButton", typeof(MatchUserReadyState));
 		Child(mm, "remoteReadyButton", typeof(MatchUserReadyState)).GetComponent<MatchUserReadyState>().TeamType = Team.Types.Remote;
-		Child(pre, "Countdown", typeof(MatchCountdownCircle));
-		Child(pre, "Teams", typeof(MatchTeamSelectionController));
-		Child(pre, "Tactics", typeof(MatchTacticsChangeCountdown));
-		GameObject wager = Child(pre, "Wager", typeof(PreMatchWagerController));
+		GameObject setup = Child(pre, "Setup");
+		setup.SetActive(false);
+		Values["Navigation.enableForPreMatch"] = new[] { setup };
+		Child(setup, "Countdown", typeof(MatchCountdownCircle));
+		Child(setup, "Teams", typeof(MatchTeamSelectionController));
+		Mentality(Child(setup, "Tactics", typeof(MatchTacticsChangeCountdown)));
+		GameObject wager = Child(setup, "Wager", typeof(PreMatchWagerController));
 		Wire(Child(wager, "PlaceWagerButton", typeof(Button)), () => PreMatchWagerController.Instance.ShowWagerRequestDialog());
-		GameObject ready = Child(pre, "Ready", typeof(MatchUserReadyState));
+		GameObject ready = Child(setup, "Ready", typeof(MatchUserReadyState));
 		Wire(ready, () => ready.GetComponent<MatchUserReadyState>().ReadyUp());
 		GameObject robot = Root("MatchMakingRobotDialog", typeof(MatchMakingRobotDialog));
 		Wire(Child(robot, "Accept", typeof(Button)), () => MatchMakingRobotDialog.Instance.Accept());
@@ -34,19 +39,42 @@ public static partial class GameScenes
 		Root("MatchStadium", typeof(MatchStadium));
 		GameObject header = Root("Header", typeof(MatchHeaderAnimationHandler));
 		Child(header, "LensFlare", typeof(MatchHeaderChildAnimationHandler));
-		Child(header, "Commentary", typeof(MatchHeaderChildAnimationHandler), typeof(MatchCommentary));
+		Child(header, "Commentary", typeof(MatchHeaderChildAnimationHandler));
 		Child(header, "Event", typeof(MatchHeaderChildAnimationHandler));
+		Child(Child(header, "CommentaryText", typeof(MatchCommentary)), "PlayerCardPosition");
+		Paths["MatchCommentary.SubOn"] = "Subs/SubOn";
+		Paths["MatchCommentary.SubOff"] = "Subs/SubOff";
 		Child(header, "Time", typeof(MatchTime));
 		Child(header, "Score", typeof(MatchTeamScores));
 		Child(header, "Countdown", typeof(MatchCountdownCircle));
+		Child(header, "OpponentChange", typeof(MatchOpponentChangeIndicator));
 		Root("Footer");
 		GameObject overview = Root("MatchOverview");
 		Child(overview, "Timeline", typeof(MatchTimeline));
-		GameObject tactics = Root("MatchTactics", typeof(MatchTacticsChangeCountdown));
-		Root("MatchChat");
-		Root("MatchPenaltyTakers");
+		Child(overview, "Stats", typeof(MatchTeamMatchStats));
+		Child(overview, "Pressure", typeof(MatchPressure));
+		Child(overview, "ActionBar", typeof(MatchActionBar));
+		Mentality(Root("MatchTactics", typeof(MatchTacticsChangeCountdown)));
+		Root("MatchNotification", typeof(MatchNotification));
+		GameObject chat = Root("MatchChat", typeof(MatchChatLog));
+		Child(chat, "Emoji", typeof(MatchEmojiCollection));
+		Child(chat, "LocalInterest", typeof(MatchPointOfInterestOwner));
+		Child(chat, "RemoteInterest", typeof(MatchPointOfInterestOwner)).GetComponent<MatchPointOfInterestOwner>().TeamType = Team.Types.Remote;
+		GameObject takers = Root("MatchPenaltyTakers", typeof(PenaltyShootoutAnimationController));
+		foreach (string table in new[] { "SelectionTable", "LocalTable", "RemoteTable" })
+		{
+			GameObject t = Child(takers, table, typeof(PenaltyTakersTable));
+			Child(t, "TopPadding");
+			Child(t, "Highlight");
+			Child(t, "BottomPadding");
+			if (table == "RemoteTable")
+				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
+		}
 		Root("MatchPenaltyKickOrder");
-		Root("MatchPenaltyShootout");
+		GameObject shootout = Root("MatchPenaltyShootout");
+		Child(shootout, "Local", typeof(PenaltyShootoutView));
+		Child(shootout, "Remote", typeof(PenaltyShootoutView)).GetComponent<PenaltyShootoutView>().TeamType = Team.Types.Remote;
+		Elements["PenaltyShootoutView.PenaltyShootoutGoalIndicators"] = 5;
 	}
 
 	/// <summary>After the match (job 41).</summary>
@@ -66,6 +94,14 @@ public static partial class GameScenes
 		Wire(Child(rewards, "NextMatch", typeof(Button)), () => ((PostMatchNavigation)SceneNavigation.Instance).TryExitPostMatch(true));
 		Root("WinLoseMessage", typeof(MatchOpponentLeft));
 		Root("MenuBar");
+	}
+
+	/// <summary>The mentality choices of the tactics bar: each queues its change as the tactic tab does.</summary>
+	static void Mentality(GameObject tactics)
+	{
+		GameObject m = Child(tactics, "Mentality");
+		foreach (privivan.MatchSupport.Tactics.Mentality v in Enum.GetValues(typeof(privivan.MatchSupport.Tactics.Mentality)))
+			Wire(Child(m, v.ToString(), typeof(Button)), () => TeamTacticQueue.AddChange(TeamTacticQueue.Types.Mentality, v));
 	}
 
 	/// <summary>What a button does, as the scene wires its onClick.</summary>

@@ -1,28 +1,97 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using privivan.gameLobbyLib;
 using static SceneKit;
 
 public static partial class GameScenes
 {
-	/// <summary>The lobby's squad and transfer screens (jobs 23-32).</summary>
+	/// <summary>The lobby's squad and transfer screens (jobs 23-32): the squad window (list, pitch with
+	/// formation dropdown and substitutes, tactics), the player dialogs, the basic and advanced player
+	/// search and the team details editor that LobbyNavigation makes from prefabs.</summary>
 	static void SquadScreens()
 	{
 		GameObject squad = Root("Squad", typeof(SquadNavigation));
 		Child(squad, "Menu");
 		GameObject overview = Child(squad, "Overview", typeof(RectTransform));
 		Values["Squad.Squad"] = overview.GetComponent<RectTransform>();
-		GameObject list = Child(overview, "PlayersTable", typeof(PlayersStatsTable));
-		Values["PlayersTable.RowPrefab"] = Prefab("PlayerRow", typeof(PlayersTableRow), typeof(Button)).GetComponent<PlayersTableRow>();
-		Values["PlayersTable.CellPrefabs"] = new System.Collections.Generic.List<GameObject>();
+		PlayerList(overview, "PlayersTable", typeof(PlayersStatsTable), typeof(PlayersTableRow));
 		Child(overview, "LobbyFilters", typeof(LobbyFilterCollection));
+		Values["LobbyFilters.ItemPrefab"] = SquadPrefab("LobbyFilter", typeof(LobbyFilter), typeof(Button)).GetComponent<LobbyFilter>();
+
 		GameObject formation = Child(squad, "Formation");
-		GameObject pitch = Child(formation, "Pitch", typeof(TeamPlayArea));
-		Values["Pitch.PlayerPositionPrefab"] = Prefab("PlayerCard", typeof(PlayerCard)).GetComponent<PlayerCard>();
 		Child(formation, "FormationDropdown", typeof(SelectedFormationDropdown));
+		GameObject formations = Child(formation, "Formations", typeof(RectTransform)), subs = Child(formation, "Substitutes", typeof(RectTransform));
+		Values["FormationDropdown.FormationTableArea"] = formations.GetComponent<RectTransform>();
+		Values["FormationDropdown.SubstitutesTableArea"] = subs.GetComponent<RectTransform>();
+		Child(formations, "FormationsTable", typeof(SelectedFormationsTable), typeof(ScrollRect));
+		Values["FormationsTable.RowPrefab"] = SquadPrefab("FormationRow", typeof(Tacticsoft.TableViewCell), typeof(SelectedFormationCell)).GetComponent<Tacticsoft.TableViewCell>();
+		PlayerList(subs, "SubstitutesTable", typeof(DropdownSubstitutesTable), typeof(SubstitutesTableRow));
+		GameObject pitch = Child(formation, "Pitch", typeof(TeamPlayArea));
+		GameObject card = SquadPrefab("PlayerCard", typeof(PlayerCard));
+		Child(card, "UIPlayerNameText", typeof(UIText), typeof(GameObjectNameFromText));
+		Values["PlayerCard.IsDropTargetInLobby"] = true;
+		Values["Pitch.PlayerPositionPrefab"] = card.GetComponent<PlayerCard>();
+
 		GameObject tactics = Child(squad, "Tactics");
 		Child(tactics, "TacticsForm", typeof(TeamTacticsForm));
-		Root("SelectedPlayerDialog", typeof(SelectedPlayerDialog));
-		Root("UpgradePlayerDialog", typeof(UpgradePlayerDialog));
+
+		GameObject dialogs = Root("SquadDialogs", typeof(Canvas));
+		GameObject player = Child(dialogs, "SelectedPlayerDialog", typeof(SelectedPlayerDialog));
+		foreach (Type cell in new[] { typeof(SelectedPlayerLongNameCell), typeof(SelectedPlayerRoleCell), typeof(SelectedPlayerQualityCell), typeof(SelectedPlayerValueCell),
+			typeof(SelectedPlayerNationalityCell), typeof(SelectedPlayerStatusCell) })
+			Child(player, cell.Name.Replace("SelectedPlayer", "").Replace("Cell", ""), cell);
+		foreach (SelectedPlayerAttributesTable.Sections s in Enum.GetValues(typeof(SelectedPlayerAttributesTable.Sections)))
+		{
+			Values[s + ".Section"] = s;
+			Child(player, s.ToString(), typeof(SelectedPlayerAttributesTable));
+		}
+		Child(player, "Stats", typeof(SelectedPlayerStatsTable));
+		Child(dialogs, "UpgradePlayerDialog", typeof(UpgradePlayerDialog));
+
+		GameObject basic = SquadPrefab("PlayerSearchBasic", typeof(RectTransform));
+		GameObject pages = Child(basic, "Pages", typeof(PSBPages), typeof(RectTransform));
+		Child(pages, "Page", typeof(PSBPage));
+		Child(pages, "allTabs", typeof(PSBTabGroup));
+		Values["Navigation.PlayerSearchBasicPrefab"] = basic.GetComponent<RectTransform>();
+
+		GameObject transfers = SquadPrefab("Transfers", typeof(RectTransform), typeof(PlayerSearchFunctions));
+		Child(transfers, "Fields", typeof(PlayerSearchFieldsTable));
+		Child(transfers, "Criteria", typeof(PlayerSearchCriteriaProvider));
+		PlayerList(transfers, "Results", typeof(PlayerSearchPlayerStatsTable), typeof(PlayersTableRow));
+		Values["Navigation.TransfersPrefab"] = transfers.GetComponent<RectTransform>();
+
+		GameObject editor = SquadPrefab("TeamDetailsEditor", typeof(RectTransform), typeof(LobbyTeamDetailsEditor));
+		Values["Navigation.TeamDetailsEditorPrefab"] = editor.GetComponent<RectTransform>();
+	}
+
+	/// <summary>A table of players: its rows hold a cell per column, the sort headers are named Sort*.</summary>
+	static void PlayerList(GameObject parent, string name, Type source, Type row)
+	{
+		GameObject table = Child(parent, name, source, typeof(ScrollRect));
+		GameObject prefab = SquadPrefab(name + "Row", row, typeof(Button));
+		foreach (Type cell in new[] { typeof(SquadPlayerNumberCell), typeof(SquadPlayerLongNameCell), typeof(SquadPlayerRoleCell), typeof(SquadPlayerQualityCell),
+			typeof(SquadPlayerAgeCell), typeof(SquadPlayerValueCell) })
+			Child(prefab, cell.Name.Replace("SquadPlayer", "").Replace("Cell", ""), cell == typeof(SquadPlayerLongNameCell) ? new[] { cell, typeof(UIText), typeof(GameObjectNameFromText) } : new[] { cell });
+		Values[name + ".RowPrefab"] = prefab.GetComponent(row);
+		var filters = new List<PlayersTableFilter>();
+		if (typeof(PlayersStatsTable).IsAssignableFrom(source))
+			foreach (PlayersTableFilter.FilterTypes f in new[] { PlayersTableFilter.FilterTypes.Number, PlayersTableFilter.FilterTypes.Name, PlayersTableFilter.FilterTypes.Role,
+				PlayersTableFilter.FilterTypes.Quality, PlayersTableFilter.FilterTypes.Age, PlayersTableFilter.FilterTypes.Value })
+			{
+				Values["Sort" + f + ".FilterType"] = f;
+				filters.Add(Child(table, "Sort" + f, typeof(PlayersTableFilter), typeof(UIStyler)).GetComponent<PlayersTableFilter>());
+			}
+		Values[name + ".Filters"] = filters;
+		Values[name + ".SelectedFilter"] = filters.Count > 0 ? filters[0] : null;
+		Values[name + ".CellPrefabs"] = new List<GameObject>();
+	}
+
+	static GameObject SquadPrefab(string name, params Type[] types)
+	{
+		GameObject go = Root(name, types);
+		EngineHost.MakePrefab(go);
+		return go;
 	}
 }

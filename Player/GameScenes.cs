@@ -4,6 +4,7 @@ using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
+using Stages = TeamDetailsEditor.Stages;
 
 /// <summary>
 /// What the game's scenes hold: per scene its roots and their components (references are filled
@@ -21,6 +22,7 @@ public static partial class GameScenes
 		EngineHost.RegisterScene("Match", Match);
 		EngineHost.RegisterScene("PostMatch", PostMatch);
 		EngineHost.RegisterScene(Scenes.Waiting, () => { });
+		EngineHost.RegisterScene("Development", Development);
 	}
 
 	/// <summary>The services and the dialogs every scene shares (their OnLevelWasLoaded handlers
@@ -33,13 +35,20 @@ public static partial class GameScenes
 			typeof(RemoteTeamLoader), typeof(SelectedGlobals), typeof(BasePlayerLoader), typeof(SponsorManager), typeof(UnitsManager), typeof(ResourceSprites),
 			typeof(UIAudioClips), typeof(HUDService), typeof(NewsService), typeof(TipOfTheDayService), typeof(AvatarService), typeof(BadgeService),
 			typeof(ChallengeService), typeof(DailyChallengeService), typeof(PrizePacksService), typeof(UserProgressService), typeof(LegendPlayersService),
-			typeof(LeagueManager), typeof(TapJoyHandler), typeof(PRIVIVANAppsFlyer));
+			typeof(TapJoyHandler), typeof(PRIVIVANAppsFlyer));
 		GameObject ui = Root("UI", typeof(Canvas));
 		Child(ui, "SponsorBackground", typeof(SponsorBackground));
 		Child(ui, "NavigationMenuBar", typeof(NavigationMenuBar));
 		foreach (Type dialog in new[] { typeof(WaitingDialog), typeof(DismissableDialog), typeof(BlockingMessageDialog), typeof(QuestionDialog),
 			typeof(InputDialog), typeof(WebRequestErrorDialog), typeof(SplashStageInfoDialog), typeof(PreMatchWagerRequestDialog), typeof(PreMatchWagerResponseDialog) })
 			Child(ui, dialog.Name, dialog);
+		Press(Under(ui, "DismissableDialog"), "OK", () => DismissableDialog.Instance.OKButtonClick());
+		Press(Under(ui, "WebRequestErrorDialog"), "OK", () => WebRequestErrorDialog.Instance.Hide());
+		Press(Under(ui, "InputDialog"), "OK", () => InputDialog.Instance.OKButtonClick());
+		Values["QuestionDialog.button0Text"] = Press(Under(ui, "QuestionDialog"), "Button0", () => QuestionDialog.Instance.OnButton(0)).GetComponentInChildren<UIText>();
+		Values["QuestionDialog.button1Text"] = Press(Under(ui, "QuestionDialog"), "Button1", () => QuestionDialog.Instance.OnButton(1)).GetComponentInChildren<UIText>();
+		Child(Press(Under(ui, "SplashStageInfoDialog"), "Button1", () => SplashStageInfoDialog.Instance.OKButtonClick()), "Image");
+		Press(Under(ui, "SplashStageInfoDialog"), "Button2", () => SplashStageInfoDialog.Instance.MatchButtonClick());
 		Finish();
 		UnityEngine.Object.DontDestroyOnLoad(globals);
 		UnityEngine.Object.DontDestroyOnLoad(ui);
@@ -48,25 +57,66 @@ public static partial class GameScenes
 	static void Splash()
 	{
 		Shared();
-		Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
+		GameObject nav = Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
 			typeof(AccountManager), typeof(SplashAudioClips));
+		Child(nav, "loadingMessage", typeof(UIText), typeof(CanvasGroup));
 		Root("Header");
 		Root("Footer");
 		GameObject splash = Root("Splash");
 		Child(splash, "Version", typeof(SplashVersionNumber), typeof(UIText));
-		TeamDetails(Root("NewTeamBadge", typeof(SplashTeamDetails)));
+		SplashRegisterFunctions register = nav.GetComponent<SplashRegisterFunctions>();
+		Press(splash, "Guest", register.TryRegisterGuest);
+		Press(splash, "Facebook", register.TryRegisterFacebook);
+		Press(splash, "Google", register.TryRegisterGoogle);
+		Press(splash, "Login", nav.GetComponent<SplashLogin>().TryLogin);
+		GameObject details = Root("NewTeamBadge", typeof(SplashTeamDetails));
+		TeamDetails(details);
+		Child(details, "catchInput").SetActive(false);
 		Root("NewTeamShirt");
 		Root("NewTeamManager");
 		Root("NewTeamDraft");
 		Root("PleaseWait", typeof(PleaseWait));
 		Finish();
+		SplashTeamDetails editor = details.GetComponent<SplashTeamDetails>();
+		Wire(editor.nextButtonText.transform.parent.gameObject.AddComponent<Button>(), editor.SelectNext);
+		Wire(editor.backButton.GetComponent<Button>(), editor.SelectBack);
+		// the screens SplashNavigation shows start hidden, as the scene keeps them
+		details.SetActive(false);
 	}
 
-	/// <summary>The registration stages: the questions with their answers (as the server's draft
-	/// takes them), the answer buttons, and the draft's rows of cards.</summary>
+	/// <summary>A button under parent that calls action.</summary>
+	static GameObject Press(GameObject parent, string name, Action action)
+	{
+		GameObject go = Child(parent, name, typeof(Button));
+		go.GetComponent<Button>().onClick.AddListener(() => action());
+		return go;
+	}
+
+	static GameObject Under(GameObject parent, string name)
+	{
+		return parent.transform.Find(name).gameObject;
+	}
+
+	/// <summary>The registration stages: a panel per stage group shown by TeamDetailsEditorStageVisibility,
+	/// the summaries that register each stage, the questions with their answers (as the server's
+	/// draft takes them) and answer buttons, and the draft's rows of cards.</summary>
 	static void TeamDetails(GameObject details)
 	{
-		GameObject question = Child(details, "question", typeof(SplashQuestion));
+		Panel(details, "NamePanel", "TeamDetailsEditor.pagesBadge", "SplashTeamDetails.UITeamNameText", "SplashTeamDetails.UITeamNameTextNonEdit", "SplashTeamDetails.TeamNamePlaceholder",
+			"TeamDetailsEditor.pagesDecal").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Badge, Stages.Color1, Stages.Color2, Stages.Decal };
+		Panel(details, "ColourPanel", "TeamDetailsEditor.pagesColor").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor =
+			new[] { Stages.Color1, Stages.Color2, Stages.BadgeCol1, Stages.BadgeCol2 };
+		Panel(details, "StripPanel", "TeamDetailsEditor.pagesStrip").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Home, Stages.Away };
+		Panel(details, "ManagerPanel", "SplashTeamDetails.UIManagerNameText", "TeamDetailsEditor.pagesAvatar").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor =
+			new[] { Stages.Manager, Stages.BadgeCol1, Stages.BadgeCol2 };
+		Paths["TeamDetailsEditor.nextButtonText"] = "Next/Text";
+		Summary(details, "SumBadge", typeof(SplashSummaryBadge), RegistrationStages.BadgeSet, RegistrationStages.NoUser, Stages.Badge, Stages.Color1, Stages.Color2, Stages.Decal);
+		Summary(details, "SumStrips", typeof(SplashSummaryStrip), RegistrationStages.StripsSet, RegistrationStages.BadgeSet, Stages.Home, Stages.Away);
+		Summary(details, "SumManager", typeof(SplashSummaryAvatar), RegistrationStages.AvatarSet, RegistrationStages.StripsSet,
+			Stages.Manager, Stages.BadgeCol1, Stages.BadgeCol2);
+
+		GameObject question = Child(details, "question", typeof(SplashQuestion), typeof(TeamDetailsEditorStageVisibility));
+		Values["question.VisibleFor"] = new[] { Stages.Focus, Stages.PlayersType, Stages.KeyPosition };
 		GameObject group = Child(question, "Answers", typeof(ToggleGroup));
 		var buttons = new SplashQuestionButton[4];
 		for (int i = 0; i < buttons.Length; i++)
@@ -78,24 +128,48 @@ public static partial class GameScenes
 			buttons[i] = b.GetComponent<SplashQuestionButton>();
 		}
 		Values["question.ansCollections"] = new[] { new SplashQuestion.AnswerCollection { visibility = new[] { group }, answers = buttons } };
-		Question(details, "QnFocus", TeamDetailsEditor.Stages.Focus, RegistrationStages.Focus, RegistrationStages.AvatarSet, "Attacking", "Defensive");
-		Question(details, "QnPlayersType", TeamDetailsEditor.Stages.PlayersType, RegistrationStages.PlayersType, RegistrationStages.Focus, "Skill", "Physical");
-		Question(details, "QnKeyPlayer", TeamDetailsEditor.Stages.KeyPosition, RegistrationStages.KeyPosition, RegistrationStages.PlayersType, "Attack", "Midfield", "Defence", "Goalkeeper");
-		GameObject draft = Child(details, "draft", typeof(SplashDraft));
+		Question(details, "QnFocus", Stages.Focus, RegistrationStages.Focus, RegistrationStages.AvatarSet, "Attacking", "Defensive");
+		Question(details, "QnPlayersType", Stages.PlayersType, RegistrationStages.PlayersType, RegistrationStages.Focus, "Skill", "Physical");
+		Question(details, "QnKeyPlayer", Stages.KeyPosition, RegistrationStages.KeyPosition, RegistrationStages.PlayersType, "Attack", "Midfield", "Defence", "Goalkeeper");
+		GameObject draft = Child(details, "draft", typeof(SplashDraft), typeof(TeamDetailsEditorStageVisibility));
+		Values["draft.VisibleFor"] = new[] { Stages.Draft, Stages.ReDraft, Stages.Complete };
 		Child(draft, "Row", typeof(SplashDraftRow));
+		Values["PositionsTable.ItemPrefab"] = Prefab("PositionRow", typeof(PlayerPositionsTableRow)).GetComponent<PlayerPositionsTableRow>();
 		Values["draft.rowDefs"] = new[] { PlayerDepth.F, PlayerDepth.MID, PlayerDepth.DEF, PlayerDepth.GK }.Select(d => new SplashDraft.RowDef
 		{
 			containsDepths = d == PlayerDepth.MID ? new[] { d, PlayerDepth.AM, PlayerDepth.DM } : new[] { d }
 		}).ToArray();
+		GameObject redraft = Child(details, "Redraft", typeof(TeamDetailsEditorStageVisibility));
+		Values["Redraft.VisibleFor"] = new[] { Stages.ReDraft };
+		Press(redraft, "Redraft", () => details.GetComponent<SplashTeamDetails>().OnReDraft());
+		GameObject key = Child(details, "KeyPlayer", typeof(TeamDetailsEditorStageVisibility));
+		Values["KeyPlayer.VisibleFor"] = new[] { Stages.ReDraft, Stages.Complete };
+		Press(key, "AddKeyPlayer", draft.GetComponent<SplashDraft>().OnAdditionalKeyPlayer);
+		Press(draft, "cancelButton", draft.GetComponent<SplashDraft>().UnhighlightCards).SetActive(false);
+		Child(draft, "selectPlayerMessage", typeof(UIText)).SetActive(false);
 	}
 
-	static void Question(GameObject details, string name, TeamDetailsEditor.Stages stage, RegistrationStages filled, RegistrationStages after, params string[] answers)
+	/// <summary>A panel shown for some stages, holding the children made for these fields.</summary>
+	static GameObject Panel(GameObject details, string name, params string[] fields)
 	{
-		GameObject q = Child(details, name, typeof(SplashSummaryQuestion));
-		Values[name + ".question"] = "QUESTION_" + stage.ToString().ToUpper();
-		Values[name + ".whenSelected"] = new[] { stage };
+		foreach (string f in fields)
+			Paths[f] = name + "/" + f.Substring(f.IndexOf('.') + 1);
+		return Child(details, name, typeof(TeamDetailsEditorStageVisibility));
+	}
+
+	/// <summary>The summary entry that registers a group of stages (SplashSummary.Get, SelectRegistrationStage).</summary>
+	static GameObject Summary(GameObject details, string name, Type type, RegistrationStages filled, RegistrationStages after, params Stages[] stages)
+	{
+		Values[name + ".whenSelected"] = stages;
 		Values[name + ".filledStage"] = filled;
 		Values[name + ".canEnterAfterStage"] = after;
+		return Child(details, name, type == typeof(SplashSummaryQuestion) ? new[] { type } : new[] { typeof(SplashSummary), type });
+	}
+
+	static void Question(GameObject details, string name, Stages stage, RegistrationStages filled, RegistrationStages after, params string[] answers)
+	{
+		GameObject q = Summary(details, name, typeof(SplashSummaryQuestion), filled, after, stage);
+		Values[name + ".question"] = "QUESTION_" + stage.ToString().ToUpper();
 		GameObject list = Child(q, "list");
 		foreach (string a in answers)
 			Child(list, a, typeof(SplashAnswer), typeof(UIText)).GetComponent<UIText>().text = a;
@@ -120,6 +194,7 @@ public static partial class GameScenes
 	{
 		Shared();
 		MatchScreens();
+		MatchDebugButtons();
 		Finish();
 	}
 
@@ -163,9 +238,9 @@ public static partial class GameScenes
 		With[typeof(TableViewDataSource<>)] = new[] { typeof(Tacticsoft.TableView) };
 		With[typeof(UIAnimatedHighlight)] = new[] { typeof(UtilsVelocityEase) };
 		With[typeof(ShopSaleItem)] = new[] { typeof(LayoutElement) };
-		Paths["QuestionDialog.button0Text"] = "Button0/Text";
-		Paths["QuestionDialog.button1Text"] = "Button1/Text";
-		Elements["SplashDraftRow.cards"] = 5;
+		Elements["SplashDraftRow.cards"] = 8;
+		Elements["SelectedGlobals.qualityIcons"] = Elements["SelectedGlobals.qualityCenter"] = Elements["SelectedGlobals.QualityFull"] = Elements["SelectedGlobals.QualityHalf"] = 5;
+		Elements["SelectedGlobals.PositionColors"] = Enum.GetValues(typeof(privivan.MatchSupport.Tactics.PlayerPosition)).Length;
 		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;
 	}
 

@@ -69,8 +69,7 @@ public static class Harness
 		PlayerPrefs.SetString("EditorUsername", user.userName);
 		PlayerPrefs.SetString("EditorPassword", user.password);
 		Load();
-		Until(() => SceneNavigation.Instance is LobbyNavigation && LocalTeamLoader.Instance.UserPlayersAvailable
-			&& LocalTeamLoader.Instance.BasePlayersAvailable && NewsService.Instance.NewsArticlesAvailable);
+		Until(() => SceneNavigation.Instance is LobbyNavigation && NavigationMenuBar.Instance.HomeButton.gameObject.activeSelf);
 		EngineHost.Run(1);
 		return user;
 	}

@@ -1,18 +1,253 @@
 using System;
 using System.Linq;
+using System.Net.Http;
+using privivan.gameLobbyLib;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
+using static privivan.gameLobbyLib.HubService;
 
+/// <summary>The lobby's jobs (9-22) as the Player reaches them, against the server stand-in.</summary>
 public class LobbyTests
 {
-	readonly ITestOutputHelper output;
-	public LobbyTests(ITestOutputHelper output) { this.output = output; }
+	static string Get(string path)
+	{
+		return new HttpClient().GetStringAsync(Harness.Url + "/" + path).Result;
+	}
+
+	static User Server(User u)
+	{
+		return GameServer.Users.All[u.id];
+	}
+
+	static bool Shows(string text)
+	{
+		return Harness.Screen.Contains(text);
+	}
 
 	[Fact]
-	public void Scratch()
+	public void LobbyOpensOnHomeAndNavigatesBetweenScreens()
+	{
+		User u = Harness.StartInLobby();
+		Assert.Contains("UIUsername \"" + u.userName + "\"", Harness.Screen);
+		Assert.Contains("Welcome", Harness.Screen);
+		Harness.Do("click /Home/ShowLeaderboards");
+		Assert.Contains("LeaderboardTable", Harness.Screen);
+		Assert.DoesNotContain("ShowLeaderboards", Harness.Screen);
+		Harness.Do("click /UI/NavigationMenuBar/BackButton");
+		Assert.Contains("ShowLeaderboards", Harness.Screen);
+		Harness.Do("click /Home/ShowMatchTypes");
+		Harness.Do("click /MatchTypes/ShowTournaments");
+		Assert.Contains("Coming soon", Harness.Screen);
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Assert.Contains("ShowLeaderboards", Harness.Screen);
+	}
+
+	[Fact]
+	public void HudPollShowsInvitesAndPrizePacks()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Get("client/friends/sendFriendsInvite?userID=" + other.id + "&friendUserID=" + u.id);
+		Harness.Until(() => HUDService.Instance.ReceivedFriendRequests.Count == 1, 10);
+		Harness.Do("wait 1");
+		Assert.Contains("counter \"1\"", Harness.Screen.Substring(Harness.Screen.IndexOf("Invites")));
+		Assert.Equal(GameServer.Shop.Unopened(u.id).Count, HUDService.Instance.UnopenedPrizePackCount);
+	}
+
+	[Fact]
+	public void NewsShowsHeadlineTickerPagesAndTip()
 	{
 		Harness.StartInLobby();
-		output.WriteLine(Harness.Screen);
+		string heading = NewsService.Instance.NewsArticles.Last().heading;
+		Assert.Contains("UIHeadlineText \"" + NewsService.Instance.GetHeadlineArticle().heading + "\"", Harness.Screen);
+		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
+		Assert.Contains("Article", Harness.Screen);
+		Assert.Contains("Tip \"", Harness.Screen);
+	}
+
+	[Fact]
+	public void FriendsSearchInviteAndAccept()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("type /FindFriend/searchText " + other.userName);
+		Harness.Do("click /FindFriend/searchButton");
+		Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
+		Harness.Do("click /FindFriend/SearchResults/AddFriendRow(Clone)/Button");
+		Harness.Until(() => GameServer.Social.Messages.Values.Any(m => m.fromUserID == u.id && m.toUserID == other.id), 10);
+		int id = GameServer.Social.Messages.Values.First(m => m.fromUserID == u.id && m.toUserID == other.id).messageID;
+		Get("client/friends/acceptFriendsInvite?messageID=" + id);
+		Harness.Until(() => HUDService.Instance.Friends.Any(f => f.id == other.id), 10);
+		Harness.Do("wait 1");
+		Assert.Contains("FriendRow(Clone)", Harness.Screen);
+	}
+
+	[Fact]
+	public void ReceivedFriendRequestIsAnsweredInTheDialog()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Get("client/friends/sendFriendsInvite?userID=" + other.id + "&friendUserID=" + u.id);
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 10);
+		Harness.Do("click /FindFriend/FriendsList/FriendRequestRow(Clone)/Open");
+		Assert.Contains(other.userName, Harness.Screen.Substring(Harness.Screen.IndexOf("FriendRequestDialog")));
+		Harness.Do("click /Dialogs/FriendRequestDialog/AcceptButton");
+		Harness.Until(() => GameServer.Social.AreFriends(u.id, other.id), 10);
+	}
+
+	[Fact]
+	public void FriendChallengeIsReceivedAndDeclined()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		int id = int.Parse(Get("client/hudService/sendNewChallenge?fromUserID=" + other.id + "&toUserID=" + u.id));
+		Harness.Until(() => Shows("ChallengeRequestDialog"), 15);
+		Assert.Contains(other.userName, Harness.Screen);
+		Harness.Do("click /Dialogs/ChallengeRequestDialog/DeclineButton");
+		Harness.Until(() => GameServer.Social.Messages[id].status == MESSAGE_STATUS.FRIENDS_CHALLENGE_REJECTED, 10);
+	}
+
+	[Fact]
+	public void ManagerProfileAndTeam()
+	{
+		User u = Harness.StartInLobby();
+		Harness.Do("click /Header/Manager");
+		Harness.Until(() => Shows("SelectedUserDialog"), 10);
+		Assert.Contains(u.userName, Harness.Screen.Substring(Harness.Screen.IndexOf("SelectedUserDialog")));
+		Harness.Do("click /Dialogs/SelectedUserDialog/ShowTeamButton");
+		Assert.Contains("SelectedTeamDialog", Harness.Screen);
+	}
+
+	[Fact]
+	public void LeaderboardChoicesReload()
+	{
+		Harness.StartInLobby();
+		Harness.Do("click /Home/ShowLeaderboards");
+		Harness.Until(() => Shows("Leaderboard(Clone)"), 10);
+		Harness.Do("click /Leaderboards/TOP_GOALS_SCORED");
+		Harness.Until(() => Shows("title \"LBCHOICE_TOP_GOALS_SCORED\"") || Shows("Goals scored"), 10);
+		Assert.Equal(LeaderBoardChoices.SELECTION_CHOICE.TOP_GOALS_SCORED, Leaderboards.Instance.Choice);
+	}
+
+	[Fact]
+	public void MonthlyChallengeProgressAndReset()
+	{
+		Harness.StartInLobby();
+		Harness.Do("click /Home/ShowChallengeMatch");
+		Harness.Until(() => Shows("Challenge(Clone)"), 10);
+		Harness.Do("click /ChallengeMatch/Challenges/Challenge(Clone)/ViewButton");
+		Harness.Until(() => Shows("ProgressRow(Clone)"), 10);
+		Assert.Contains("Bronze", Harness.Screen);
+		Harness.Do("click /ChallengeMatchProgress/ProgressTable/ResetButton");
+		Assert.Contains("DailyChallenges", Harness.Screen);
+	}
+
+	[Fact]
+	public void LeagueTableListsTheTeams()
+	{
+		User u = Harness.StartInLobby();
+		Harness.Do("click /Home/ShowLeague");
+		Harness.Until(() => Shows("LeagueRow(Clone)"), 10);
+		Assert.Contains("LeagueTeamIDCell", Harness.Screen);
+		Assert.Contains(LeagueManager.Instance.LeagueTeams, t => t.teamID == u.activeUserTeamID);
+	}
+
+	[Fact]
+	public void ShopBuysCashWithCoinsAndRefusesWithoutFunds()
+	{
+		User u = Harness.StartInLobby();
+		Server(u).userCoins = 5;
+		LocalTeamLoader.Instance.Team.RefreshUser();
+		Harness.Do("wait 1");
+		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
+		Harness.Do("click /Dialogs/ShopDialog/OpenCash");
+		Harness.Do("click /Dialogs/ShopDialog/CashShop/ShopCashItem(Clone)/BuyButton");
+		Assert.Contains("CoinsShop", Harness.Screen);
+		Assert.DoesNotContain("QuestionDialog", Harness.Screen);
+		Server(u).userCoins = 20;
+		LocalTeamLoader.Instance.Team.RefreshUser();
+		Harness.Do("wait 1");
+		long funds = Server(u).clubFunds;
+		Harness.Do("click /Dialogs/ShopDialog/OpenCash");
+		Harness.Do("click /Dialogs/ShopDialog/CashShop/ShopCashItem(Clone)/BuyButton");
+		Harness.Do("click /UI/QuestionDialog/Button1");
+		Harness.Until(() => Server(u).userCoins == 10, 10);
+		Assert.Equal(funds + 250000, Server(u).clubFunds);
+	}
+
+	[Fact]
+	public void CoinsForMoneyAreRefusedByBilling()
+	{
+		User u = Harness.StartInLobby();
+		int coins = Server(u).userCoins;
+		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /Dialogs/ShopDialog/CoinsShop/ShopCoinsItem(Clone)/BuyButton");
+		Assert.Contains("DismissableDialog", Harness.Screen);
+		Assert.Equal(coins, Server(u).userCoins);
+	}
+
+	[Fact]
+	public void DailyPrizePackOpens()
+	{
+		User u = Harness.StartInLobby();
+		Harness.Do("click /UI/NavigationMenuBar/PrizesButton");
+		Harness.Until(() => Shows("openButton"), 10);
+		Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)/openButton");
+		Harness.Until(() => Shows("PrizePackResultDialog"), 10);
+		Assert.Empty(GameServer.Shop.Unopened(u.id));
+	}
+
+	[Fact]
+	public void LegendPlayersAreListedInTheShop()
+	{
+		Harness.StartInLobby();
+		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /Dialogs/ShopDialog/OpenLegends");
+		Harness.Until(() => LegendPlayersService.Instance.LegendPlayers != null && LegendPlayersService.Instance.LegendPlayers.Count > 0, 10);
+		Harness.Do("wait 2");
+		Assert.Contains("LegendsShop", Harness.Screen);
+	}
+
+	[Fact]
+	public void HomeShowsRankProgressAndTeamHistory()
+	{
+		Harness.StartInLobby();
+		Assert.Contains("RankProgress", Harness.Screen);
+		Assert.Contains("TeamHistory", Harness.Screen);
+		Assert.Contains("UIName \"", Harness.Screen);
+	}
+
+	[Fact]
+	public void InviteAndTrackingGoToTheirStandIns()
+	{
+		Harness.StartInLobby();
+		Harness.Do("click /Home/InviteFriends");
+		Assert.Contains("Social Social_FriendInvited Facebook 0", Checkpoint.Calls);
+		Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.AppsFlyerKey);
+	}
+
+	[Fact]
+	public void EmptySearchSaysNobodyMatches()
+	{
+		Harness.StartInLobby();
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("type /FindFriend/searchText no-such-manager");
+		Harness.Do("click /FindFriend/searchButton");
+		Harness.Do("wait 2");
+		Assert.Contains("No users found", Harness.Screen);
+		Assert.DoesNotContain("AddFriendRow(Clone)", Harness.Screen);
+	}
+
+	[Fact]
+	public void PrizePackBuyWithoutCoinsOpensTheCoinsShop()
+	{
+		User u = Harness.StartInLobby();
+		Server(u).userCoins = 0;
+		LocalTeamLoader.Instance.Team.RefreshUser();
+		Harness.Do("wait 1");
+		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /Dialogs/ShopDialog/OpenPacks");
+		Harness.Do("click /Dialogs/ShopDialog/PacksShop/ShopPackItem(Clone)/BuyButton");
+		Assert.Contains("CoinsShop", Harness.Screen);
+		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
+		Assert.Equal(0, Server(u).userCoins);
 	}
 }

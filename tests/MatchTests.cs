@@ -1,43 +1,270 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using GameServer;
+using privivan.gameLobbyLib;
+using privivan.MatchSupport;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Jobs 33-41: matchmaking, pre-match, the match and post-match, against the server's robot.</summary>
 public class MatchTests
 {
-	readonly ITestOutputHelper output;
-	public MatchTests(ITestOutputHelper output) { this.output = output; }
+	User user;
 
-	static void Lobby()
+	Battle Battle { get { lock (Battles.All) return Battles.All.Values.Last(b => b.Users.Any(u => u.id == user.id)); } }
+	int Side { get { return Battle.Side(user.id); } }
+	static bool In<T>() { return SceneNavigation.Instance is T; }
+
+	void Queue(string entry)
 	{
-		Harness.Start();
-		var user = Harness.NewUser();
-		PlayerPrefs.SetString("EditorUsername", user.userName);
-		PlayerPrefs.SetString("EditorPassword", user.password);
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
-		Harness.Until(() => !(SceneNavigation.Instance is SplashNavigation) && LocalTeamLoader.Instance.Team != null && LocalTeamLoader.Instance.UserPlayersAvailable
-			&& LocalTeamLoader.Instance.BasePlayersAvailable, 60);
-		EngineHost.Run(1);
+		user = Harness.StartInLobby();
+		Harness.Do("click /Home/ShowMatchTypes");
+		Harness.Do("click /MatchTypes/" + entry);
+		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);
+	}
+
+	void ToPreMatch(string entry = "StartRankedMatch")
+	{
+		Queue(entry);
+		Harness.Do("click /MatchMakingRobotDialog/Accept");
+		Harness.Until(() => In<PreMatchNavigation>() && ((PreMatchNavigation)SceneNavigation.Instance).IsPrematchHasStarted() && GameObject.Find("/PreMatch/Setup/Ready") != null, 60);
+	}
+
+	static void KickOff()
+	{
+		Harness.Do("click /PreMatch/Setup/Ready");
+		Harness.Until(() => In<MatchNavigation>(), 60);
+	}
+
+	static void PlayOut()
+	{
+		Harness.Until(() => In<PostMatchNavigation>() && MatchEvents.Instance.OutcomeAvailable && ((PostMatchNavigation)SceneNavigation.Instance).OutcomeSafe, 1500);
+	}
+
+	static string Text(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		UIText text = go == null ? null : go.GetComponentInChildren<UIText>();
+		return text == null ? "" : text.text;
 	}
 
 	[Fact]
-	public void RankedMatchAgainstTheRobotRunsToTheEnd()
+	public void RankedQueueOffersTheRobotAndFindsTheMatch()
 	{
-		Lobby();
-		Harness.Do("call LobbyNavigation.StartRankedMatch");
-		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);
-		output.WriteLine(Harness.Screen);
+		Queue("StartRankedMatch");
+		Assert.Contains(Language.GetEnum(MatchMakerResponse.MATCHING_OUTCOME.WAIT_OFFER_ROBOT), Harness.Screen);
 		Harness.Do("click /MatchMakingRobotDialog/Accept");
-		Harness.Until(() => MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 60);
+		Harness.Until(() => MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 30);
+		Assert.Equal(MatchRules.MatchType.BattleMode, Battle.Type);
+		Assert.True(Battle.Users[1].robot);
+		Harness.Until(() => Harness.Screen.Contains(Battle.Setup.teams[1].teamName) && Harness.Screen.Contains(Language.Get("FOUNDOPPONENT")), 30);
+	}
+
+	[Fact]
+	public void QuickMatchQueueIsLeftForTheLobby()
+	{
+		user = Harness.StartInLobby();
+		Harness.Do("click /Home/ShowMatchTypes");
+		Harness.Do("click /MatchTypes/StartQuickMatch");
+		Harness.Until(() => In<PreMatchNavigation>() && MatchMaking.Instance.IsMatching && Harness.Screen.Contains(Language.Get("FINDINGOPPONENT")), 30);
+		Assert.Equal(MatchRules.MatchType.UnrankedMode, MatchMaking.Instance.SelectedMatchType);
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Harness.Until(() => In<LobbyNavigation>(), 30);
+		EngineHost.Run(20);
+		Assert.False(MatchMaking.Instance.IsMatching);
+		Assert.False(MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy);
+		lock (Battles.All)
+			Assert.DoesNotContain(Battles.All.Values, b => b.Users.Any(u => u.id == user.id));
+	}
+
+	[Fact]
+	public void MonthlyChallengeGoesStraightToPreMatch()
+	{
+		user = Harness.StartInLobby();
+		Harness.Do("click /Home/ShowMatchTypes");
+		Harness.Do("click /MatchTypes/ShowChallengeMatch");
+		Harness.Until(() => GameObject.Find("/ChallengeMatch/Challenges") != null && GameObject.FindObjectOfType<MonthlyChallengeUI>() != null, 30);
+		GameObject.FindObjectOfType<MonthlyChallengeUI>().ShowChallengeProgress();
+		Harness.Until(() => GameObject.Find("/ChallengeMatchProgress/ProgressTable/StartButton") != null, 30);
+		Harness.Do("click /ChallengeMatchProgress/ProgressTable/StartButton");
+		Harness.Until(() => In<PreMatchNavigation>() && MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 60);
+		Assert.Equal(MatchRules.MatchType.SoloMonthlyChallengeMode, Battle.Type);
+		Assert.False(GameNavigation.showMatchmaking);
+	}
+
+	[Fact]
+	public void PreMatchTacticsAndWagerReachTheServerAtReadyUp()
+	{
+		ToPreMatch();
+		Harness.Until(() => Text("/PreMatch/Setup/Countdown/UIText") != "0" && Text("/PreMatch/Setup/Countdown/UIText") != "30", 30);
+		var before = Battle.Setup.teams[Side].teamTactics.mentality;
+		var pick = before == Tactics.Mentality.allOutAttack ? Tactics.Mentality.defensive : Tactics.Mentality.allOutAttack;
+		Harness.Do("click /PreMatch/Setup/Tactics/Mentality/" + pick);
+		Assert.Equal(before, Battle.Setup.teams[Side].teamTactics.mentality);
+		Harness.Do("click /PreMatch/Setup/Wager/PlaceWagerButton");
+		Harness.Do("type /UI/PreMatchWagerRequestDialog/WagerInput 1000");
+		Harness.Do("call PreMatchWagerFunctions.SendWagerRequest");
+		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);
+		Assert.Equal(1000, Battle.Wager);
+		KickOff();
+		Assert.True(Battle.Started);
+		// Queued before kick-off, the change is applied and posted when the first list ends.
+		Harness.Until(() => Battle.Setup.teams[Side].teamTactics.mentality == pick, 60);
+	}
+
+	[Fact]
+	public void MatchReplaysClockScoreAndCommentaryInStateOrder()
+	{
+		ToPreMatch();
+		var states = new List<MatchEvents.States> { MatchEvents.Instance.State };
+		var seen = new HashSet<string>();
+		Func<bool> record = () =>
+		{
+			if (MatchEvents.Exists && MatchEvents.Instance.State != states.Last())
+				states.Add(MatchEvents.Instance.State);
+			if (In<MatchNavigation>() && GameObject.Find("/Header/CommentaryText/UIText") != null)
+				seen.Add(Text("/Header/Time/UIMinutes") + " " + Text("/Header/Score") + " " + Text("/Header/CommentaryText/UIText"));
+			return false;
+		};
+		KickOff();
+		Harness.Until(() => record() || In<PostMatchNavigation>(), 900);
+		PlayOut();
+		Assert.True(seen.Select(x => x.Split(' ')[0]).Distinct().Count() > 10);
+		Assert.True(seen.Select(x => x.Substring(x.IndexOf(' ', x.IndexOf(' ') + 1) + 1)).Where(x => x.Length > 0 && !x.Contains("<")).Distinct().Count() > 10);
+		Assert.Equal(new[] { MatchEvents.States.PreMatch, MatchEvents.States.FirstHalf, MatchEvents.States.HalfTime, MatchEvents.States.SecondHalf, MatchEvents.States.PostMatch }, states);
+		var last = Battle.Events.matchEventData.Last().teamStats;
+		Assert.Contains(last[Side].goals + ":" + last[1 - Side].goals, Harness.Screen);
+		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
+	}
+
+	[Fact]
+	public void TacticsChangeInPlayIsPostedAndTheRestPlayedAgain()
+	{
+		ToPreMatch();
+		KickOff();
+		Harness.Until(() => MatchEvents.Instance.CurrentMinute > 10, 300);
+		var pick = Battle.Setup.teams[Side].teamTactics.mentality == Tactics.Mentality.ultraDefensive ? Tactics.Mentality.allOutAttack : Tactics.Mentality.ultraDefensive;
+		Harness.Do("click /MatchTactics/Mentality/" + pick);
+		Harness.Until(() => Battle.Changes == 1, 120);
+		Assert.Equal(pick, Battle.Setup.teams[Side].teamTactics.mentality);
+		int told = Battle.Events.matchEventData.FindIndex(l => l.preCommentaryText.Any(e => e.commentaryText[0].category == "Tactics"));
+		Assert.True(told > 0 && told <= Battle.Played.Max() + 1);
+		PlayOut();
+		Assert.True(Battle.Played[Side] >= told);
+	}
+
+	[Fact]
+	public void EmojiInterestAndHalfTimePause()
+	{
+		ToPreMatch();
+		KickOff();
+		Harness.Do("call MatchServerConnection.SendEmoji HAPPY_EMOJI");
+		Harness.Do("call MatchServerConnection.SendInterest STATS");
+		Harness.Until(() => Battle.Chat[Side] == "HAPPY_EMOJI" && Battle.Action[Side] == "STATS", 30);
+		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.HalfTime, 600);
+		EngineHost.Run(3);
+		Assert.Equal("45", Text("/Header/Time/UIMinutes"));
+		int left = int.Parse(Text("/Header/Countdown"));
+		Assert.InRange(left, 1, (int)MatchSettings.COMMENTARY_HALFTIME - 2);
+		int played = Battle.Played[Side];
+		EngineHost.Run(left - 1);
+		Assert.Equal(played, Battle.Played[Side]);
+		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.SecondHalf, 60);
+	}
+
+	[Fact]
+	public void CupDrawGoesToThePenaltyShootout()
+	{
+		user = Harness.StartInLobby();
+		User robot = Battles.Robot(user);
+		Battle b;
+		do
+		{
+			b = Battles.Create(MatchRules.MatchType.FriendMode, user, robot);
+			lock (Battles.All)
+				if (!b.Events.matchEventData.Any(l => l.penaltyShootout))
+					Battles.All.Remove(b.Ref);
+		}
+		while (!b.Events.matchEventData.Any(l => l.penaltyShootout));
+		RemoteTeamLoader.Instance.SelectTeam(Team.RequestTeamByUserID(robot.id));
+		MatchMaking.Instance.ConnectTo(b.Ref, MatchRules.MatchType.FriendMode);
+		bool ok = EngineHost.RunUntil(() => In<PreMatchNavigation>() && GameObject.Find("/PreMatch/Setup/Ready") != null, 60);
+		if (!ok) System.IO.File.WriteAllText("/tmp/h13/dbg2.txt", Harness.Screen + "\n" + AutoSingleton<WaitingManager>.Instance.GetMessage() + " " + MatchEvents.Instance.State + " " + MatchServerConnection.Instance.BattleStatus);
+		KickOff();
+		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.Penalities, 900);
+		Harness.Until(() => MatchServerConnection.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE, 60);
+		Assert.True(GameObject.Find("/MatchPenaltyTakers") != null);
+		var so = b.Events.matchEventData.Last().actionEventShootout;
+		Assert.Equal(so.homeTakers, LocalTeamLoader.Instance.Team.MatchTeam.teamTactics.penaltyTakers);
+		Harness.Until(() => GameObject.Find("/MatchPenaltyShootout") != null, 60);
+		PlayOut();
+		Assert.Equal(b.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
+		Assert.Equal(so.homeRecord.Count(g => g) > so.awayRecord.Count(g => g) == (Side == 0), MatchEvents.Instance.LocalWinStatus() > 0);
+	}
+
+	[Fact]
+	public void AbortBeforeKickOffLeavesAndAfterItFinishes()
+	{
+		ToPreMatch();
+		Battles.Abort(Battle.Ref);
+		Harness.Until(() => Harness.Screen.Contains(Language.Get("BODY_OPPONENT_DISCONNECTED")), 30);
+		Harness.Do("call DismissableDialog.Hide");
+		Harness.Until(() => In<LobbyNavigation>() && !MatchGlobals.Exists, 30);
+
+		ToPreMatch();
+		KickOff();
+		Harness.Until(() => MatchEvents.Instance.CurrentMinute > 10, 300);
+		Battles.Abort(Battle.Ref);
+		PlayOut();
+		Assert.True(MatchServerConnection.Instance.OpponentDisconnected);
+		Assert.True(MatchEvents.Instance.LocalWinStatus() > 0);
+	}
+
+	[Fact]
+	public void PostMatchShowsResultRewardsAndQueuesTheNextMatch()
+	{
+		ToPreMatch();
+		int coins = user.userCoins;
+		KickOff();
+		PlayOut();
+		int result = MatchEvents.Instance.LocalWinStatus();
+		Assert.Contains(Language.Get(result > 0 ? "TITLE_WIN" : result < 0 ? "TITLE_LOSE" : "TITLE_DRAW"), Harness.Screen);
+		Harness.Do("click /PostMatch/Next");
+		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
+		Assert.True(Users.Find(user.id).userCoins > coins);
+		Harness.Do("click /Rewards/NextMatch");
+		Harness.Until(() => In<PreMatchNavigation>() && MatchMaking.Instance.IsMatching && GameNavigation.showMatchmaking, 30);
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Harness.Until(() => In<LobbyNavigation>(), 30);
+	}
+
+	[Fact]
+	public void SubstitutionsStopAtTheLimit()
+	{
+		ToPreMatch();
+		KickOff();
+		for (int i = 0; i < MatchSettings.MAX_SUBS; i++)
+			Assert.True(MatchTacticsChangeCountdown.Instance.TryBeginSubstitution());
+		Assert.False(MatchTacticsChangeCountdown.Instance.TryBeginSubstitution());
+		EngineHost.Run(0.5f);
+		Assert.Contains(Language.Get("BODY_MAX_SUBS"), Harness.Screen);
+	}
+
+	[Fact]
+	public void PlayWaitsWhileTheServerHoldsIt()
+	{
+		ToPreMatch();
+		KickOff();
+		Harness.Until(() => Battle.Played[Side] >= 2, 300);
+		Battle.Paused[1] = true;
 		EngineHost.Run(5);
-		output.WriteLine(Harness.Screen);
-		Harness.Do("click /PreMatch/Ready");
-		Harness.Until(() => SceneNavigation.Instance is MatchNavigation, 60);
-		EngineHost.Run(30);
-		output.WriteLine(Harness.Screen);
-		Harness.Until(() => SceneNavigation.Instance is PostMatchNavigation, 900);
-		EngineHost.Run(5);
-		output.WriteLine(Harness.Screen);
+		int held = Battle.Played[Side];
+		string clock = Text("/Header/Time/UIMinutes") + Text("/Header/Time/UISeconds");
+		EngineHost.Run(60);
+		Assert.Equal(held, Battle.Played[Side]);
+		Assert.Equal(clock, Text("/Header/Time/UIMinutes") + Text("/Header/Time/UISeconds"));
+		Battle.Paused[1] = false;
+		Harness.Until(() => Battle.Played[Side] > held, 60);
 	}
 }

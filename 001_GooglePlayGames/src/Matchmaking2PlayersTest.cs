@@ -70,7 +70,7 @@ public class Matchmaking2PlayersTest : MonoBehaviour
 
             mm.OnConnectTo += (battleReference, matchType ) =>
             {
-                GameObject matchControl = this.Create<MatchServerConnection, MatchEvents, MatchGlobals>("Match Controller - " + client.Username);
+                GameObject matchControl = this.Create<MatchServerConnection, MatchEvents, MatchGlobals>("Match Controller - " + client.Username, false);
                 // Keeps the controller alive across scene loads for the later match tests.
                 DontDestroyOnLoad(matchControl);
                 client.MatchServerConnection = matchControl.GetComponent<MatchServerConnection>() as MatchServerConnection;

@@ -269,6 +269,14 @@ public class SelectedFormationDropdown : MonoBehaviour
             outPlayer.UserPlayer.positionIndex = -1;
         }
 
+        // Outside a match a player coming on takes the slot of the selected position.
+        if (!alreadySelected && ManualSingleton<MatchGlobals>.Instance == null)
+        {
+            PlayerPosition slot = ManualSingleton<SelectedGlobals>.Instance.SelectedPlayerPosition;
+            inPlayer.SetCurrentPosition(slot.PositionIndex, slot.Position);
+            inPlayer.UserPlayer.status = PlayerStatus.OnPitch;
+        }
+
         // We dont save, but we should indicate that a change has been made
         ManualSingleton<SelectedGlobals>.Instance.SelectedPlayerPosition.SetPlayer(inPlayer);
         // Clearing the selection fires OnPlayerPositionSelected with a null position, which does
@@ -278,8 +286,8 @@ public class SelectedFormationDropdown : MonoBehaviour
         ShowPitch();
         ManualSingleton<SelectedGlobals>.Instance.Team.PushOnUserTeamUpdated();
 
-        // In a match the change is reported to the match engine rather than marked dirty for
-        // saving.
+        // In a match the change is reported to the match engine; in the lobby the players are
+        // marked dirty and saved.
         if (ManualSingleton<MatchServerConnection>.Instance != null)
         {
             Checkpoint.MatchEngine("MatchEngine_SubstitutionMade", ManualSingleton<MatchEvents>.Instance.CurrentMinute.ToString());
@@ -292,7 +300,7 @@ public class SelectedFormationDropdown : MonoBehaviour
             {
                 outPlayer.SetDirty();
             }
-            Debug.LogError("RequestSaveUserTeam has been replaced with different functionality on the assumption this call is never done");
+            ManualSingleton<SelectedGlobals>.Instance.Team.RequestSaveTactics();
         }
     }
 }

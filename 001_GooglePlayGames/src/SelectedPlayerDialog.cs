@@ -195,7 +195,7 @@ public class SelectedPlayerDialog : Dialog<SelectedPlayerDialog>
             title = Language.Get("TITLE_BUY_PLAYER");
         }
 
-        UIText txt = SellOrBuyButton.GetComponentInChildren<UIText>();
+        UIText txt = SellOrBuyButton.GetComponentInChildren<UIText>(true);
         if (txt != null)
         {
             txt.text = title;

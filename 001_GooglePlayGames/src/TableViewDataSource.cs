@@ -32,11 +32,13 @@ public abstract class TableViewDataSource<T> : PooledList<T>, ITableViewDataSour
 	}
 
 	/// <summary>
-	/// A new instance of prefab, or of GetPrefab() when none is given.
+	/// A new active instance of prefab, or of GetPrefab() when none is given (which may be a hidden
+	/// template).
 	/// </summary>
 	protected T NewItem(T prefab = null)
 	{
 		T item = Instantiate(prefab != null ? prefab : GetPrefab(), transform, false);
+		item.gameObject.SetActive(true);
 		OnItemInstantiated(item);
 		return item;
 	}

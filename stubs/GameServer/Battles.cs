@@ -27,7 +27,9 @@ namespace GameServer
 		public DateTime? BothConnected;
 		public bool Started, Finished, Aborted;
 		public bool[] Connected = new bool[2], Resumed = new bool[2], Paused = new bool[2];
-		public int[] Progress = new int[2];
+		public int[] Progress = new int[2], Played = { -1, -1 }, ChangesTold = new int[2];
+		public bool[] FinishTold = new bool[2];
+		public DateTime? PenaltyPauseEnd;
 		public DateTime[] LastSeen = new DateTime[2];
 		public string[] Chat = new string[2], Action = new string[2];
 		public ReturnData Events;
@@ -47,7 +49,7 @@ namespace GameServer
 
 	public static class Battles
 	{
-		public const int PreMatchSeconds = 60, RobotOfferSeconds = 8, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60;
+		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60;
 		public static readonly MatchType Friendly = MatchType.FriendMode;
 		public static readonly Dictionary<string, Battle> All = new Dictionary<string, Battle>();
 		static readonly List<User> robots = new List<User>();
@@ -264,7 +266,9 @@ namespace GameServer
 			else if (progress >= count)
 			{
 				Finish(b);
-				n.battleStatus = BATTLE_STATUS.BATTLE_FINISHED;
+				// Told once; later polls (the post-match screen's) are after the game.
+				n.battleStatus = b.FinishTold[side] ? BATTLE_STATUS.MATCH_POST_GAME : BATTLE_STATUS.BATTLE_FINISHED;
+				b.FinishTold[side] = true;
 				n.proceedToNextEvent = true;
 				n.masterEventPos = count;
 			}
@@ -273,12 +277,25 @@ namespace GameServer
 				n.battleStatus = BATTLE_STATUS.CHALLENGER_CONNECTION_ISSUE;
 				n.countDown = Math.Max(0, AbortSeconds - (int)otherGone);
 			}
+			else if (progress + 1 < count && b.Events.matchEventData[progress + 1].penaltyShootout && (b.PenaltyPauseEnd = b.PenaltyPauseEnd ?? Program.Now.AddSeconds(PenaltyPauseSeconds)) > Program.Now)
+			{
+				// At the line-up before the shootout both sides get time to order their takers.
+				n.battleStatus = BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE;
+				n.countDown = (int)Math.Ceiling((b.PenaltyPauseEnd.Value - Program.Now).TotalSeconds);
+			}
 			else
 			{
-				// Both sides play the same list together: each waits for the other to reach it.
-				n.battleStatus = BATTLE_STATUS.BATTLE_IN_PLAY;
+				// Both sides play the same list together: each waits for the other to reach it. A
+				// setup change not yet told goes out as BATTLE_IN_PLAY with its counter; otherwise
+				// the part of the match, which the client's tactics countdown reads.
+				EventList at = b.Events.matchEventData[progress];
+				n.battleStatus = b.Changes > b.ChangesTold[side] ? BATTLE_STATUS.BATTLE_IN_PLAY : at.penaltyShootout || at.matchStatus == MatchSettings.MatchStatus.penaltiesRequired ? BATTLE_STATUS.BATTLE_PART4
+					: at.matchMinute < MatchSettings.FIRST_HALF ? BATTLE_STATUS.BATTLE_PART1 : at.matchMinute < MatchSettings.SECOND_HALF ? BATTLE_STATUS.BATTLE_PART2 : BATTLE_STATUS.BATTLE_PART3;
+				b.ChangesTold[side] = b.Changes;
 				n.proceedToNextEvent = !b.Paused[0] && !b.Paused[1] && (!otherHuman || b.Progress[other] >= progress);
 				n.masterEventPos = otherHuman ? Math.Min(progress, b.Progress[other]) : progress;
+				if (n.proceedToNextEvent)
+					b.Played[side] = Math.Max(b.Played[side], progress);
 			}
 			return n;
 		}
@@ -321,6 +338,8 @@ namespace GameServer
 				u.userRank += reward.rank;
 				rec.Played++; rec.DayPlayed++;
 				rec.Goals += goals[s];
+				rec.Conceded += goals[1 - s];
+				if (result == 0) rec.Drawn++;
 				if (result > 0) { rec.Won++; rec.DayWon++; }
 				if (cleanSheet) rec.CleanSheets++;
 				var p = rec.Progress;
@@ -449,7 +468,8 @@ namespace GameServer
 				team.teamStats = team.teamStats ?? b.Setup.teams[side].teamStats;
 				b.Setup.teams[side] = team;
 				b.Changes++;
-				int keep = b.Started ? Math.Min(b.Events.matchEventData.Count, Math.Max(b.Progress[0], b.Progress[1]) + 1) : 0;
+				// Lists a side was let play stay; the rest is simulated again.
+				int keep = b.Started ? Math.Min(b.Events.matchEventData.Count, Math.Max(b.Played[0], b.Played[1]) + 1) : 0;
 				b.Events = Simulation.Run(b, keep, side);
 				return Program.Json(b.Events);
 			});

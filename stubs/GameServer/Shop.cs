@@ -23,6 +23,8 @@ namespace GameServer
 		/// <summary>The packs: their prizes and the chance of each.</summary>
 		static readonly List<PrizePack> packs = new List<PrizePack>
 		{
+			new PrizePack { id = 5, shopIcon = 0, title = "Daily Pack", description = "Funds or coins", quality = PrizePackQuality.GREEN, grade = PrizePackGrade.BASIC, price = 0, fullPrice = 0,
+				prizes = new List<Prize> { P(PrizeCategory.FUNDS, PrizeGrade.BASIC, "50,000 funds", 50000, 4), P(PrizeCategory.COINS, PrizeGrade.BASIC, "2 coins", 2, 1) } },
 			new PrizePack { id = 1, shopIcon = 0, title = "Bronze Pack", description = "Funds, coins or a squad player", quality = PrizePackQuality.BRONZE, grade = PrizePackGrade.BASIC, price = 10, fullPrice = 10, saleDescription = null,
 				prizes = new List<Prize> { P(PrizeCategory.FUNDS, PrizeGrade.BASIC, "100,000 funds", 100000, 6), P(PrizeCategory.COINS, PrizeGrade.BASIC, "5 coins", 5, 3), P(PrizeCategory.PLAYERS, PrizeGrade.BASIC, "A squad player", 55, 1) } },
 			new PrizePack { id = 2, shopIcon = 1, title = "Silver Pack", description = "More funds, coins or a good player", quality = PrizePackQuality.SILVER, grade = PrizePackGrade.IMPROVED, price = 25, fullPrice = 30,
@@ -35,9 +37,9 @@ namespace GameServer
 
 		static readonly List<IAPItem> goldItems = new List<IAPItem>
 		{
-			new IAPItem { ID = "coins_100", name = "Bag of coins", price = "0.99", buysNumberOfGoldCoins = 100, titleTag = "COINS_SMALL", iconId = 0 },
-			new IAPItem { ID = "coins_550", name = "Chest of coins", price = "4.99", buysNumberOfGoldCoins = 550, titleTag = "COINS_MEDIUM", iconId = 1 },
-			new IAPItem { ID = "coins_1200", name = "Vault of coins", price = "9.99", buysNumberOfGoldCoins = 1200, titleTag = "COINS_LARGE", iconId = 2 },
+			new IAPItem { ID = "coins_100", name = "Bag of coins", price = "0.99", buysNumberOfGoldCoins = 100, titleTag = "COINS_SMALL", iconId = 1 },
+			new IAPItem { ID = "coins_550", name = "Chest of coins", price = "4.99", buysNumberOfGoldCoins = 550, titleTag = "COINS_MEDIUM", iconId = 2 },
+			new IAPItem { ID = "coins_1200", name = "Vault of coins", price = "9.99", buysNumberOfGoldCoins = 1200, titleTag = "COINS_LARGE", iconId = 3 },
 		};
 
 		public static List<int> Unopened(int userID)
@@ -55,13 +57,13 @@ namespace GameServer
 			return p;
 		}
 
-		/// <summary>One free bronze pack a day.</summary>
+		/// <summary>One free daily (green) pack a day.</summary>
 		public static void GrantDailyPack(User u)
 		{
 			Users.Record r = Users.Records[u.id];
 			if (Program.Now < r.NextDailyPack)
 				return;
-			Unopened(u.id).Add(1);
+			Unopened(u.id).Add(5);
 			r.NextDailyPack = Program.Now.AddDays(1);
 		}
 
@@ -141,7 +143,7 @@ namespace GameServer
 				Unopened(u.id).Add(Pack(c.I("prizePackID")).id);
 				return Program.Json(new Message { success = true, message = "Unopened packs: " + Unopened(u.id).Count });
 			});
-			Program.Get(app, "client/purchase/prizePacks", c => Program.Json(packs));
+			Program.Get(app, "client/purchase/prizePacks", c => Program.Json(packs.Where(p => p.price > 0).ToList()));
 			Program.Get(app, "client/purchase/getGoldItems", c => Program.Json(goldItems));
 			Program.Get(app, "client/users/purchase", c =>
 			{

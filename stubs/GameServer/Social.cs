@@ -126,8 +126,32 @@ namespace GameServer
 			};
 		}
 
+		public const int LeagueSize = 20;
+
+		/// <summary>Leagues of LeagueSize teams: the managers' active teams in order of registration, so league n holds the nth twenty.</summary>
+		static List<UserTeam> LeagueOrder()
+		{
+			return Users.All.Values.Where(u => !u.robot).OrderBy(u => u.id).Select(u => Teams.FindTeam(u.activeUserTeamID)).ToList();
+		}
+
 		public static void Map(WebApplication app)
 		{
+			Program.Get(app, "client/league/getLeague", c =>
+			{
+				int at = LeagueOrder().FindIndex(t => t.id == c.I("userTeamID"));
+				if (at < 0)
+					throw new Fail(404, "TEAM_NOT_FOUND", "No manager's team " + c.S("userTeamID"));
+				return Program.Text((at / LeagueSize + 1).ToString());
+			});
+			Program.Get(app, "client/league/getLeagueTeams", c =>
+			{
+				int league = c.I("leagueID");
+				return Program.Json(LeagueOrder().Skip((league - 1) * LeagueSize).Take(LeagueSize).Select(t =>
+				{
+					Users.Record r = Users.Records[t.userID];
+					return new LeagueTeamList { id = t.id, teamID = t.id, leagueID = league, points = 3 * r.Won + r.Drawn, gamesPlayed = r.Played, goalDifference = r.Goals - r.Conceded };
+				}).ToArray());
+			});
 			Program.Get(app, "client/hudService/poll", c =>
 			{
 				User u = Users.Find(c.I("userID"));

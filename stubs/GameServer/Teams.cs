@@ -17,7 +17,7 @@ namespace GameServer
 {
 	public static class Teams
 	{
-		public const int SquadSize = 18, SquadMinimum = 16, RedraftCoins = 20;
+		public const int SquadSize = 18, SquadMinimum = 18, RedraftCoins = 20;
 		public const int CatalogueVersion = 1;
 		public static readonly List<BasePlayer> Catalogue = new List<BasePlayer>();
 		public static readonly Dictionary<int, UserTeam> UserTeams = new Dictionary<int, UserTeam>();

@@ -16,7 +16,7 @@ namespace GameServer
 		public class Record
 		{
 			public UserProgressTrack Progress = new UserProgressTrack();
-			public int Played, Won, Goals, CleanSheets;
+			public int Played, Won, Drawn, Goals, Conceded, CleanSheets;
 			public DateTime Day = Program.Now.Date;
 			public int DayPlayed, DayWon, DayFriendly, DayChallenges;
 			public DateTime LastSeen = DateTime.MinValue;
@@ -108,6 +108,7 @@ namespace GameServer
 				avatarColor2 = "1",
 				displayAdverts = "true",
 				robot = robot,
+				registrationProgress = 1, // the client's RegistrationStages.UserCreated
 				userSocial = new List<UserSocial>(),
 				lastLogin = Program.Now.ToString("o"),
 			};

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Animator (keeps its state and parameters; a trigger enters the
-// state of its name on the next frame; a state's clip events from EngineHost.AddClipEvent are sent
+// state of its name on the next frame, in the order set; a state's clip events from EngineHost.AddClipEvent are sent
 // to its GameObject after their time), AnimatorStateInfo, StateMachineBehaviour.
 using System;
 using System.Collections.Generic;
@@ -22,14 +22,14 @@ namespace UnityEngine
         [NonSerialized] string state;
         [NonSerialized] float enteredAt;
         [NonSerialized] readonly List<EngineHost.ClipEvent> pending = new List<EngineHost.ClipEvent>();
-        [NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
+        [NonSerialized] readonly List<string> triggers = new List<string>();
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [NonSerialized] readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 
         public static int StringToHash(string name) { return Shader.PropertyToID("anim:" + name); }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) { Enter(stateName); }
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return triggers.Contains(name) || (parameters.TryGetValue(name, out v) && v is bool && (bool)v); }

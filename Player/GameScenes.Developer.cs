@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneKit;
+
+public static partial class GameScenes
+{
+	/// <summary>The match's debug buttons (job 44): each a MatchDebug on its own Button.</summary>
+	static void MatchDebugButtons()
+	{
+		GameObject debug = Root("MatchDebug");
+		MatchDebug pause = Child(debug, "Pause", typeof(MatchDebug)).GetComponent<MatchDebug>();
+		MatchDebug resume = Child(debug, "Resume", typeof(MatchDebug)).GetComponent<MatchDebug>();
+		MatchDebug events = Child(debug, "Events", typeof(MatchDebug)).GetComponent<MatchDebug>();
+		pause.GetComponent<Button>().onClick.AddListener(pause.RequestPause);
+		resume.GetComponent<Button>().onClick.AddListener(resume.RequestResume);
+		events.GetComponent<Button>().onClick.AddListener(events.RequestCommentary);
+	}
+
+	/// <summary>The development scene: the team details editor alone (job 44).</summary>
+	static void Development()
+	{
+		Shared();
+		Root("Navigation", typeof(DevelopmentNavigation));
+		Root("Header");
+		Root("Footer");
+		Root("LobbyTeamDetailsEditor", typeof(LobbyTeamDetailsEditor));
+		Finish();
+	}
+}
