@@ -12,6 +12,7 @@ public static partial class GameScenes
 		GameObject nav = Root("Navigation", typeof(LobbyNavigation), typeof(LobbyFunctions), typeof(NavigationFunctions), typeof(FriendSearchFunctions),
 			typeof(LobbyAudioClips), typeof(InviteFriends), typeof(LeagueManager));
 		Values["Navigation.provider"] = "facebook";
+		Values["Navigation.Friends"] = null;
 		LobbyFunctions f = nav.GetComponent<LobbyFunctions>();
 		NavigationMenuBar bar = NavigationMenuBar.Instance;
 		Wire(bar.BackButton, f.Back);
@@ -113,7 +114,9 @@ public static partial class GameScenes
 		Values["ShopDialog.badges"] = Items(shop, "BadgesShop", typeof(ShopBadgeTable), typeof(ShopBadgeItem));
 		Values["ShopDialog.avatars"] = Items(shop, "AvatarsShop", typeof(ShopAvatarTable), typeof(ShopAvatarItem));
 		GameObject legends = Child(shop, "LegendsShop", typeof(LegendPlayerSearchPages), typeof(RectTransform));
-		Child(legends, "LegendPage", typeof(PSBPage));
+		GameObject legend = Child(legends, "LegendPage", typeof(PSBPage));
+		Call(legend, "buyVisibility", legend.GetComponent<PSBPage>(), "Buy");
+		Elements["PlayerSearchPages.cardBacks"] = Enum.GetValues(typeof(privivan.MatchSupport.MatchPlayer.PlayerStarLevel)).Length;
 		Values["ShopDialog.legends"] = legends;
 		Values["CashShop.coinsForCash"] = new[]
 		{

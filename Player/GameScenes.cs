@@ -3,6 +3,7 @@ using System.Linq;
 using static privivan.MatchSupport.Tactics;
 using UnityEngine;
 using UnityEngine.UI;
+using privivan.gameLobbyLib;
 using static SceneKit;
 using Stages = TeamDetailsEditor.Stages;
 
@@ -12,6 +13,9 @@ using Stages = TeamDetailsEditor.Stages;
 /// </summary>
 public static partial class GameScenes
 {
+	/// <summary>Cards in a draft row: the most players of one row that the server's draft gives.</summary>
+	const int RowCards = 8;
+
 	public static void Register()
 	{
 		Fields();
@@ -128,12 +132,18 @@ public static partial class GameScenes
 			buttons[i] = b.GetComponent<SplashQuestionButton>();
 		}
 		Values["question.ansCollections"] = new[] { new SplashQuestion.AnswerCollection { visibility = new[] { group }, answers = buttons } };
-		Question(details, "QnFocus", Stages.Focus, RegistrationStages.Focus, RegistrationStages.AvatarSet, "Attacking", "Defensive");
-		Question(details, "QnPlayersType", Stages.PlayersType, RegistrationStages.PlayersType, RegistrationStages.Focus, "Skill", "Physical");
-		Question(details, "QnKeyPlayer", Stages.KeyPosition, RegistrationStages.KeyPosition, RegistrationStages.PlayersType, "Attack", "Midfield", "Defence", "Goalkeeper");
+		Question(details, "QnFocus", Stages.Focus, RegistrationStages.Focus, RegistrationStages.AvatarSet, typeof(SplashAnswer), "Attacking", "Defensive");
+		Question(details, "QnPlayersType", Stages.PlayersType, RegistrationStages.PlayersType, RegistrationStages.Focus, typeof(SplashDraftAnswer), "Skill", "Physical");
+		Question(details, "QnKeyPlayer", Stages.KeyPosition, RegistrationStages.KeyPosition, RegistrationStages.PlayersType, typeof(SplashAnswer), "Attack", "Midfield", "Defence", "Goalkeeper");
+		// the draft's card slots: the goalkeepers, and per outfield row as many as the squad may hold of the type asked for
+		PlayerDepth[] outfield = { PlayerDepth.F, PlayerDepth.MID, PlayerDepth.DEF };
+		Values["Skill.rewardsCards"] = Cards(DraftedBasePlayer.DraftPlayerType.Skilled, RowCards, outfield);
+		Values["Physical.rewardsCards"] = Cards(DraftedBasePlayer.DraftPlayerType.Physical, RowCards, outfield);
+		Values["draft.rewardsCards"] = Cards(DraftedBasePlayer.DraftPlayerType.None, 2, PlayerDepth.GK);
 		GameObject draft = Child(details, "draft", typeof(SplashDraft), typeof(TeamDetailsEditorStageVisibility));
 		Values["draft.VisibleFor"] = new[] { Stages.Draft, Stages.ReDraft, Stages.Complete };
-		Child(draft, "Row", typeof(SplashDraftRow));
+		foreach (PlayerDepth d in new[] { PlayerDepth.F, PlayerDepth.MID, PlayerDepth.DEF, PlayerDepth.GK })
+			Child(draft, d.ToString(), typeof(SplashDraftRow));
 		Values["PositionsTable.ItemPrefab"] = Prefab("PositionRow", typeof(PlayerPositionsTableRow)).GetComponent<PlayerPositionsTableRow>();
 		Values["draft.rowDefs"] = new[] { PlayerDepth.F, PlayerDepth.MID, PlayerDepth.DEF, PlayerDepth.GK }.Select(d => new SplashDraft.RowDef
 		{
@@ -166,13 +176,26 @@ public static partial class GameScenes
 		return Child(details, name, type == typeof(SplashSummaryQuestion) ? new[] { type } : new[] { typeof(SplashSummary), type });
 	}
 
-	static void Question(GameObject details, string name, Stages stage, RegistrationStages filled, RegistrationStages after, params string[] answers)
+	static System.Collections.Generic.List<SplashDraftAnswer.Card> Cards(DraftedBasePlayer.DraftPlayerType type, int number, params PlayerDepth[] rows)
+	{
+		return rows.Select(d =>
+		{
+			// Unity makes serialized objects without a constructor
+			var card = (SplashDraftAnswer.Card)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(SplashDraftAnswer.Card));
+			card.pos = d;
+			card.playerType = type;
+			card.number = number;
+			return card;
+		}).ToList();
+	}
+
+	static void Question(GameObject details, string name, Stages stage, RegistrationStages filled, RegistrationStages after, Type answer, params string[] answers)
 	{
 		GameObject q = Summary(details, name, typeof(SplashSummaryQuestion), filled, after, stage);
 		Values[name + ".question"] = "QUESTION_" + stage.ToString().ToUpper();
 		GameObject list = Child(q, "list");
 		foreach (string a in answers)
-			Child(list, a, typeof(SplashAnswer), typeof(UIText)).GetComponent<UIText>().text = a;
+			Child(list, a, answer, typeof(UIText)).GetComponent<UIText>().text = a;
 	}
 
 	static void Lobby()
@@ -238,7 +261,7 @@ public static partial class GameScenes
 		With[typeof(TableViewDataSource<>)] = new[] { typeof(Tacticsoft.TableView) };
 		With[typeof(UIAnimatedHighlight)] = new[] { typeof(UtilsVelocityEase) };
 		With[typeof(ShopSaleItem)] = new[] { typeof(LayoutElement) };
-		Elements["SplashDraftRow.cards"] = 8;
+		Elements["SplashDraftRow.cards"] = RowCards;
 		Elements["SelectedGlobals.qualityIcons"] = Elements["SelectedGlobals.qualityCenter"] = Elements["SelectedGlobals.QualityFull"] = Elements["SelectedGlobals.QualityHalf"] = 5;
 		Elements["SelectedGlobals.PositionColors"] = Enum.GetValues(typeof(privivan.MatchSupport.Tactics.PlayerPosition)).Length;
 		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;

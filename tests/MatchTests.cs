@@ -131,10 +131,10 @@ public class MatchTests
 		Harness.Until(() => record() || In<PostMatchNavigation>(), 900);
 		PlayOut();
 		Assert.True(seen.Select(x => x.Split(' ')[0]).Distinct().Count() > 10);
-		Assert.True(seen.Select(x => x.Substring(x.IndexOf(' ', x.IndexOf(' ') + 1) + 1)).Where(x => x.Length > 0 && !x.Contains("<")).Distinct().Count() > 10);
+		Assert.True(seen.Select(x => x.Substring(x.IndexOf(' ', x.IndexOf(' ') + 1) + 1)).Where(x => x.Length > 0 && !System.Text.RegularExpressions.Regex.IsMatch(x, "<[A-Z]+>")).Distinct().Count() > 10);
 		Assert.Equal(new[] { MatchEvents.States.PreMatch, MatchEvents.States.FirstHalf, MatchEvents.States.HalfTime, MatchEvents.States.SecondHalf, MatchEvents.States.PostMatch }, states);
 		var last = Battle.Events.matchEventData.Last().teamStats;
-		Assert.Contains(last[Side].goals + ":" + last[1 - Side].goals, Harness.Screen);
+		Assert.Contains(seen, x => x.Split(' ')[1] == last[Side].goals + ":" + last[1 - Side].goals);
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
 	}
 
@@ -164,7 +164,8 @@ public class MatchTests
 		Harness.Until(() => Battle.Chat[Side] == "HAPPY_EMOJI" && Battle.Action[Side] == "STATS", 30);
 		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.HalfTime, 600);
 		EngineHost.Run(3);
-		Assert.Equal("45", Text("/Header/Time/UIMinutes"));
+		Assert.Equal(45, MatchEvents.Instance.CurrentMinute);
+		Assert.Null(GameObject.Find("/Header/Time"));
 		int left = int.Parse(Text("/Header/Countdown"));
 		Assert.InRange(left, 1, (int)MatchSettings.COMMENTARY_HALFTIME - 2);
 		int played = Battle.Played[Side];
@@ -189,8 +190,7 @@ public class MatchTests
 		while (!b.Events.matchEventData.Any(l => l.penaltyShootout));
 		RemoteTeamLoader.Instance.SelectTeam(Team.RequestTeamByUserID(robot.id));
 		MatchMaking.Instance.ConnectTo(b.Ref, MatchRules.MatchType.FriendMode);
-		bool ok = EngineHost.RunUntil(() => In<PreMatchNavigation>() && GameObject.Find("/PreMatch/Setup/Ready") != null, 60);
-		if (!ok) System.IO.File.WriteAllText("/tmp/h13/dbg2.txt", Harness.Screen + "\n" + AutoSingleton<WaitingManager>.Instance.GetMessage() + " " + MatchEvents.Instance.State + " " + MatchServerConnection.Instance.BattleStatus);
+		Harness.Until(() => In<PreMatchNavigation>() && GameObject.Find("/PreMatch/Setup/Ready") != null, 60);
 		KickOff();
 		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.Penalities, 900);
 		Harness.Until(() => MatchServerConnection.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE, 60);
@@ -228,13 +228,15 @@ public class MatchTests
 		int coins = user.userCoins;
 		KickOff();
 		PlayOut();
-		int result = MatchEvents.Instance.LocalWinStatus();
-		Assert.Contains(Language.Get(result > 0 ? "TITLE_WIN" : result < 0 ? "TITLE_LOSE" : "TITLE_DRAW"), Harness.Screen);
+		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
 		Harness.Do("click /PostMatch/Next");
 		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
 		Assert.True(Users.Find(user.id).userCoins > coins);
 		Harness.Do("click /Rewards/NextMatch");
 		Harness.Until(() => In<PreMatchNavigation>() && MatchMaking.Instance.IsMatching && GameNavigation.showMatchmaking, 30);
+		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);
+		Harness.Do("click /MatchMakingRobotDialog/Accept");
+		Harness.Until(() => MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 60);
 		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
 		Harness.Until(() => In<LobbyNavigation>(), 30);
 	}

@@ -37,9 +37,9 @@ namespace GameServer
 
 		static readonly List<IAPItem> goldItems = new List<IAPItem>
 		{
-			new IAPItem { ID = "coins_100", name = "Bag of coins", price = "0.99", buysNumberOfGoldCoins = 100, titleTag = "COINS_SMALL", iconId = 1 },
-			new IAPItem { ID = "coins_550", name = "Chest of coins", price = "4.99", buysNumberOfGoldCoins = 550, titleTag = "COINS_MEDIUM", iconId = 2 },
-			new IAPItem { ID = "coins_1200", name = "Vault of coins", price = "9.99", buysNumberOfGoldCoins = 1200, titleTag = "COINS_LARGE", iconId = 3 },
+			new IAPItem { ID = "coins_100", name = "Bag of coins", price = "0.99", buysNumberOfGoldCoins = 100, titleTag = "", iconId = 1 },
+			new IAPItem { ID = "coins_550", name = "Chest of coins", price = "4.99", buysNumberOfGoldCoins = 550, titleTag = "", iconId = 2 },
+			new IAPItem { ID = "coins_1200", name = "Vault of coins", price = "9.99", buysNumberOfGoldCoins = 1200, titleTag = "Best value", iconId = 3 },
 		};
 
 		public static List<int> Unopened(int userID)

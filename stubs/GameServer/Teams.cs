@@ -254,7 +254,7 @@ namespace GameServer
 				if (band.Count == 0)
 					band = pool;
 				var typed = band.Where(b => b.calcPlayerDepth() == PlayerDepth.GK || TypeOf(b) == wanted).ToList();
-				var from = typed.Count > 0 && rng.Next(3) > 0 ? typed : band;
+				var from = typed.Count > 0 ? typed : band;
 				chosen.Add(from[rng.Next(from.Count)]);
 				keyDone |= isKey;
 			}
