@@ -108,6 +108,8 @@ public static partial class GameScenes
 		GameObject shop = Child(dialogs, "ShopDialog", typeof(ShopDialog), typeof(ShopNavigation));
 		foreach (string area in new[] { "Coins", "Cash", "Packs", "Legends", "Badges", "Avatars" })
 			Call(shop, "Open" + area, shop.GetComponent<ShopNavigation>(), "Open" + area);
+		With[typeof(ShopPackItem)] = new[] { typeof(LayoutElement) };
+		Elements["ShopPackItem.images"] = Enum.GetValues(typeof(privivan.gameLobbyLib.PrizePackQuality)).Length;
 		Values["ShopDialog.coins"] = Items(shop, "CoinsShop", typeof(ShopCoinsTable), typeof(ShopCoinsItem));
 		Values["ShopDialog.cash"] = Items(shop, "CashShop", typeof(ShopCashTable), typeof(ShopCashItem));
 		Values["ShopDialog.packs"] = Items(shop, "PacksShop", typeof(ShopPacksTable), typeof(ShopPackItem));
@@ -117,6 +119,7 @@ public static partial class GameScenes
 		GameObject legend = Child(legends, "LegendPage", typeof(PSBPage));
 		Call(legend, "buyVisibility", legend.GetComponent<PSBPage>(), "Buy");
 		Elements["PlayerSearchPages.cardBacks"] = Enum.GetValues(typeof(privivan.MatchSupport.MatchPlayer.PlayerStarLevel)).Length;
+		Elements["PlayerSearchPages.RatingColors"] = 5;
 		Values["ShopDialog.legends"] = legends;
 		Values["CashShop.coinsForCash"] = new[]
 		{

@@ -56,17 +56,37 @@ public static partial class GameScenes
 		Child(overview, "ActionBar", typeof(MatchActionBar));
 		Mentality(Root("MatchTactics", typeof(MatchTacticsChangeCountdown)));
 		Root("MatchNotification", typeof(MatchNotification));
-		GameObject chat = Root("MatchChat", typeof(MatchChatLog));
+		// The chat panel (a tap on it tells the opponent it is looked at): the emoji to send, the log of
+		// both sides' emoji, and each side's badge flashing at its emoji.
+		GameObject chat = Root("MatchChat", typeof(Canvas), typeof(RectTransform), typeof(MatchPointOfInterestHide));
+		chat.GetComponent<MatchPointOfInterestHide>().Type = privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.CHAT;
 		Child(chat, "Emoji", typeof(MatchEmojiCollection));
+		GameObject emoji = Prefab("EmojiButton", typeof(MatchEmoji));
+		Call(emoji, null, emoji.GetComponent<MatchEmoji>(), "OnClick");
+		Values["Emoji.Prefab"] = emoji.GetComponent<MatchEmoji>();
+		Child(chat, "ChatLog", typeof(MatchChatLog));
+		Prefabs.Add("MatchChatLog.LocalChatItem");
+		Prefabs.Add("MatchChatLog.RemoteChatItem");
 		Child(chat, "LocalInterest", typeof(MatchPointOfInterestOwner));
 		Child(chat, "RemoteInterest", typeof(MatchPointOfInterestOwner)).GetComponent<MatchPointOfInterestOwner>().TeamType = Team.Types.Remote;
+		// Touch areas side by side over the views: a tap sends what this side looks at, the opponent's flashes the same area.
+		GameObject interest = Root("MatchInterest", typeof(Canvas), typeof(RectTransform));
+		var areas = new[] { privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.PITCH, privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.STATS,
+			privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.FORMATION, privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.SUBS };
+		for (int i = 0; i < areas.Length; i++)
+		{
+			GameObject area = Child(interest, areas[i].ToString(), typeof(RectTransform), typeof(MatchPointOfInterest));
+			area.GetComponent<MatchPointOfInterest>().Type = areas[i];
+			area.GetComponent<RectTransform>().anchoredPosition = new Vector2(200 * (i + 1), 0);
+		}
+		// The taker tables: rows between a top and a bottom padding (as their table view keeps them), each with its highlight beside it.
 		GameObject takers = Root("MatchPenaltyTakers", typeof(PenaltyShootoutAnimationController));
 		foreach (string table in new[] { "SelectionTable", "LocalTable", "RemoteTable" })
 		{
 			GameObject t = Child(takers, table, typeof(PenaltyTakersTable));
 			Child(t, "TopPadding");
-			Child(t, "Highlight");
 			Child(t, "BottomPadding");
+			Values[table + ".Highlight"] = Child(takers, table + "Highlight", typeof(RectTransform)).GetComponent<RectTransform>();
 			if (table == "RemoteTable")
 				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
 		}

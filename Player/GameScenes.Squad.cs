@@ -42,11 +42,10 @@ public static partial class GameScenes
 		foreach (Type cell in new[] { typeof(SelectedPlayerLongNameCell), typeof(SelectedPlayerRoleCell), typeof(SelectedPlayerQualityCell), typeof(SelectedPlayerValueCell),
 			typeof(SelectedPlayerNationalityCell), typeof(SelectedPlayerStatusCell) })
 			Child(player, cell.Name.Replace("SelectedPlayer", "").Replace("Cell", ""), cell);
-		foreach (SelectedPlayerAttributesTable.Sections s in Enum.GetValues(typeof(SelectedPlayerAttributesTable.Sections)))
-		{
-			Values[s + ".Section"] = s;
-			Child(player, s.ToString(), typeof(SelectedPlayerAttributesTable));
-		}
+		GameObject section = SquadPrefab("AttributesSection", typeof(UIAccordionElement), typeof(SelectedPlayerAttributesTableRowStyler));
+		Child(section, "AttributesTable", typeof(SelectedPlayerAttributesTable));
+		Values["Attributes.RowPrefab"] = section.GetComponent<UIAccordionElement>();
+		Child(player, "Attributes", typeof(SelectedPlayerAttributesAccordion), typeof(UIAccordion));
 		Child(player, "Stats", typeof(SelectedPlayerStatsTable));
 		Child(dialogs, "UpgradePlayerDialog", typeof(UpgradePlayerDialog));
 
@@ -58,11 +57,23 @@ public static partial class GameScenes
 
 		GameObject transfers = SquadPrefab("Transfers", typeof(RectTransform), typeof(PlayerSearchFunctions));
 		Child(transfers, "Fields", typeof(PlayerSearchFieldsTable));
-		Child(transfers, "Criteria", typeof(PlayerSearchCriteriaProvider));
+		Values["Fields.RowPrefab"] = SquadPrefab("FieldRow", typeof(Tacticsoft.TableViewCell), typeof(PlayerSearchFieldCell)).GetComponent<Tacticsoft.TableViewCell>();
+		GameObject criteria = Child(transfers, "Criteria", typeof(PlayerSearchCriteriaProvider));
+		Child(Child(criteria, "PlayerSearchTextCriteria", typeof(PlayerSearchTextCriteria)), "TextInput", typeof(Renrivan.UITextInputField));
+		GameObject numerical = Child(criteria, "PlayerSearchNumericalCriteria", typeof(PlayerSearchNumericalCriteria));
+		Child(numerical, "MinInput", typeof(Renrivan.UITextInputField));
+		Child(numerical, "MaxInput", typeof(Renrivan.UITextInputField));
 		PlayerList(transfers, "Results", typeof(PlayerSearchPlayerStatsTable), typeof(PlayersTableRow));
 		Values["Navigation.TransfersPrefab"] = transfers.GetComponent<RectTransform>();
 
 		GameObject editor = SquadPrefab("TeamDetailsEditor", typeof(RectTransform), typeof(LobbyTeamDetailsEditor));
+		Call(editor, "Next", editor.GetComponent<LobbyTeamDetailsEditor>(), "SelectNext");
+		foreach (TeamDetailsEditor.Stages s in new[] { TeamDetailsEditor.Stages.Badge, TeamDetailsEditor.Stages.Color1, TeamDetailsEditor.Stages.Color2, TeamDetailsEditor.Stages.Decal,
+			TeamDetailsEditor.Stages.Home, TeamDetailsEditor.Stages.Away, TeamDetailsEditor.Stages.Manager, TeamDetailsEditor.Stages.BadgeCol1, TeamDetailsEditor.Stages.BadgeCol2 })
+		{
+			Values["Stage" + s + ".stage"] = s;
+			Child(editor, "Stage" + s, typeof(TeamDetailsEditorStageToggle));
+		}
 		Values["Navigation.TeamDetailsEditorPrefab"] = editor.GetComponent<RectTransform>();
 	}
 
@@ -71,10 +82,13 @@ public static partial class GameScenes
 	{
 		GameObject table = Child(parent, name, source, typeof(ScrollRect));
 		GameObject prefab = SquadPrefab(name + "Row", row, typeof(Button));
-		foreach (Type cell in new[] { typeof(SquadPlayerNumberCell), typeof(SquadPlayerLongNameCell), typeof(SquadPlayerRoleCell), typeof(SquadPlayerQualityCell),
+		// search results are base players, which have no squad number
+		foreach (Type cell in new[] { name == "Results" ? typeof(SquadPlayerNationalityCell) : typeof(SquadPlayerNumberCell), typeof(SquadPlayerLongNameCell), typeof(SquadPlayerRoleCell), typeof(SquadPlayerQualityCell),
 			typeof(SquadPlayerAgeCell), typeof(SquadPlayerValueCell) })
 			Child(prefab, cell.Name.Replace("SquadPlayer", "").Replace("Cell", ""), cell == typeof(SquadPlayerLongNameCell) ? new[] { cell, typeof(UIText), typeof(GameObjectNameFromText) } : new[] { cell });
 		Values[name + ".RowPrefab"] = prefab.GetComponent(row);
+		if (row != typeof(SubstitutesTableRow))
+			Call(prefab, null, prefab.GetComponent(row), "OnClick");
 		var filters = new List<PlayersTableFilter>();
 		if (typeof(PlayersStatsTable).IsAssignableFrom(source))
 			foreach (PlayersTableFilter.FilterTypes f in new[] { PlayersTableFilter.FilterTypes.Number, PlayersTableFilter.FilterTypes.Name, PlayersTableFilter.FilterTypes.Role,

@@ -201,6 +201,12 @@ public static partial class GameScenes
 	static void Lobby()
 	{
 		Shared();
+		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
+		// toggles are wired by SettingsManager, sign-out and linking are AccountManager's calls
+		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));
+		foreach (string toggle in new[] { "MusicToggle", "SoundEffectsToggle", "MeasurementsToggle" })
+			Child(settings, toggle, typeof(Toggle));
+		Values["Navigation.SettingsPrefab"] = settings.GetComponent<RectTransform>();
 		LobbyScreens();
 		SquadScreens();
 		Finish();
@@ -262,6 +268,8 @@ public static partial class GameScenes
 		With[typeof(UIAnimatedHighlight)] = new[] { typeof(UtilsVelocityEase) };
 		With[typeof(ShopSaleItem)] = new[] { typeof(LayoutElement) };
 		Elements["SplashDraftRow.cards"] = RowCards;
+		Elements["SplashDraft.cardBacks"] = Enum.GetValues(typeof(SplashDraftPlayer.QualityDesc)).Length;
+		Elements["SplashDraft.playerTypes"] = Enum.GetValues(typeof(DraftedBasePlayer.DraftPlayerType)).Length - 1;
 		Elements["SelectedGlobals.qualityIcons"] = Elements["SelectedGlobals.qualityCenter"] = Elements["SelectedGlobals.QualityFull"] = Elements["SelectedGlobals.QualityHalf"] = 5;
 		Elements["SelectedGlobals.PositionColors"] = Enum.GetValues(typeof(privivan.MatchSupport.Tactics.PlayerPosition)).Length;
 		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;

@@ -250,4 +250,127 @@ public class LobbyTests
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
 		Assert.Equal(0, Server(u).userCoins);
 	}
+
+	static void Befriend(User a, User b)
+	{
+		Get("client/friends/sendFriendsInvite?userID=" + b.id + "&friendUserID=" + a.id);
+		Get("client/friends/acceptFriendsInvite?messageID=" + GameServer.Social.Messages.Values.Last(m => m.fromUserID == b.id && m.toUserID == a.id).messageID);
+	}
+
+	[Fact]
+	public void FriendChallengeSentIsDeclinedThenAcceptedIntoTheMatch()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Befriend(u, other);
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
+		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE);
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => sent() != null, 10);
+		Get("client/hudService/challengeResponse?userID=" + other.id + "&respondingToMessageID=" + sent().messageID + "&challengeResponse=REJECTED");
+		Harness.Until(() => Shows("Challenge declined"), 15);
+		Harness.Do("click /UI/DismissableDialog/OK");
+		int first = sent().messageID;
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => sent().messageID != first, 10);
+		Get("client/hudService/challengeResponse?userID=" + other.id + "&respondingToMessageID=" + sent().messageID + "&challengeResponse=ACCEPTED");
+		Harness.Until(() => MatchGlobals.Exists && MatchMaking.Instance.SelectedMatchType == privivan.MatchSupport.MatchRules.MatchType.FriendMode, 15);
+	}
+
+	[Fact]
+	public void LeaderboardPagesOnToTheSecondPage()
+	{
+		while (GameServer.Users.All.Values.Count(x => !x.robot) < 30)
+			Get("public/registration/createGuestUser");
+		Harness.StartInLobby();
+		Harness.Do("click /Home/ShowLeaderboards");
+		Harness.Until(() => Leaderboards.Instance.Results.Count > 25, 10);
+		Assert.Contains("position \"26\"", Harness.Screen);
+		Assert.Equal(Leaderboards.Instance.Results.Count, Leaderboards.Instance.Results.Select(r => r.id).Distinct().Count());
+	}
+
+	[Fact]
+	public void MonthlyChallengeResetStartsTheCountsAgain()
+	{
+		User u = Harness.StartInLobby();
+		int coins = Server(u).userCoins;
+		Harness.Do("click /Home/ShowChallengeMatch");
+		Harness.Until(() => Shows("Challenge(Clone)"), 10);
+		Harness.Do("click /ChallengeMatch/Challenges/Challenge(Clone)/ViewButton");
+		Harness.Until(() => Shows("ProgressRow(Clone)"), 10);
+		Harness.Do("click /ChallengeMatchProgress/ProgressTable/ProgressRow(Clone)/DebugButton");
+		Harness.Until(() => Get("client/challenges?userID=" + u.id).Contains("\"PENDING\""), 10);
+		GameServer.Users.Records[u.id].Played = 3;
+		Harness.Do("click /ChallengeMatchProgress/ProgressTable/ResetButton");
+		Harness.Do("wait 2");
+		Assert.DoesNotContain("PENDING", Get("client/challenges?userID=" + u.id) + Harness.Screen);
+		Assert.Contains("\"0/3\"", Harness.Screen);
+		Assert.Equal(coins, Server(u).userCoins);
+	}
+
+	[Fact]
+	public void LegendPlayerIsBoughtWithCoinsAndRefusedWithout()
+	{
+		User u = Harness.StartInLobby();
+		Server(u).userCoins = 0;
+		LocalTeamLoader.Instance.Team.RefreshUser();
+		Harness.Do("wait 1");
+		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /Dialogs/ShopDialog/OpenLegends");
+		Harness.Until(() => Shows("LegendPage(Clone)") && Shows("buyVisibility"), 10);
+		Harness.Do("click /Dialogs/ShopDialog/LegendsShop/LegendPage(Clone)/buyVisibility");
+		Assert.Contains("CoinsShop", Harness.Screen);
+		Assert.DoesNotContain("QuestionDialog", Harness.Screen);
+		Server(u).userCoins = 1000;
+		LocalTeamLoader.Instance.Team.RefreshUser();
+		Harness.Do("wait 1");
+		Harness.Do("click /Dialogs/ShopDialog/OpenLegends");
+		Harness.Until(() => Shows("LegendPage(Clone)") && Shows("buyVisibility"), 10);
+		PSBPage page = GameObject.Find("/Dialogs/ShopDialog/LegendsShop/LegendPage(Clone)").GetComponent<PSBPage>();
+		int price = LegendPlayersService.Instance.Find(page.player).price;
+		Harness.Do("click /Dialogs/ShopDialog/LegendsShop/LegendPage(Clone)/buyVisibility");
+		Harness.Do("click /UI/QuestionDialog/Button1");
+		Harness.Until(() => page.boughtVisibility.activeSelf, 10);
+		Assert.Equal(1000 - price, Server(u).userCoins);
+		Assert.Contains(GameServer.Teams.Squad(u.activeUserTeamID), p => p.basePlayerID == page.player.BasePlayer.playerID);
+	}
+
+	[Fact]
+	public void PostMatchAdWithNoContentGoesStraightOn()
+	{
+		Harness.StartInLobby();
+		SceneNavigation lobby = SceneNavigation.Instance;
+		Harness.Do("call MatchFunctions.DoLoadLobby");
+		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && SceneNavigation.Instance != lobby, 10);
+		Assert.False(TapJoyHandler.Instance.IsConnected);
+	}
+
+	[Fact]
+	public void FailedHudPollsKeepPolling()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Get("client/friends/sendFriendsInvite?userID=" + other.id + "&friendUserID=" + u.id);
+		User saved = Server(u);
+		GameServer.Users.All.Remove(u.id);
+		Harness.Do("wait 12");
+		Assert.Empty(HUDService.Instance.ReceivedFriendRequests);
+		GameServer.Users.All[u.id] = saved;
+		Harness.Until(() => HUDService.Instance.ReceivedFriendRequests.Count == 1, 15);
+	}
+
+	[Fact]
+	public void ReceivedFriendRequestDeclinedLeavesNoMessage()
+	{
+		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		int id = int.Parse(Get("client/friends/sendFriendsInvite?userID=" + other.id + "&friendUserID=" + u.id));
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 10);
+		Harness.Do("click /FindFriend/FriendsList/FriendRequestRow(Clone)/Open");
+		Harness.Do("click /Dialogs/FriendRequestDialog/DeclineButton");
+		Harness.Until(() => !GameServer.Social.Messages.ContainsKey(id), 10);
+		Harness.Do("wait 1");
+		Assert.DoesNotContain("WebRequestErrorDialog", Harness.Screen);
+		Assert.Contains(GameServer.Social.Messages.Values, m => m.toUserID == other.id && m.type == MESSAGE_TYPE.FRIENDS_INVITE_REJECTED);
+		Assert.False(GameServer.Social.AreFriends(u.id, other.id));
+	}
 }

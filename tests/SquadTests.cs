@@ -112,4 +112,168 @@ public class SquadTests
 		Assert.Equal(1, Teams.Players[tp.teamPlayerID].physicalTrainingLevel);
 		Assert.True(GameServer.Users.Find(user.id).clubFunds < funds);
 	}
+	[Fact]
+	public void SubstituteChosenFromTheDropdownComesOnAndIsSaved()
+	{
+		User user = InSquad();
+		Harness.Do("call PlayerCard.SelectPlayerPosition");
+		Assert.Contains("SUBSTITUTES", Harness.Screen);
+		PlayerCard card = Cards()[0];
+		int outID = card.Player.UserPlayer.teamPlayerID, slot = card.Player.UserPlayer.positionIndex;
+		TeamPlayer bench = Squad(user).First(p => p.status == PlayerStatus.UnusedSub);
+		BasePlayer b = Teams.Base(bench.basePlayerID);
+		Harness.Do("click " + b.firstName + " " + b.lastName);
+		Harness.Do("wait 2");
+		Assert.Equal(PlayerStatus.OnPitch, Teams.Players[bench.teamPlayerID].status);
+		Assert.Equal(slot, Teams.Players[bench.teamPlayerID].positionIndex);
+		Assert.Equal(PlayerStatus.NotInMatchSquad, Teams.Players[outID].status);
+		Assert.Contains("\"" + b.lastName.Substring(0, Math.Min(6, b.lastName.Length)), Harness.Screen);
+	}
+
+	[Fact]
+	public void PlayerDetailDialogShowsAttributesStatsAndTrainingLevels()
+	{
+		InSquad();
+		Player p = Cards()[5].Player;
+		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		string screen = Harness.Screen;
+		Assert.Contains("\"" + p.BasePlayer.GetLongName().ToUpper() + "\"", screen);
+		Assert.Contains("UIName \"Attacking\"", screen);
+		Assert.Contains("UIName \"Passing\"", screen);
+		Assert.Contains("UIValue \"" + p.BasePlayer.passing + "\"", screen);
+		Assert.Contains("UIValue \"" + p.BasePlayer.height + " cm\"", screen);
+		Assert.Contains("upgradeLevel \"LEVEL 0\"", screen);
+	}
+
+	[Fact]
+	public void PlayerSearchBasicAndAdvancedWithCriteriaOrderAndPages()
+	{
+		Harness.StartInLobby();
+		Harness.Do("call LobbyFunctions.ShowPlayerSearchBasic");
+		Harness.Do("wait 1");
+		Assert.True(PlayerSearchPages.playersContainer.Players.Count >= 20);
+		Assert.Contains(PlayerSearchPages.playersContainer.Players[0].BasePlayer.lastName, Harness.Screen);
+		Harness.Do("click /UI/NavigationMenuBar/TransferButton");
+		Harness.Do("click /Canvas/Transfers(Clone)/Fields/Age");
+		Assert.Contains("MinInput \"18\"", Harness.Screen);
+		Harness.Do("type MinInput 25");
+		Harness.Do("type MaxInput 27");
+		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("click /Canvas/Transfers(Clone)/Results/SortAge");
+		Harness.Do("wait 1");
+		int[] ages = PlayerSearchManager.Instance.Players.Select(p => p.BasePlayer.age).ToArray();
+		int all = Teams.Catalogue.Count(b => b.isLegend == 0 && b.age >= 25 && b.age <= 27);
+		Assert.Equal(all, ages.Length);
+		Assert.True(ages.SequenceEqual(ages.OrderBy(a => a)) || ages.SequenceEqual(ages.OrderByDescending(a => a)));
+		Assert.NotEqual(ages.First(), ages.Last());
+		Assert.Contains("\"" + PlayerSearchManager.Instance.Players[all - 1].BasePlayer.GetLongName() + "\"", Harness.Screen);
+	}
+
+	[Fact]
+	public void BuyingFromTheSearchAndSellingFromTheSquadMoveClubFunds()
+	{
+		User user = Harness.StartInLobby();
+		Harness.Do("click /UI/NavigationMenuBar/TransferButton");
+		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("wait 1");
+		Player buy = PlayerSearchManager.Instance.Players.First(p => p.BasePlayer.value < 1000000 && !Squad(user).Any(tp => tp.basePlayerID == p.BasePlayer.playerID));
+		int funds = GameServer.Users.Find(user.id).clubFunds;
+		Harness.Do("click " + buy.BasePlayer.GetLongName());
+		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
+		Assert.Contains("Buy " + buy.BasePlayer.GetLongName(), Harness.Screen);
+		Harness.Do("click /UI/QuestionDialog/Button1");
+		Harness.Do("wait 2");
+		Assert.Equal(funds - buy.BasePlayer.value, GameServer.Users.Find(user.id).clubFunds);
+		Assert.Equal(19, Squad(user).Count);
+		Harness.Do("call LobbyNavigation.ShowSquad");
+		Player sell = Cards()[5].Player;
+		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
+		Assert.Contains("Sell " + sell.BasePlayer.GetLongName(), Harness.Screen);
+		Harness.Do("click /UI/QuestionDialog/Button1");
+		Harness.Do("wait 2");
+		Assert.Equal(funds - buy.BasePlayer.value + sell.BasePlayer.sellValue, GameServer.Users.Find(user.id).clubFunds);
+		Assert.False(Teams.Players.ContainsKey(sell.UserPlayer.teamPlayerID));
+		Assert.Equal(18, Local.Players.Count);
+	}
+
+	[Fact]
+	public void TeamIdentityEditedInTheLobbyIsSaved()
+	{
+		User user = Harness.StartInLobby();
+		const string editor = "/Canvas/TeamDetailsEditor(Clone)/";
+		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
+		Harness.Do("call PagesTeamBadge.set_Badge 2");
+		Harness.Do("type " + editor + "UITeamNameText Renamed " + user.id);
+		Harness.Do("click " + editor + "StageColor1");
+		Harness.Do("call PagesTeamColor.SetColor 5");
+		Harness.Do("click " + editor + "Next");
+		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
+		Harness.Do("click " + editor + "StageHome");
+		Harness.Do("call PagesTeamStrip.set_Strip 3");
+		Harness.Do("click " + editor + "Next");
+		Harness.Do("call LobbyNavigation.ShowUserPictureEditor");
+		Assert.Contains("UITeamNameText \"" + user.userName + "\"", Harness.Screen);
+		Harness.Do("type " + editor + "UITeamNameText Boss" + user.id);
+		Harness.Do("call PagesAvatar.set_CurAvatar 2");
+		Harness.Do("click " + editor + "Next");
+		Harness.Do("wait 1");
+		UserTeam t = ServerTeam(user);
+		Assert.Equal(new[] { "Renamed " + user.id, "2", "5", "3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID.ToString() });
+		Assert.Equal("Boss" + user.id, GameServer.Users.Find(user.id).userName);
+		Assert.Equal("2", GameServer.Users.Find(user.id).avatar_id);
+	}
+
+	static string Get(string path) { return new System.Net.Http.HttpClient().GetStringAsync(Harness.Url + "/" + path).Result; }
+
+	[Fact]
+	public void TwoSubstitutesCannotBeSwappedByDragging()
+	{
+		User user = InSquad();
+		PlayerCard a = Cards()[2], b = Cards()[3];
+		a.Player.UserPlayer.status = b.Player.UserPlayer.status = PlayerStatus.UnusedSub;
+		int ia = a.Player.UserPlayer.positionIndex;
+		Harness.Do("drag " + a.UIPlayerNameText.name + " " + b.UIPlayerNameText.name);
+		Harness.Do("wait 2");
+		Assert.Equal(ia, a.Player.UserPlayer.positionIndex);
+		Assert.Equal(PlayerStatus.OnPitch, Teams.Players[a.Player.UserPlayer.teamPlayerID].status);
+	}
+
+	[Fact]
+	public void SearchCriteriaGoOnTheUrlFromIndexZeroAndTheServerFiltersOrdersAndPagesByThem()
+	{
+		Harness.Start();
+		var sb = new System.Text.StringBuilder();
+		int n = 0;
+		new PlayerSearchManager.Filter(PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.AGE, PlayerSearch.SEARCH_CRITERIA.GREATER_THAN_OR_EQUAL, "", PlayerSearch.SEARCH_CRITERIA.LESS_THAN_OR_EQUAL, "30").Append(sb, ref n);
+		new PlayerSearchManager.Filter(PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.CLUB_NAME, PlayerSearch.SEARCH_CRITERIA.STRING_CONTAINS, "ham", PlayerSearch.SEARCH_CRITERIA.EQUAL, null).Append(sb, ref n);
+		Assert.Equal("&criteria0=LESS_THAN_OR_EQUAL&value0=30&field0=AGE&criteria1=STRING_CONTAINS&value1=ham&field1=CLUB_NAME", sb.ToString());
+		Assert.Equal(2, n);
+		Func<int, List<BasePlayer>> page = p => JsonManager.Deserialize<List<BasePlayer>>(Get("client/basePlayer/search?pageNumber=" + p
+			+ "&resultsPerPage=20&criteria0=GREATER_THAN_OR_EQUAL&value0=30&field0=AGE&criteria1=LESS_THAN&value1=33&field1=AGE&orderByDesc1=QUALITY"));
+		List<BasePlayer> first = page(0), second = page(1);
+		Assert.Equal(20, first.Count);
+		Assert.All(first.Concat(second), b => Assert.InRange(b.age, 30, 32));
+		Assert.True(first.Concat(second).Select(b => b.quality).SequenceEqual(first.Concat(second).Select(b => b.quality).OrderByDescending(q => q)));
+		Assert.Empty(first.Select(b => b.id).Intersect(second.Select(b => b.id)));
+	}
+
+	[Fact]
+	public void SellingAtTheSquadMinimumAndBadBuysAreRefused()
+	{
+		User user = InSquad();
+		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
+		Assert.Contains("This player cannot be sold.", Harness.Screen);
+		Assert.Equal(18, Squad(user).Count);
+		int team = user.activeUserTeamID;
+		Func<string, TransferManager.BuyError> error = path => JsonManager.Deserialize<TransferManager.BuyError>(Get(path));
+		Assert.Equal(TransferManager.BuyError.invalidTeam, error("client/transfers/sellPlayer?userTeamID=" + team + "&teamPlayerID=" + Squad(user)[0].teamPlayerID));
+		Assert.Equal(TransferManager.BuyError.invalidPlayer, error("client/transfers/sellPlayer?userTeamID=" + team + "&teamPlayerID=999999"));
+		Assert.Equal(TransferManager.BuyError.playerAlreadyOwned, error("client/transfers/buyPlayer?userTeamID=" + team + "&basePlayerID=" + Squad(user)[0].basePlayerID));
+		int free = Teams.Catalogue.First(b => b.isLegend == 0 && b.value > 0 && !Squad(user).Any(p => p.basePlayerID == b.playerID)).playerID;
+		GameServer.Users.Find(user.id).clubFunds = 0;
+		Assert.Equal(TransferManager.BuyError.noFunds, error("client/transfers/buyPlayer?userTeamID=" + team + "&basePlayerID=" + free));
+		Assert.Equal(18, Squad(user).Count);
+	}
 }

@@ -249,7 +249,7 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 
 	public void PauseMatch(BattleSyncNotice.BATTLE_STATUS reason)
 	{
-		// A WAITING_FOR_PENALTIES pause is ignored unless the shootout has already begun locally.
+		// A PENALTY_SHOOTOUT_PAUSE pause is ignored unless the shootout has already begun locally.
 		if (reason == BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE && state != States.Penalities)
 		{
 			return;

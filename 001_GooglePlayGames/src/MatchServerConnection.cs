@@ -447,7 +447,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
 
     /// <summary>
     /// Yields each frame until the post's success or failure callback clears the flag. Before
-    /// INBATTLE the flag is cleared at once, so it ends on the first frame.
+    /// BATTLE_IN_PLAY the flag is cleared at once, so it ends on the first frame.
     /// </summary>
     public IEnumerator PostBattleChangesASync(bool forcePost = false, WebRequestHandler.WebRequestCallback failureCallback = null)
     {
@@ -461,7 +461,7 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
 
     public void PostBattleChanges(bool forcePost = false, WebRequestHandler.WebRequestCallback failureCallback = null)
     {
-        // Relies on enum order: statuses below INBATTLE count as pre-battle. Changes there are
+        // Relies on enum order: statuses below BATTLE_IN_PLAY count as pre-battle. Changes there are
         // only flagged so ReadyUp can post them with forcePost.
         if (previousBattleStatus < BattleSyncNotice.BATTLE_STATUS.BATTLE_IN_PLAY)
         {

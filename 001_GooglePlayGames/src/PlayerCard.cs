@@ -209,7 +209,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         if (Player == null)
             return;
 
-        // Players who are not ACTIVE always show suitability, whatever filter is selected.
+        // Players who are not OnPitch always show suitability, whatever filter is selected.
         if (Player.GetPlayerStatus() != MatchPlayer.PlayerStatus.OnPitch)
             filter = MatchFilter.FilterTypes.SuitabilityForPosition;
 
@@ -257,7 +257,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
 
     public bool IsPlayerDraggable() {
         // Outside a match, or when no match player exists, a card is always draggable. In a match,
-        // only ACTIVE players can be dragged, and SUBBED players only while the countdown allows
+        // only OnPitch players can be dragged, and UnusedSub players only while the countdown allows
         // sub changes.
         if (this.Player.MatchPlayerAvailable) {
             switch (this.Player.MatchPlayer.playerStatus) {
@@ -686,8 +686,8 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         MatchPlayer.PlayerStatus bStatus = 0;
 
         if (MatchGlobals.Exists) {
-            // In a match, the substitute becomes ACTIVE and an ACTIVE partner becomes SUBBED_IN;
-            // other statuses are left alone. When neither is SUBBED, status does not change.
+            // In a match, the substitute becomes OnPitch and an OnPitch partner becomes SubbedOff;
+            // other statuses are left alone. When neither is UnusedSub, status does not change.
             if (b.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.UnusedSub) {
                 if (a.Player.MatchPlayer.playerStatus == MatchPlayer.PlayerStatus.OnPitch) {
                     a.Player.MatchPlayer.playerStatus = MatchPlayer.PlayerStatus.SubbedOff;

@@ -100,13 +100,14 @@ public class PlayerSearchNumericalCriteria : PlayerSearchCriteria
     }
 
     /// <summary>
-    /// TRAINING_PACE allows 0–100, and every other field allows 0–20. Text already entered is not
+    /// AGE and TRAINING_PACE allow 0–100, and every other field allows 0–20. Text already entered is not
     /// re-clamped until it next changes.
     /// </summary>
     public void SetRange(privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS field)
     {
         switch (field)
         {
+            case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.AGE:
             case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PACE:
                 MinValue = 0;
                 MaxValue = 100;

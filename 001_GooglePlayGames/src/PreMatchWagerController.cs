@@ -149,7 +149,7 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
 	private void OnGetWagerStatusSuccess(UnityEngine.Networking.UnityWebRequest www, object param) {
 		currentWager = JsonManager.Deserialize<BattleWager>(www.downloadHandler.text, true);
 		
-        // Only the PROPOSED state responds here. A higher proposal opens the response dialog, and
+        // Only the WAGER_RESPONSE_REQUIRED state responds here. A higher proposal opens the response dialog, and
         // a repeat of the rejected value moves to APPROVED.
         switch (currentStatus)
         {
@@ -207,7 +207,7 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
                 break;
         }
 
-        // In PROPOSED and WAITING_FOR_RESPONSE the label stays as it was. Only ACCEPTED shows an
+        // In WAGER_RESPONSE_REQUIRED and WAGER_AWAITING_RESPONSE the label stays as it was. Only WAGER_ACCEPTED shows an
         // amount and the currency icon.
         switch (status)
         {

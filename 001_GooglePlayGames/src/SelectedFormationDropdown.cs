@@ -238,6 +238,8 @@ public class SelectedFormationDropdown : MonoBehaviour
             {
                 outPlayer.UserPlayer.status = PlayerStatus.NotInMatchSquad;
             }
+            // The card's slot is copied onto the in-player by SetPlayer below; he comes onto the pitch.
+            inPlayer.UserPlayer.status = PlayerStatus.OnPitch;
         }
 
         // We just just add the player if it isn't already selected, otherwise we swap otherwise we're going to generate
@@ -267,14 +269,6 @@ public class SelectedFormationDropdown : MonoBehaviour
         if ((alreadySelected == false) && (outPlayer != null))
         {
             outPlayer.UserPlayer.positionIndex = -1;
-        }
-
-        // Outside a match a player coming on takes the slot of the selected position.
-        if (!alreadySelected && ManualSingleton<MatchGlobals>.Instance == null)
-        {
-            PlayerPosition slot = ManualSingleton<SelectedGlobals>.Instance.SelectedPlayerPosition;
-            inPlayer.SetCurrentPosition(slot.PositionIndex, slot.Position);
-            inPlayer.UserPlayer.status = PlayerStatus.OnPitch;
         }
 
         // We dont save, but we should indicate that a change has been made

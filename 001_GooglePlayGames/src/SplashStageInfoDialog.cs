@@ -98,8 +98,8 @@ public class SplashStageInfoDialog : MessageDialog<SplashStageInfoDialog>
 			case TeamDetailsEditor.Stages.Finished:
 				ManualSingleton<SponsorBackground>.Instance.ShowComplete();
 				Button2.SetActive(true);
-				UIText buttonText = Button2.GetComponentInChildren<UIText>();
-				UIText back = Button1.GetComponentInChildren<UIText>();
+				UIText buttonText = Button2.GetComponentInChildren<UIText>(true);
+				UIText back = Button1.GetComponentInChildren<UIText>(true);
 				Button1.transform.FindChild("Image").gameObject.SetActive(true);
 				MatchImage.SetActive(true);
 				PrepareImage.SetActive(true);

@@ -51,8 +51,8 @@ public class TeamTacticTab : Tab
         var moti = GetComponentInChildren<MatchPointOfInterest>();
         if (moti != null)
         {
-            // Assumes the tactic actions follow TACTIC_MENTALITY in the same order as
-            // TeamTacticQueue.Types, e.g. Types value 2 maps to TACTIC_MENTALITY + 2.
+            // Assumes the tactic actions follow TACTICS_0 in the same order as
+            // TeamTacticQueue.Types, e.g. Types value 2 maps to TACTICS_0 + 2.
             moti.Type = (BattleSyncNotice.VIEWABLE_ACTION)((int)BattleSyncNotice.VIEWABLE_ACTION.TACTICS_0 + (int)((TeamTacticQueue.Types)Value));
         }
 

@@ -226,7 +226,6 @@ namespace GameServer
 				MessageNotification m = FindMessage(c.I("messageID"));
 				if (m.type != MESSAGE_TYPE.NEW_FRIENDS_INVITE)
 					throw new Fail(409, "NOT_AN_INVITE", "Message " + m.messageID + " is not a friend invite");
-				Messages.Remove(m.messageID);
 				return m;
 			};
 			Program.Get(app, "client/friends/acceptFriendsInvite", c =>

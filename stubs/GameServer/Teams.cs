@@ -324,7 +324,7 @@ namespace GameServer
 		static List<BasePlayer> Search(HttpContext c)
 		{
 			IEnumerable<BasePlayer> found = Catalogue.Where(b => b.isLegend == 0);
-			for (int n = 1; c.S("field" + n) != null; n++)
+			for (int n = 0; c.S("field" + n) != null; n++)
 			{
 				string field = c.S("field" + n), value = c.S("value" + n) ?? "";
 				string criteria = Program.E<PlayerSearch.SEARCH_CRITERIA>(c.S("criteria" + n) ?? "STRING_CONTAINS").ToString();

@@ -97,15 +97,15 @@ namespace UnityEngine
         public Quaternion attitude { get { return Quaternion.identity; } }
     }
 
-    /// <summary>No keyboard, mouse or touch input reaches the game.</summary>
+    /// <summary>No keyboard or mouse input reaches the game; touches are the host's taps.</summary>
     public static class Input
     {
         public static readonly Gyroscope gyro = new Gyroscope();
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool anyKeyDown { get { return false; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        public static int touchCount { get { return touches.Length; } }
+        public static Touch[] touches = new Touch[0];
     }
 
     public static class SystemInfo

@@ -357,6 +357,8 @@ namespace UnityEngine
                 if (!a.destroyed && a.enabled && a.gameObject.IsLive) a.Tick();
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (Runs(mb)) Send(mb, "LateUpdate");
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (Runs(mb)) Send(mb, "OnRenderObject");
             RunCoroutines(true);
             foreach (var d in destroyQueue.ToArray())
                 if (d.Value <= time) { destroyQueue.Remove(d); DestroyNow(d.Key); }

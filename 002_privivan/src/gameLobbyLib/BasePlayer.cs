@@ -504,8 +504,8 @@ namespace privivan.gameLobbyLib
         /// </summary>
         public float getPlayerSuitabilityForPosition(PlayerPosition positionPlaying)
         {
-            // The table has 16 columns, so this assumes PlayerPosition has exactly 16 members,
-            // laid out in the order of the rows below.
+            // The table has 16 columns, one per playing position (the first 16 members of
+            // PlayerPosition), laid out in the order of the rows below.
             int totalPositions = System.Enum.GetNames(typeof(PlayerPosition)).Length;
 
             float[][] playerSuitabilityList = new float[totalPositions][];

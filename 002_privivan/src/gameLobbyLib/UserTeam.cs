@@ -456,7 +456,7 @@ namespace privivan.gameLobbyLib {
 
 	/// <summary>
 	/// The row is the player's listed position and the column is the target slot, both by enum
-	/// ordinal. Every row needs one entry per PlayerPosition value. A new table is built on every
+	/// ordinal. Every row needs one entry per playing position (the first 16 PlayerPosition values). A new table is built on every
 	/// call.
 	/// </summary>
 	private static float[][] loadPositionAdjustments()

@@ -48,8 +48,8 @@ namespace Tacticsoft
             m_requiresReload = false;
             if (m_reusableCellContainer == null)
             {
+                // Kept out of the content, whose children are the rows between its paddings.
                 m_reusableCellContainer = new GameObject("ReusableCells").transform;
-                m_reusableCellContainer.SetParent(transform, false);
                 m_reusableCellContainer.gameObject.SetActive(false);
             }
             foreach (TableViewCell cell in m_cells)
@@ -78,7 +78,12 @@ namespace Tacticsoft
                 TableViewCell cell = m_dataSource.GetCellForRowInTableView(this, i);
                 m_reusableCells.Remove(cell);
                 cell.transform.SetParent(content, false);
-                cell.transform.SetAsLastSibling();
+                // As in Tacticsoft, rows stay above the content's bottom padding where it has one.
+                Transform bottom = content.Find("BottomPadding");
+                if (bottom != null)
+                    cell.transform.SetSiblingIndex(bottom.GetSiblingIndex());
+                else
+                    cell.transform.SetAsLastSibling();
                 m_cells.Add(cell);
             }
             scrollY = m_scrollY;
