@@ -10,6 +10,7 @@ public static partial class GameScenes
 	{
 		With[typeof(MatchTeamScores)] = With[typeof(MatchTeamScore)] = With[typeof(MatchWinLose)] = With[typeof(MatchSelectedFilterName)] = new[] { typeof(UIText) };
 		With[typeof(MatchTimelineEvent)] = new[] { typeof(LayoutElement) };
+		With[typeof(PenaltyTakersTable)] = new[] { typeof(CanvasGroup) };
 		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions));
 		Root("Header");
 		Root("Footer");
@@ -35,6 +36,18 @@ public static partial class GameScenes
 	/// <summary>The match (jobs 36-40).</summary>
 	static void MatchScreens()
 	{
+		// The taker tables: rows between a top and a bottom padding (as their table view keeps them), each with its highlight beside it;
+		// listed first, so that they start (and hear of the takers) before the navigation hides them.
+		GameObject takers = Root("MatchPenaltyTakers", typeof(Canvas), typeof(PenaltyShootoutAnimationController));
+		foreach (string table in new[] { "SelectionTable", "LocalTable", "RemoteTable" })
+		{
+			GameObject t = Child(takers, table, typeof(PenaltyTakersTable));
+			Child(t, "TopPadding");
+			Child(t, "BottomPadding");
+			Values[table + ".Highlight"] = Child(takers, table + "Highlight", typeof(RectTransform)).GetComponent<RectTransform>();
+			if (table == "RemoteTable")
+				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
+		}
 		Root("Navigation", typeof(MatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(MatchCommentaryStrings));
 		Root("MatchStadium", typeof(MatchStadium));
 		GameObject header = Root("Header", typeof(MatchHeaderAnimationHandler));
@@ -78,17 +91,6 @@ public static partial class GameScenes
 			GameObject area = Child(interest, areas[i].ToString(), typeof(RectTransform), typeof(MatchPointOfInterest));
 			area.GetComponent<MatchPointOfInterest>().Type = areas[i];
 			area.GetComponent<RectTransform>().anchoredPosition = new Vector2(200 * (i + 1), 0);
-		}
-		// The taker tables: rows between a top and a bottom padding (as their table view keeps them), each with its highlight beside it.
-		GameObject takers = Root("MatchPenaltyTakers", typeof(PenaltyShootoutAnimationController));
-		foreach (string table in new[] { "SelectionTable", "LocalTable", "RemoteTable" })
-		{
-			GameObject t = Child(takers, table, typeof(PenaltyTakersTable));
-			Child(t, "TopPadding");
-			Child(t, "BottomPadding");
-			Values[table + ".Highlight"] = Child(takers, table + "Highlight", typeof(RectTransform)).GetComponent<RectTransform>();
-			if (table == "RemoteTable")
-				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
 		}
 		Root("MatchPenaltyKickOrder");
 		GameObject shootout = Root("MatchPenaltyShootout");

@@ -108,7 +108,7 @@ public class PlayerSearchNumericalCriteria : PlayerSearchCriteria
         switch (field)
         {
             case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.AGE:
-            case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.PACE:
+            case privivan.gameLobbyLib.PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.TRAINING_PACE:
                 MinValue = 0;
                 MaxValue = 100;
                 break;

@@ -29,7 +29,8 @@ namespace privivan.gameLobbyLib {
 			overall,
 			STATIC_INFO_FORMATION,
 			STATIC_INFO_MOTTO,
-			STATIC_INFO_STADIUM
+			STATIC_INFO_STADIUM,
+			TRAINING_PACE
 		};
 	}
 	
