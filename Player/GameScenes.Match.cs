@@ -21,6 +21,8 @@ public static partial class GameScenes
 		GameObject setup = Child(pre, "Setup");
 		setup.SetActive(false);
 		Values["Navigation.enableForPreMatch"] = new[] { setup };
+		Values["remoteProfile.TeamType"] = Values["RemoteTeamProfile.TeamType"] = Team.Types.Remote;
+		Values["LocalTeamProfile.TeamType"] = Team.Types.Local;
 		Child(setup, "Countdown", typeof(MatchCountdownCircle));
 		Child(setup, "Teams", typeof(MatchTeamSelectionController));
 		Mentality(Child(setup, "Tactics", typeof(MatchTacticsChangeCountdown)));
@@ -36,8 +38,9 @@ public static partial class GameScenes
 	/// <summary>The match (jobs 36-40).</summary>
 	static void MatchScreens()
 	{
-		// The taker tables: rows between a top and a bottom padding (as their table view keeps them), each with its highlight beside it;
-		// listed first, so that they start (and hear of the takers) before the navigation hides them.
+		// The taker tables: rows between a top and a bottom padding (as their table view keeps them), each
+		// with its highlight beside it; listed first, so they start (and hear of the takers) before the
+		// navigation hides them.
 		GameObject takers = Root("MatchPenaltyTakers", typeof(Canvas), typeof(PenaltyShootoutAnimationController));
 		foreach (string table in new[] { "SelectionTable", "LocalTable", "RemoteTable" })
 		{
@@ -82,7 +85,8 @@ public static partial class GameScenes
 		Prefabs.Add("MatchChatLog.RemoteChatItem");
 		Child(chat, "LocalInterest", typeof(MatchPointOfInterestOwner));
 		Child(chat, "RemoteInterest", typeof(MatchPointOfInterestOwner)).GetComponent<MatchPointOfInterestOwner>().TeamType = Team.Types.Remote;
-		// Touch areas side by side over the views: a tap sends what this side looks at, the opponent's flashes the same area.
+		// Touch areas side by side over the views: a tap sends what this side looks at, the opponent's
+		// flashes the same area.
 		GameObject interest = Root("MatchInterest", typeof(Canvas), typeof(RectTransform));
 		var areas = new[] { privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.PITCH, privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.STATS,
 			privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.FORMATION, privivan.gameLobbyLib.BattleSyncNotice.VIEWABLE_ACTION.SUBS };

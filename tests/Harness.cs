@@ -15,6 +15,9 @@ public static class Harness
 {
 	static WebApplication server;
 	static readonly DateTime epoch = DateTime.UtcNow;
+	/// <summary>Virtual seconds of the earlier tests and a minute between each, so the server's clock
+	/// never runs back and the users of one test are gone (offline, out of the queue) in the next.</summary>
+	static double earlier;
 	static readonly string dataPath = EngineHost.DataPath;
 
 	public static string Url { get; private set; }
@@ -31,11 +34,12 @@ public static class Harness
 	{
 		if (server == null)
 		{
-			GameServer.Program.Clock = () => epoch.AddSeconds(Time.time);
+			GameServer.Program.Clock = () => epoch.AddSeconds(earlier + Time.time);
 			server = GameServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
 			server.StartAsync().Wait();
 			Url = server.Urls.First();
 		}
+		earlier += Time.time + 60;
 		EngineHost.Reset();
 		EngineHost.DataPath = dataPath;
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));

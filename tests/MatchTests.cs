@@ -159,9 +159,13 @@ public class MatchTests
 	{
 		ToPreMatch();
 		KickOff();
-		Harness.Do("call MatchServerConnection.SendEmoji HAPPY_EMOJI");
-		Harness.Do("call MatchServerConnection.SendInterest STATS");
+		Harness.Do("click /MatchChat/Emoji/EmojiButton(Clone)#2");
+		Harness.Do("click /MatchInterest/STATS");
 		Harness.Until(() => Battle.Chat[Side] == "HAPPY_EMOJI" && Battle.Action[Side] == "STATS", 30);
+		Assert.Equal(Language.GetEnum(BattleSyncNotice.MESSAGE_CHAT.HAPPY_EMOJI), Text("/MatchChat/ChatLog/LocalChatItem(Clone)"));
+		// What the opponent's sync leaves for this side (the robot itself never chats).
+		Battle.Chat[1 - Side] = "THUMBS_UP";
+		Harness.Until(() => Text("/MatchChat/ChatLog/RemoteChatItem(Clone)") == Language.GetEnum(BattleSyncNotice.MESSAGE_CHAT.THUMBS_UP), 30);
 		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.HalfTime, 600);
 		EngineHost.Run(3);
 		Assert.Equal(45, MatchEvents.Instance.CurrentMinute);
@@ -194,10 +198,16 @@ public class MatchTests
 		KickOff();
 		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.Penalities, 900);
 		Harness.Until(() => MatchServerConnection.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE, 60);
-		Assert.True(GameObject.Find("/MatchPenaltyTakers") != null);
-		var so = b.Events.matchEventData.Last().actionEventShootout;
-		Assert.Equal(so.homeTakers, LocalTeamLoader.Instance.Team.MatchTeam.teamTactics.penaltyTakers);
+		var takers = LocalTeamLoader.Instance.Team.MatchTeam.teamTactics.penaltyTakers;
+		var order = new[] { takers[2], takers[1], takers[0] }.Concat(takers.Skip(3)).ToList();
+		Harness.Do("drag /MatchPenaltyTakers/SelectionTable/RowPrefab(Clone)#1/Draggable /MatchPenaltyTakers/SelectionTable/RowPrefab(Clone)#3/Draggable");
+		Assert.Equal(order, takers);
 		Harness.Until(() => GameObject.Find("/MatchPenaltyShootout") != null, 60);
+		// The chosen order was posted and shot, and the selection's rows flew over to the local table.
+		var so = b.Events.matchEventData.Last().actionEventShootout;
+		Assert.Equal(order, Side == 0 ? so.homeTakers : so.awayTakers);
+		Assert.Null(GameObject.Find("/MatchPenaltyTakers/SelectionTable/RowPrefab(Clone)"));
+		Assert.Contains("RowPrefab(Clone)", Harness.Screen);
 		PlayOut();
 		Assert.Equal(b.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
 		Assert.Equal(so.homeRecord.Count(g => g) > so.awayRecord.Count(g => g) == (Side == 0), MatchEvents.Instance.LocalWinStatus() > 0);
@@ -229,6 +239,11 @@ public class MatchTests
 		KickOff();
 		PlayOut();
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
+		var last = Battle.Events.matchEventData.Last().teamStats;
+		int result = Math.Sign(last[Side].goals - last[1 - Side].goals);
+		EngineHost.Step();
+		Assert.Equal(last[Side].goals + ":" + last[1 - Side].goals, Text("/MatchHeader"));
+		Assert.Equal(Language.Get(result > 0 ? "TITLE_WIN" : result < 0 ? "TITLE_LOSE" : "TITLE_DRAW"), Text("/PostMatch"));
 		Harness.Do("click /PostMatch/Next");
 		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
 		Assert.True(Users.Find(user.id).userCoins > coins);
@@ -260,7 +275,7 @@ public class MatchTests
 		KickOff();
 		Harness.Until(() => Battle.Played[Side] >= 2, 300);
 		Battle.Paused[1] = true;
-		EngineHost.Run(5);
+		EngineHost.Run(30); // the list in play runs to its end
 		int held = Battle.Played[Side];
 		string clock = Text("/Header/Time/UIMinutes") + Text("/Header/Time/UISeconds");
 		EngineHost.Run(60);

@@ -49,7 +49,7 @@ namespace GameServer
 
 	public static class Battles
 	{
-		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60;
+		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, PollGoneSeconds = 5, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60;
 		public static readonly MatchType Friendly = MatchType.FriendMode;
 		public static readonly Dictionary<string, Battle> All = new Dictionary<string, Battle>();
 		static readonly List<User> robots = new List<User>();
@@ -60,7 +60,7 @@ namespace GameServer
 			public User User;
 			public int UserTeamID;
 			public MatchType Type;
-			public DateTime Start = Program.Now;
+			public DateTime Start = Program.Now, Polled = Program.Now;
 			public Battle Battle;
 			public bool Told;
 		}
@@ -195,6 +195,7 @@ namespace GameServer
 			if (!queue.TryGetValue(c.S("pollingID") ?? "", out r))
 				throw new Fail(404, "NOT_QUEUED", "No matchmaking request " + c.S("pollingID"));
 			global::GameServer.Users.Seen(r.User.id);
+			r.Polled = Program.Now;
 			return r;
 		}
 
@@ -407,7 +408,8 @@ namespace GameServer
 				foreach (var old in queue.Values.Where(q => q.User == u).ToList())
 					queue.Remove(old.PollingID);
 				var r = new Request { User = u, UserTeamID = Teams.FindTeam(c.I("userTeamID")).id, Type = type };
-				Request partner = queue.Values.FirstOrDefault(q => q.Battle == null && q.Type == type && q.User != u && global::GameServer.Users.IsOnline(q.User.id));
+				// A request no longer polled was left (the client has no cancel URL) and pairs with no one.
+				Request partner = queue.Values.FirstOrDefault(q => q.Battle == null && q.Type == type && q.User != u && (Program.Now - q.Polled).TotalSeconds < PollGoneSeconds);
 				if (partner != null)
 					partner.Battle = r.Battle = Create(type, partner.User, u);
 				queue[r.PollingID] = r;
