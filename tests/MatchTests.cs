@@ -257,6 +257,20 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void MatchDebugButtonsPauseResumeAndReloadTheEvents()
+	{
+		ToPreMatch();
+		KickOff();
+		Harness.Do("click /MatchDebug/Pause");
+		Assert.True(Battle.Paused[Side]);
+		Harness.Do("click /MatchDebug/Resume");
+		Assert.False(Battle.Paused[Side]);
+		Harness.Do("click /MatchDebug/Events");
+		Assert.True(GameObject.Find("/MatchDebug/Events").GetComponent<UnityEngine.UI.Button>().interactable);
+		PlayOut();
+	}
+
+	[Fact]
 	public void SubstitutionsStopAtTheLimit()
 	{
 		ToPreMatch();

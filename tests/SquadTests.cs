@@ -15,6 +15,15 @@ public class SquadTests
 	static UserTeam ServerTeam(User user) { return Teams.UserTeams[user.activeUserTeamID]; }
 	static PlayerCard[] Cards() { return GameObject.Find("/Squad/Formation/Pitch").GetComponentsInChildren<PlayerCard>(); }
 	static Team Local { get { return LocalTeamLoader.Instance.Team; } }
+	/// <summary>The object's own path ("Name#n" = n-th active child so named): drafted squads and search pages
+	/// can hold two players of one name, so a name alone may find another player's card or row.</summary>
+	static string PathOf(Component c)
+	{
+		string path = "";
+		for (Transform t = c.transform; t != null; t = t.parent)
+			path = "/" + t.name + (t.parent == null ? "" : "#" + (t.parent.Cast<Transform>().Where(x => x.name == t.name && x.gameObject.activeInHierarchy).ToList().IndexOf(t) + 1)) + path;
+		return path;
+	}
 
 	static User InSquad()
 	{
@@ -86,7 +95,7 @@ public class SquadTests
 		User user = InSquad();
 		PlayerCard a = Cards()[0], b = Cards()[1];
 		int ida = a.Player.UserPlayer.teamPlayerID, idb = b.Player.UserPlayer.teamPlayerID, ia = a.Player.UserPlayer.positionIndex, ib = b.Player.UserPlayer.positionIndex;
-		Harness.Do("drag " + a.UIPlayerNameText.name + " " + b.UIPlayerNameText.name);
+		Harness.Do("drag " + PathOf(a.UIPlayerNameText) + " " + PathOf(b.UIPlayerNameText));
 		Harness.Do("wait 2");
 		Assert.Equal(ib, Teams.Players[ida].positionIndex);
 		Assert.Equal(ia, Teams.Players[idb].positionIndex);
@@ -102,7 +111,7 @@ public class SquadTests
 		tp.shutOuts = tp.saves = tp.tackleSuccess = tp.assists = tp.passSuccess = tp.goals = 400;
 		Local.RefreshUserPlayers();
 		EngineHost.Run(1);
-		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
 		int funds = GameServer.Users.Find(user.id).clubFunds;
 		Harness.Do("call SelectedPlayerDialog.OnShowUpgrades");
 		Harness.Do("wait 1");
@@ -122,7 +131,8 @@ public class SquadTests
 		int outID = card.Player.UserPlayer.teamPlayerID, slot = card.Player.UserPlayer.positionIndex;
 		TeamPlayer bench = Squad(user).First(p => p.status == PlayerStatus.UnusedSub);
 		BasePlayer b = Teams.Base(bench.basePlayerID);
-		Harness.Do("click " + b.firstName + " " + b.lastName);
+		SubstitutesTableRow row = GameObject.Find("/Squad/Formation/Substitutes/SubstitutesTable").GetComponentsInChildren<SubstitutesTableRow>().First(r => r.SelectedPlayer.UserPlayer.teamPlayerID == bench.teamPlayerID);
+		Harness.Do("click " + PathOf(row.GetComponentInChildren<SquadPlayerLongNameCell>()));
 		Harness.Do("wait 2");
 		Assert.Equal(PlayerStatus.OnPitch, Teams.Players[bench.teamPlayerID].status);
 		Assert.Equal(slot, Teams.Players[bench.teamPlayerID].positionIndex);
@@ -135,7 +145,7 @@ public class SquadTests
 	{
 		InSquad();
 		Player p = Cards()[5].Player;
-		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
 		string screen = Harness.Screen;
 		Assert.Contains("\"" + p.BasePlayer.GetLongName().ToUpper() + "\"", screen);
 		Assert.Contains("UIName \"Attacking\"", screen);
@@ -176,9 +186,11 @@ public class SquadTests
 		Harness.Do("click /UI/NavigationMenuBar/TransferButton");
 		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
 		Harness.Do("wait 1");
-		Player buy = PlayerSearchManager.Instance.Players.First(p => p.BasePlayer.value < 1000000 && !Squad(user).Any(tp => tp.basePlayerID == p.BasePlayer.playerID));
+		PlayersTableRow row = GameObject.Find("/Canvas/Transfers(Clone)/Results").GetComponentsInChildren<PlayersTableRow>()
+			.First(r => r.SelectedPlayer.BasePlayer.value < 1000000 && !Squad(user).Any(tp => tp.basePlayerID == r.SelectedPlayer.BasePlayer.playerID));
+		Player buy = row.SelectedPlayer;
 		int funds = GameServer.Users.Find(user.id).clubFunds;
-		Harness.Do("click " + buy.BasePlayer.GetLongName());
+		Harness.Do("click " + PathOf(row.GetComponentInChildren<SquadPlayerLongNameCell>()));
 		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
 		Assert.Contains("Buy " + buy.BasePlayer.GetLongName(), Harness.Screen);
 		Harness.Do("click /UI/QuestionDialog/Button1");
@@ -187,7 +199,7 @@ public class SquadTests
 		Assert.Equal(19, Squad(user).Count);
 		Harness.Do("call LobbyNavigation.ShowSquad");
 		Player sell = Cards()[5].Player;
-		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
 		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
 		Assert.Contains("Sell " + sell.BasePlayer.GetLongName(), Harness.Screen);
 		Harness.Do("click /UI/QuestionDialog/Button1");
@@ -205,8 +217,10 @@ public class SquadTests
 		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
 		Harness.Do("call PagesTeamBadge.set_Badge 2");
 		Harness.Do("type " + editor + "UITeamNameText Renamed " + user.id);
+		// the first colour's pages skip the team's second colour
+		string colour = ServerTeam(user).secondColour == "5" ? "6" : "5";
 		Harness.Do("click " + editor + "StageColor1");
-		Harness.Do("call PagesTeamColor.SetColor 5");
+		Harness.Do("call PagesTeamColor.SetColor " + colour);
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
 		Harness.Do("click " + editor + "StageHome");
@@ -219,7 +233,7 @@ public class SquadTests
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("wait 1");
 		UserTeam t = ServerTeam(user);
-		Assert.Equal(new[] { "Renamed " + user.id, "2", "5", "3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID.ToString() });
+		Assert.Equal(new[] { "Renamed " + user.id, "2", colour, "3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID.ToString() });
 		Assert.Equal("Boss" + user.id, GameServer.Users.Find(user.id).userName);
 		Assert.Equal("2", GameServer.Users.Find(user.id).avatar_id);
 	}
@@ -233,7 +247,7 @@ public class SquadTests
 		PlayerCard a = Cards()[2], b = Cards()[3];
 		a.Player.UserPlayer.status = b.Player.UserPlayer.status = PlayerStatus.UnusedSub;
 		int ia = a.Player.UserPlayer.positionIndex;
-		Harness.Do("drag " + a.UIPlayerNameText.name + " " + b.UIPlayerNameText.name);
+		Harness.Do("drag " + PathOf(a.UIPlayerNameText) + " " + PathOf(b.UIPlayerNameText));
 		Harness.Do("wait 2");
 		Assert.Equal(ia, a.Player.UserPlayer.positionIndex);
 		Assert.Equal(PlayerStatus.OnPitch, Teams.Players[a.Player.UserPlayer.teamPlayerID].status);
@@ -262,7 +276,7 @@ public class SquadTests
 	public void SellingAtTheSquadMinimumAndBadBuysAreRefused()
 	{
 		User user = InSquad();
-		Harness.Do("click " + Cards()[5].UIPlayerNameText.name);
+		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
 		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
 		Assert.Contains("This player cannot be sold.", Harness.Screen);
 		Assert.Equal(18, Squad(user).Count);
