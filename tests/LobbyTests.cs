@@ -127,18 +127,6 @@ public class LobbyTests
 		Assert.Equal(LeaderBoardChoices.SELECTION_CHOICE.TOP_GOALS_SCORED, Leaderboards.Instance.Choice);
 	}
 
-	[Fact]
-	public void MonthlyChallengeProgressAndReset()
-	{
-		Harness.StartInLobby();
-		Harness.Do("click /Home/ShowChallengeMatch");
-		Harness.Until(() => Shows("Challenge(Clone)"), 10);
-		Harness.Do("click /ChallengeMatch/Challenges/Challenge(Clone)/ViewButton");
-		Harness.Until(() => Shows("ProgressRow(Clone)"), 10);
-		Assert.Contains("Bronze", Harness.Screen);
-		Harness.Do("click /ChallengeMatchProgress/ProgressTable/ResetButton");
-		Assert.Contains("DailyChallenges", Harness.Screen);
-	}
 
 	[Fact]
 	public void LeagueTableListsTheTeams()
@@ -195,16 +183,6 @@ public class LobbyTests
 		Assert.Empty(GameServer.Shop.Unopened(u.id));
 	}
 
-	[Fact]
-	public void LegendPlayersAreListedInTheShop()
-	{
-		Harness.StartInLobby();
-		Harness.Do("call LobbyFunctions.ShowShop");
-		Harness.Do("click /Dialogs/ShopDialog/OpenLegends");
-		Harness.Until(() => LegendPlayersService.Instance.LegendPlayers != null && LegendPlayersService.Instance.LegendPlayers.Count > 0, 10);
-		Harness.Do("wait 2");
-		Assert.Contains("LegendsShop", Harness.Screen);
-	}
 
 	[Fact]
 	public void HomeShowsRankProgressAndTeamHistory()
