@@ -114,6 +114,30 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void OpponentsWagerIsAcceptedAndAHigherOneRejected()
+	{
+		ToPreMatch();
+		User other = Battle.Users[1 - Side];
+		Func<string, string> get = q => new System.Net.Http.HttpClient().GetStringAsync(Harness.Url + "/client/battle/" + q + "&strBattleRefID=" + Battle.Ref).Result;
+		Func<int, bool> asked = amount => PreMatchWagerResponseDialog.Instance.gameObject.activeInHierarchy
+			&& Harness.Screen.Contains(string.Format(Language.Get("BODY_WAGER_PROPOSED"), other.userName, UnitsManager.GetFundsCurrency(amount)));
+		Func<int> confirmed = () => JsonManager.Deserialize<BattleWager>(get("getWager?userID=" + user.id), true).confirmedWagerValue;
+		// The opponent proposes as its own client would; the answer is the dialog's.
+		get("placeWager?userID=" + other.id + "&wagerAmount=1000");
+		Harness.Until(() => asked(1000), 30);
+		Harness.Do("click /UI/PreMatchWagerResponseDialog/Accept");
+		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);
+		Assert.Equal(1000, confirmed());
+		get("placeWager?userID=" + other.id + "&wagerAmount=3000");
+		Harness.Until(() => asked(3000), 30);
+		Harness.Do("click /UI/PreMatchWagerResponseDialog/Reject");
+		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_REJECTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_REJECTED)), 30);
+		// The agreed wager stands, and so does the floor of the next proposal.
+		Assert.Equal(1000, confirmed());
+		Assert.Equal(2000, PreMatchWagerController.Instance.MinWager);
+	}
+
+	[Fact]
 	public void MatchReplaysClockScoreAndCommentaryInStateOrder()
 	{
 		ToPreMatch();

@@ -28,7 +28,7 @@ public class CubicBezierRenderer : MonoBehaviour
 	public Curve Bezier = new Curve();
 	public List<LineRenderer> LineRenderers = new List<LineRenderer>();
 	public bool WorldSpace;
-	public int Segments = 20;
+	const int Segments = 20;
 
 	public void Refresh()
 	{

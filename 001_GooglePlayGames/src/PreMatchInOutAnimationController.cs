@@ -8,8 +8,6 @@ public class PreMatchInOutAnimationController : BasicInOutAnimationController
 {
 	public void SetMatchmaking(bool matchmaking)
 	{
-		Animator animator = GetComponent<Animator>();
-		if (animator != null)
-			animator.SetBool("Matchmaking", matchmaking);
+		GetComponent<Animator>().SetBool("Matchmaking", matchmaking);
 	}
 }

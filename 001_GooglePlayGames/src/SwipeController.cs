@@ -10,7 +10,6 @@ public class SwipeController : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 {
 	public RectTransform content;
 	public bool allowDrag = true;
-	public float easeSpeed = 10;
 
 	public Action<int> OnPageTargeted;
 
@@ -48,7 +47,7 @@ public class SwipeController : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 	{
 		if (PageCount == 0 || TargetPage >= PageCount)
 			return;
-		Content.localPosition = Vector3.Lerp(Content.localPosition, TargetPosition(), Mathf.Min(1, Time.deltaTime * easeSpeed));
+		Content.localPosition = Vector3.Lerp(Content.localPosition, TargetPosition(), Mathf.Min(1, Time.deltaTime * 10));
 	}
 
 	public void OnBeginDrag(PointerEventData eventData)

@@ -18,8 +18,6 @@ public class UIAnimateWhenEnabled : MonoBehaviour
 	{
 		if (delay > 0)
 			yield return new WaitForSeconds(delay);
-		Animator animator = GetComponent<Animator>();
-		if (animator != null)
-			animator.SetTrigger("Enabled");
+		GetComponent<Animator>().SetTrigger("Enabled");
 	}
 }

@@ -13,7 +13,7 @@ public class UIAnimatedHighlight : MonoBehaviour
 	/// The next move jumps instead of gliding.
 	/// </summary>
 	public bool instant;
-	public float flashInterval = 0.2f;
+	const float flashInterval = 0.2f;
 
 	Coroutine flash;
 

@@ -10,8 +10,6 @@ public class UIGradientPro : MonoBehaviour
 
 	public void SetDirty()
 	{
-		Graphic graphic = GetComponent<Graphic>();
-		if (graphic != null)
-			graphic.SetVerticesDirty();
+		GetComponent<Graphic>().SetVerticesDirty();
 	}
 }

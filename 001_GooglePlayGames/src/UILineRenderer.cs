@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UILineRenderer : MonoBehaviour
 {
-	public float TileLength = 32;
+	const float TileLength = 32;
 
 	[SerializeField] float textureOffset;
 

@@ -34,7 +34,7 @@ namespace GameServer
 		public string[] Chat = new string[2], Action = new string[2];
 		public ReturnData Events;
 		public MatchOutcome Outcome;
-		public int Wager, WagerBy = -1;
+		public int Wager, WagerBy = -1, Confirmed;
 		public WAGER_STATUS WagerState;
 
 		public int Side(int userID)
@@ -88,12 +88,6 @@ namespace GameServer
 			return robots.OrderBy(r => Math.Abs(r.userRank - near.userRank)).ThenBy(r => (r.id + near.id) % robots.Count).First();
 		}
 
-		public static List<PracticeChallenge> Practice()
-		{
-			Robot(new User());
-			return robots.Select(r => new PracticeChallenge { id = r.id, title = Teams.FindTeam(r.activeUserTeamID).teamName, description = "Practice against " + r.userName, challengeUserId = r.id, challengeTeamId = r.activeUserTeamID, imageLink = "" }).ToList();
-		}
-
 		static MatchPlayer MatchPlayerOf(TeamPlayer tp)
 		{
 			BasePlayer b = tp.generateTrainedBasePlayer(Program.Copy(Teams.Base(tp.basePlayerID)));
@@ -131,12 +125,12 @@ namespace GameServer
 		}
 
 		/// <summary>A battle between two users, the first at home; its events are simulated at once.</summary>
-		public static Battle Create(MatchType type, User home, User away, string reference = null)
+		public static Battle Create(MatchType type, User home, User away)
 		{
 			foreach (User u in new[] { home, away })
 				if (Teams.Squad(u.activeUserTeamID).Count < MatchSettings.STARTING_SIZE)
 					throw new Fail(409, "TEAM_NOT_READY", u.userName + " has no drafted team yet");
-			var b = new Battle { Ref = reference ?? Guid.NewGuid().ToString(), Type = type, Seed = Program.Rng.Next() };
+			var b = new Battle { Ref = Guid.NewGuid().ToString(), Type = type, Seed = Program.Rng.Next() };
 			b.Users[0] = home;
 			b.Users[1] = away;
 			bool cup = type == MatchType.FriendMode || type == MatchType.TournamentMode;
@@ -385,9 +379,9 @@ namespace GameServer
 					if (gained > 0)
 						o.playerAchievements.Add(new PlayerAchievement(tp.teamPlayerID, gained, before, tp.calcTrainingProgressBar(bp) - bar));
 				}
-				if (b.WagerState == WAGER_STATUS.WAGER_ACCEPTED && b.Wager > 0 && result != 0)
+				if (b.Confirmed > 0 && result != 0)
 				{
-					int won = result > 0 ? b.Wager : -Math.Min(b.Wager, u.clubFunds);
+					int won = result > 0 ? b.Confirmed : -Math.Min(b.Confirmed, u.clubFunds);
 					u.clubFunds += won;
 					o.wagerOutcomes.Add(new WagerOutcome(u.id, won));
 				}
@@ -433,25 +427,6 @@ namespace GameServer
 				r.Battle = Create(r.Type, u, opponent);
 				queue[r.PollingID] = r;
 				return Program.Json(Response(r));
-			});
-			Program.Get(app, "client/battle/generateBattleUUID", c => Program.Text(Guid.NewGuid().ToString()));
-			Program.Get(app, "client/battle/create", c => Program.Text(Create(Program.E<MatchType>(c.S("matchType") ?? ""), global::GameServer.Users.Find(c.I("userName")), global::GameServer.Users.Find(c.I("inviteUserName"))).Ref));
-			Program.Get(app, "client/battle/createNew", c =>
-			{
-				string reference = c.S("strBattleRefID");
-				if (reference != null && All.ContainsKey(reference))
-					throw new Fail(409, "BATTLE_EXISTS", "Battle " + reference + " exists");
-				return Program.Text(Create(Program.E<MatchType>(c.S("matchType") ?? ""), global::GameServer.Users.Find(c.I("userID")), global::GameServer.Users.Find(c.I("inviteUserID")), reference).Ref);
-			});
-			Program.Get(app, "client/battle/view", c =>
-			{
-				string name = c.S("inviteeUserName");
-				var list = All.Values.Where(b => b.Users[1].userName == name && !b.Finished && !b.Aborted).Select(b => new AbbreviatedBattleDetails.singleBattleDetails
-				{
-					hostUserName = b.Users[0].userName, challengerUserName = b.Users[1].userName, battleRefID = b.Ref,
-					battleStatus = b.Started ? BATTLE_STATUS.BATTLE_IN_PLAY : BATTLE_STATUS.WAITING_FOR_A_CHALLENGER,
-				}).ToList();
-				return Program.Json(new AbbreviatedBattleDetails { battleAbbreviatedList = list });
 			});
 			Program.Get(app, "client/battle/requestBattleSetupData", c => Program.Json(Find(c.S("strBattleRefID")).Setup));
 			Program.Get(app, "client/battle/requestBattleEvents", c => Program.Json(Find(c.S("strBattleRefID")).Events));
@@ -510,7 +485,7 @@ namespace GameServer
 			{
 				Battle b = Find(c.S("strBattleRefID"));
 				int side = b.Side(c.I("userID"));
-				return Program.Json(new BattleWager { proposedWagerValue = b.Wager, confirmedWagerValue = b.WagerState == WAGER_STATUS.WAGER_ACCEPTED ? b.Wager : 0, userMaxBid = b.Users[1 - side].clubFunds });
+				return Program.Json(new BattleWager { proposedWagerValue = b.Wager, confirmedWagerValue = b.Confirmed, userMaxBid = b.Users[1 - side].clubFunds });
 			});
 			Program.Get(app, "client/battle/placeWager", c =>
 			{
@@ -526,6 +501,8 @@ namespace GameServer
 				// A robot takes a wager up to a fifth of its funds.
 				if (b.Users[1 - side].robot)
 					b.WagerState = amount <= b.Users[1 - side].clubFunds / 5 ? WAGER_STATUS.WAGER_ACCEPTED : WAGER_STATUS.WAGER_REJECTED;
+				if (b.WagerState == WAGER_STATUS.WAGER_ACCEPTED)
+					b.Confirmed = amount;
 				return Program.Json(new Message { success = true });
 			});
 			Func<HttpContext, bool, IResult> answer = (c, accept) =>
@@ -535,6 +512,8 @@ namespace GameServer
 				if (b.WagerBy < 0 || b.WagerBy == side || b.WagerState != WAGER_STATUS.WAGER_RESPONSE_REQUIRED)
 					throw new Fail(409, "NO_WAGER", "No wager waits for this user's answer");
 				b.WagerState = accept ? WAGER_STATUS.WAGER_ACCEPTED : WAGER_STATUS.WAGER_REJECTED;
+				if (accept)
+					b.Confirmed = b.Wager;
 				return Program.Json(new Message { success = true });
 			};
 			Program.Get(app, "client/battle/acceptWager", c => answer(c, true));

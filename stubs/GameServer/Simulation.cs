@@ -15,20 +15,7 @@ namespace GameServer
 {
 	public static class Simulation
 	{
-		/// <summary>
-		/// Every commentary key the event lists use, as category/subcategory/outcome; ids 0 to
-		/// LinesPerKey-1 of each are used, so Resources/Commentary/33 must hold that many lines
-		/// for each. Placeholders the client fills: see each key's role in Run.
-		/// </summary>
-		public static readonly string[] CommentaryKeys =
-		{
-			"Match/KickOff/Start", "Match/HalfTime/Whistle", "Match/SecondHalf/Start", "Match/FullTime/Whistle",
-			"Attack/Pass/Success", "Attack/Dribble/Success", "Attack/Cross/Success", "Attack/Offside/Flagged",
-			"Defence/Tackle/Won", "Shot/Goal/Scored", "Shot/Save/Saved", "Shot/Miss/Wide", "Shot/Block/Corner",
-			"Foul/Free/Given", "Foul/Yellow/Booked", "Foul/Red/SentOff", "Injury/Minor/Treated", "Tactics/Change/Made",
-			"Penalty/Shootout/Start", "Penalty/Shootout/Scored", "Penalty/Shootout/Saved", "Penalty/Shootout/Missed",
-			"Summary/NoAction/Waiting",
-		};
+		/// <summary>Commentary ids 0 to LinesPerKey-1 of each key are used, so Resources/Commentary/33 must hold that many lines for each.</summary>
 		public const int LinesPerKey = 3;
 
 		public static MatchStatus HomeWin { get { return MatchStatus.homeWin; } }

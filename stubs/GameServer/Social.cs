@@ -298,13 +298,7 @@ namespace GameServer
 				}
 				return Program.Json(Monthly(u));
 			});
-			Program.Get(app, "client/challenges/getProgress", c =>
-			{
-				User u = Users.Find(c.I("userID"));
-				return Program.Json(new UserChallengeProgress { progressId = u.id, userId = u.id, userTeamId = u.activeUserTeamID, challengeId = c.I("challengeID"), lastMatchTime = "", lastBattleRef = "", progress = Monthly(u).userProgress });
-			});
 			Program.Get(app, "client/challenges/daily/progress", c => Program.Json(Daily(Users.Find(c.I("userID")))));
-			Program.Get(app, "client/practice/teams", c => Program.Json(Battles.Practice()));
 		}
 	}
 }

@@ -398,9 +398,6 @@ namespace GameServer
 		public static void Map(WebApplication app)
 		{
 			Program.Get(app, "client/userTeam/getUserTeamsByUserID", c => Program.Json(UserTeams.Values.Where(t => t.userID == Users.Find(c.I("userID")).id).ToList()));
-			Program.Get(app, "client/userTeam/getUserTeam", c => Program.Json(FindTeam(c.I("userTeamID"))));
-			Program.Get(app, "client/userTeam/getActiveUserTeamByUserID", c => Program.Json(FindTeam(Users.Find(c.I("userID")).activeUserTeamID)));
-			Program.Get(app, "game/team/requestTeam", c => Program.Json(FindTeam(Users.Find(c.I("userID")).activeUserTeamID)));
 			Program.Get(app, "client/teamPlayer/getPlayersByUserTeam", c => Program.Json(Squad(FindTeam(c.I("userTeamID")).id)));
 			Program.Get(app, "client/basePlayer/getSinglePlayer", c => Program.Json(Base(c.I("basePlayerID"))));
 			Program.Get(app, "client/basePlayer/getPlayers", c => Program.Json(c.Request.Query["basePlayerIDs"].Select(s => Base(int.Parse(s))).ToList()));

@@ -203,20 +203,6 @@ namespace GameServer
 				u.registrationProgress = c.I("registrationProgress");
 				return Program.Json(new Message { success = true });
 			});
-			Program.Get(app, "client/users/setActiveUserTeam", c =>
-			{
-				User u = Find(c.I("userID"));
-				UserTeam t = Teams.FindTeam(c.I("activeUserTeamID"));
-				if (t.userID != u.id)
-					throw new Fail(403, "NOT_YOUR_TEAM", "Team " + t.id + " is not the user's");
-				u.activeUserTeamID = t.id;
-				return Program.Json(u);
-			});
-			Program.Get(app, "client/users/activeUsers", c =>
-			{
-				string name = c.S("userName") ?? "";
-				return Program.Json(All.Values.Where(u => !u.robot && IsOnline(u.id) && u.userName.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0).Select(Public).ToList());
-			});
 			Program.Get(app, "client/users/buyCash", c =>
 			{
 				User u = Find(c.I("userID"));

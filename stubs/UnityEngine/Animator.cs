@@ -11,10 +11,9 @@ namespace UnityEngine
     {
         internal string state;
         internal float elapsed;
-        public float length { get; internal set; }
+        internal float length;
         public float normalizedTime { get { return length > 0 ? elapsed / length : 1; } }
-        public bool IsName(string name) { return name == state || name == "Base Layer." + state; }
-        public int shortNameHash { get { return Animator.StringToHash(state ?? ""); } }
+        public bool IsName(string name) { return name == state; }
     }
 
     public class Animator : Behaviour
@@ -23,22 +22,13 @@ namespace UnityEngine
         [NonSerialized] float enteredAt;
         [NonSerialized] readonly List<EngineHost.ClipEvent> pending = new List<EngineHost.ClipEvent>();
         [NonSerialized] readonly List<string> triggers = new List<string>();
-        [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        [NonSerialized] readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        [NonSerialized] readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
 
-        public static int StringToHash(string name) { return Shader.PropertyToID("anim:" + name); }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) { Enter(stateName); }
+        public void Play(string stateName) { Enter(stateName); }
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return triggers.Contains(name) || (parameters.TryGetValue(name, out v) && v is bool && (bool)v); }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { float w; return layerWeights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1 : 0; }
+        public bool GetBool(string name) { bool v; return triggers.Contains(name) || (parameters.TryGetValue(name, out v) && v); }
+        public void SetLayerWeight(int layerIndex, float weight) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -78,7 +68,7 @@ namespace UnityEngine
             {
                 EngineHost.ClipEvent e = pending[0];
                 pending.RemoveAt(0);
-                gameObject.SendMessage(e.function, e.arg, SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage(e.function);
             }
         }
     }
@@ -86,6 +76,5 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public virtual bool isDone { get { return done; } }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish()
         {
@@ -42,7 +41,6 @@ namespace UnityEngine
         internal static void Forget() { loaded.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             string key = type.FullName + ":" + path;
@@ -127,18 +125,13 @@ namespace UnityEngine
         }
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldsOnly(), ObjectCreationHandling = ObjectCreationHandling.Replace };
         public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target, settings); }
-        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }
-        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data) { this.data = data; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
     }
 
     public class Texture : Object
@@ -161,7 +154,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
     /// <summary>Plays nothing; what is played is recorded in Played.</summary>
@@ -169,7 +161,6 @@ namespace UnityEngine
     {
         public static readonly List<AudioClip> Played = new List<AudioClip>();
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
@@ -200,9 +191,6 @@ namespace UnityEngine
         public Material(Material source) { name = source.name; color = source.color; floats = new Dictionary<int, float>(source.floats); offsets = new Dictionary<string, Vector2>(source.offsets); }
         public Color color { get; set; } = Color.white;
         public void SetFloat(int id, float value) { floats[id] = value; }
-        public void SetFloat(string name, float value) { floats[Shader.PropertyToID(name)] = value; }
-        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0; }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
         public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
@@ -211,7 +199,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [NonSerialized] Material materialField;
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
         /// <summary>The renderer's own copy of its shared material, made on first use.</summary>
         public Material material
@@ -228,7 +215,6 @@ namespace UnityEngine
         public bool useWorldSpace { get; set; } = true;
         public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, points, Math.Min(positions.Length, points.Length)); }
-        public Vector3 GetPosition(int index) { return points[index]; }
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
@@ -236,23 +222,13 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
         public float aspect { get; set; } = 16f / 9f;
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1;
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-        public Canvas rootCanvas { get { Canvas c = this; foreach (Canvas p in GetComponentsInParent<Canvas>(true)) c = p; return c; } }
         public static void ForceUpdateCanvases() { }
     }
 
@@ -260,8 +236,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public static class GUILayout

@@ -40,8 +40,8 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static bool inEndOfFrame;
 
-        class SceneLoad { public int index; public AsyncOperation op; public LoadSceneMode mode; }
-        internal class ClipEvent { public float time; public string function; public object arg; }
+        class SceneLoad { public int index; public AsyncOperation op; }
+        internal class ClipEvent { public float time; public string function; }
 
         static string FindDataPath()
         {
@@ -61,16 +61,10 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
         internal static int SceneIndex(string name) { return scenes.FindIndex(s => s.Key == name); }
         internal static string SceneName(int index) { return index >= 0 && index < scenes.Count ? scenes[index].Key : null; }
-        internal static int ActiveScene { get { return activeScene; } }
 
-        internal static AsyncOperation QueueLoad(int index, LoadSceneMode mode)
+        internal static AsyncOperation QueueLoad(int index)
         {
-            if (index < 0 || index >= scenes.Count)
-            {
-                Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
-                return null;
-            }
-            var load = new SceneLoad { index = index, op = new AsyncOperation(), mode = mode };
+            var load = new SceneLoad { index = index, op = new AsyncOperation() };
             pendingLoads.Add(load);
             return load.op;
         }
@@ -81,16 +75,15 @@ namespace UnityEngine
             {
                 if (!load.op.allowSceneActivation) { load.op.progress = 0.9f; continue; }
                 pendingLoads.Remove(load);
-                LoadNow(load.index, load.mode);
+                LoadNow(load.index);
                 load.op.Finish();
             }
         }
 
-        static void LoadNow(int index, LoadSceneMode mode)
+        static void LoadNow(int index)
         {
-            if (mode == LoadSceneMode.Single)
-                foreach (GameObject go in roots.ToArray())
-                    if (!go.dontDestroy && !go.isAsset && !go.destroyed) DestroyNow(go);
+            foreach (GameObject go in roots.ToArray())
+                if (!go.dontDestroy && !go.isAsset && !go.destroyed) DestroyNow(go);
             activeScene = loadingScene = index;
             levelLoadTime = time;
             building++;
@@ -115,7 +108,7 @@ namespace UnityEngine
             if (go.sceneIndex < 0) go.sceneIndex = loadingScene >= 0 ? loadingScene : activeScene;
         }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
-        internal static List<Transform> RootTransforms(GameObject go) { return roots.Select(r => r.transform).ToList(); }
+        internal static List<Transform> RootTransforms() { return roots.Select(r => r.transform).ToList(); }
         internal static void MoveRoot(GameObject go, int index) { roots.Remove(go); roots.Insert(Mathf.Clamp(index, 0, roots.Count), go); }
         internal static IEnumerable<GameObject> Roots() { return roots.Where(r => !r.destroyed && !r.isAsset).ToArray(); }
 
@@ -173,7 +166,7 @@ namespace UnityEngine
                 {
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb == null || mb.destroyed) continue;
-                    StopCoroutines(mb, null);
+                    StopCoroutines(mb);
                     if (mb.enableCalled) Disable(mb);
                 }
         }
@@ -215,7 +208,7 @@ namespace UnityEngine
         static void EndBehaviour(MonoBehaviour mb)
         {
             if (mb.destroyed) return;
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             if (mb.enableCalled) Disable(mb);
             if (mb.awoken) Send(mb, "OnDestroy");
             mb.destroyed = true;
@@ -260,8 +253,6 @@ namespace UnityEngine
                         if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Send(c, name);
         }
 
-        /// <summary>OnApplicationPause(paused) to every live behaviour.</summary>
-        public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
         internal static void Broadcast(string name, object arg = null)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -272,7 +263,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -296,7 +287,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction)) { co.stack.Push((IEnumerator)y); continue; }
+                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
                 co.wait = y;
                 if (y is WaitForSeconds) co.waitUntil = time + ((WaitForSeconds)y).seconds;
                 else if (y is WaitForEndOfFrame) { co.endOfFrame = true; co.resumeFrame = inEndOfFrame ? frame + 1 : frame; }
@@ -316,7 +307,6 @@ namespace UnityEngine
             if (w is WaitForSeconds) return time >= co.waitUntil;
             if (w is Coroutine) return ((Coroutine)w).done && !((Coroutine)w).stopped;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
             return frame >= co.resumeFrame;
         }
 
@@ -334,10 +324,10 @@ namespace UnityEngine
             co.stopped = true;
             Finish(co);
         }
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == (object)owner && (routine == null || co.routine == routine)) StopCoroutine(co);
+                if (co.owner == (object)owner) StopCoroutine(co);
         }
 
         // ---- the frame ----
@@ -418,11 +408,11 @@ namespace UnityEngine
 
         /// <summary>When an Animator plays or enters the state clipOrState, function is sent to its
         /// GameObject time seconds later (an animation event of the clip).</summary>
-        public static void AddClipEvent(string clipOrState, float time, string function, object arg = null)
+        public static void AddClipEvent(string clipOrState, float time, string function)
         {
             List<ClipEvent> list;
             if (!clipEvents.TryGetValue(clipOrState, out list)) clipEvents[clipOrState] = list = new List<ClipEvent>();
-            list.Add(new ClipEvent { time = time, function = function, arg = arg });
+            list.Add(new ClipEvent { time = time, function = function });
         }
 
         // ---- the renderer ----
@@ -472,16 +462,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         readonly int index;
         internal Scene(int index) { this.index = index; }
         public string name { get { return EngineHost.SceneName(index); } }
-        public int buildIndex { get { return index; } }
-        public bool isLoaded { get { return index >= 0 && EngineHost.ActiveScene == index; } }
-        public bool IsValid() { return name != null; }
     }
 
     /// <summary>Scenes are the builders registered with EngineHost.RegisterScene; a load happens at the
@@ -489,9 +474,8 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetSceneByBuildIndex(int index) { return new Scene(index); }
-        public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(name, mode); }
-        public static void LoadScene(int index, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(index, mode); }
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string name) { LoadSceneAsync(name); }
+        public static AsyncOperation LoadSceneAsync(string name)
         {
             int index = EngineHost.SceneIndex(name);
             if (index < 0)
@@ -499,8 +483,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            return EngineHost.QueueLoad(index, mode);
+            return EngineHost.QueueLoad(index);
         }
-        public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode = LoadSceneMode.Single) { return EngineHost.QueueLoad(index, mode); }
     }
 }

@@ -10,10 +10,7 @@ namespace UnityEngine.EventSystems
     {
         protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
-        protected virtual void OnValidate() { }
         protected virtual void OnRectTransformDimensionsChange() { }
         protected virtual void OnBeforeTransformParentChanged() { }
         protected virtual void OnTransformParentChanged() { }
@@ -25,49 +22,32 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public class BaseEventData
     {
-        readonly EventSystem m_EventSystem;
-        static GameObject s_Selected; // the selection while no EventSystem exists
+        public BaseEventData(EventSystem eventSystem) { }
 
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        /// <summary>The event system's selection (the dragged object while dragging).</summary>
-        public GameObject selectedObject
-        {
-            get { var es = m_EventSystem ?? EventSystem.current; return es != null ? es.currentSelectedGameObject : s_Selected; }
-            set { var es = m_EventSystem ?? EventSystem.current; if (es != null) es.SetSelectedGameObject(value); else s_Selected = value; }
-        }
+        /// <summary>The dragged object while dragging.</summary>
+        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public Vector2 position;
         public Vector2 delta;
         public Camera pressEventCamera;
-        public InputButton button;
     }
 
-    /// <summary>Holds the selection; the last enabled one is current.</summary>
+    /// <summary>No scene has one here, so current stays null.</summary>
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-
-        protected override void OnEnable() { current = this; }
-        protected override void OnDisable() { if (current == this) current = null; }
     }
 
     /// <summary>Sends an event to the handlers on an object, as the input module does for real input.</summary>
@@ -77,9 +57,7 @@ namespace UnityEngine.EventSystems
 
         public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
         public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, d) => h.OnPointerEnter((PointerEventData)d);
-        public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, d) => h.OnPointerExit((PointerEventData)d);
         public static readonly EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag((PointerEventData)d);
-        public static readonly EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag((PointerEventData)d);
         public static readonly EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag((PointerEventData)d);
 
         /// <summary>Calls the handlers of the active, enabled components on target; true if there were any.</summary>

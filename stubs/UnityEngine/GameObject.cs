@@ -7,8 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
@@ -18,7 +16,6 @@ namespace UnityEngine
         [NonSerialized] internal int sceneIndex = -1;
         [NonSerialized] Transform transformField;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Transform)null) { }
         /// <summary>Every object gets a RectTransform (the game is all UI), so a transform never gets
         /// swapped under references held to it.</summary>
@@ -38,8 +35,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf { get { return activeSelfField; } }
         public bool activeInHierarchy { get { return activeSelfField && (transformField.parent == null || transformField.parent.gameObject.activeInHierarchy); } }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneIndex); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         /// <summary>Whether the engine runs its behaviours: active and not part of a prefab asset.</summary>
         internal bool IsLive { get { return !destroyed && activeInHierarchy && !transform.root.gameObject.isAsset; } }
@@ -70,7 +65,7 @@ namespace UnityEngine
         {
             if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null) return null;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             if (typeof(Transform).IsAssignableFrom(type)) return transformField;
             Component c = AttachRaw(type);
@@ -81,12 +76,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
         public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
@@ -104,15 +96,12 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        /// <summary>Calls the method of that name, if any, on each of the object's behaviours.</summary>
+        public void SendMessage(string methodName)
         {
-            bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) received |= EngineHost.Send((MonoBehaviour)c, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour && !c.destroyed) EngineHost.Send(c, methodName);
         }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>A name finds an active object anywhere; a path ("/Root/Child" or "Root/Child") goes down from a root.</summary>
         public static GameObject Find(string name)
@@ -150,24 +139,15 @@ namespace UnityEngine
         public Transform transform { get { return gameObjectField.transform; } }
         internal override string NameOf() { return gameObjectField != null ? gameObjectField.name : ""; }
         internal override void SetName(string value) { if (gameObjectField != null) gameObjectField.name = value; }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(List<T> results) { gameObject.GetComponentsInChildren(results); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject.GetComponentsInChildren(includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component

@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        AsyncOperation m_Operation;
 
         public string url;
         public string method = "GET";
@@ -38,13 +37,11 @@ namespace UnityEngine.Networking
 
         public AsyncOperation Send()
         {
-            if (m_Operation != null)
-                throw new InvalidOperationException("UnityWebRequest has already been sent; its method cannot be changed");
-            m_Operation = new AsyncOperation();
+            var op = new AsyncOperation();
             byte[] body;
             try
             {
-                body = url.StartsWith("jar:file://") || url.StartsWith("file://") ? ReadFile() : SendHttp();
+                body = url.StartsWith("jar:file://") ? ReadFile() : SendHttp();
             }
             catch (Exception e)
             {
@@ -59,18 +56,14 @@ namespace UnityEngine.Networking
                     downloadHandler.m_Data = body;
             }
             isDone = true;
-            m_Operation.Finish();
-            return m_Operation;
+            op.Finish();
+            return op;
         }
 
         byte[] ReadFile()
         {
-            string path;
             int bang = url.IndexOf("!/assets/", StringComparison.Ordinal);
-            if (url.StartsWith("jar:file://") && bang > 0)
-                path = Path.Combine(url.Substring(11, bang - 11), "StreamingAssets", url.Substring(bang + 9));
-            else
-                path = new Uri(url.StartsWith("jar:") ? url.Substring(4) : url).LocalPath;
+            string path = Path.Combine(url.Substring(11, bang - 11), "StreamingAssets", url.Substring(bang + 9));
             if (!File.Exists(path))
             {
                 responseCode = 404;

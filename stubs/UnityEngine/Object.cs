@@ -71,10 +71,8 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Serializer.Clone(original, null, false, true); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Serializer.Clone(original, parent, false, true); }
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Serializer.Clone(original, parent, instantiateInWorldSpace, true); }
-        public static Object Instantiate(Object original) { return Serializer.Clone(original, null, false, true); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Serializer.Clone(original, null, false); }
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Serializer.Clone(original, parent, instantiateInWorldSpace); }
     }
 
     public class MissingReferenceException : Exception
@@ -87,7 +85,7 @@ namespace UnityEngine
     {
         const int MaxDepth = 7;
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, bool activate)
+        internal static Object Clone(Object original, Transform parent, bool worldSpace)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is Material) return new Material((Material)original) { name = original.name + "(Clone)" };
@@ -107,7 +105,7 @@ namespace UnityEngine
                     CopyFields(pair.Key, pair.Value, map, IsEngineType(pair.Key.GetType()));
             if (parent != null) root.transform.SetParent(parent, worldSpace);
             Object result = original is GameObject ? root : map[original];
-            if (activate && root.IsLive) EngineHost.ActivateTree(root.transform);
+            if (root.IsLive) EngineHost.ActivateTree(root.transform);
             return result;
         }
 

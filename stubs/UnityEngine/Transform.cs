@@ -19,7 +19,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
 
         public virtual Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
         public Quaternion localRotation { get { return localRotationField; } set { localRotationField = value; } }
@@ -35,11 +34,9 @@ namespace UnityEngine
             get { return parentField == null ? localRotationField : parentField.rotation * localRotationField; }
             set { localRotationField = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -53,7 +50,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScaleField.x), Div(v.y, localScaleField.y), Div(v.z, localScaleField.z));
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -112,7 +108,7 @@ namespace UnityEngine
         }
         public Transform FindChild(string n) { return Find(n); }
 
-        List<Transform> Siblings { get { return parentField != null ? parentField.children : EngineHost.RootTransforms(gameObject); } }
+        List<Transform> Siblings { get { return parentField != null ? parentField.children : EngineHost.RootTransforms(); } }
         public int GetSiblingIndex() { return Siblings.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
@@ -122,7 +118,6 @@ namespace UnityEngine
             s.Insert(Mathf.Clamp(index, 0, s.Count), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {
@@ -141,7 +136,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return anchorMinField; } set { anchorMinField = value; Changed(); } }
         public Vector2 anchorMax { get { return anchorMaxField; } set { anchorMaxField = value; Changed(); } }
         public Vector2 anchoredPosition { get { return anchoredPositionField; } set { anchoredPositionField = value; } }
-        public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPositionField.x, anchoredPositionField.y, localPositionField.z); } set { anchoredPositionField = value; localPositionField.z = value.z; } }
         public Vector2 sizeDelta { get { return sizeDeltaField; } set { sizeDeltaField = value; Changed(); } }
         public Vector2 pivot { get { return pivotField; } set { pivotField = value; Changed(); } }
         public Vector2 offsetMin
@@ -181,15 +175,6 @@ namespace UnityEngine
                 return new Rect(-pivotField.x * size.x, -pivotField.y * size.y, size.x, size.y);
             }
         }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            Vector2 ps = ParentSize;
-            int i = (int)axis;
-            Vector2 sd = sizeDeltaField;
-            sd[i] = size - ps[i] * (anchorMaxField[i] - anchorMinField[i]);
-            sizeDelta = sd;
-        }
-        public enum Axis { Horizontal, Vertical }
 
         /// <summary>Bottom-left, top-left, top-right, bottom-right.</summary>
         public void GetLocalCorners(Vector3[] corners)
@@ -208,8 +193,7 @@ namespace UnityEngine
         internal override void CopyTo(Transform t)
         {
             base.CopyTo(t);
-            RectTransform r = t as RectTransform;
-            if (r == null) return;
+            RectTransform r = (RectTransform)t;
             r.anchorMinField = anchorMinField; r.anchorMaxField = anchorMaxField;
             r.anchoredPositionField = anchoredPositionField; r.sizeDeltaField = sizeDeltaField; r.pivotField = pivotField;
         }

@@ -61,17 +61,9 @@ namespace UnityEngine.UI
             if (!m_Interactable)
                 return false;
             for (var t = transform; t != null; t = t.parent)
-            {
-                bool ignoreParents = false;
                 foreach (var g in t.GetComponents<CanvasGroup>())
-                {
                     if (g.enabled && !g.interactable)
                         return false;
-                    ignoreParents |= g.enabled && g.ignoreParentGroups;
-                }
-                if (ignoreParents)
-                    break;
-            }
             return true;
         }
     }
@@ -93,8 +85,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-                Press();
+            Press();
         }
     }
 
@@ -146,7 +137,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+            if (IsActive() && IsInteractable())
                 isOn = !isOn;
         }
     }
@@ -181,7 +172,7 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public enum Direction { LeftToRight, RightToLeft }
 
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -192,8 +183,6 @@ namespace UnityEngine.UI
         public Direction direction;
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get { return m_Value; } set { Set(value); } }
 
         void Set(float input)
@@ -242,7 +231,6 @@ namespace UnityEngine.UI
         Vector2 m_Position = new Vector2(0f, 1f);
         Vector2 m_PrevPosition = new Vector2(0f, 1f);
 
-        public Vector2 normalizedPosition { get { return m_Position; } set { m_Position = value; } }
         public float verticalNormalizedPosition { get { return m_Position.y; } set { m_Position.y = value; } }
 
         protected virtual void LateUpdate()
@@ -280,24 +268,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public interface ILayoutElement
-    {
-        void CalculateLayoutInputHorizontal();
-        void CalculateLayoutInputVertical();
-        float minWidth { get; }
-        float preferredWidth { get; }
-        float flexibleWidth { get; }
-        float minHeight { get; }
-        float preferredHeight { get; }
-        float flexibleHeight { get; }
-        int layoutPriority { get; }
-    }
-
-    public interface ILayoutController
-    {
-        void SetLayoutHorizontal();
-        void SetLayoutVertical();
-    }
+    /// <summary>Layout is not computed here, so nothing calls the layout interfaces' members.</summary>
+    public interface ILayoutElement { }
+    public interface ILayoutController { }
 
     public interface ILayoutGroup : ILayoutController { }
     public interface ILayoutSelfController : ILayoutController { }
@@ -305,28 +278,16 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour, ILayoutElement
     {
-        [SerializeField] bool m_IgnoreLayout;
-        [SerializeField] float m_MinWidth = -1, m_MinHeight = -1, m_PreferredWidth = -1, m_PreferredHeight = -1, m_FlexibleWidth = -1, m_FlexibleHeight = -1;
-        [SerializeField] int m_LayoutPriority = 1;
+        [SerializeField] float m_MinWidth = -1, m_PreferredHeight = -1;
 
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
         public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
-        public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
-        public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
         public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
-        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
-        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
-        public virtual int layoutPriority { get { return m_LayoutPriority; } set { m_LayoutPriority = value; } }
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour, ILayoutGroup
     {
         public RectOffset padding = new RectOffset();
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -350,12 +311,9 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class AspectRatioFitter : UIBehaviour, ILayoutSelfController
     {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+        public enum AspectMode { WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
 
-        public AspectMode aspectMode;
         public float aspectRatio = 1f;
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
     }
 
     /// <summary>Layout is not computed, so a rebuild has nothing to do.</summary>

@@ -10,15 +10,15 @@ namespace Renrivan
 	/// </summary>
 	public class UITextInputField : MonoBehaviour
 	{
-		InputField field;
+		InputField inputField;
 
 		InputField Field
 		{
 			get
 			{
-				if (field == null)
-					field = GetComponent<InputField>() ?? gameObject.AddComponent<InputField>();
-				return field;
+				if (inputField == null)
+					inputField = GetComponent<InputField>() ?? gameObject.AddComponent<InputField>();
+				return inputField;
 			}
 		}
 

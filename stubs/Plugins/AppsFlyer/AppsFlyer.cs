@@ -1,9 +1,8 @@
-// Stand-in for the AppsFlyer SDK (install tracking): there is no tracking here; the keys it is
-// given are only held.
+// Stand-in for the AppsFlyer SDK (install tracking): there is no tracking here; the dev key it is
+// given is only held, the app ID dropped.
 public class AppsFlyer
 {
     public static string AppsFlyerKey { get; private set; }
-    public static string AppID { get; private set; }
 
     public static void setAppsFlyerKey(string key)
     {
@@ -12,6 +11,5 @@ public class AppsFlyer
 
     public static void setAppID(string appleAppId)
     {
-        AppID = appleAppId;
     }
 }

@@ -6,8 +6,6 @@ namespace Facebook.Unity.Example
 {
     public class ConsoleBase : MonoBehaviour
     {
-        protected string LastResponse { get; set; }
-
         protected bool Button(string label)
         {
             return false;

@@ -7,7 +7,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
         IDictionary<string, object> ResultDictionary { get; }
     }
 
@@ -34,7 +33,6 @@ namespace Facebook.Unity
     {
         public string Error { get { return "Facebook is not initialized"; } }
         public bool Cancelled { get { return false; } }
-        public string RawResult { get { return "{\"error\":\"Facebook is not initialized\"}"; } }
         public IDictionary<string, object> ResultDictionary { get { return new Dictionary<string, object> { { "error", Error } }; } }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity's example app: the base of its menu screens, which
-// build their GUI in GetGui and show the outcome of each call.
+// build their GUI in GetGui; with no GUI here, no outcome of a call is shown.
 namespace Facebook.Unity.Example
 {
     public abstract class MenuBase : ConsoleBase
@@ -8,8 +8,6 @@ namespace Facebook.Unity.Example
 
         protected void HandleResult(IResult result)
         {
-            LastResponse = result == null ? "Null Response" : result.Error != null ? "Error Response:\n" + result.Error
-                : result.Cancelled ? "Cancelled Response:\n" + result.RawResult : "Success Response:\n" + result.RawResult;
         }
     }
 }

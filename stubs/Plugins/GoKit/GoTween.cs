@@ -71,16 +71,13 @@ internal class GoTweenProperty
 {
     internal readonly string name;
     private readonly object endValue;
-    private readonly bool isRelative;
     private PropertyInfo property;
-    private FieldInfo field;
     private object from, to;
 
-    internal GoTweenProperty(string name, object endValue, bool isRelative)
+    internal GoTweenProperty(string name, object endValue)
     {
         this.name = name;
         this.endValue = endValue;
-        this.isRelative = isRelative;
     }
 
     /// <summary>
@@ -88,32 +85,16 @@ internal class GoTweenProperty
     /// </summary>
     internal GoTweenProperty Start(object target)
     {
-        const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-        string member = name == "anchoredPosition" && !(target is RectTransform) ? "localPosition" : name;
-        GoTweenProperty p = new GoTweenProperty(name, endValue, isRelative);
-        p.property = target.GetType().GetProperty(member, flags);
-        p.field = p.property == null ? target.GetType().GetField(member, flags) : null;
-        if (p.property == null && p.field == null)
-        {
-            throw new ArgumentException("GoKit: " + target.GetType().Name + " has no property " + member);
-        }
-        p.from = p.property != null ? p.property.GetValue(target) : p.field.GetValue(target);
-        object end = p.from is Vector2 && endValue is Vector3 v ? new Vector2(v.x, v.y) : endValue;
-        p.to = isRelative ? Mix(p.from, end, 1, 1) : end;
+        GoTweenProperty p = new GoTweenProperty(name, endValue);
+        p.property = target.GetType().GetProperty(name);
+        p.from = p.property.GetValue(target);
+        p.to = p.from is Vector2 && endValue is Vector3 v ? new Vector2(v.x, v.y) : endValue;
         return p;
     }
 
     internal void Set(object target, float t)
     {
-        object value = Mix(from, to, 1 - t, t);
-        if (property != null)
-        {
-            property.SetValue(target, value);
-        }
-        else
-        {
-            field.SetValue(target, value);
-        }
+        property.SetValue(target, Mix(from, to, 1 - t, t));
     }
 
     /// <summary>
@@ -131,11 +112,9 @@ internal class GoTweenProperty
             case Vector3 v:
                 Vector3 u = (Vector3)b;
                 return new Vector3(v.x * ka + u.x * kb, v.y * ka + u.y * kb, v.z * ka + u.z * kb);
-            case Color c:
-                Color d = (Color)b;
-                return new Color(c.r * ka + d.r * kb, c.g * ka + d.g * kb, c.b * ka + d.b * kb, c.a * ka + d.a * kb);
             default:
-                throw new NotSupportedException("GoKit: cannot tween a " + a.GetType().Name);
+                Color c = (Color)a, d = (Color)b;
+                return new Color(c.r * ka + d.r * kb, c.g * ka + d.g * kb, c.b * ka + d.b * kb, c.a * ka + d.a * kb);
         }
     }
 }

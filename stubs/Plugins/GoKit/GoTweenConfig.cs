@@ -9,28 +9,28 @@ public class GoTweenConfig
 
     public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative = false)
     {
-        return Add(propertyName, endValue, isRelative);
+        return Add(propertyName, endValue);
     }
 
-    public GoTweenConfig colorProp(string propertyName, Color endValue, bool isRelative = false)
+    public GoTweenConfig colorProp(string propertyName, Color endValue)
     {
-        return Add(propertyName, endValue, isRelative);
+        return Add(propertyName, endValue);
     }
 
     /// <summary>
     /// Turns a Transform to the given local Euler angles.
     /// </summary>
-    public GoTweenConfig localRotation(Vector3 endValue, bool isRelative = false)
+    public GoTweenConfig localRotation(Vector3 endValue)
     {
-        return Add("localEulerAngles", endValue, isRelative);
+        return Add("localEulerAngles", endValue);
     }
 
     /// <summary>
-    /// Moves a RectTransform's anchoredPosition (the localPosition of a plain Transform).
+    /// Moves a RectTransform's anchoredPosition.
     /// </summary>
-    public GoTweenConfig anchorPosition(Vector3 endValue, bool isRelative = false)
+    public GoTweenConfig anchorPosition(Vector3 endValue)
     {
-        return Add("anchoredPosition", endValue, isRelative);
+        return Add("anchoredPosition", endValue);
     }
 
     public GoTweenConfig setEaseType(GoEaseType easeType)
@@ -39,9 +39,9 @@ public class GoTweenConfig
         return this;
     }
 
-    private GoTweenConfig Add(string propertyName, object endValue, bool isRelative)
+    private GoTweenConfig Add(string propertyName, object endValue)
     {
-        properties.Add(new GoTweenProperty(propertyName, endValue, isRelative));
+        properties.Add(new GoTweenProperty(propertyName, endValue));
         return this;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Tapjoy SDK (ads and offers): there is no Tapjoy service here, so connecting
-// always fails (OnConnectFailure is raised) and the user details are only held.
+// always fails (OnConnectFailure is raised) and the user details go nowhere.
 using System;
 
 namespace TapjoyUnity
@@ -13,8 +13,6 @@ namespace TapjoyUnity
         public static event Action OnConnectFailure;
 
         public static bool IsConnected { get { return false; } }
-        public static string UserID { get; private set; }
-        public static int UserLevel { get; private set; }
 
         public static void Connect()
         {
@@ -26,12 +24,10 @@ namespace TapjoyUnity
 
         public static void SetUserID(string userID)
         {
-            UserID = userID;
         }
 
         public static void SetUserLevel(int userLevel)
         {
-            UserLevel = userLevel;
         }
     }
 }

@@ -9,8 +9,6 @@ public static class IntegrationTest
     {
         /// <summary>The reporting test's GameObject (null when none was given).</summary>
         public GameObject Test;
-        /// <summary>That GameObject's name, taken when the result was reported.</summary>
-        public string Name;
         public bool Passed;
         public string Message;
     }
@@ -39,6 +37,6 @@ public static class IntegrationTest
 
     private static void Record(GameObject go, bool passed, string message)
     {
-        Results.Add(new Result { Test = go, Name = go != null ? go.name : null, Passed = passed, Message = message });
+        Results.Add(new Result { Test = go, Passed = passed, Message = message });
     }
 }
