@@ -159,6 +159,13 @@ public class LobbyTests
 		Harness.Do("click /UI/QuestionDialog/Button1");
 		Harness.Until(() => Server(u).userCoins == 10, 10);
 		Assert.Equal(funds + 250000, Server(u).clubFunds);
+		Harness.Do("click /Dialogs/ShopDialog/CashShop/ShopCashItem(Clone)/BuyButton");
+		Server(u).userCoins = 5;
+		Harness.Do("click /UI/QuestionDialog/Button1");
+		Harness.Until(() => Shows("NOT_ENOUGH_COINS"), 10);
+		Harness.Do("click /UI/QuestionDialog/Button0");
+		Assert.DoesNotContain("QuestionDialog", Harness.Screen);
+		Assert.Contains("CashShop", Harness.Screen);
 	}
 
 	[Fact]
@@ -181,6 +188,20 @@ public class LobbyTests
 		Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)/openButton");
 		Harness.Until(() => Shows("PrizePackResultDialog"), 10);
 		Assert.Empty(GameServer.Shop.Unopened(u.id));
+	}
+
+	[Fact]
+	public void PrizePackOpenedOnAnotherDeviceIsRefusedAndLeavesTheList()
+	{
+		User u = Harness.StartInLobby();
+		Harness.Do("click /UI/NavigationMenuBar/PrizesButton");
+		Harness.Until(() => Shows("openButton"), 10);
+		GameServer.Shop.Unopened(u.id).Clear();
+		Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)/openButton");
+		Harness.Until(() => Shows("The prize pack could not be opened."), 10);
+		Harness.Do("click /UI/QuestionDialog/Button0");
+		Assert.Contains("PrizePackDialog", Harness.Screen);
+		Assert.DoesNotContain("openButton", Harness.Screen);
 	}
 
 
@@ -350,5 +371,24 @@ public class LobbyTests
 		Assert.DoesNotContain("WebRequestErrorDialog", Harness.Screen);
 		Assert.Contains(GameServer.Social.Messages.Values, m => m.toUserID == other.id && m.type == MESSAGE_TYPE.FRIENDS_INVITE_REJECTED);
 		Assert.False(GameServer.Social.AreFriends(u.id, other.id));
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Harness.Do("click /Home/ShowFindFriend");
+		Assert.DoesNotContain("FriendRequestRow(Clone)", Harness.Screen);
+	}
+
+	[Fact]
+	public void FailedChallengeLeavesChallengesAndHudPollingOpen()
+	{
+		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser")), third = Harness.NewUser();
+		Befriend(u, other);
+		Harness.Do("click /Home/ShowFindFriend");
+		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => Shows("TEAM_NOT_READY"), 10);
+		Harness.Do("click /UI/WebRequestErrorDialog/OK");
+		Get("client/friends/sendFriendsInvite?userID=" + third.id + "&friendUserID=" + u.id);
+		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 15);
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => Shows("TEAM_NOT_READY"), 10);
 	}
 }

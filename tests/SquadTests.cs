@@ -71,6 +71,9 @@ public class SquadTests
 		Harness.Do("wait 2");
 		Assert.Equal(privivan.MatchSupport.Tactics.Formation.f433, ServerTeam(user).teamTactics.formation);
 		Assert.Equal(11, Cards().Count(c => c.Player != null));
+		Harness.Do("drag " + PathOf(Cards()[2].UIPlayerNameText) + " " + PathOf(Cards()[10].UIPlayerNameText));
+		Harness.Do("wait 2");
+		Assert.All(Cards(), c => Assert.Equal(c.PositionIndex, Teams.Players[c.Player.UserPlayer.teamPlayerID].positionIndex));
 		Harness.Do("click /Squad/Formation/FormationDropdown");
 		Assert.Contains("f433 [x]", Harness.Screen);
 	}
@@ -119,6 +122,7 @@ public class SquadTests
 		Harness.Do("call UpgradePlayerDialog.UpgradePhysical");
 		Harness.Do("wait 1");
 		Assert.Equal(1, Teams.Players[tp.teamPlayerID].physicalTrainingLevel);
+		Assert.Contains("PhysicalLevel \"1\"", Harness.Screen);
 		Assert.True(GameServer.Users.Find(user.id).clubFunds < funds);
 	}
 	[Fact]

@@ -565,6 +565,7 @@ public class HUDService : ManualSingleton<HUDService>
 
   void SendChallenegeFailed(UnityEngine.Networking.UnityWebRequest www, object param)
   {
+    state = States.RefreshAll;
     WaitingManager.Instance.Remove(WaitingFor.WAITING_FOR_RESPONSE);
 
     if (www != null)
@@ -673,7 +674,7 @@ public class HUDService : ManualSingleton<HUDService>
   public void OnDeleteSuccess(UnityEngine.Networking.UnityWebRequest www, object o)
   {
     var message = o as MessageNotification;
-    MessageDeleted(message);
+    MessageDeleted(message.messageID);
   }
 
   public void RejectFriendInvite(MessageNotification message)

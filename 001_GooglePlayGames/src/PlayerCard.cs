@@ -457,6 +457,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         // filters read the new position.
         if (IsPositionDataValid) {
             Player.SetCurrentPosition(PositionIndex, Position);
+            Player.SetDirty();
         }
 
         if (GreyOutOverlay != null) {

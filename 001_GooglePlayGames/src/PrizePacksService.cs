@@ -157,7 +157,7 @@ public class PrizePacksService : ManualSingleton<PrizePacksService>
 					OnUnopenedPrizePacksUpdated();
 				}
 				OnReceivedPrizeList(www, prizePack);
-			}, null, OnError, true, true));
+			}, prizePack, OnError, true, true));
 	}
 
 	public void BuyPrizePack(PrizePack prizePack)
@@ -199,9 +199,12 @@ public class PrizePacksService : ManualSingleton<PrizePacksService>
 
 	void OnError(UnityWebRequest www, object o)
 	{
+		// A pack that could not be opened leaves the list; the HUD count brings back one still held.
+		if (UnopenedPrizePackList.Remove(o as PrizePack) && OnUnopenedPrizePacksUpdated != null)
+			OnUnopenedPrizePacksUpdated();
 		AutoSingleton<WaitingManager>.Instance.Remove(WaitingFor.WAITING_FOR_RESPONSE);
 		string message = Language.Get("ERROR_OPENING_PRIZE_PACK");
-		ManualSingleton<QuestionDialog>.Instance.Change(message, Language.Get("BUTTON_OK"), null, ManualSingleton<QuestionDialog>.Instance.Hide, Language.Get("TITLE_ERROR"), null);
+		ManualSingleton<QuestionDialog>.Instance.Show(message, Language.Get("BUTTON_OK"), null, ManualSingleton<QuestionDialog>.Instance.Hide, Language.Get("TITLE_ERROR"));
 	}
 
 	public int SecondsToReward()

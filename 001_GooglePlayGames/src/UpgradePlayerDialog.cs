@@ -26,6 +26,8 @@ public class UpgradePlayerDialog : Dialog<UpgradePlayerDialog>
 
 	Player player;
 
+	protected override DialogDisplayStyles DisplayStyle { get { return DialogDisplayStyles.ShowHeader; } }
+
 	public void Show(Player player)
 	{
 		this.player = player;

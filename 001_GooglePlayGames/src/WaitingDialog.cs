@@ -95,6 +95,8 @@ public class WaitingDialog : MessageDialog<WaitingDialog>
 	{
 		if (AutoSingleton<WaitingManager>.Instance.IsWaitingFor(WaitingFor.UPLOADING_USERTEAM))
 			return true;
+		if (ManualSingleton<QuestionDialog>.Instance.IsVisible())
+			return true;
 
 		return false;
 	}
