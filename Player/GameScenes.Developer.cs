@@ -24,7 +24,9 @@ public static partial class GameScenes
 		Root("Navigation", typeof(DevelopmentNavigation));
 		Root("Header");
 		Root("Footer");
-		Root("LobbyTeamDetailsEditor", typeof(LobbyTeamDetailsEditor));
+		GameObject editor = Root("LobbyTeamDetailsEditor", typeof(LobbyTeamDetailsEditor));
+		Call(editor, "Next", editor.GetComponent<LobbyTeamDetailsEditor>(), "SelectNext");
+		editor.SetActive(false);
 		Finish();
 	}
 }

@@ -13,48 +13,67 @@ public class DeveloperTests
 	public void IntegrationTestScriptsPass()
 	{
 		Harness.Start();
+		string log;
 		try
 		{
-			RunScripts();
+			log = Logged(RunScripts);
 		}
 		finally
 		{
 			AsyncSceneLoader.NeverLoadScene = false;
 		}
+		// The commentary script tells a mismatch of A's and B's lines in the log, as both play the match out.
+		Assert.DoesNotContain("Commentary Mismatch!", log);
+		Assert.DoesNotContain("Exception", log);
 	}
 
 	static void RunScripts()
 	{
 		IntegrationTest.Results.Clear();
-		// The test scene also holds the commentary the match's events are told with.
-		new GameObject("MatchCommentaryStrings").AddComponent<MatchCommentaryStrings>();
+		// The test scene also holds what the match's playback uses: the commentary text, the whistle and the tactics countdown.
+		SceneKit.Root("Match", typeof(MatchCommentaryStrings), typeof(MatchAudioClips));
+		SceneKit.Root("MatchTactics", typeof(MatchTacticsChangeCountdown));
+		SceneKit.Finish();
+		EngineHost.IsEditor = true;
 		Assert.True(Run<InitTest>(t => t.RegisterNewUsers = true));
 		Assert.NotEqual(ServerTest.ClientA.Username, ServerTest.ClientB.Username);
 		Assert.True(Run<LoginTest>(t => t.Client = ServerTest.Clients.UserB));
 		Assert.True(Run<LoginTest>(t => t.Client = ServerTest.Clients.UserA));
+		// An editor helper that reports nothing: with no match on, it gives the post-match screen a made-up outcome.
+		Assert.Null(Run<PostMatchTest>(null, 5));
+		Assert.Equal(1000, MatchEvents.Instance.MatchOutcome.wagerOutcomes.Last().fundsEarned);
+		GameNavigation.Instance.CleanUpMatch(false);
+		// ReadyUpTest has no body (it only names a client), so it is not run.
 		Assert.True(Run<Matchmaking2PlayersTest>());
-		Assert.Null(Run<ReadyUpTest>(null, 5));
 		Assert.True(Run<WaitForMatchStatusTest>(t => t.Status = privivan.gameLobbyLib.BattleSyncNotice.BATTLE_STATUS.BATTLE_PART1));
 		Assert.True(Run<WaitForMatchStateTest>(t => t.Client = ServerTest.Clients.UserB));
 		Assert.True(Run<ReceiveEventsTest>());
+		Assert.True(Run<ReceiveEventsTest>(t => t.Client = ServerTest.Clients.UserB));
 		Assert.True(Run<RegisterCommentaryOutputTest>(t => t.UserB = true));
 		Assert.True(Run<TacticalChangeTest>());
-		Assert.Null(Run<PostMatchTest>(null, 5));
+		Harness.Until(() => ServerTest.ClientA.MatchEvents.State == MatchEvents.States.PostMatch && ServerTest.ClientB.MatchEvents.State == MatchEvents.States.PostMatch, 600);
 		Assert.True(Run<Matchmaking1PlayerTest>());
 	}
 
-	/// <summary>Job 42: the pre-match navigator's [CommandHandler] methods run from the console while its scene is up.</summary>
+	/// <summary>Job 42: the pre-match navigator's [CommandHandler] methods run from the console once the match is set up,
+	/// and are gone with its scene.</summary>
 	[Fact]
 	public void ConsoleRunsTheNavigatorsCommands()
 	{
 		Harness.StartInLobby();
-		Harness.Do("call LobbyNavigation.StartRankedMatch");
-		Harness.Until(() => SceneNavigation.Instance is PreMatchNavigation && MatchMaking.Instance.IsMatching);
+		Harness.Do("click /Home/ShowMatchTypes");
+		Harness.Do("click /MatchTypes/StartRankedMatch");
+		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);
+		Harness.Do("click /MatchMakingRobotDialog/Accept");
+		Harness.Until(() => MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 60);
 		Assert.Null(GameObject.Find("/PreMatch/Setup"));
-		Harness.Do("console showprematch");
-		Assert.NotNull(GameObject.Find("/PreMatch/Setup"));
-		Assert.False(MatchMaking.Instance.IsMatching);
-		Assert.True(((PreMatchNavigation)SceneNavigation.Instance).IsPrematchHasStarted());
+		string log = Logged(() =>
+		{
+			Harness.Do("console showprematch");
+			Assert.NotNull(GameObject.Find("/PreMatch/Setup/Ready"));
+			Harness.Do("wait 5");
+		});
+		Assert.DoesNotContain("Exception", log);
 		Assert.False(CommandHandlers.Run("SelectAwayTeam"));
 		Harness.Do("call GameNavigation.LoadLobby");
 		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation);
@@ -72,7 +91,7 @@ public class DeveloperTests
 		Assert.Empty(Directory.GetFileSystemEntries(Application.persistentDataPath));
 		Assert.True(EngineHost.QuitRequested);
 
-		Harness.StartInLobby();
+		var user = Harness.StartInLobby();
 		Harness.Until(() => PrizePacksService.Instance.UnopenedPrizePacksAvailable);
 		int packs = PrizePacksService.Instance.UnopenedPrizePackList.Count;
 		Harness.Do("call PrizePacksService.DebugAddPack {\"id\":3}");
@@ -81,7 +100,26 @@ public class DeveloperTests
 
 		Harness.Do("call AsyncSceneLoader.LoadLevel Development true true");
 		Harness.Until(() => SceneNavigation.Instance is DevelopmentNavigation && GameObject.Find("/LobbyTeamDetailsEditor") != null);
-		Assert.NotNull(GameObject.Find("/Header"));
+		Harness.Do("type /LobbyTeamDetailsEditor/UITeamNameText Dev" + user.id);
+		Harness.Do("click /LobbyTeamDetailsEditor/Next");
+		Harness.Until(() => GameServer.Users.Find(user.id).userName == "Dev" + user.id);
+	}
+
+	/// <summary>What the game logs (to standard error) while the action runs.</summary>
+	static string Logged(Action action)
+	{
+		TextWriter err = Console.Error;
+		var log = new StringWriter();
+		Console.SetError(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetError(err);
+		}
+		return log.ToString();
 	}
 
 	/// <summary>Null when the script reported nothing within the timeout (virtual seconds).</summary>

@@ -17,8 +17,11 @@ public class DevelopmentNavigation : SceneNavigation
 
 	void Start()
 	{
-		// Unsubscribes in ShowFirst, so the editor opens only on the first team update.
+		// Unsubscribes in ShowFirst, so the editor opens only on the first team update, or at once
+		// when the teams were loaded before this scene.
 		ManualSingleton<LocalTeamLoader>.Instance.OnUserTeamsUpdated += ShowFirst;
+		if (ManualSingleton<LocalTeamLoader>.Instance.UserTeamsAvailable)
+			ShowFirst();
 	}
 
 	void ShowFirst()

@@ -579,9 +579,9 @@ public class MatchServerConnection : ManualSingleton<MatchServerConnection>
             requestEventsReturnData = JsonManager.DeserializeOverwrite<ReturnData>(www.downloadHandler.text, requestEventsReturnData, true);
 
             // An empty event list leaves the current events untouched.
-            if (ManualSingleton<MatchEvents>.Instance && requestEventsReturnData.matchEventData.Count != 0)
+            if (Events && requestEventsReturnData.matchEventData.Count != 0)
             {
-                ManualSingleton<MatchEvents>.Instance.UpdateEvents(requestEventsReturnData.matchEventData);
+                Events.UpdateEvents(requestEventsReturnData.matchEventData);
             }
 
             homePressureBarValues = requestEventsReturnData.homePressureBarValues;

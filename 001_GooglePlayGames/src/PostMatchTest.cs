@@ -14,9 +14,11 @@ public class PostMatchTest : MonoBehaviour
         // When MatchEvents already exists, a real match is assumed and nothing is faked.
         if (MatchEvents.Exists) { return; }
 
+        // The three go on one object, as MatchGlobals and MatchServerConnection look up their
+        // MatchEvents beside them.
         if (MatchEvents.Instance == null) { MatchEvents.Create(); }
-        if (MatchGlobals.Instance == null) { MatchGlobals.Create(); }
-        if (MatchServerConnection.Instance == null) { MatchServerConnection.Create(); }
+        if (MatchGlobals.Instance == null) { MatchEvents.Instance.gameObject.AddComponent<MatchGlobals>(); }
+        if (MatchServerConnection.Instance == null) { MatchEvents.Instance.gameObject.AddComponent<MatchServerConnection>(); }
 
         // The fake outcome needs the local team's players, so it waits for them if they are not
         // loaded yet.

@@ -22,6 +22,8 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
+        /// <summary>Application.isEditor: set by a host that runs scripts as Unity's editor does.</summary>
+        public static bool IsEditor;
 
         internal static float time, levelLoadTime;
         internal static int frame;
@@ -400,7 +402,7 @@ namespace UnityEngine
             roots.Clear(); behaviours.Clear(); animators.Clear(); pendingStart.Clear(); coroutines.Clear(); destroyQueue.Clear();
             pendingLoads.Clear(); scenes.Clear(); clipEvents.Clear(); OpenedUrls.Clear();
             time = levelLoadTime = 0; frame = 0;
-            activeScene = loadingScene = -1; anySceneLoaded = false; QuitRequested = false;
+            activeScene = loadingScene = -1; anySceneLoaded = false; QuitRequested = IsEditor = false;
             PlayerPrefs.Forget();
             Resources.Forget();
             AudioSource.Played.Clear();
