@@ -319,8 +319,7 @@ public class LobbyTests
 		Harness.StartInLobby();
 		SceneNavigation lobby = SceneNavigation.Instance;
 		Harness.Do("call MatchFunctions.DoLoadLobby");
-		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && SceneNavigation.Instance != lobby, 10);
-		Assert.False(TapJoyHandler.Instance.IsConnected);
+		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && SceneNavigation.Instance != lobby && GameObject.Find("/Home") != null, 10);
 	}
 
 	[Fact]

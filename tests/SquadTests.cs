@@ -113,13 +113,17 @@ public class SquadTests
 		EngineHost.Run(1);
 		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
 		int funds = GameServer.Users.Find(user.id).clubFunds;
+		// the upgrade dialog as shown (Find sees only active objects): the player's name and physical level
+		Func<string> shown = () => GameObject.Find("/SquadDialogs/UpgradePlayerDialog/PlayerName").GetComponent<UIText>().text + " "
+			+ GameObject.Find("/SquadDialogs/UpgradePlayerDialog/PhysicalLevel").GetComponent<UIText>().text;
 		Harness.Do("call SelectedPlayerDialog.OnShowUpgrades");
 		Harness.Do("wait 1");
-		Assert.Contains("UPGRADE", Harness.Screen.ToUpper());
+		Assert.Equal(p.BasePlayer.GetLongName() + " 0", shown());
 		Harness.Do("call UpgradePlayerDialog.UpgradePhysical");
 		Harness.Do("wait 1");
 		Assert.Equal(1, Teams.Players[tp.teamPlayerID].physicalTrainingLevel);
 		Assert.True(GameServer.Users.Find(user.id).clubFunds < funds);
+		Assert.Equal(p.BasePlayer.GetLongName() + " 1", shown());
 	}
 	[Fact]
 	public void SubstituteChosenFromTheDropdownComesOnAndIsSaved()
