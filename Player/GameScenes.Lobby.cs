@@ -109,7 +109,7 @@ public static partial class GameScenes
 		foreach (string area in new[] { "Coins", "Cash", "Packs", "Legends", "Badges", "Avatars" })
 			Call(shop, "Open" + area, shop.GetComponent<ShopNavigation>(), "Open" + area);
 		With[typeof(ShopPackItem)] = new[] { typeof(LayoutElement) };
-		Elements["ShopPackItem.images"] = Enum.GetValues(typeof(privivan.gameLobbyLib.PrizePackQuality)).Length;
+		Elements["ShopPackItem.images"] = (int)privivan.gameLobbyLib.PrizePackQuality.Max;
 		Values["ShopDialog.coins"] = Items(shop, "CoinsShop", typeof(ShopCoinsTable), typeof(ShopCoinsItem));
 		Values["ShopDialog.cash"] = Items(shop, "CashShop", typeof(ShopCashTable), typeof(ShopCashItem));
 		Values["ShopDialog.packs"] = Items(shop, "PacksShop", typeof(ShopPacksTable), typeof(ShopPackItem));

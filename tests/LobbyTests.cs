@@ -56,12 +56,19 @@ public class LobbyTests
 	[Fact]
 	public void NewsShowsHeadlineTickerPagesAndTip()
 	{
+		Harness.Start();
+		Get("client/news/feed?userID=" + Harness.NewUser().id);
+		GameServer.Social.AddNews("Cup draw", "The cup draw is out.");
 		Harness.StartInLobby();
 		string heading = NewsService.Instance.NewsArticles.Last().heading;
 		Assert.Contains("UIHeadlineText \"" + NewsService.Instance.GetHeadlineArticle().heading + "\"", Harness.Screen);
 		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
 		Assert.Contains("Article", Harness.Screen);
 		Assert.Contains("Tip \"", Harness.Screen);
+		Pips pips = GameObject.Find("/Home/News").GetComponent<PagesNewsArticle>().Pips;
+		int shown = pips.SelectedIndex;
+		Harness.Do("wait " + (NewsService.Instance.CycleTime + 1));
+		Assert.NotEqual(shown, pips.SelectedIndex);
 	}
 
 	[Fact]
@@ -176,11 +183,13 @@ public class LobbyTests
 	public void DailyPrizePackOpens()
 	{
 		User u = Harness.StartInLobby();
+		Harness.Do("call PrizePacksService.DebugAddPack {\"id\":4}");
 		Harness.Do("click /UI/NavigationMenuBar/PrizesButton");
 		Harness.Until(() => Shows("openButton"), 10);
+		Assert.Contains("\"Legendary pack x1\"", Harness.Screen);
 		Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)/openButton");
 		Harness.Until(() => Shows("PrizePackResultDialog"), 10);
-		Assert.Empty(GameServer.Shop.Unopened(u.id));
+		Assert.Equal(new[] { 4 }, GameServer.Shop.Unopened(u.id));
 	}
 
 

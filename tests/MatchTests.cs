@@ -278,6 +278,7 @@ public class MatchTests
 		Harness.Until(() => MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 60);
 		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
 		Harness.Until(() => In<LobbyNavigation>(), 30);
+		Assert.Null(GameObject.Find("Match Controller"));
 	}
 
 	[Fact]

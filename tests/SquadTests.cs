@@ -223,7 +223,7 @@ public class SquadTests
 		Harness.Do("call PagesTeamColor.SetColor " + colour);
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
-		Harness.Do("click " + editor + "StageHome");
+		Harness.Do("click " + editor + "StageAway");
 		Harness.Do("call PagesTeamStrip.set_Strip 3");
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("call LobbyNavigation.ShowUserPictureEditor");
@@ -233,7 +233,7 @@ public class SquadTests
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("wait 1");
 		UserTeam t = ServerTeam(user);
-		Assert.Equal(new[] { "Renamed " + user.id, "2", colour, "3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID.ToString() });
+		Assert.Equal(new[] { "Renamed " + user.id, "2", colour, "0/3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID + "/" + t.stripAwayID });
 		Assert.Equal("Boss" + user.id, GameServer.Users.Find(user.id).userName);
 		Assert.Equal("2", GameServer.Users.Find(user.id).avatar_id);
 	}

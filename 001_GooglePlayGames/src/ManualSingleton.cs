@@ -27,7 +27,7 @@ public abstract class ManualSingleton<T> : MonoBehaviour where T : ManualSinglet
 	public static void Destroy()
 	{
 		if (instance != null)
-			Destroy(instance);
+			Destroy(instance.gameObject);
 		instance = null;
 	}
 

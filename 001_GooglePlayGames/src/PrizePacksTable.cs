@@ -23,7 +23,7 @@ public class PrizePacksTable : PooledList<PrizePacksItem>
 
         // Starts at the daily value (-1) so the free pack is always the first row, followed by
         // each quality up to Max.
-        for (var packQuality = daily; packQuality < PrizePackQuality.LEGENDARY; ++packQuality)
+        for (var packQuality = daily; packQuality < PrizePackQuality.Max; ++packQuality)
         {
             var item = NextPooledItem();
             item.Set(packQuality);

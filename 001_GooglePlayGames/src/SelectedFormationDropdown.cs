@@ -257,9 +257,9 @@ public class SelectedFormationDropdown : MonoBehaviour
                     if (outPlayer != null)
                     {
                         inPlayer.SwapPosition(outPlayer);
-                        card.SetPlayer(outPlayer);
                         if (ManualSingleton<MatchGlobals>.Instance != null) outPlayer.MatchPlayer.playerStatus = PlayerStatus.OnPitch;
                         else outPlayer.UserPlayer.status = PlayerStatus.OnPitch;
+                        card.SetPlayer(outPlayer);
                     }
                 }
             }

@@ -14,7 +14,8 @@ namespace privivan
 			BRONZE = 0,
 			SILVER = 1,
 			GOLD = 2,
-			LEGENDARY = 3
+			LEGENDARY = 3,
+			Max = 4
 		}
 	}
 }

@@ -101,7 +101,7 @@ namespace UnityEngine
         public static readonly Gyroscope gyro = new Gyroscope();
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool anyKeyDown { get { return false; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return new Vector3(-Screen.width, -Screen.height, 0); } }
         public static int touchCount { get { return touches.Length; } }
         public static Touch[] touches = new Touch[0];
     }

@@ -59,7 +59,7 @@ namespace Renrivan
 		{
 			started = true;
 			ResetPages();
-			SetScrollPos(curPage);
+			SetScrollPos(curPage, false);
 		}
 
 		public bool Started()
