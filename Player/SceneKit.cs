@@ -86,7 +86,7 @@ public static class SceneKit
 		if (c is Button && c.GetComponentInChildren<UIText>(true) == null)
 			Make(go.transform, "Text", typeof(UIText), 99);
 		if (c is Renrivan.UITextInputField && go.GetComponent<InputField>() == null)
-			go.AddComponent<InputField>().placeholder = ((Component)Make(go.transform, "Placeholder", typeof(Text), 99)).GetComponent<Text>();
+			go.AddComponent<InputField>().placeholder = ((UIText)Make(go.transform, "Placeholder", typeof(UIText), 99)).textRenderer.TextRendererComponent;
 		return c;
 	}
 

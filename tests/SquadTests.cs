@@ -177,6 +177,13 @@ public class SquadTests
 		Assert.True(ages.SequenceEqual(ages.OrderBy(a => a)) || ages.SequenceEqual(ages.OrderByDescending(a => a)));
 		Assert.NotEqual(ages.First(), ages.Last());
 		Assert.Contains("\"" + PlayerSearchManager.Instance.Players[all - 1].BasePlayer.GetLongName() + "\"", Harness.Screen);
+		string name = PlayerSearchManager.Instance.Players[0].BasePlayer.firstName;
+		Harness.Do("click /Canvas/Transfers(Clone)/Fields/First name");
+		Harness.Do("type TextInput " + name);
+		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("wait 1");
+		int named = Teams.Catalogue.Count(b => b.isLegend == 0 && b.age >= 25 && b.age <= 27 && b.firstName == name);
+		Assert.Equal(Enumerable.Repeat(name, named), PlayerSearchManager.Instance.Players.Select(p => p.BasePlayer.firstName));
 	}
 
 	[Fact]

@@ -61,11 +61,12 @@ public class PlayerSearchCriteriaProvider : MonoBehaviour
     {
         switch (field)
         {
-            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FULL_NAME:
+            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.FIRSTNAME:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_FORMATION:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_MOTTO:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.STATIC_INFO_STADIUM:
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.CLUB_NAME:
+            case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.NATIONALITY:
                 return PlayerSearchTextCriteria;
 
             case PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.POSITION:

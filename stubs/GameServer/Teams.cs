@@ -333,6 +333,8 @@ namespace GameServer
 					object v = Field(b, field);
 					if (criteria == "STRING_CONTAINS")
 						return Convert.ToString(v).IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+					if (v is string)
+						return string.Equals((string)v, value, StringComparison.OrdinalIgnoreCase);
 					double x = Convert.ToDouble(v), y = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 					switch (criteria)
 					{
