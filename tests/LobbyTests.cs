@@ -176,6 +176,7 @@ public class LobbyTests
 		Harness.Do("call LobbyFunctions.ShowShop");
 		Harness.Do("click /Dialogs/ShopDialog/CoinsShop/ShopCoinsItem(Clone)/BuyButton");
 		Assert.Contains("DismissableDialog", Harness.Screen);
+		Assert.DoesNotContain("PURCHASEFAILUREREASON", Harness.Screen);
 		Assert.Equal(coins, Server(u).userCoins);
 	}
 

@@ -85,7 +85,7 @@ public class SquadTests
 		Harness.Do("click /Squad/Tactics/TacticsForm/COUNTERATTACK/NextButton");
 		Harness.Do("wait 2");
 		Assert.NotEqual(before, ServerTeam(user).teamTactics.aggression);
-		Assert.Contains("UIValueText \"" + ServerTeam(user).teamTactics.aggression + "\"", Harness.Screen);
+		Assert.Contains("UIValueText \"" + Language.Get(ServerTeam(user).teamTactics.aggression.ToString()) + "\"", Harness.Screen);
 		Assert.Equal(privivan.MatchSupport.Tactics.CounterAttack.playCounterAttack, ServerTeam(user).teamTactics.counterAttack);
 	}
 
