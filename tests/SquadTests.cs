@@ -88,7 +88,7 @@ public class SquadTests
 		Harness.Do("click /Squad/Tactics/TacticsForm/COUNTERATTACK/NextButton");
 		Harness.Do("wait 2");
 		Assert.NotEqual(before, ServerTeam(user).teamTactics.aggression);
-		Assert.Contains("UIValueText \"" + ServerTeam(user).teamTactics.aggression + "\"", Harness.Screen);
+		Assert.Contains("UIValueText \"" + Language.Get(ServerTeam(user).teamTactics.aggression.ToString()) + "\"", Harness.Screen);
 		Assert.Equal(privivan.MatchSupport.Tactics.CounterAttack.playCounterAttack, ServerTeam(user).teamTactics.counterAttack);
 	}
 
@@ -185,6 +185,13 @@ public class SquadTests
 		Assert.True(ages.SequenceEqual(ages.OrderBy(a => a)) || ages.SequenceEqual(ages.OrderByDescending(a => a)));
 		Assert.NotEqual(ages.First(), ages.Last());
 		Assert.Contains("\"" + PlayerSearchManager.Instance.Players[all - 1].BasePlayer.GetLongName() + "\"", Harness.Screen);
+		string name = PlayerSearchManager.Instance.Players[0].BasePlayer.firstName;
+		Harness.Do("click /Canvas/Transfers(Clone)/Fields/First name");
+		Harness.Do("type TextInput " + name);
+		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("wait 1");
+		int named = Teams.Catalogue.Count(b => b.isLegend == 0 && b.age >= 25 && b.age <= 27 && b.firstName == name);
+		Assert.Equal(Enumerable.Repeat(name, named), PlayerSearchManager.Instance.Players.Select(p => p.BasePlayer.firstName));
 	}
 
 	[Fact]
@@ -231,7 +238,7 @@ public class SquadTests
 		Harness.Do("call PagesTeamColor.SetColor " + colour);
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
-		Harness.Do("click " + editor + "StageHome");
+		Harness.Do("click " + editor + "StageAway");
 		Harness.Do("call PagesTeamStrip.set_Strip 3");
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("call LobbyNavigation.ShowUserPictureEditor");
@@ -241,7 +248,7 @@ public class SquadTests
 		Harness.Do("click " + editor + "Next");
 		Harness.Do("wait 1");
 		UserTeam t = ServerTeam(user);
-		Assert.Equal(new[] { "Renamed " + user.id, "2", colour, "3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID.ToString() });
+		Assert.Equal(new[] { "Renamed " + user.id, "2", colour, "0/3" }, new[] { t.teamName, t.badgeShapeID, t.mainColour, t.stripID + "/" + t.stripAwayID });
 		Assert.Equal("Boss" + user.id, GameServer.Users.Find(user.id).userName);
 		Assert.Equal("2", GameServer.Users.Find(user.id).avatar_id);
 	}
