@@ -33,6 +33,7 @@ public static partial class GameScenes
 		Child(header, "DailyChallenges", typeof(DailyChallengeCounter));
 		Root("Footer", typeof(RectTransform));
 		GameObject row = Root("NewsTicker", typeof(RectTransform), typeof(NewsTicker));
+		Values["NewsTicker.Velocity"] = -100f;
 		Values["NewsTicker.NewsTickerItemPrefab"] = Prefab("NewsTickerItem", typeof(NewsTickerItem), typeof(UIText), typeof(Button)).GetComponent<NewsTickerItem>();
 
 		GameObject home = Root("Home", typeof(RectTransform));
@@ -43,7 +44,8 @@ public static partial class GameScenes
 		Values["Article.PagesNewsArticle"] = null;
 		Values["DisplayScrollPages.loop"] = true;
 		Child(home, "Tip", typeof(TipOfTheDayDisplay));
-		Child(home, "RankProgress", typeof(TeamRankProgressBar));
+		RankBar(home, "RankProgress");
+		Values["RankProgress.ImmediateMode"] = true;
 		Child(home, "TeamHistory", typeof(TeamHistoryStats));
 		Call(home, "InviteFriends", nav.GetComponent<InviteFriends>(), "DoInvite");
 		Buttons(home, f, "ShowMatchTypes", "ShowSquad", "ShowLeague", "ShowLeaderboards", "ShowFindFriend", "ShowChallengeMatch", "ShowPrizes", "ShowShop");
@@ -102,9 +104,14 @@ public static partial class GameScenes
 		Child(user, "TeamProfile", typeof(TeamProfile));
 		Call(user, "ShowTeamButton", user.GetComponent<SelectedUserDialog>(), "ShowTeam");
 		Child(user, "UserHistory", typeof(TeamHistoryStats));
-		Child(dialogs, "SelectedTeamDialog", typeof(SelectedTeamDialog));
+		GameObject team = Child(dialogs, "SelectedTeamDialog", typeof(SelectedTeamDialog));
+		Child(team, "TeamProfile", typeof(TeamProfile));
+		row = Prefab("TeamRow", typeof(TeamTableRow));
+		Call(row, null, row.GetComponent<TeamTableRow>(), "OnClick");
+		Values["TeamTable.RowPrefab"] = row.GetComponent<TeamTableRow>();
+		Child(team, "TeamTable", typeof(TeamTable));
+		Values["SelectedTeamDialog.showIfUserTeam"] = new[] { Call(team, "EditTeamButton", team.GetComponent<SelectedTeamDialog>(), "ShowLogoEditor") };
 		Dialog(dialogs, typeof(FriendRequestDialog), "Accept", "Decline", "Block");
-		Dialog(dialogs, typeof(ChallengeRequestDialog), "Accept", "Decline");
 		GameObject shop = Child(dialogs, "ShopDialog", typeof(ShopDialog), typeof(ShopNavigation));
 		foreach (string area in new[] { "Coins", "Cash", "Packs", "Legends", "Badges", "Avatars" })
 			Call(shop, "Open" + area, shop.GetComponent<ShopNavigation>(), "Open" + area);
@@ -138,6 +145,14 @@ public static partial class GameScenes
 		Child(dialogs, "PrizePackResultDialog", typeof(PrizePackResultDialog));
 		Values["PrizePackResultDialog.grades"] = Array.ConvertAll(new int[5], i => new PrizePackResultDialog.GradeSpecifics());
 		Elements["PrizePackResultDialog.cardGradeColors"] = Enum.GetValues(typeof(privivan.gameLobbyLib.PrizeGrade)).Length;
+	}
+
+	/// <summary>A rank progress bar: PositionText places its TextMeshPro label of the change inside it.</summary>
+	static GameObject RankBar(GameObject parent, string name)
+	{
+		GameObject bar = Child(parent, name, typeof(RectTransform), typeof(TeamRankProgressBar));
+		Values[name + ".UIProgressAmountText"] = Child(bar, "Change", typeof(RectTransform), typeof(UIText), typeof(TMPro.TextMeshProUGUI)).GetComponent<UIText>();
+		return bar;
 	}
 
 	/// <summary>A table's row prefab: the row component and a cell for the TableView.</summary>

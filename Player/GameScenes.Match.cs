@@ -112,6 +112,8 @@ public static partial class GameScenes
 		Root("MatchHeader", typeof(MatchTeamScores));
 		GameObject post = Root("PostMatch", typeof(MatchWinLose));
 		Child(post, "Countdown", typeof(MatchCountdownCircle));
+		// the rank bar, animated from the rank before the match once the outcome is shown (ranked matches only)
+		RankBar(Child(post, "rankedVisible"), "RankChange");
 		Wire(Child(post, "Next", typeof(Button)), () => ((PostMatchNavigation)SceneNavigation.Instance).ShowRewards());
 		Root("Matchmaking");
 		Root("ChatView");

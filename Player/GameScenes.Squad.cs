@@ -13,12 +13,14 @@ public static partial class GameScenes
 	static void SquadScreens()
 	{
 		GameObject squad = Root("Squad", typeof(SquadNavigation));
-		Child(squad, "Menu");
+		GameObject menu = Child(squad, "Menu");
+		foreach (string m in new[] { "ShowOverview", "ShowFormation", "ShowTactics" })
+			Call(menu, m, squad.GetComponent<SquadNavigation>(), m);
 		GameObject overview = Child(squad, "Overview", typeof(RectTransform));
 		Values["Squad.Squad"] = overview.GetComponent<RectTransform>();
 		PlayerList(overview, "PlayersTable", typeof(PlayersStatsTable), typeof(PlayersTableRow));
 		Child(overview, "LobbyFilters", typeof(LobbyFilterCollection));
-		Values["LobbyFilters.ItemPrefab"] = SquadPrefab("LobbyFilter", typeof(LobbyFilter), typeof(Button)).GetComponent<LobbyFilter>();
+		Values["LobbyFilters.Prefab"] = Item("LobbyFilter", typeof(LobbyFilter));
 
 		GameObject formation = Child(squad, "Formation");
 		Child(formation, "FormationDropdown", typeof(SelectedFormationDropdown));
@@ -31,11 +33,29 @@ public static partial class GameScenes
 		GameObject pitch = Child(formation, "Pitch", typeof(TeamPlayArea));
 		GameObject card = SquadPrefab("PlayerCard", typeof(PlayerCard));
 		Child(card, "UIPlayerNameText", typeof(UIText), typeof(GameObjectNameFromText));
+		Call(card, "Position", card.GetComponent<PlayerCard>(), "SelectPlayerPosition");
 		Values["PlayerCard.IsDropTargetInLobby"] = true;
 		Values["Pitch.PlayerPositionPrefab"] = card.GetComponent<PlayerCard>();
+		// the formation tab: on, it opens its popup of formation groups and formations; off, it applies the one picked
+		GameObject popup = Child(Child(formation, "FormationTab", typeof(TeamFormationTab)), "PopupView", typeof(BasicInOutAnimationController));
+		Values["FormationTab.TeamType"] = Team.Types.Local;
+		GameObject groups = Child(popup, "FormationCollection", typeof(TeamFormationCollection));
+		Values["FormationCollection.Prefab"] = Item("FormationGroup", typeof(TeamFormation));
+		Child(Child(groups, "subCollection", typeof(TeamFormationSubCollection)), "AnimatedHighlight", typeof(UIAnimatedHighlight));
+		Values["subCollection.Prefab"] = Item("FormationItem", typeof(TeamFormationSub));
+		popup.SetActive(false);
 
 		GameObject tactics = Child(squad, "Tactics");
 		Child(tactics, "TacticsForm", typeof(TeamTacticsForm));
+		// a tab per tactic, each with its popup of choices like the formation tab
+		Child(tactics, "TacticTabs", typeof(TeamTacticTabCollection), typeof(ToggleGroup)).GetComponent<ToggleGroup>().allowSwitchOff = true;
+		Values["TacticTabs.TeamType"] = Team.Types.Local;
+		GameObject tab = SquadPrefab("TacticTab", typeof(TeamTacticTab));
+		Values["TacticTabs.Prefab"] = tab.GetComponent<TeamTacticTab>();
+		popup = Child(tab, "PopupView", typeof(BasicInOutAnimationController));
+		Child(popup, "TacticCollection", typeof(TeamTacticCollection));
+		Values["TacticCollection.Prefab"] = Item("Tactic", typeof(TeamTactic));
+		popup.SetActive(false);
 
 		GameObject dialogs = Root("SquadDialogs", typeof(Canvas));
 		GameObject player = Child(dialogs, "SelectedPlayerDialog", typeof(SelectedPlayerDialog));
@@ -47,7 +67,12 @@ public static partial class GameScenes
 		Values["Attributes.RowPrefab"] = section.GetComponent<UIAccordionElement>();
 		Child(player, "Attributes", typeof(SelectedPlayerAttributesAccordion), typeof(UIAccordion));
 		Child(player, "Stats", typeof(SelectedPlayerStatsTable));
-		Child(dialogs, "UpgradePlayerDialog", typeof(UpgradePlayerDialog));
+		// the dialog writes the button's title into its label
+		Call(Child(player, "SellOrBuyButton", typeof(Button)), null, player.GetComponent<SelectedPlayerDialog>(), "SellOrBuy");
+		Call(player, "UpgradesButton", player.GetComponent<SelectedPlayerDialog>(), "OnShowUpgrades");
+		GameObject upgrade = Child(dialogs, "UpgradePlayerDialog", typeof(UpgradePlayerDialog));
+		Call(upgrade, "PhysicalButton", upgrade.GetComponent<UpgradePlayerDialog>(), "UpgradePhysical");
+		Call(upgrade, "SkillButton", upgrade.GetComponent<UpgradePlayerDialog>(), "UpgradeSkill");
 
 		GameObject basic = SquadPrefab("PlayerSearchBasic", typeof(RectTransform));
 		GameObject pages = Child(basic, "Pages", typeof(PSBPages), typeof(RectTransform));
@@ -68,12 +93,8 @@ public static partial class GameScenes
 
 		GameObject editor = SquadPrefab("TeamDetailsEditor", typeof(RectTransform), typeof(LobbyTeamDetailsEditor));
 		Call(editor, "Next", editor.GetComponent<LobbyTeamDetailsEditor>(), "SelectNext");
-		foreach (TeamDetailsEditor.Stages s in new[] { TeamDetailsEditor.Stages.Badge, TeamDetailsEditor.Stages.Color1, TeamDetailsEditor.Stages.Color2, TeamDetailsEditor.Stages.Decal,
-			TeamDetailsEditor.Stages.Home, TeamDetailsEditor.Stages.Away, TeamDetailsEditor.Stages.Manager, TeamDetailsEditor.Stages.BadgeCol1, TeamDetailsEditor.Stages.BadgeCol2 })
-		{
-			Values["Stage" + s + ".stage"] = s;
-			Child(editor, "Stage" + s, typeof(TeamDetailsEditorStageToggle));
-		}
+		StageToggles(editor, TeamDetailsEditor.Stages.Badge, TeamDetailsEditor.Stages.Color1, TeamDetailsEditor.Stages.Color2, TeamDetailsEditor.Stages.Decal,
+			TeamDetailsEditor.Stages.Home, TeamDetailsEditor.Stages.Away, TeamDetailsEditor.Stages.Manager, TeamDetailsEditor.Stages.BadgeCol1, TeamDetailsEditor.Stages.BadgeCol2);
 		Values["Navigation.TeamDetailsEditorPrefab"] = editor.GetComponent<RectTransform>();
 	}
 
@@ -100,6 +121,24 @@ public static partial class GameScenes
 		Values[name + ".Filters"] = filters;
 		Values[name + ".SelectedFilter"] = filters.Count > 0 ? filters[0] : null;
 		Values[name + ".CellPrefabs"] = new List<GameObject>();
+	}
+
+	/// <summary>An item prefab of an enum collection: its Button calls OnClick.</summary>
+	static Component Item(string name, Type item)
+	{
+		GameObject go = SquadPrefab(name, item);
+		Call(go, null, go.GetComponent(item), "OnClick");
+		return go.GetComponent(item);
+	}
+
+	/// <summary>A team details editor's toggles (named Stage*) that enter these stages.</summary>
+	static void StageToggles(GameObject parent, params TeamDetailsEditor.Stages[] stages)
+	{
+		foreach (TeamDetailsEditor.Stages s in stages)
+		{
+			Values["Stage" + s + ".stage"] = s;
+			Child(parent, "Stage" + s, typeof(TeamDetailsEditorStageToggle));
+		}
 	}
 
 	static GameObject SquadPrefab(string name, params Type[] types)

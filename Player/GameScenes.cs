@@ -37,7 +37,7 @@ public static partial class GameScenes
 			return;
 		GameObject globals = Root("Globals", typeof(ConfigSettings), typeof(VersionInfoLoader), typeof(GameGlobals), typeof(LocalTeamLoader),
 			typeof(RemoteTeamLoader), typeof(SelectedGlobals), typeof(BasePlayerLoader), typeof(SponsorManager), typeof(UnitsManager), typeof(ResourceSprites),
-			typeof(UIAudioClips), typeof(HUDService), typeof(NewsService), typeof(TipOfTheDayService), typeof(AvatarService), typeof(BadgeService),
+			typeof(UIAudioClips), typeof(NewsService), typeof(TipOfTheDayService), typeof(AvatarService), typeof(BadgeService),
 			typeof(ChallengeService), typeof(DailyChallengeService), typeof(PrizePacksService), typeof(UserProgressService), typeof(LegendPlayersService),
 			typeof(TapJoyHandler), typeof(PRIVIVANAppsFlyer));
 		GameObject ui = Root("UI", typeof(Canvas));
@@ -46,6 +46,8 @@ public static partial class GameScenes
 		foreach (Type dialog in new[] { typeof(WaitingDialog), typeof(DismissableDialog), typeof(BlockingMessageDialog), typeof(QuestionDialog),
 			typeof(InputDialog), typeof(WebRequestErrorDialog), typeof(SplashStageInfoDialog), typeof(PreMatchWagerRequestDialog), typeof(PreMatchWagerResponseDialog) })
 			Child(ui, dialog.Name, dialog);
+		// the HUD polls in every scene once it has started, so the challenge dialog it shows is everywhere too
+		Dialog(ui, typeof(ChallengeRequestDialog), "Accept", "Decline");
 		Press(Under(ui, "DismissableDialog"), "OK", () => DismissableDialog.Instance.OKButtonClick());
 		Press(Under(ui, "WebRequestErrorDialog"), "OK", () => WebRequestErrorDialog.Instance.Hide());
 		Press(Under(ui, "InputDialog"), "OK", () => InputDialog.Instance.OKButtonClick());
@@ -86,6 +88,7 @@ public static partial class GameScenes
 		SplashTeamDetails editor = details.GetComponent<SplashTeamDetails>();
 		Wire(editor.nextButtonText.transform.parent.gameObject.AddComponent<Button>(), editor.SelectNext);
 		Wire(editor.backButton.GetComponent<Button>(), editor.SelectBack);
+		Wire(UnityEngine.Object.FindObjectOfType<NavigationMenuBar>().BackButton, nav.GetComponent<SplashNavigation>().Back);
 		// the screens SplashNavigation shows start hidden, as the scene keeps them
 		details.SetActive(false);
 	}
@@ -108,13 +111,20 @@ public static partial class GameScenes
 	/// draft takes them) and answer buttons, and the draft's rows of cards.</summary>
 	static void TeamDetails(GameObject details)
 	{
-		Panel(details, "NamePanel", "TeamDetailsEditor.pagesBadge", "SplashTeamDetails.UITeamNameText", "SplashTeamDetails.UITeamNameTextNonEdit", "SplashTeamDetails.TeamNamePlaceholder",
-			"TeamDetailsEditor.pagesDecal").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Badge, Stages.Color1, Stages.Color2, Stages.Decal };
-		Panel(details, "ColourPanel", "TeamDetailsEditor.pagesColor").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor =
-			new[] { Stages.Color1, Stages.Color2, Stages.BadgeCol1, Stages.BadgeCol2 };
-		Panel(details, "StripPanel", "TeamDetailsEditor.pagesStrip").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Home, Stages.Away };
-		Panel(details, "ManagerPanel", "SplashTeamDetails.UIManagerNameText", "TeamDetailsEditor.pagesAvatar").GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor =
-			new[] { Stages.Manager, Stages.BadgeCol1, Stages.BadgeCol2 };
+		GameObject panel = Panel(details, "NamePanel", "TeamDetailsEditor.pagesBadge", "SplashTeamDetails.UITeamNameText", "SplashTeamDetails.UITeamNameTextNonEdit", "SplashTeamDetails.TeamNamePlaceholder",
+			"TeamDetailsEditor.pagesDecal");
+		panel.GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Badge, Stages.Color1, Stages.Color2, Stages.Decal };
+		StageToggles(panel, Stages.Badge, Stages.Color1, Stages.Color2, Stages.Decal);
+		panel = Panel(details, "ColourPanel", "TeamDetailsEditor.pagesColor");
+		panel.GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Color1, Stages.Color2, Stages.BadgeCol1, Stages.BadgeCol2 };
+		// the one colour picker, which SplashRegister.teamColorSelector also names
+		Child(panel, "pagesColor", typeof(PagesTeamColor));
+		panel = Panel(details, "StripPanel", "TeamDetailsEditor.pagesStrip");
+		panel.GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Home, Stages.Away };
+		StageToggles(panel, Stages.Home, Stages.Away);
+		panel = Panel(details, "ManagerPanel", "SplashTeamDetails.UIManagerNameText", "TeamDetailsEditor.pagesAvatar");
+		panel.GetComponent<TeamDetailsEditorStageVisibility>().VisibleFor = new[] { Stages.Manager, Stages.BadgeCol1, Stages.BadgeCol2 };
+		StageToggles(panel, Stages.Manager, Stages.BadgeCol1, Stages.BadgeCol2);
 		Paths["TeamDetailsEditor.nextButtonText"] = "Next/Text";
 		Summary(details, "SumBadge", typeof(SplashSummaryBadge), RegistrationStages.BadgeSet, RegistrationStages.NoUser, Stages.Badge, Stages.Color1, Stages.Color2, Stages.Decal);
 		Summary(details, "SumStrips", typeof(SplashSummaryStrip), RegistrationStages.StripsSet, RegistrationStages.BadgeSet, Stages.Home, Stages.Away);
@@ -203,6 +213,9 @@ public static partial class GameScenes
 	static void Lobby()
 	{
 		Shared();
+		// the HUD starts with the lobby, logged in (HUDService.Start), and then stays
+		if (!HUDService.Exists)
+			UnityEngine.Object.DontDestroyOnLoad(Root("HUD", typeof(HUDService)));
 		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
 		// toggles are wired by SettingsManager, sign-out and linking are AccountManager's calls
 		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));
@@ -246,7 +259,8 @@ public static partial class GameScenes
 			With[t] = styler;
 		foreach (Type t in new[] { typeof(Tab), typeof(TeamDetailsEditorStageToggle), typeof(SelectedPlayerAttributesTableRowStyler), typeof(TogglableBehaviour<>) })
 			With[t] = toggle;
-		With[typeof(TeamFormationTab)] = With[typeof(TeamTacticTab)] = With[typeof(PopupViewToggle)] = new[] { typeof(SelectableStyler), typeof(Toggle) };
+		With[typeof(PopupViewToggle)] = new[] { typeof(SelectableStyler), typeof(Toggle) };
+		With[typeof(TeamFormationTab)] = With[typeof(TeamTacticTab)] = new[] { typeof(SelectableStyler), typeof(Toggle), typeof(PopupViewToggle) };
 		foreach (Type t in new[] { typeof(GameObjectNameFromText), typeof(GyroscopeMonitor), typeof(PostMatchExitButton), typeof(TeamName), typeof(TeamUsername),
 			typeof(TipOfTheDayDisplay), typeof(TeamMainColor), typeof(LocalizedText) })
 			With[t] = text;
@@ -274,6 +288,8 @@ public static partial class GameScenes
 		Elements["SplashDraft.playerTypes"] = Enum.GetValues(typeof(DraftedBasePlayer.DraftPlayerType)).Length - 1;
 		Elements["SelectedGlobals.qualityIcons"] = Elements["SelectedGlobals.qualityCenter"] = Elements["SelectedGlobals.QualityFull"] = Elements["SelectedGlobals.QualityHalf"] = 5;
 		Elements["SelectedGlobals.PositionColors"] = Enum.GetValues(typeof(privivan.MatchSupport.Tactics.PlayerPosition)).Length;
+		Elements["TeamFormation.defaultBGCol"] = Elements["TeamFormationSub.defaultBGCol"] = Elements["TeamTactic.defaultBGCol"] = 2;
+		Elements["TeamTacticDelta.Arrows"] = Elements["TeamTacticDelta.Glows"] = 5;
 		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;
 	}
 

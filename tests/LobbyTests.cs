@@ -60,6 +60,8 @@ public class LobbyTests
 		string heading = NewsService.Instance.NewsArticles.Last().heading;
 		Assert.Contains("UIHeadlineText \"" + NewsService.Instance.GetHeadlineArticle().heading + "\"", Harness.Screen);
 		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
+		// the ticker moves on: the next article comes in behind the first
+		Harness.Until(() => System.Text.RegularExpressions.Regex.Matches(Harness.Screen, "NewsTickerItem\\(Clone\\) \"").Count > 1, 10);
 		Assert.Contains("Article", Harness.Screen);
 		Assert.Contains("Tip \"", Harness.Screen);
 	}
@@ -68,7 +70,7 @@ public class LobbyTests
 	public void FriendsSearchInviteAndAccept()
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();
-		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Do("type /FindFriend/searchText " + other.userName);
 		Harness.Do("click /FindFriend/searchButton");
 		Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
@@ -86,7 +88,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();
 		Get("client/friends/sendFriendsInvite?userID=" + other.id + "&friendUserID=" + u.id);
-		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 10);
 		Harness.Do("click /FindFriend/FriendsList/FriendRequestRow(Clone)/Open");
 		Assert.Contains(other.userName, Harness.Screen.Substring(Harness.Screen.IndexOf("FriendRequestDialog")));
@@ -95,25 +97,43 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void FriendChallengeIsReceivedAndDeclined()
+	public void FriendChallengeWaitingAtLogInIsShownInTheLobbyAndDeclined()
 	{
-		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Harness.Start();
+		User u = Harness.NewUser(), other = Harness.NewUser();
 		int id = int.Parse(Get("client/hudService/sendNewChallenge?fromUserID=" + other.id + "&toUserID=" + u.id));
-		Harness.Until(() => Shows("ChallengeRequestDialog"), 15);
-		Assert.Contains(other.userName, Harness.Screen);
-		Harness.Do("click /Dialogs/ChallengeRequestDialog/DeclineButton");
+		PlayerPrefs.SetString("EditorUsername", u.userName);
+		PlayerPrefs.SetString("EditorPassword", u.password);
+		Harness.Do("click /Splash/Login");
+		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && Shows("ChallengeRequestDialog"), 15);
+		Harness.Do("wait 3");
+		Assert.Contains(other.userName + " " + Language.Get("CHALLENGEREQUEST_MESSAGE"), Harness.Screen);
+		Harness.Do("click /UI/ChallengeRequestDialog/DeclineButton");
 		Harness.Until(() => GameServer.Social.Messages[id].status == MESSAGE_STATUS.FRIENDS_CHALLENGE_REJECTED, 10);
 	}
 
 	[Fact]
-	public void ManagerProfileAndTeam()
+	public void ManagerProfileComparesTheTeamsAndOpensTheirTeam()
 	{
-		User u = Harness.StartInLobby();
-		Harness.Do("click /Header/Manager");
-		Harness.Until(() => Shows("SelectedUserDialog"), 10);
-		Assert.Contains(u.userName, Harness.Screen.Substring(Harness.Screen.IndexOf("SelectedUserDialog")));
+		Harness.StartInLobby();
+		User other = Harness.NewUser();
+		Harness.Do("click /Home/ShowFindFriend");
+		Harness.Do("type /FindFriend/searchText " + other.userName);
+		Harness.Do("click /FindFriend/searchButton");
+		Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
+		Harness.Do("click /FindFriend/SearchResults/AddFriendRow(Clone)/Manager");
+		Harness.Until(() => Shows("UIValue2"), 10);
+		string profile = Harness.Screen.Substring(Harness.Screen.IndexOf("SelectedUserDialog"));
+		Assert.Contains("UIUsername \"" + other.userName + "\"", profile);
+		Team team = SelectedGlobals.Instance.Team;
+		Assert.Contains("UIValue2 \"" + Mathf.FloorToInt(team.calcAttackingDisplayRating()) + "\"", profile);
 		Harness.Do("click /Dialogs/SelectedUserDialog/ShowTeamButton");
-		Assert.Contains("SelectedTeamDialog", Harness.Screen);
+		string dialog = Harness.Screen.Substring(Harness.Screen.IndexOf("SelectedTeamDialog"));
+		Assert.Contains("UITeamName \"" + GameServer.Teams.UserTeams[other.activeUserTeamID].teamName + "\"", dialog);
+		Assert.Contains("UIValue \"" + other.userName + "\"", dialog);
+		Assert.DoesNotContain("EditTeamButton", dialog);
+		Harness.Do("click /Dialogs/SelectedTeamDialog/TeamTable/TeamRow(Clone)");
+		Assert.Contains("UIUsername \"" + other.userName + "\"", Harness.Screen.Substring(Harness.Screen.IndexOf("SelectedUserDialog")));
 	}
 
 	[Fact]
@@ -166,7 +186,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby();
 		int coins = Server(u).userCoins;
-		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
 		Harness.Do("click /Dialogs/ShopDialog/CoinsShop/ShopCoinsItem(Clone)/BuyButton");
 		Assert.Contains("DismissableDialog", Harness.Screen);
 		Assert.Equal(coins, Server(u).userCoins);
@@ -187,10 +207,10 @@ public class LobbyTests
 	[Fact]
 	public void HomeShowsRankProgressAndTeamHistory()
 	{
-		Harness.StartInLobby();
-		Assert.Contains("RankProgress", Harness.Screen);
+		User u = Harness.StartInLobby();
+		string bar = Harness.Screen.Substring(Harness.Screen.IndexOf("RankProgress"));
+		Assert.Contains("UINumber \"" + (int)u.userRank + "\"", bar.Substring(0, bar.IndexOf("TeamHistory")));
 		Assert.Contains("TeamHistory", Harness.Screen);
-		Assert.Contains("UIName \"", Harness.Screen);
 	}
 
 	[Fact]
@@ -206,7 +226,7 @@ public class LobbyTests
 	public void EmptySearchSaysNobodyMatches()
 	{
 		Harness.StartInLobby();
-		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Do("type /FindFriend/searchText no-such-manager");
 		Harness.Do("click /FindFriend/searchButton");
 		Harness.Do("wait 2");
@@ -221,7 +241,7 @@ public class LobbyTests
 		Server(u).userCoins = 0;
 		LocalTeamLoader.Instance.Team.RefreshUser();
 		Harness.Do("wait 1");
-		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
 		Harness.Do("click /Dialogs/ShopDialog/OpenPacks");
 		Harness.Do("click /Dialogs/ShopDialog/PacksShop/ShopPackItem(Clone)/BuyButton");
 		Assert.Contains("CoinsShop", Harness.Screen);
@@ -240,7 +260,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();
 		Befriend(u, other);
-		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
@@ -293,7 +313,7 @@ public class LobbyTests
 		Server(u).userCoins = 0;
 		LocalTeamLoader.Instance.Team.RefreshUser();
 		Harness.Do("wait 1");
-		Harness.Do("call LobbyFunctions.ShowShop");
+		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
 		Harness.Do("click /Dialogs/ShopDialog/OpenLegends");
 		Harness.Until(() => Shows("LegendPage(Clone)") && Shows("buyVisibility"), 10);
 		Harness.Do("click /Dialogs/ShopDialog/LegendsShop/LegendPage(Clone)/buyVisibility");
@@ -341,7 +361,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();
 		int id = int.Parse(Get("client/friends/sendFriendsInvite?userID=" + other.id + "&friendUserID=" + u.id));
-		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 10);
 		Harness.Do("click /FindFriend/FriendsList/FriendRequestRow(Clone)/Open");
 		Harness.Do("click /Dialogs/FriendRequestDialog/DeclineButton");

@@ -268,6 +268,7 @@ public class MatchTests
 		EngineHost.Step();
 		Assert.Equal(last[Side].goals + ":" + last[1 - Side].goals, Text("/MatchHeader"));
 		Assert.Equal(Language.Get(result > 0 ? "TITLE_WIN" : result < 0 ? "TITLE_LOSE" : "TITLE_DRAW"), Text("/PostMatch"));
+		Assert.Equal(((int)user.userRank).ToString(), Text("/PostMatch/rankedVisible/RankChange/FromRank"));
 		Harness.Do("click /PostMatch/Next");
 		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
 		Assert.True(Users.Find(user.id).userCoins > coins);

@@ -113,19 +113,36 @@ public class SplashTests
 		Assert.Null(GameGlobals.Instance.LocalUser);
 	}
 
+	/// <summary>A colour the picker offers at its stage: it skips the other colour of the pair.</summary>
+	static int Colour()
+	{
+		return UnityEngine.Object.FindObjectOfType<PagesTeamColor>().ignore == 5 ? 6 : 5;
+	}
+
 	[Fact]
 	public void RegistrationStagesSaveNameStripsManagerAndAvatar()
 	{
 		Guest();
 		string team = Unique("Harbour"), manager = Unique("Sam");
 		Harness.Do("type /NewTeamBadge/NamePanel/UITeamNameText " + team);
+		Harness.Do("click /NewTeamBadge/NamePanel/StageColor1");
+		int colour = Colour();
+		Harness.Do("call PagesTeamColor.SetColor " + colour);
 		Next();
 		Assert.Equal(team, Teams.UserTeams[Server.activeUserTeamID].teamName);
+		Assert.Equal(colour.ToString(), Teams.UserTeams[Server.activeUserTeamID].mainColour);
 		Assert.True(Showing("/NewTeamBadge/StripPanel"));
+		Harness.Do("click /NewTeamBadge/StripPanel/StageAway");
+		Harness.Do("call PagesTeamStrip.set_Strip 3");
 		Next();
+		Assert.Equal(3, Teams.UserTeams[Server.activeUserTeamID].stripAwayID);
 		Harness.Do("type /NewTeamBadge/ManagerPanel/UIManagerNameText " + manager);
+		Harness.Do("click /NewTeamBadge/ManagerPanel/StageBadgeCol1");
+		colour = Colour();
+		Harness.Do("call PagesTeamColor.SetColor " + colour);
 		Next();
 		Assert.Equal(manager, Server.userName);
+		Assert.Equal(colour.ToString(), Server.avatarColor);
 		Assert.Equal((int)RegistrationStages.AvatarSet, Server.registrationProgress);
 		Assert.Equal(GameGlobals.Instance.LocalUser.avatar_id, Server.avatar_id);
 		Assert.Equal(manager, PlayerPrefs.GetString("EditorUsername"));
@@ -144,6 +161,9 @@ public class SplashTests
 		Assert.Contains(Language.Get(key).Split('{')[0], Harness.Screen);
 		Assert.Equal(before, Teams.UserTeams[Server.activeUserTeamID].teamName);
 		Assert.Equal((int)RegistrationStages.UserCreated, Server.registrationProgress);
+		Harness.Do("click /UI/NavigationMenuBar/BackButton");
+		Assert.False(Showing("/UI/DismissableDialog"));
+		Assert.True(Showing("/NewTeamBadge/NamePanel"));
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public class SquadTests
 	static User InSquad()
 	{
 		User user = Harness.StartInLobby();
-		Harness.Do("call LobbyNavigation.ShowSquad");
+		Harness.Do("click /Home/ShowSquad");
 		return user;
 	}
 
@@ -46,7 +46,7 @@ public class SquadTests
 	public void SquadListSortsByTheTappedColumnAndTheStatFilterShowsOnCards()
 	{
 		InSquad();
-		Harness.Do("call SquadNavigation.ShowOverview");
+		Harness.Do("click /Squad/Menu/ShowOverview");
 		Harness.Do("click /Squad/Overview/PlayersTable/SortAge");
 		Func<int[]> ages = () => GameObject.Find("/Squad/Overview/PlayersTable").GetComponentsInChildren<SquadPlayerAgeCell>().Select(c => int.Parse(c.UIText.text)).ToArray();
 		int[] first = ages();
@@ -55,8 +55,8 @@ public class SquadTests
 		int[] second = ages();
 		Assert.True(first.SequenceEqual(first.OrderBy(a => a)) && second.SequenceEqual(second.OrderByDescending(a => a)) || first.SequenceEqual(first.OrderByDescending(a => a)) && second.SequenceEqual(second.OrderBy(a => a)));
 		Assert.NotEqual(first, second);
-		Harness.Do("call SelectedGlobals.SelectFilter Age");
-		Harness.Do("call SquadNavigation.ShowFormation");
+		Harness.Do("click " + PathOf(GameObject.Find("/Squad/Overview/LobbyFilters").GetComponentsInChildren<LobbyFilter>().First(f => (LobbyFilter.FilterTypes)f.Value == LobbyFilter.FilterTypes.Age)));
+		Harness.Do("click /Squad/Menu/ShowFormation");
 		Player p = Cards()[0].Player;
 		Assert.Equal(p.BasePlayer.age.ToString(), Cards()[0].PlayerNumericalStatIcon.UIValueText.text);
 	}
@@ -73,13 +73,23 @@ public class SquadTests
 		Assert.Equal(11, Cards().Count(c => c.Player != null));
 		Harness.Do("click /Squad/Formation/FormationDropdown");
 		Assert.Contains("f433 [x]", Harness.Screen);
+		// by the tab: open it, pick the group and its formation, close it to apply
+		Harness.Do("click /Squad/Formation/FormationDropdown");
+		Harness.Do("click /Squad/Formation/FormationTab");
+		GameObject tab = GameObject.Find("/Squad/Formation/FormationTab");
+		Harness.Do("click " + PathOf(tab.GetComponentsInChildren<TeamFormation>().First(f => f.Value.Equals(TeamFormationCollection.TacticsGroups.Defensive))));
+		Harness.Do("click " + PathOf(tab.GetComponentsInChildren<TeamFormationSub>().First(f => f.Value.Equals(privivan.MatchSupport.Tactics.Formation.f451))));
+		Harness.Do("click /Squad/Formation/FormationTab");
+		Harness.Do("wait 2");
+		Assert.Equal(privivan.MatchSupport.Tactics.Formation.f451, ServerTeam(user).teamTactics.formation);
+		Assert.Contains("UINameText \"" + Language.GetEnum(privivan.MatchSupport.Tactics.Formation.f451) + "\"", Harness.Screen);
 	}
 
 	[Fact]
 	public void TacticsChangedInTheFormAreSaved()
 	{
 		User user = InSquad();
-		Harness.Do("call SquadNavigation.ShowTactics");
+		Harness.Do("click /Squad/Menu/ShowTactics");
 		var before = ServerTeam(user).teamTactics.aggression;
 		Harness.Do("click /Squad/Tactics/TacticsForm/AGGRESSION/NextButton");
 		Harness.Do("click /Squad/Tactics/TacticsForm/COUNTERATTACK/NextButton");
@@ -87,6 +97,15 @@ public class SquadTests
 		Assert.NotEqual(before, ServerTeam(user).teamTactics.aggression);
 		Assert.Contains("UIValueText \"" + ServerTeam(user).teamTactics.aggression + "\"", Harness.Screen);
 		Assert.Equal(privivan.MatchSupport.Tactics.CounterAttack.playCounterAttack, ServerTeam(user).teamTactics.counterAttack);
+		// by the mentality tab: open it, pick, close it to apply
+		var mentality = ServerTeam(user).teamTactics.mentality == privivan.MatchSupport.Tactics.Mentality.attacking
+			? privivan.MatchSupport.Tactics.Mentality.balanced : privivan.MatchSupport.Tactics.Mentality.attacking;
+		TeamTacticTab tab = GameObject.Find("/Squad/Tactics/TacticTabs").GetComponentsInChildren<TeamTacticTab>().First(t => t.Value.Equals(TeamTacticQueue.Types.Mentality));
+		Harness.Do("click " + PathOf(tab));
+		Harness.Do("click " + PathOf(tab.GetComponentsInChildren<TeamTactic>().First(t => t.Value.Equals(mentality))));
+		Harness.Do("click " + PathOf(tab));
+		Harness.Do("wait 2");
+		Assert.Equal(mentality, ServerTeam(user).teamTactics.mentality);
 	}
 
 	[Fact]
@@ -113,10 +132,12 @@ public class SquadTests
 		EngineHost.Run(1);
 		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
 		int funds = GameServer.Users.Find(user.id).clubFunds;
-		Harness.Do("call SelectedPlayerDialog.OnShowUpgrades");
+		// the first press loads the costs, behind the waiting dialog
+		Harness.Do("click /SquadDialogs/SelectedPlayerDialog/UpgradesButton");
 		Harness.Do("wait 1");
+		Harness.Do("click /SquadDialogs/SelectedPlayerDialog/UpgradesButton");
 		Assert.Contains("UPGRADE", Harness.Screen.ToUpper());
-		Harness.Do("call UpgradePlayerDialog.UpgradePhysical");
+		Harness.Do("click /SquadDialogs/UpgradePlayerDialog/PhysicalButton");
 		Harness.Do("wait 1");
 		Assert.Equal(1, Teams.Players[tp.teamPlayerID].physicalTrainingLevel);
 		Assert.True(GameServer.Users.Find(user.id).clubFunds < funds);
@@ -125,9 +146,9 @@ public class SquadTests
 	public void SubstituteChosenFromTheDropdownComesOnAndIsSaved()
 	{
 		User user = InSquad();
-		Harness.Do("call PlayerCard.SelectPlayerPosition");
+		PlayerCard card = Cards()[3];
+		Harness.Do("click " + PathOf(card) + "/Position");
 		Assert.Contains("SUBSTITUTES", Harness.Screen);
-		PlayerCard card = Cards()[0];
 		int outID = card.Player.UserPlayer.teamPlayerID, slot = card.Player.UserPlayer.positionIndex;
 		TeamPlayer bench = Squad(user).First(p => p.status == PlayerStatus.UnusedSub);
 		BasePlayer b = Teams.Base(bench.basePlayerID);
@@ -191,16 +212,17 @@ public class SquadTests
 		Player buy = row.SelectedPlayer;
 		int funds = GameServer.Users.Find(user.id).clubFunds;
 		Harness.Do("click " + PathOf(row.GetComponentInChildren<SquadPlayerLongNameCell>()));
-		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
+		Harness.Do("click /SquadDialogs/SelectedPlayerDialog/SellOrBuyButton");
 		Assert.Contains("Buy " + buy.BasePlayer.GetLongName(), Harness.Screen);
 		Harness.Do("click /UI/QuestionDialog/Button1");
 		Harness.Do("wait 2");
 		Assert.Equal(funds - buy.BasePlayer.value, GameServer.Users.Find(user.id).clubFunds);
 		Assert.Equal(19, Squad(user).Count);
-		Harness.Do("call LobbyNavigation.ShowSquad");
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Harness.Do("click /Home/ShowSquad");
 		Player sell = Cards()[5].Player;
 		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
-		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
+		Harness.Do("click /SquadDialogs/SelectedPlayerDialog/SellOrBuyButton");
 		Assert.Contains("Sell " + sell.BasePlayer.GetLongName(), Harness.Screen);
 		Harness.Do("click /UI/QuestionDialog/Button1");
 		Harness.Do("wait 2");
@@ -214,7 +236,9 @@ public class SquadTests
 	{
 		User user = Harness.StartInLobby();
 		const string editor = "/Canvas/TeamDetailsEditor(Clone)/";
-		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
+		Harness.Do("click /Header/Manager");
+		Harness.Do("click /Dialogs/SelectedUserDialog/ShowTeamButton");
+		Harness.Do("click /Dialogs/SelectedTeamDialog/EditTeamButton");
 		Harness.Do("call PagesTeamBadge.set_Badge 2");
 		Harness.Do("type " + editor + "UITeamNameText Renamed " + user.id);
 		// the first colour's pages skip the team's second colour
@@ -222,7 +246,7 @@ public class SquadTests
 		Harness.Do("click " + editor + "StageColor1");
 		Harness.Do("call PagesTeamColor.SetColor " + colour);
 		Harness.Do("click " + editor + "Next");
-		Harness.Do("call LobbyNavigation.ShowTeamLogoEditor");
+		Harness.Do("click /Dialogs/SelectedTeamDialog/EditTeamButton");
 		Harness.Do("click " + editor + "StageHome");
 		Harness.Do("call PagesTeamStrip.set_Strip 3");
 		Harness.Do("click " + editor + "Next");
@@ -277,7 +301,7 @@ public class SquadTests
 	{
 		User user = InSquad();
 		Harness.Do("click " + PathOf(Cards()[5].UIPlayerNameText));
-		Harness.Do("call SelectedPlayerDialog.SellOrBuy");
+		Harness.Do("click /SquadDialogs/SelectedPlayerDialog/SellOrBuyButton");
 		Assert.Contains("This player cannot be sold.", Harness.Screen);
 		Assert.Equal(18, Squad(user).Count);
 		int team = user.activeUserTeamID;

@@ -33,6 +33,8 @@ public class SelectedUserDialog : Dialog<SelectedUserDialog>
 		if (team != null)
 		{
 			ManualSingleton<SelectedGlobals>.Instance.SelectTeam(team);
+			// The team history inside compares the local team with the remote one.
+			ManualSingleton<RemoteTeamLoader>.Instance.SelectTeam(team);
 			team = null;
 		}
 		else if (ManualSingleton<SelectedGlobals>.Instance.Team == null)
@@ -45,7 +47,10 @@ public class SelectedUserDialog : Dialog<SelectedUserDialog>
 
 	public void ShowTeam()
 	{
+		// Hide goes back to the screen below, which selects the local team again.
+		Team shown = ManualSingleton<SelectedGlobals>.Instance.Team;
 		Hide();
+		ManualSingleton<SelectedGlobals>.Instance.SelectTeam(shown);
 		ManualSingleton<SelectedTeamDialog>.Instance.Show();
 	}
 }

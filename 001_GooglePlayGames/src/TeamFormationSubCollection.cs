@@ -54,7 +54,8 @@ public class TeamFormationSubCollection : EnumPrefabCollection<TeamFormationSub>
   }
 
   public void ResetHighlight(bool instant) {
-    UIAnimatedHighlight highlight = GetComponentInChildren<UIAnimatedHighlight>();
+    // Tactics can change while the popup holding this is closed (inactive), so inactive children count.
+    UIAnimatedHighlight highlight = GetComponentInChildren<UIAnimatedHighlight>(true);
     Vector2 tar = highlight.posEase.target;
     // Keeps the current x target and sets y to -375 before switching the highlight off.
     tar.y = -375f;
