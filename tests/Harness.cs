@@ -41,6 +41,8 @@ public static class Harness
 		}
 		earlier += Time.time + 60;
 		EngineHost.Reset();
+		// a new start of the game: the waiting dialog's override count is a static that outlives scenes
+		typeof(WaitingDialog).GetField("overrided", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 		EngineHost.DataPath = dataPath;
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);

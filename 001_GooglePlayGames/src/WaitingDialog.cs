@@ -87,6 +87,9 @@ public class WaitingDialog : MessageDialog<WaitingDialog>
 			return true;
 		if (AutoSingleton<WaitingManager>.Instance.IsWaitingFor(WaitingFor.ENTERING_MATCHMAKING_QUEUE))
 			return true;
+		// Over an open question the screen stays as it is, and so does its navigation.
+		if (ManualSingleton<QuestionDialog>.Instance.IsVisible())
+			return true;
 
 		return false;
 	}
