@@ -56,9 +56,10 @@ public class LobbyTests
 	[Fact]
 	public void NewsShowsHeadlineTickerPagesAndTip()
 	{
+		GameServer.Social.AddNews("Transfer window opens", "Clubs may buy and sell.");
+		GameServer.Social.AddNews("Transfer window closes", "The squads are set.");
 		Harness.StartInLobby();
-		string heading = NewsService.Instance.NewsArticles.Last().heading;
-		Assert.Contains("UIHeadlineText \"" + NewsService.Instance.GetHeadlineArticle().heading + "\"", Harness.Screen);
+		Assert.Equal(GameServer.Social.News.Last().heading, GameObject.Find("/Home/Headline/UIHeadlineText").GetComponent<UIText>().text);
 		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
 		Assert.Contains("Article", Harness.Screen);
 		Assert.Contains("Tip \"", Harness.Screen);
@@ -103,6 +104,20 @@ public class LobbyTests
 		Assert.Contains(other.userName, Harness.Screen);
 		Harness.Do("click /Dialogs/ChallengeRequestDialog/DeclineButton");
 		Harness.Until(() => GameServer.Social.Messages[id].status == MESSAGE_STATUS.FRIENDS_CHALLENGE_REJECTED, 10);
+	}
+
+	[Fact]
+	public void ChallengeLeftUnansweredTimesOutAndIsNotShownAtTheNextLogIn()
+	{
+		Harness.Start();
+		User u = Harness.NewUser(), other = Harness.NewUser();
+		int id = int.Parse(Get("client/hudService/sendNewChallenge?fromUserID=" + other.id + "&toUserID=" + u.id));
+		Harness.Do("wait 65");
+		PlayerPrefs.SetString("EditorUsername", u.userName);
+		PlayerPrefs.SetString("EditorPassword", u.password);
+		Harness.Do("click /Splash/Login");
+		Harness.Until(() => HUDService.Instance.Challenges.Any(m => m.messageID == id), 30);
+		Assert.Equal(MESSAGE_STATUS.FRIENDS_CHALLENGE_TIMEDOUT, GameServer.Social.Messages[id].status);
 	}
 
 	[Fact]
@@ -256,6 +271,18 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void ChallengingAFriendWithoutATeamShowsTheServersText()
+	{
+		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser"));
+		Befriend(u, other);
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => Shows("WebRequestErrorDialog"), 10);
+		Assert.Contains("UIMessageText \"" + other.userName + " has no drafted team yet\"", Harness.Screen);
+	}
+
+	[Fact]
 	public void LeaderboardPagesOnToTheSecondPage()
 	{
 		while (GameServer.Users.All.Values.Count(x => !x.robot) < 30)
@@ -321,6 +348,8 @@ public class LobbyTests
 		Harness.Do("call MatchFunctions.DoLoadLobby");
 		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && SceneNavigation.Instance != lobby, 10);
 		Assert.False(TapJoyHandler.Instance.IsConnected);
+		// the user is one the ad would be shown to, had it content
+		Assert.Equal("On", GameGlobals.Instance.LocalUser.displayAdverts);
 	}
 
 	[Fact]

@@ -143,10 +143,13 @@ public class MatchTests
 		ToPreMatch();
 		var states = new List<MatchEvents.States> { MatchEvents.Instance.State };
 		var seen = new HashSet<string>();
+		var kickOff = new HashSet<string>();
 		Func<bool> record = () =>
 		{
 			if (MatchEvents.Exists && MatchEvents.Instance.State != states.Last())
 				states.Add(MatchEvents.Instance.State);
+			if (In<MatchNavigation>() && MatchEvents.Instance.CurrentMinute == 0)
+				kickOff.Add(Text("/MatchOverview/Stats/MATCHSTAT_POSSESSION/UIValue1") + ":" + Text("/MatchOverview/Stats/MATCHSTAT_POSSESSION/UIValue2"));
 			if (In<MatchNavigation>() && GameObject.Find("/Header/CommentaryText/UIText") != null)
 				seen.Add(Text("/Header/Time/UIMinutes") + " " + Text("/Header/Score") + " " + Text("/Header/CommentaryText/UIText"));
 			return false;
@@ -157,6 +160,7 @@ public class MatchTests
 		Assert.True(seen.Select(x => x.Split(' ')[0]).Distinct().Count() > 10);
 		Assert.True(seen.Select(x => x.Substring(x.IndexOf(' ', x.IndexOf(' ') + 1) + 1)).Where(x => x.Length > 0 && !System.Text.RegularExpressions.Regex.IsMatch(x, "<[A-Z]+>")).Distinct().Count() > 10);
 		Assert.Equal(new[] { MatchEvents.States.PreMatch, MatchEvents.States.FirstHalf, MatchEvents.States.HalfTime, MatchEvents.States.SecondHalf, MatchEvents.States.PostMatch }, states);
+		Assert.Contains("50:50", kickOff);
 		var last = Battle.Events.matchEventData.Last().teamStats;
 		Assert.Contains(seen, x => x.Split(' ')[1] == last[Side].goals + ":" + last[1 - Side].goals);
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
@@ -253,13 +257,34 @@ public class MatchTests
 		PlayOut();
 		Assert.True(MatchServerConnection.Instance.OpponentDisconnected);
 		Assert.True(MatchEvents.Instance.LocalWinStatus() > 0);
+		// The side that stayed wins on walk-over: a win's rewards, and the win counted.
+		var rows = Rewards(() => false, 10);
+		Assert.Contains("MATCH_WON", rows);
+		Assert.Equal(1, Users.Records[user.id].Won);
+	}
+
+	/// <summary>Goes on to the rewards screen and gathers the names of its rows until done, or for the seconds given.</summary>
+	static HashSet<string> Rewards(Func<bool> done, float seconds)
+	{
+		Harness.Do("click /PostMatch/Next");
+		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
+		var rows = new HashSet<string>();
+		EngineHost.RunUntil(() =>
+		{
+			foreach (PostMatchRewardRow row in GameObject.Find("/Rewards").GetComponentsInChildren<PostMatchRewardRow>())
+				rows.Add(row.UINameText.text);
+			return done();
+		}, seconds);
+		return rows;
 	}
 
 	[Fact]
 	public void PostMatchShowsResultRewardsAndQueuesTheNextMatch()
 	{
 		ToPreMatch();
-		int coins = user.userCoins;
+		int coins = Users.Find(user.id).userCoins;
+		// This match is the day's third: its daily challenge is completed.
+		Users.Records[user.id].DayPlayed = 2;
 		KickOff();
 		PlayOut();
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
@@ -268,9 +293,13 @@ public class MatchTests
 		EngineHost.Step();
 		Assert.Equal(last[Side].goals + ":" + last[1 - Side].goals, Text("/MatchHeader"));
 		Assert.Equal(Language.Get(result > 0 ? "TITLE_WIN" : result < 0 ? "TITLE_LOSE" : "TITLE_DRAW"), Text("/PostMatch"));
-		Harness.Do("click /PostMatch/Next");
-		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
+		// Each reward shown once, as the server credits it; the daily challenge's cash and pack given.
+		var rows = Rewards(() => false, 15);
 		Assert.True(Users.Find(user.id).userCoins > coins);
+		Assert.Equal((Users.Find(user.id).userCoins - coins).ToString(), Text("/Rewards/TotalCoins/UIValueText"));
+		Assert.DoesNotContain(rows, r => r.StartsWith(Language.Get("RANK_UP_LEVEL").Split('{')[0]));
+		Assert.Contains("Play 3 matches", rows);
+		Assert.Contains(1, Shop.Unopened(user.id));
 		Harness.Do("click /Rewards/NextMatch");
 		Harness.Until(() => In<PreMatchNavigation>() && MatchMaking.Instance.IsMatching && GameNavigation.showMatchmaking, 30);
 		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);

@@ -54,7 +54,7 @@ public class SplashTests
 		Next();
 		Harness.Do("click /UI/SplashStageInfoDialog/Button1");
 		Settled();
-		foreach (int answer in new[] { 0, 1, 0 })
+		foreach (int answer in new[] { 0, 0, 0 })
 		{
 			Harness.Do("click /NewTeamBadge/question/Answers/Answer" + answer);
 			Settled();
@@ -160,6 +160,12 @@ public class SplashTests
 		Assert.Equal(TeamDetailsEditor.Stages.Badge, TeamDetailsEditor.Instance.CurrentStage);
 	}
 
+	/// <summary>The players' names on the draft's cards.</summary>
+	static int OnCards()
+	{
+		return System.Text.RegularExpressions.Regex.Matches(Harness.Screen, "UIPlayerNameText \"").Count;
+	}
+
 	[Fact]
 	public void DraftRedraftKeyPlayerAndFinishIntoTheLobby()
 	{
@@ -167,7 +173,7 @@ public class SplashTests
 		Next();
 		int team = Server.activeUserTeamID;
 		Assert.Equal(Teams.SquadSize, Teams.Players.Values.Count(p => p.teamID == team));
-		Assert.Contains("UIPlayerNameText", Harness.Screen);
+		Harness.Until(() => OnCards() == Teams.SquadSize, 20);
 		int[] first = Teams.Players.Values.Where(p => p.teamID == team).Select(p => p.basePlayerID).ToArray();
 
 		Harness.Do("click /NewTeamBadge/Redraft/Redraft");
@@ -176,13 +182,15 @@ public class SplashTests
 		Assert.Equal(30, Server.userCoins);
 		Assert.NotEqual(first, Teams.Players.Values.Where(p => p.teamID == team).Select(p => p.basePlayerID).ToArray());
 
-		Harness.Until(() => Showing("/NewTeamBadge/draft/GK/cards0/cardFront"), 5);
+		Harness.Until(() => Showing("/NewTeamBadge/draft/DEF/cards0/cardFront"), 5);
 		Harness.Do("click /NewTeamBadge/KeyPlayer/AddKeyPlayer");
-		Harness.Do("click /NewTeamBadge/draft/GK/cards0/cardFront");
+		Harness.Do("click /NewTeamBadge/draft/DEF/cards0/cardFront");
 		Harness.Do("click /UI/QuestionDialog/Button1");
 		Harness.Until(() => !AutoSingleton<WaitingManager>.Instance.IsWaiting);
 		Assert.Equal(10, Server.userCoins);
 		Assert.Equal(Teams.SquadSize, Teams.Players.Values.Count(p => p.teamID == team));
+		Harness.Until(() => OnCards() == Teams.SquadSize, 10);
+		Assert.False(Opencoding.Console.DebugConsole.IsVisible);
 
 		Next();
 		Assert.Contains(Language.Get("SPLASHSTAGEINFO_COMPLETE"), Harness.Screen);

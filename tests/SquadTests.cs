@@ -177,6 +177,27 @@ public class SquadTests
 		Assert.True(ages.SequenceEqual(ages.OrderBy(a => a)) || ages.SequenceEqual(ages.OrderByDescending(a => a)));
 		Assert.NotEqual(ages.First(), ages.Last());
 		Assert.Contains("\"" + PlayerSearchManager.Instance.Players[all - 1].BasePlayer.GetLongName() + "\"", Harness.Screen);
+
+		// The position, value and quality pickers send a name to be equal to; Overall takes a number.
+		const string transfers = "/Canvas/Transfers(Clone)/";
+		Harness.Do("call PlayerSearchFunctions.ClearFilters");
+		foreach (var pick in new[] { ("Position", "PlayerSearchPositionCriteria", 2), ("Value", "PlayerSearchValueCriteria", 3), ("Quality", "PlayerSearchQualityCriteria", 1) })
+		{
+			Harness.Do("click " + transfers + "Fields/" + pick.Item1);
+			for (int i = 0; i < pick.Item3; i++)
+				Harness.Do("click " + transfers + "Criteria/" + pick.Item2 + "/Next");
+			Harness.Do("call PlayerSearchFunctions.ApplyFilter");
+		}
+		Harness.Do("click " + transfers + "Fields/Overall");
+		Harness.Do("type MinInput 9");
+		Harness.Do("type MaxInput 20");
+		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("wait 1");
+		long[] found = Teams.Catalogue.Where(b => b.isLegend == 0 && b.position.Contains(privivan.MatchSupport.Tactics.PlayerPosition.DC) && b.value >= 300000 && b.value < 750000
+			&& b.calcPlayerStarLevel(null) == PlayerStarLevel.Bronze && b.calcAverageAllAttributes(null) >= 9).Select(b => b.id).ToArray();
+		Assert.NotEmpty(found);
+		Assert.Equal(found, PlayerSearchManager.Instance.Players.Select(p => p.BasePlayer.id).OrderBy(id => id));
+		Assert.Contains("\"" + PlayerSearchManager.Instance.Players[0].BasePlayer.GetLongName() + "\"", Harness.Screen);
 	}
 
 	[Fact]

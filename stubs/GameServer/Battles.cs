@@ -49,7 +49,7 @@ namespace GameServer
 
 	public static class Battles
 	{
-		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, PollGoneSeconds = 5, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60;
+		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, PollGoneSeconds = 5, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60, RankUpCoins = 10;
 		public static readonly MatchType Friendly = MatchType.FriendMode;
 		public static readonly Dictionary<string, Battle> All = new Dictionary<string, Battle>();
 		static readonly List<User> robots = new List<User>();
@@ -298,7 +298,8 @@ namespace GameServer
 		static int Result(Battle b, int side)
 		{
 			var ms = b.Outcome.matchStatus;
-			bool homeWon = ms == Simulation.HomeWin || ms == Simulation.HomeWinPens, awayWon = ms == Simulation.AwayWin || ms == Simulation.AwayWinPens;
+			bool homeWon = ms == Simulation.HomeWin || ms == Simulation.HomeWinPens || ms == MatchSettings.MatchStatus.HOME_WON_ON_WALK_OV;
+			bool awayWon = ms == Simulation.AwayWin || ms == Simulation.AwayWinPens || ms == MatchSettings.MatchStatus.AWAY_WON_ON_WALK_OV;
 			return homeWon ? (side == 0 ? 1 : -1) : awayWon ? (side == 1 ? 1 : -1) : 0;
 		}
 
@@ -310,7 +311,7 @@ namespace GameServer
 			b.Finished = true;
 			EventList last = b.Events.matchEventData.Last();
 			// An abandoned battle goes to the side that stayed, on walk-over.
-			var o = new MatchOutcome { matchStatus = !b.Aborted ? last.matchStatus : b.LastSeen[0] >= b.LastSeen[1] ? Program.E<MatchSettings.MatchStatus>("HOME_WON_ON_WALK_OV", "homeWin") : Program.E<MatchSettings.MatchStatus>("AWAY_WON_ON_WALK_OV", "awayWin") };
+			var o = new MatchOutcome { matchStatus = !b.Aborted ? last.matchStatus : b.LastSeen[0] >= b.LastSeen[1] ? MatchSettings.MatchStatus.HOME_WON_ON_WALK_OV : MatchSettings.MatchStatus.AWAY_WON_ON_WALK_OV };
 			o.banReports.Clear(); o.injuryReports.Clear(); o.matchAchievements.Clear(); o.userAchievements.Clear(); o.playerAchievements.Clear();
 			b.Outcome = o;
 			int[] goals = { last.teamStats[0].goals, last.teamStats[1].goals };
@@ -322,6 +323,8 @@ namespace GameServer
 				var rec = global::GameServer.Users.Rec(u.id);
 				bool cleanSheet = goals[1 - s] == 0;
 				UserTeam team = Teams.FindTeam(b.Setup.teams[s].userTeamID);
+				int level = (int)u.userRank;
+				bool[] dailyDone = Social.Daily(u).progressItems.Select(i => i.completed).ToArray();
 				team.teamGamesPlayed++;
 				team.teamStats.goals += goals[s];
 				team.teamStats.shotsOnTarget += last.teamStats[s].shotsOnTarget;
@@ -346,13 +349,27 @@ namespace GameServer
 					case MatchType.BattleMode: p.gamesPlayedChallengeLadder++; p.gamesWonChallengeLadder += result > 0 ? 1 : 0; break;
 					default: p.gamesPlayedCasual++; p.gamesWonCasual += result > 0 ? 1 : 0; break;
 				}
-				o.levelAchievements.Add(new LevelAchievement { userID = u.id, rankReached = (int)u.userRank, coinsEarned = reward.coins, fundsEarned = reward.funds });
+				// A level reached earns its own coins; the match's reward is told once, as the match's.
+				if ((int)u.userRank > level)
+				{
+					u.userCoins += RankUpCoins;
+					o.levelAchievements.Add(new LevelAchievement { userID = u.id, rankReached = (int)u.userRank, coinsEarned = RankUpCoins });
+				}
 				o.matchAchievements.Add(new MatchAchievement { userTeamID = team.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = result > 0 ? "MATCH_WON" : result == 0 ? "MATCH_DRAWN" : "MATCH_LOST", coinsEarned = reward.coins, fundsEarned = reward.funds, repeatable = true } });
 				if (cleanSheet)
 				{
 					u.userCoins += 2;
 					o.userAchievements.Add(new UserAchievement { userID = u.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = "CLEAN_SHEET", coinsEarned = 2, fundsEarned = 0, repeatable = true } });
 				}
+				// A daily challenge completed by this match gives its cash and its pack.
+				var daily = Social.Daily(u).progressItems;
+				for (int i = 0; i < daily.Length; i++)
+					if (daily[i].completed && !dailyDone[i])
+					{
+						u.clubFunds += daily[i].reward.cash;
+						Shop.AddPack(u.id, daily[i].reward.prizePack);
+						o.userAchievements.Add(new UserAchievement { userID = u.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = daily[i].title, coinsEarned = 0, fundsEarned = daily[i].reward.cash, repeatable = true } });
+					}
 				MatchPlayerStatTracker[] stats = s == 0 ? last.playerStats.homePlayerStats : last.playerStats.awayPlayerStats;
 				foreach (var st in stats)
 				{

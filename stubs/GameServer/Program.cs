@@ -13,7 +13,7 @@ using Pathfinding.Serialization.JsonFx;
 
 namespace GameServer
 {
-	/// <summary>An error answer: status, error name and message go into the JSON body.</summary>
+	/// <summary>An error answer: its status, and its message as the body, the text that the client shows.</summary>
 	public class Fail : Exception
 	{
 		public int Status;
@@ -98,11 +98,11 @@ namespace GameServer
 			}
 			catch (Fail f)
 			{
-				return Error(f.Status, f.Error, f.Message);
+				return Error(f.Status, f.Message);
 			}
 			catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException)
 			{
-				return Error(400, "BAD_REQUEST", e.Message);
+				return Error(400, e.Message);
 			}
 		}
 
@@ -116,10 +116,9 @@ namespace GameServer
 			return Results.Text(value, "text/plain", Encoding.UTF8);
 		}
 
-		public static IResult Error(int status, string error, string message)
+		public static IResult Error(int status, string message)
 		{
-			return Results.Text(JsonWriter.Serialize(new Dictionary<string, object> { { "error", error }, { "message", message }, { "status", status } }),
-				"application/json", Encoding.UTF8, status);
+			return Results.Text(message, "text/plain", Encoding.UTF8, status);
 		}
 
 		public static string S(this HttpContext c, string key)

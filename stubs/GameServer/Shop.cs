@@ -67,6 +67,12 @@ namespace GameServer
 			r.NextDailyPack = Program.Now.AddDays(1);
 		}
 
+		/// <summary>An unopened pack of the given quality.</summary>
+		public static void AddPack(int userID, PrizePackQuality quality)
+		{
+			Unopened(userID).Add(packs.First(p => p.quality == quality).id);
+		}
+
 		static HashSet<int> Owned(Dictionary<int, HashSet<int>> owned, int userID)
 		{
 			if (!owned.ContainsKey(userID))

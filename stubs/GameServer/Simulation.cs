@@ -102,8 +102,8 @@ namespace GameServer
 		/// <summary>Stamps the running stats onto the list: copies, since later lists keep counting.</summary>
 		static void Close(Run_ r, EventList l)
 		{
-			int total = Math.Max(1, r.Passages[0] + r.Passages[1]);
-			r.Team[0].possession = (int)Math.Round(100.0 * r.Passages[0] / total);
+			int total = r.Passages[0] + r.Passages[1];
+			r.Team[0].possession = total == 0 ? 50 : (int)Math.Round(100.0 * r.Passages[0] / total);
 			r.Team[1].possession = 100 - r.Team[0].possession;
 			foreach (var p in r.Players.homePlayerStats.Concat(r.Players.awayPlayerStats))
 				p.matchFitness = Math.Max(40, 100 - l.matchMinute / 3);

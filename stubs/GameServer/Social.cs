@@ -41,7 +41,7 @@ namespace GameServer
 			var m = new MessageNotification
 			{
 				messageID = nextMessageID++, type = type, fromUserID = from.id, fromUserName = from.userName, toUserID = to.id, toUserName = to.userName,
-				message = text, userTeamID = from.activeUserTeamID, lastUpdated = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), status = MESSAGE_STATUS.DEFAULT,
+				message = text, userTeamID = from.activeUserTeamID, lastUpdated = Millis(), status = MESSAGE_STATUS.DEFAULT,
 				battleReference = battleReference, fromAvatarId = from.avatar_id, toAvatarId = to.avatar_id, fromAvatarColor = from.avatarColor, toAvatarColor = to.avatarColor,
 				fromAvatarColor2 = from.avatarColor2, toAvatarColor2 = to.avatarColor2, fromAvatarUrl = "", toAvatarUrl = "",
 			};
@@ -61,12 +61,28 @@ namespace GameServer
 		{
 			m.status = status;
 			m.version++;
-			m.lastUpdated = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			m.lastUpdated = Millis();
 		}
 
+		static long Millis()
+		{
+			return new DateTimeOffset(Program.Now).ToUnixTimeMilliseconds();
+		}
+
+		/// <summary>A challenge nobody answered within a minute times out, whoever polls next.</summary>
+		static void TimeOut()
+		{
+			foreach (var m in Messages.Values.Where(m => m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE && m.status == MESSAGE_STATUS.DEFAULT && Millis() - m.lastUpdated > 60000))
+			{
+				Touch(m, MESSAGE_STATUS.FRIENDS_CHALLENGE_TIMEDOUT);
+				Battles.Abort(m.battleReference);
+			}
+		}
+
+		/// <summary>The client reads the lowest id as the latest article, so ids count down as news comes in.</summary>
 		public static void AddNews(string heading, string content, NewsArticlesResponse.REDIRECTION_TYPE redirection = NewsArticlesResponse.REDIRECTION_TYPE.NONE)
 		{
-			News.Add(new NewsArticlesResponse.NewsArticle { articleID = News.Count + 1, heading = heading, content = content, redirection = redirection, dateDescription = Program.Now.ToString("d MMM yyyy"), externalURL = "", image = "" });
+			News.Add(new NewsArticlesResponse.NewsArticle { articleID = int.MaxValue - News.Count, heading = heading, content = content, redirection = redirection, dateDescription = Program.Now.ToString("d MMM yyyy"), externalURL = "", image = "" });
 		}
 
 		/// <summary>This month's challenge: tiers of games played, won and goals, with the user's progress.</summary>
@@ -108,7 +124,7 @@ namespace GameServer
 			return p;
 		}
 
-		static DailyUserChallengeProgress Daily(User u)
+		public static DailyUserChallengeProgress Daily(User u)
 		{
 			Users.Record r = Users.Rec(u.id);
 			Func<string, string, bool, int, PrizePackQuality, DailyUserChallengeProgressItem> item = (title, sub, done, cash, pack) => new DailyUserChallengeProgressItem
@@ -158,6 +174,7 @@ namespace GameServer
 				Users.Seen(u.id);
 				int last = c.I("lastMessageID", 0);
 				Shop.GrantDailyPack(u);
+				TimeOut();
 				return Program.Json(new HubService.HUDResponse
 				{
 					messages = Messages.Values.Where(m => (m.toUserID == u.id || m.fromUserID == u.id && m.status != MESSAGE_STATUS.DEFAULT) && m.messageID > last).OrderBy(m => m.messageID).ToList(),
@@ -169,13 +186,7 @@ namespace GameServer
 			{
 				MessageNotification m = FindMessage(c.I("messageID"));
 				Users.Seen(c.I("userID"));
-				// A challenge nobody answered times out.
-				if (m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE && m.status == MESSAGE_STATUS.DEFAULT
-					&& DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - m.lastUpdated > 60000)
-				{
-					Touch(m, MESSAGE_STATUS.FRIENDS_CHALLENGE_TIMEDOUT);
-					Battles.Abort(m.battleReference);
-				}
+				TimeOut();
 				return Program.Json(m);
 			});
 			Program.Get(app, "client/hudService/removeMessage", c =>
@@ -262,7 +273,7 @@ namespace GameServer
 				if (News.Count == 0)
 					AddNews("Welcome", "Managers registered: " + Users.All.Values.Count(u => !u.robot) + ". Build your squad and play your first match!", NewsArticlesResponse.REDIRECTION_TYPE.RANKED_MATCH_QUEUE);
 				int last = c.I("lastArticleID", 0);
-				return Program.Json(new NewsArticlesResponse { theNewsArticles = News.Where(a => a.articleID > last).ToList() });
+				return Program.Json(new NewsArticlesResponse { theNewsArticles = News.Where(a => a.articleID > last).OrderBy(a => a.articleID).ToList() });
 			});
 			Program.Get(app, "client/tipoftheday", c => Program.Json(Tips));
 			Program.Get(app, "client/challenges", c => Program.Json(new List<MonthlyChallenge> { Monthly(Users.Find(c.I("userID"))) }));

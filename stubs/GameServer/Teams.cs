@@ -209,18 +209,21 @@ namespace GameServer
 				: focus == MatchPlayer.PlayerFocusType.Physical ? DraftedBasePlayer.DraftPlayerType.Physical : DraftedBasePlayer.DraftPlayerType.None;
 		}
 
-		static DraftedBasePlayer Drafted(BasePlayer b)
+		/// <summary>A player as drafted for the user's option of type, which names his card; keepers are drafted for none.</summary>
+		static DraftedBasePlayer Drafted(BasePlayer b, DraftedBasePlayer.DraftPlayerType option)
 		{
-			return new DraftedBasePlayer { basePlayerID = b.playerID, playerDepth = b.calcPlayerDepth(), draftPlayerType = TypeOf(b) };
+			PlayerDepth depth = b.calcPlayerDepth();
+			return new DraftedBasePlayer { basePlayerID = b.playerID, playerDepth = depth, draftPlayerType = depth == PlayerDepth.GK ? DraftedBasePlayer.DraftPlayerType.None : option };
 		}
 
+		/// <summary>The depths of the draft screen's row for a key position: the key player is shown in that row.</summary>
 		static PlayerDepth[] KeyDepths(string key)
 		{
 			switch (key)
 			{
 				case "GK": return new[] { PlayerDepth.GK };
-				case "DEF": return new[] { PlayerDepth.DEF, PlayerDepth.DM };
-				case "ATT": return new[] { PlayerDepth.F, PlayerDepth.AM };
+				case "DEF": return new[] { PlayerDepth.DEF };
+				case "ATT": return new[] { PlayerDepth.F };
 				default: return new[] { PlayerDepth.MID, PlayerDepth.DM, PlayerDepth.AM };
 			}
 		}
@@ -261,7 +264,7 @@ namespace GameServer
 			foreach (var b in chosen)
 				AddPlayer(team, b);
 			Place(team);
-			return chosen.Select(Drafted).ToList();
+			return chosen.Select(b => Drafted(b, wanted)).ToList();
 		}
 
 		/// <summary>Swaps one team player for a better base player of the chosen depth.</summary>
@@ -282,7 +285,7 @@ namespace GameServer
 			else
 				tp.startingPosition = tp.currentPosition = b.position[0];
 			Rate(team);
-			return Drafted(b);
+			return Drafted(b, TypeOf(b));
 		}
 
 		public static TeamPlayer FindPlayer(int teamPlayerID, int userTeamID)
@@ -312,6 +315,10 @@ namespace GameServer
 				case "PHYSICAL": return b.calcPhysicalDisplayRating(null);
 				case "CLUB_NAME": return b.clubName;
 				case "BEHAVIOR": return b.behavior;
+				// as the client's squad table reads Role, Rating and the attributes' average
+				case "mostCommonRole": return (int)b.position[0];
+				case "rating": return b.calcAverageAttributeRating(null);
+				case "overall": return b.calcAverageAllAttributes(null);
 			}
 			string plain = field.Replace("_", "");
 			FieldInfo fi = typeof(BasePlayer).GetFields().FirstOrDefault(x => x.Name.Replace("_", "").Equals(plain, StringComparison.OrdinalIgnoreCase));
@@ -319,6 +326,12 @@ namespace GameServer
 				throw new Fail(400, "UNKNOWN_FIELD", "Can't search on " + field);
 			return fi.GetValue(b);
 		}
+
+		/// <summary>The client's value bands (PlayerSearchValueCriteria): under 10K up to 750K and over.</summary>
+		static readonly Dictionary<string, (int from, int to)> ValueBands = new Dictionary<string, (int, int)>
+		{
+			{ "V10K", (0, 10000) }, { "V10K100K", (10000, 100000) }, { "V100K300K", (100000, 300000) }, { "V300K750K", (300000, 750000) }, { "V750K", (750000, int.MaxValue) },
+		};
 
 		/// <summary>Filters by criteriaN/valueN/fieldN, orders by orderByAscN/orderByDescN, then pages.</summary>
 		static List<BasePlayer> Search(HttpContext c)
@@ -331,8 +344,16 @@ namespace GameServer
 				found = found.Where(b =>
 				{
 					object v = Field(b, field);
+					// The value and quality pickers send a band's name: a value range, or a star level.
+					if (field == "PLAYERVALUE" && ValueBands.TryGetValue(value, out var band))
+						return b.value >= band.from && b.value < band.to;
+					if (field == "QUALITY" && value.StartsWith("QUALITY_"))
+						return value == "QUALITY_" + (int)b.calcPlayerStarLevel(null);
 					if (criteria == "STRING_CONTAINS")
 						return Convert.ToString(v).IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+					// Text is equal to the value as a whole or to one of its words (one of the positions).
+					if (v is string && criteria == "EQUAL")
+						return ((string)v).Split(' ').Append((string)v).Contains(value, StringComparer.OrdinalIgnoreCase);
 					double x = Convert.ToDouble(v), y = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 					switch (criteria)
 					{

@@ -106,7 +106,7 @@ namespace GameServer
 				avatar_id = "0",
 				avatarColor = "0",
 				avatarColor2 = "1",
-				displayAdverts = "true",
+				displayAdverts = "On",
 				robot = robot,
 				registrationProgress = 1, // the client's RegistrationStages.UserCreated
 				userSocial = new List<UserSocial>(),
