@@ -56,12 +56,10 @@ public class LobbyTests
 	[Fact]
 	public void NewsShowsHeadlineTickerPagesAndTip()
 	{
-		Harness.Start();
-		Get("client/news/feed?userID=" + Harness.NewUser().id);
-		GameServer.Social.AddNews("Cup draw", "The cup draw is out.");
+		GameServer.Social.AddNews("Transfer window opens", "Clubs may buy and sell.");
+		GameServer.Social.AddNews("Transfer window closes", "The squads are set.");
 		Harness.StartInLobby();
-		string heading = NewsService.Instance.NewsArticles.Last().heading;
-		Assert.Contains("UIHeadlineText \"" + NewsService.Instance.GetHeadlineArticle().heading + "\"", Harness.Screen);
+		Assert.Equal(GameServer.Social.News.Last().heading, GameObject.Find("/Home/Headline/UIHeadlineText").GetComponent<UIText>().text);
 		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
 		// the ticker moves on: the next article comes in behind the first
 		Harness.Until(() => System.Text.RegularExpressions.Regex.Matches(Harness.Screen, "NewsTickerItem\\(Clone\\) \"").Count > 1, 10);
@@ -117,6 +115,22 @@ public class LobbyTests
 		Assert.Contains(other.userName + " " + Language.Get("CHALLENGEREQUEST_MESSAGE"), Harness.Screen);
 		Harness.Do("click /UI/ChallengeRequestDialog/DeclineButton");
 		Harness.Until(() => GameServer.Social.Messages[id].status == MESSAGE_STATUS.FRIENDS_CHALLENGE_REJECTED, 10);
+	}
+
+	[Fact]
+	public void ChallengeLeftUnansweredTimesOutAndIsNotShownAtTheNextLogIn()
+	{
+		Harness.Start();
+		User u = Harness.NewUser(), other = Harness.NewUser();
+		int id = int.Parse(Get("client/hudService/sendNewChallenge?fromUserID=" + other.id + "&toUserID=" + u.id));
+		Harness.Do("wait 65");
+		PlayerPrefs.SetString("EditorUsername", u.userName);
+		PlayerPrefs.SetString("EditorPassword", u.password);
+		Harness.Do("click /Splash/Login");
+		Harness.Until(() => HUDService.Instance != null && HUDService.Instance.Challenges.Any(m => m.messageID == id), 30);
+		Assert.Equal(MESSAGE_STATUS.FRIENDS_CHALLENGE_TIMEDOUT, GameServer.Social.Messages[id].status);
+		Harness.Do("wait 2");
+		Assert.DoesNotContain("ChallengeRequestDialog", Harness.Screen);
 	}
 
 	[Fact]
@@ -189,7 +203,7 @@ public class LobbyTests
 		Harness.Do("click /Dialogs/ShopDialog/CashShop/ShopCashItem(Clone)/BuyButton");
 		Server(u).userCoins = 5;
 		Harness.Do("click /UI/QuestionDialog/Button1");
-		Harness.Until(() => Shows("NOT_ENOUGH_COINS"), 10);
+		Harness.Until(() => Shows("coins needs that many coins"), 10);
 		Harness.Do("click /UI/QuestionDialog/Button0");
 		Assert.DoesNotContain("QuestionDialog", Harness.Screen);
 		Assert.Contains("CashShop", Harness.Screen);
@@ -307,6 +321,18 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void ChallengingAFriendWithoutATeamShowsTheServersText()
+	{
+		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser"));
+		Befriend(u, other);
+		Harness.Do("call LobbyFunctions.ShowFindFriend");
+		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => Shows("WebRequestErrorDialog"), 10);
+		Assert.Contains("UIMessageText \"" + other.userName + " has no drafted team yet\"", Harness.Screen);
+	}
+
+	[Fact]
 	public void LeaderboardPagesOnToTheSecondPage()
 	{
 		while (GameServer.Users.All.Values.Count(x => !x.robot) < 30)
@@ -371,6 +397,8 @@ public class LobbyTests
 		SceneNavigation lobby = SceneNavigation.Instance;
 		Harness.Do("call MatchFunctions.DoLoadLobby");
 		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && SceneNavigation.Instance != lobby && GameObject.Find("/Home") != null, 10);
+		// the user is one the ad would be shown to, had it content
+		Assert.Equal("On", GameGlobals.Instance.LocalUser.displayAdverts);
 	}
 
 	[Fact]
@@ -413,11 +441,11 @@ public class LobbyTests
 		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
-		Harness.Until(() => Shows("TEAM_NOT_READY"), 10);
+		Harness.Until(() => Shows("has no drafted team yet"), 10);
 		Harness.Do("click /UI/WebRequestErrorDialog/OK");
 		Get("client/friends/sendFriendsInvite?userID=" + third.id + "&friendUserID=" + u.id);
 		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
-		Harness.Until(() => Shows("TEAM_NOT_READY"), 10);
+		Harness.Until(() => Shows("has no drafted team yet"), 10);
 	}
 }
