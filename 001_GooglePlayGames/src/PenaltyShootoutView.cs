@@ -1,5 +1,6 @@
 using privivan.MatchSupport;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -67,7 +68,8 @@ public class PenaltyShootoutView : MonoBehaviour {
     if(start < 0)
       start = 0;
 
-    int hits = 0;
+    // Shots scrolled out of the slots still count.
+    int hits = results == null ? 0 : results.Take(start).Count(r => r);
     for(int i = 0; i < PenaltyShootoutGoalIndicators.Count; i++) {
       int ri = i + start;
 
@@ -85,8 +87,7 @@ public class PenaltyShootoutView : MonoBehaviour {
       PenaltyShootoutGoalIndicators[i].SetState(gs);
     }
 
-    // Hits counts only visible slots, and the count is written back as the team's shootout goals,
-    // which MatchWinLose reads.
+    // The count is written back as the team's shootout goals, which MatchWinLose reads.
     GoalCountText.text = hits.ToString();
     if(team != null)
       team.penaltyShootoutGoals = hits;
