@@ -107,8 +107,48 @@ namespace GameServer
 			r.Team[1].possession = 100 - r.Team[0].possession;
 			foreach (var p in r.Players.homePlayerStats.Concat(r.Players.awayPlayerStats))
 				p.matchFitness = Math.Max(40, 100 - l.matchMinute / 3);
+			l.filterStats = Ratings(r);
 			l.teamStats = Program.Copy(r.Team);
 			l.playerStats = Program.Copy(r.Players);
+		}
+
+		/// <summary>Each side's ratings (0-100: attack, midfield and defence of the players on the pitch as the
+		/// mentality leans, risk by the mentality, fitness) and the figures that the match filters compare,
+		/// graded by this side's share of the two sides' figure.</summary>
+		static MatchFilterStatTracker[] Ratings(Run_ r)
+		{
+			var xi = new[] { OnPitch(r, 0), OnPitch(r, 1) };
+			var all = new[] { r.Players.homePlayerStats, r.Players.awayPlayerStats };
+			Func<int, Func<MatchPlayerStatTracker, float>, float> sum = (s, f) => all[s].Sum(f);
+			Func<double, double, MatchFilterValue> graded = (v, f) => new MatchFilterValue { filterValue = (float)v,
+				filterGrade = f > .75 ? MatchFilterValue.FilterGrade.Great : f > .6 ? MatchFilterValue.FilterGrade.AboveAverage : f > .4 ? MatchFilterValue.FilterGrade.Avearge : f > .25 ? MatchFilterValue.FilterGrade.BelowAverage : MatchFilterValue.FilterGrade.Poor };
+			Func<float, float, double> part = (a, b) => a + b == 0 ? .5 : a / (a + b);
+			Func<int, Func<MatchTeamStatTracker, float>, MatchFilterValue> share = (s, f) => graded(f(r.Team[s]), part(f(r.Team[s]), f(r.Team[1 - s])));
+			var filters = new MatchFilterStatTracker[2];
+			for (int s = 0; s < 2; s++)
+			{
+				MatchTeamStatTracker t = r.Team[s];
+				int m = (int)r.B.Setup.teams[s].teamTactics.mentality;
+				Func<Func<Attributes, int>, double, int> rate = (f, lean) => Math.Min(100, (int)(Avg(xi[s], f) * xi[s].Count / 11.0 * lean));
+				t.matchAttackRating = rate(a => a.finishing + a.passing + a.dribbling + a.offTheBall + a.creativity, 0.9 + 0.05 * m);
+				t.matchMidfieldRating = rate(a => a.passing + a.gameVision + a.technique + a.stamina + a.teamwork, 1);
+				t.matchDefenceRating = rate(a => a.tackling + a.marking + a.positioning + a.strength + a.heading, 1.1 - 0.05 * m);
+				t.matchRiskRating = 20 + 15 * m;
+				var playing = all[s].Where(p => xi[s].Any(x => x.teamPlayerID == p.teamPlayerID)).ToList();
+				t.matchFitnessRating = playing.Count == 0 ? 0 : (int)playing.Average(p => p.matchFitness);
+				t.matchFatigueRate = Math.Min(4, (100 - t.matchFitnessRating) / 15);
+				double rating = playing.Count == 0 ? 6 : playing.Average(p => p.playerRating), passes = sum(s, p => p.passesAttempted), tackles = sum(s, p => p.tackleAttempted);
+				double quality = (t.matchAttackRating + t.matchMidfieldRating + t.matchDefenceRating) / 300.0, placed = xi[s].Count(p => p.primaryPositions.Contains(p.currentPosition)) / 11.0;
+				double pass = passes == 0 ? .5 : sum(s, p => p.passCompleted) / passes, tackle = tackles == 0 ? .5 : sum(s, p => p.tackleCompleted) / tackles;
+				filters[s] = new MatchFilterStatTracker
+				{
+					rating = graded(rating, (rating - 4) / 4), possession = graded(t.possession / 100.0, t.possession / 100.0), teamQuality = graded(quality, quality), teamPositioning = graded(placed, placed),
+					goals = share(s, x => x.goals), shotsOnTarget = share(s, x => x.shotsOnTarget), shotsOffTarget = share(s, x => x.shotsOffTarget),
+					assists = graded(sum(s, p => p.assists), part(sum(s, p => p.assists), sum(1 - s, p => p.assists))), fouls = graded(t.fouls, 1 - part(t.fouls, r.Team[1 - s].fouls)),
+					passCompletePercent = graded(pass, pass), tackleCompletePercent = graded(tackle, tackle),
+				};
+			}
+			return filters;
 		}
 
 		static void Rate(MatchPlayerStatTracker p, float change)
@@ -130,8 +170,8 @@ namespace GameServer
 			r.Team = last != null ? Program.Copy(last.teamStats) : Enumerable.Range(0, 2).Select(s => new MatchTeamStatTracker { userTeamID = b.Setup.teams[s].userTeamID, matchTimelineIncidents = new List<MatchTimelineIncident>() }).ToArray();
 			r.Players = last != null ? Program.Copy(last.playerStats) : new EventStats { homePlayerStats = new MatchPlayerStatTracker[0], awayPlayerStats = new MatchPlayerStatTracker[0] };
 			// Every squad player has a stats row, subs included.
-			r.Players.homePlayerStats = r.Players.homePlayerStats.Concat(b.Setup.teams[0].players.Where(p => !r.Players.homePlayerStats.Any(x => x.teamPlayerID == p.teamPlayerID)).Select(p => new MatchPlayerStatTracker { teamPlayerID = p.teamPlayerID })).ToArray();
-			r.Players.awayPlayerStats = r.Players.awayPlayerStats.Concat(b.Setup.teams[1].players.Where(p => !r.Players.awayPlayerStats.Any(x => x.teamPlayerID == p.teamPlayerID)).Select(p => new MatchPlayerStatTracker { teamPlayerID = p.teamPlayerID })).ToArray();
+			r.Players.homePlayerStats = r.Players.homePlayerStats.Concat(b.Setup.teams[0].players.Where(p => !r.Players.homePlayerStats.Any(x => x.teamPlayerID == p.teamPlayerID)).Select(p => new MatchPlayerStatTracker { teamPlayerID = p.teamPlayerID, playerRating = 6 })).ToArray();
+			r.Players.awayPlayerStats = r.Players.awayPlayerStats.Concat(b.Setup.teams[1].players.Where(p => !r.Players.awayPlayerStats.Any(x => x.teamPlayerID == p.teamPlayerID)).Select(p => new MatchPlayerStatTracker { teamPlayerID = p.teamPlayerID, playerRating = 6 })).ToArray();
 			r.Pressure = (b.Events == null ? new List<float>() : b.Events.homePressureBarValues).Take(last == null ? 0 : last.matchMinute + 1).ToList();
 			for (int s = 0; s < 2 && last != null; s++)
 				r.Passages[s] = (int)Math.Round(last.teamStats[s].possession / 10.0);
