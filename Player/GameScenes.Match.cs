@@ -16,8 +16,11 @@ public static partial class GameScenes
 		Root("Footer");
 		GameObject pre = Root("PreMatch", typeof(PreMatchInOutAnimationController));
 		GameObject mm = Child(pre, "Matchmaking", typeof(MatchMakingUI));
-		Child(mm, "localReadyButton", typeof(MatchUserReadyState));
 		Child(mm, "remoteReadyButton", typeof(MatchUserReadyState)).GetComponent<MatchUserReadyState>().TeamType = Team.Types.Remote;
+		// The user's ready button, shown from the start (off while matchmaking, until MatchMakingUI turns it on).
+		GameObject ready = Child(pre, "Ready", typeof(MatchUserReadyState));
+		Wire(ready, () => ready.GetComponent<MatchUserReadyState>().ReadyUp());
+		Values["Matchmaking.localReadyButton"] = ready.GetComponent<MatchUserReadyState>();
 		GameObject setup = Child(pre, "Setup");
 		setup.SetActive(false);
 		Values["Navigation.enableForPreMatch"] = new[] { setup };
@@ -25,11 +28,12 @@ public static partial class GameScenes
 		Values["LocalTeamProfile.TeamType"] = Team.Types.Local;
 		Child(setup, "Countdown", typeof(MatchCountdownCircle));
 		Child(setup, "Teams", typeof(MatchTeamSelectionController));
+		Values["LocalTeamPlayArea.TeamType"] = Team.Types.Local;
+		Values["RemoteTeamPlayArea.TeamType"] = Team.Types.Remote;
+		Values["LocalTeamPlayArea.PlayerPositionPrefab"] = Values["RemoteTeamPlayArea.PlayerPositionPrefab"] = PitchCard(Prefab("PitchCard", typeof(PlayerCard)));
 		Mentality(Child(setup, "Tactics", typeof(MatchTacticsChangeCountdown)));
 		GameObject wager = Child(setup, "Wager", typeof(PreMatchWagerController));
 		Wire(Child(wager, "PlaceWagerButton", typeof(Button)), () => PreMatchWagerController.Instance.ShowWagerRequestDialog());
-		GameObject ready = Child(setup, "Ready", typeof(MatchUserReadyState));
-		Wire(ready, () => ready.GetComponent<MatchUserReadyState>().ReadyUp());
 		GameObject robot = Root("MatchMakingRobotDialog", typeof(MatchMakingRobotDialog));
 		Wire(Child(robot, "Accept", typeof(Button)), () => MatchMakingRobotDialog.Instance.Accept());
 		Wire(Child(robot, "Decline", typeof(Button)), () => MatchMakingRobotDialog.Instance.Decline());
@@ -52,7 +56,11 @@ public static partial class GameScenes
 				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
 		}
 		Root("Navigation", typeof(MatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(MatchCommentaryStrings));
-		Root("MatchStadium", typeof(MatchStadium));
+		// The pitch where each action is drawn: markers with its icons, a line or a curve between them.
+		With[typeof(UILineRenderer)] = new[] { typeof(Image) };
+		Elements["CubicBezierRenderer.LineRenderers"] = 3;
+		GameObject actions = Child(Root("MatchStadium", typeof(MatchStadium)), "Actions", typeof(RectTransform), typeof(ActionIndicatorPitch));
+		actions.GetComponent<ActionIndicatorPitch>().PlayerPositionPrefab = Prefab("Indicator", typeof(RectTransform), typeof(MatchActionIndicator)).GetComponent<MatchActionIndicator>();
 		GameObject header = Root("Header", typeof(MatchHeaderAnimationHandler));
 		Child(header, "LensFlare", typeof(MatchHeaderChildAnimationHandler));
 		Child(header, "Commentary", typeof(MatchHeaderChildAnimationHandler));
@@ -70,7 +78,36 @@ public static partial class GameScenes
 		Child(overview, "Stats", typeof(MatchTeamMatchStats));
 		Child(overview, "Pressure", typeof(MatchPressure));
 		Child(overview, "ActionBar", typeof(MatchActionBar));
-		Mentality(Root("MatchTactics", typeof(MatchTacticsChangeCountdown)));
+		GameObject tactics = Root("MatchTactics", typeof(MatchTacticsChangeCountdown));
+		Mentality(tactics);
+		// The user's team on the pitch and the substitutes' cards (no tactics-impact header): a card dropped
+		// on another queues the substitution or swap.
+		TeamPlayArea pitch = Child(tactics, "Formation", typeof(TeamPlayArea)).GetComponent<TeamPlayArea>();
+		pitch.TeamType = Team.Types.Local;
+		pitch.PlayerPositionPrefab = PitchCard(Prefab("PitchCard", typeof(PlayerCard)));
+		SubstitutesTable bench = Child(tactics, "Bench", typeof(SubstitutesTable), typeof(ScrollRect)).GetComponent<SubstitutesTable>();
+		bench.TeamType = Team.Types.Local;
+		GameObject row = Prefab("SubstituteRow", typeof(PlayersTableRow));
+		PitchCard(Child(row, "SubCard", typeof(PlayerCard)));
+		Values["Bench.RowPrefab"] = row.GetComponent<PlayersTableRow>();
+		Values["Bench.SelectedFilter"] = Values["Bench.Header"] = null;
+		// Each side's ratings (attack, midfield, defence) and the stat filters that compare the sides.
+		foreach (Team.Types side in new[] { Team.Types.Local, Team.Types.Remote })
+		{
+			GameObject ratings = Child(tactics, side + "Ratings", typeof(MatchTeamRatings));
+			ratings.GetComponent<MatchTeamRatings>().TeamType = side;
+			foreach (string line in new[] { "Att", "Mid", "Def" })
+			{
+				GameObject slider = Child(ratings, line, typeof(Slider));
+				Values[ratings.name + "." + line] = new MatchTeamRatings.RatingSlider { slider = slider.GetComponent<Slider>(),
+					value = Child(slider, "Value", typeof(UIText)).GetComponent<UIText>(), delta = Child(slider, "Delta", typeof(Image)).GetComponent<Image>() };
+			}
+		}
+		Child(tactics, "Filters", typeof(MatchFilterCollection));
+		GameObject filter = Prefab("FilterButton", typeof(MatchFilter));
+		Call(filter, null, filter.GetComponent<MatchFilter>(), "OnClick");
+		Values["Filters.Prefab"] = filter.GetComponent<MatchFilter>();
+		Child(tactics, "SelectedFilter", typeof(MatchSelectedFilterName));
 		Root("MatchNotification", typeof(MatchNotification));
 		// The chat panel (a tap on it tells the opponent it is looked at): the emoji to send, the log of
 		// both sides' emoji, and each side's badge flashing at its emoji.
@@ -98,7 +135,7 @@ public static partial class GameScenes
 		}
 		Root("MatchPenaltyKickOrder");
 		GameObject shootout = Root("MatchPenaltyShootout");
-		Child(shootout, "Local", typeof(PenaltyShootoutView));
+		Child(shootout, "Local", typeof(PenaltyShootoutView)).GetComponent<PenaltyShootoutView>().TeamType = Team.Types.Local;
 		Child(shootout, "Remote", typeof(PenaltyShootoutView)).GetComponent<PenaltyShootoutView>().TeamType = Team.Types.Remote;
 		Elements["PenaltyShootoutView.PenaltyShootoutGoalIndicators"] = 5;
 	}
@@ -116,6 +153,10 @@ public static partial class GameScenes
 		Root("Matchmaking");
 		Root("ChatView");
 		GameObject rewards = Root("Rewards", typeof(PostMatchRewardTable));
+		// The players' training points: a card and a points bar each, made whole (a reference filled
+		// deeper than SceneKit goes would leave the card's strip and positions out).
+		Child(rewards, "RewardPlayersTable", typeof(PostMatchRewardPlayersTable));
+		Values["RewardPlayersTable.Prefab"] = Prefab("RewardPlayer", typeof(PostMatchRewardPlayer)).GetComponent<PostMatchRewardPlayer>();
 		Wire(Child(rewards, "Lobby", typeof(Button)), MatchFunctions.DoLoadLobby);
 		Wire(Child(rewards, "NextMatch", typeof(Button)), () => ((PostMatchNavigation)SceneNavigation.Instance).TryExitPostMatch(true));
 		Root("WinLoseMessage", typeof(MatchOpponentLeft));
@@ -128,6 +169,14 @@ public static partial class GameScenes
 		GameObject m = Child(tactics, "Mentality");
 		foreach (privivan.MatchSupport.Tactics.Mentality v in Enum.GetValues(typeof(privivan.MatchSupport.Tactics.Mentality)))
 			Wire(Child(m, v.ToString(), typeof(Button)), () => TeamTacticQueue.AddChange(TeamTacticQueue.Types.Mentality, v));
+	}
+
+	/// <summary>A player's card on the pitch or a substitute's row: his name, and a drop target in the match.</summary>
+	static PlayerCard PitchCard(GameObject card)
+	{
+		Child(card, "UIPlayerNameText", typeof(UIText), typeof(GameObjectNameFromText));
+		Values[card.name + ".IsDropTargetInMatch"] = true;
+		return card.GetComponent<PlayerCard>();
 	}
 
 	/// <summary>What a button does, as the scene wires its onClick.</summary>

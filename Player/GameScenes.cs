@@ -51,6 +51,7 @@ public static partial class GameScenes
 		Press(Under(ui, "InputDialog"), "OK", () => InputDialog.Instance.OKButtonClick());
 		Press(Under(ui, "PreMatchWagerResponseDialog"), "Accept", () => PreMatchWagerResponseDialog.Instance.Accept());
 		Press(Under(ui, "PreMatchWagerResponseDialog"), "Reject", () => PreMatchWagerResponseDialog.Instance.Reject());
+		Press(Under(ui, "PreMatchWagerRequestDialog"), "Send", () => PreMatchWagerController.Instance.SendWagerRequest());
 		Values["QuestionDialog.button0Text"] = Press(Under(ui, "QuestionDialog"), "Button0", () => QuestionDialog.Instance.OnButton(0)).GetComponentInChildren<UIText>();
 		Values["QuestionDialog.button1Text"] = Press(Under(ui, "QuestionDialog"), "Button1", () => QuestionDialog.Instance.OnButton(1)).GetComponentInChildren<UIText>();
 		Child(Press(Under(ui, "SplashStageInfoDialog"), "Button1", () => SplashStageInfoDialog.Instance.OKButtonClick()), "Image");
