@@ -28,12 +28,19 @@ public class MatchTests
 	{
 		Queue(entry);
 		Harness.Do("click /MatchMakingRobotDialog/Accept");
-		Harness.Until(() => In<PreMatchNavigation>() && ((PreMatchNavigation)SceneNavigation.Instance).IsPrematchHasStarted() && GameObject.Find("/PreMatch/Setup/Ready") != null, 60);
+		Harness.Until(() => In<PreMatchNavigation>() && ((PreMatchNavigation)SceneNavigation.Instance).IsPrematchHasStarted() && Ready(), 60);
+	}
+
+	/// <summary>The user's ready button is there to press (MatchMakingUI turns it on once the opponent is found).</summary>
+	static bool Ready()
+	{
+		GameObject ready = GameObject.Find("/PreMatch/Ready");
+		return ready != null && ready.GetComponent<UnityEngine.UI.Button>().interactable;
 	}
 
 	static void KickOff()
 	{
-		Harness.Do("click /PreMatch/Setup/Ready");
+		Harness.Do("click /PreMatch/Ready");
 		Harness.Until(() => In<MatchNavigation>(), 60);
 	}
 
@@ -85,7 +92,7 @@ public class MatchTests
 		Harness.Do("click /Home/ShowMatchTypes");
 		Harness.Do("click /MatchTypes/ShowChallengeMatch");
 		Harness.Until(() => GameObject.Find("/ChallengeMatch/Challenges") != null && GameObject.FindObjectOfType<MonthlyChallengeUI>() != null, 30);
-		GameObject.FindObjectOfType<MonthlyChallengeUI>().ShowChallengeProgress();
+		Harness.Do("click /ChallengeMatch/Challenges/Challenge(Clone)/ViewButton");
 		Harness.Until(() => GameObject.Find("/ChallengeMatchProgress/ProgressTable/StartButton") != null, 30);
 		Harness.Do("click /ChallengeMatchProgress/ProgressTable/StartButton");
 		Harness.Until(() => In<PreMatchNavigation>() && MatchEvents.Exists && MatchEvents.Instance.State == MatchEvents.States.PreMatch, 60);
@@ -97,6 +104,10 @@ public class MatchTests
 	public void PreMatchTacticsAndWagerReachTheServerAtReadyUp()
 	{
 		ToPreMatch();
+		// The team view: each side's players on the pitch, by name, as the server's setup has them.
+		Func<int, string, bool> shown = (side, area) => GameObject.Find("/PreMatch/Setup/Teams/" + area).GetComponentsInChildren<PlayerCard>().Select(c => c.UIPlayerNameText.text).OrderBy(n => n)
+			.SequenceEqual(Battle.Setup.teams[side].players.Where(p => p.playerStatus == MatchPlayer.PlayerStatus.OnPitch).Select(p => p.lastName.Substring(0, Math.Min(6, p.lastName.Length))).OrderBy(n => n));
+		Harness.Until(() => shown(Side, "LocalTeamPlayArea") && shown(1 - Side, "RemoteTeamPlayArea"), 30);
 		Harness.Until(() => Text("/PreMatch/Setup/Countdown/UIText") != "0" && Text("/PreMatch/Setup/Countdown/UIText") != "30", 30);
 		var before = Battle.Setup.teams[Side].teamTactics.mentality;
 		var pick = before == Tactics.Mentality.allOutAttack ? Tactics.Mentality.defensive : Tactics.Mentality.allOutAttack;
@@ -104,7 +115,7 @@ public class MatchTests
 		Assert.Equal(before, Battle.Setup.teams[Side].teamTactics.mentality);
 		Harness.Do("click /PreMatch/Setup/Wager/PlaceWagerButton");
 		Harness.Do("type /UI/PreMatchWagerRequestDialog/WagerInput 1000");
-		Harness.Do("call PreMatchWagerFunctions.SendWagerRequest");
+		Harness.Do("click /UI/PreMatchWagerRequestDialog/Send");
 		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);
 		Assert.Equal(1000, Battle.Wager);
 		KickOff();
@@ -143,12 +154,19 @@ public class MatchTests
 		ToPreMatch();
 		var states = new List<MatchEvents.States> { MatchEvents.Instance.State };
 		var seen = new HashSet<string>();
+		var shown = new HashSet<string>();
 		Func<bool> record = () =>
 		{
 			if (MatchEvents.Exists && MatchEvents.Instance.State != states.Last())
 				states.Add(MatchEvents.Instance.State);
 			if (In<MatchNavigation>() && GameObject.Find("/Header/CommentaryText/UIText") != null)
 				seen.Add(Text("/Header/Time/UIMinutes") + " " + Text("/Header/Score") + " " + Text("/Header/CommentaryText/UIText"));
+			// The ratings, the possession filter, and the action drawn on the pitch and on the bar.
+			if (In<MatchNavigation>() && GameObject.Find("/MatchTactics/Filters") != null)
+				shown.UnionWith(new[] { "att " + Text("/MatchTactics/LocalRatings/Att/Value"),
+					"possession " + GameObject.Find("/MatchTactics/Filters").GetComponentsInChildren<MatchFilter>().Where(f => f.Value.Equals(MatchFilter.FilterTypes.Possession)).Select(f => f.UIAverage.text).FirstOrDefault(),
+					GameObject.Find("/MatchStadium/Actions").GetComponentsInChildren<MatchActionIndicator>().Length > 0 ? "indicator" : "",
+					GameObject.Find("/MatchOverview/ActionBar").GetComponentsInChildren<MatchBallPosition>().Length > 0 ? "bar" : "" });
 			return false;
 		};
 		KickOff();
@@ -160,6 +178,10 @@ public class MatchTests
 		var last = Battle.Events.matchEventData.Last().teamStats;
 		Assert.Contains(seen, x => x.Split(' ')[1] == last[Side].goals + ":" + last[1 - Side].goals);
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
+		Assert.Contains(Battle.Events.matchEventData, l => shown.Contains("att " + l.teamStats[Side].matchAttackRating) && l.teamStats[Side].matchAttackRating > 0);
+		Assert.Contains(Battle.Events.matchEventData, l => shown.Contains("possession " + l.teamStats[Side].possession + "%") && l.teamStats[Side].possession != 50);
+		Assert.Contains("indicator", shown);
+		Assert.Contains("bar", shown);
 	}
 
 	[Fact]
@@ -202,25 +224,34 @@ public class MatchTests
 		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.SecondHalf, 60);
 	}
 
-	[Fact]
-	public void CupDrawGoesToThePenaltyShootout()
+	/// <summary>A cup match against the robot whose events the server has go to a shootout that `wanted` holds
+	/// (the user at home or away), joined and played to the shootout's line-up.</summary>
+	Battle CupDraw(bool away, Func<ActionEventShootout, bool> wanted)
 	{
 		user = Harness.StartInLobby();
 		User robot = Battles.Robot(user);
 		Battle b;
+		Func<Battle, bool> fits = x => x.Events.matchEventData.Any(l => l.penaltyShootout && wanted(l.actionEventShootout));
 		do
 		{
-			b = Battles.Create(MatchRules.MatchType.FriendMode, user, robot);
+			b = away ? Battles.Create(MatchRules.MatchType.FriendMode, robot, user) : Battles.Create(MatchRules.MatchType.FriendMode, user, robot);
 			lock (Battles.All)
-				if (!b.Events.matchEventData.Any(l => l.penaltyShootout))
+				if (!fits(b))
 					Battles.All.Remove(b.Ref);
 		}
-		while (!b.Events.matchEventData.Any(l => l.penaltyShootout));
+		while (!fits(b));
 		RemoteTeamLoader.Instance.SelectTeam(Team.RequestTeamByUserID(robot.id));
 		MatchMaking.Instance.ConnectTo(b.Ref, MatchRules.MatchType.FriendMode);
-		Harness.Until(() => In<PreMatchNavigation>() && GameObject.Find("/PreMatch/Setup/Ready") != null, 60);
+		Harness.Until(() => In<PreMatchNavigation>() && Ready(), 60);
 		KickOff();
 		Harness.Until(() => MatchEvents.Instance.State == MatchEvents.States.Penalities, 900);
+		return b;
+	}
+
+	[Fact]
+	public void CupDrawGoesToThePenaltyShootout()
+	{
+		Battle b = CupDraw(false, so => true);
 		Harness.Until(() => MatchServerConnection.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE, 60);
 		var takers = LocalTeamLoader.Instance.Team.MatchTeam.teamTactics.penaltyTakers;
 		var order = new[] { takers[2], takers[1], takers[0] }.Concat(takers.Skip(3)).ToList();
@@ -238,12 +269,25 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void SuddenDeathIsCountedWholeForTheAwaySide()
+	{
+		// Sudden death, with goals among the kicks that scroll out of the five slots.
+		Battle b = CupDraw(true, so => so.homeRecord.Count > 5 && so.homeRecord[0] && so.awayRecord[0]);
+		PlayOut();
+		var record = b.Events.matchEventData.Last().actionEventShootout;
+		int mine = record.awayRecord.Count(g => g), theirs = record.homeRecord.Count(g => g);
+		EngineHost.Step();
+		Assert.Equal(string.Format(Language.Get("PENALTY_WIN"), b.Setup.teams[mine > theirs ? 1 : 0].teamName, Math.Max(mine, theirs), Math.Min(mine, theirs)), Text("/WinLoseMessage"));
+		Assert.Equal(Language.Get(mine > theirs ? "TITLE_WIN" : "TITLE_LOSE"), Text("/PostMatch"));
+	}
+
+	[Fact]
 	public void AbortBeforeKickOffLeavesAndAfterItFinishes()
 	{
 		ToPreMatch();
 		Battles.Abort(Battle.Ref);
 		Harness.Until(() => Harness.Screen.Contains(Language.Get("BODY_OPPONENT_DISCONNECTED")), 30);
-		Harness.Do("call DismissableDialog.Hide");
+		Harness.Do("click /UI/DismissableDialog/OK");
 		Harness.Until(() => In<LobbyNavigation>() && !MatchGlobals.Exists, 30);
 
 		ToPreMatch();
@@ -271,6 +315,10 @@ public class MatchTests
 		Harness.Do("click /PostMatch/Next");
 		Harness.Until(() => GameObject.Find("/Rewards") != null, 30);
 		Assert.True(Users.Find(user.id).userCoins > coins);
+		// Each player's card with his training points.
+		var rewards = GameObject.Find("/Rewards/RewardPlayersTable").GetComponentsInChildren<PostMatchRewardPlayer>();
+		Assert.Equal(LocalTeamLoader.Instance.Team.Players.Count, rewards.Length);
+		Assert.All(rewards, r => Assert.Matches("^[0-9]+/[0-9]+$", r.upgradeText.text));
 		Harness.Do("click /Rewards/NextMatch");
 		Harness.Until(() => In<PreMatchNavigation>() && MatchMaking.Instance.IsMatching && GameNavigation.showMatchmaking, 30);
 		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);
@@ -294,16 +342,36 @@ public class MatchTests
 		PlayOut();
 	}
 
+	/// <summary>The path of the card of this player in a list of cards ("Row#n" = n-th row of that name).</summary>
+	static string CardOf(string list, string row, Player p)
+	{
+		return list + "/" + row + "#" + (GameObject.Find(list).GetComponentsInChildren<PlayerCard>().ToList().FindIndex(c => c.Player == p) + 1);
+	}
+
 	[Fact]
-	public void SubstitutionsStopAtTheLimit()
+	public void SubstitutesDraggedOntoThePitchAreMadeUpToTheLimit()
 	{
 		ToPreMatch();
 		KickOff();
-		for (int i = 0; i < MatchSettings.MAX_SUBS; i++)
-			Assert.True(MatchTacticsChangeCountdown.Instance.TryBeginSubstitution());
-		Assert.False(MatchTacticsChangeCountdown.Instance.TryBeginSubstitution());
-		EngineHost.Run(0.5f);
+		Harness.Until(() => MatchEvents.Instance.CurrentMinute > 5, 300);
+		// Made while the server holds play (no passage ends between the drags).
+		Battle.Paused[1 - Side] = true;
+		EngineHost.Run(30);
+		Player[] bench = GameObject.Find("/MatchTactics/Bench").GetComponentsInChildren<PlayerCard>().Select(c => c.Player).ToArray();
+		Player[] pitch = GameObject.Find("/MatchTactics/Formation").GetComponentsInChildren<PlayerCard>().Select(c => c.Player).Skip(1).ToArray();
+		for (int i = 0; i <= MatchSettings.MAX_SUBS; i++)
+		{
+			Assert.DoesNotContain(Language.Get("BODY_MAX_SUBS"), Harness.Screen);
+			Harness.Do("drag " + CardOf("/MatchTactics/Bench", "SubstituteRow(Clone)(Clone)", bench[i]) + "/SubCard " + CardOf("/MatchTactics/Formation", "PitchCard(Clone)", pitch[i]));
+		}
 		Assert.Contains(Language.Get("BODY_MAX_SUBS"), Harness.Screen);
+		Battle.Paused[1 - Side] = false;
+		// The three made are posted at the end of the passage; the one past the limit is not.
+		Func<Player, MatchPlayer.PlayerStatus> status = p => Battle.Setup.teams[Side].players.First(x => x.teamPlayerID == p.GetID()).playerStatus;
+		Harness.Until(() => Battle.Changes > 0 && bench.Take(MatchSettings.MAX_SUBS).All(p => status(p) == MatchPlayer.PlayerStatus.OnPitch), 120);
+		Assert.All(pitch.Take(MatchSettings.MAX_SUBS), p => Assert.Equal(MatchPlayer.PlayerStatus.SubbedOff, status(p)));
+		Assert.Equal(MatchPlayer.PlayerStatus.UnusedSub, status(bench[MatchSettings.MAX_SUBS]));
+		Assert.Equal(MatchPlayer.PlayerStatus.OnPitch, status(pitch[MatchSettings.MAX_SUBS]));
 	}
 
 	[Fact]
