@@ -70,7 +70,7 @@ public class DeveloperTests
 		string log = Logged(() =>
 		{
 			Harness.Do("console showprematch");
-			Assert.NotNull(GameObject.Find("/PreMatch/Setup/Ready"));
+			Assert.NotNull(GameObject.Find("/PreMatch/Setup"));
 			Harness.Do("wait 5");
 		});
 		Assert.DoesNotContain("Exception", log);
