@@ -28,6 +28,8 @@ public static partial class GameScenes
 		GameObject manager = Child(header, "Manager", typeof(TeamUserProfile));
 		manager.GetComponent<TeamUserProfile>().TeamType = Team.Types.Local;
 		Call(manager, null, manager.GetComponent<TeamUserProfile>(), "OnClick");
+		// beside the local manager, the editor of the manager's picture (job 32)
+		Call(header, "EditPicture", nav.GetComponent<LobbyNavigation>(), "ShowUserPictureEditor");
 		Child(header, "Prizes", typeof(PrizePackCounter));
 		Child(header, "Invites", typeof(InviteCounter));
 		Child(header, "DailyChallenges", typeof(DailyChallengeCounter));
@@ -48,7 +50,7 @@ public static partial class GameScenes
 		Values["RankProgress.ImmediateMode"] = true;
 		Child(home, "TeamHistory", typeof(TeamHistoryStats));
 		Call(home, "InviteFriends", nav.GetComponent<InviteFriends>(), "DoInvite");
-		Buttons(home, f, "ShowMatchTypes", "ShowSquad", "ShowLeague", "ShowLeaderboards", "ShowFindFriend", "ShowChallengeMatch", "ShowPrizes", "ShowShop");
+		Buttons(home, f, "ShowMatchTypes", "ShowSquad", "ShowLeague", "ShowLeaderboards", "ShowFindFriend", "ShowChallengeMatch", "ShowPrizes", "ShowShop", "ShowPlayerSearchBasic");
 		Buttons(Root("MatchTypes", typeof(RectTransform)), f, "StartRankedMatch", "StartQuickMatch", "ShowChallengeMatch", "ShowTournaments", "StartPracticeMatch");
 
 		row = Row(Child(Root("ChallengeMatch", typeof(RectTransform)), "Challenges", typeof(MonthlyChallengesTable), typeof(ScrollRect)), "MonthlyChallengeRowPrefab", "Challenge", typeof(MonthlyChallengeUI));

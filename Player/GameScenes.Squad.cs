@@ -88,6 +88,14 @@ public static partial class GameScenes
 		GameObject numerical = Child(criteria, "PlayerSearchNumericalCriteria", typeof(PlayerSearchNumericalCriteria));
 		Child(numerical, "MinInput", typeof(Renrivan.UITextInputField));
 		Child(numerical, "MaxInput", typeof(Renrivan.UITextInputField));
+		foreach (Type picker in new[] { typeof(PlayerSearchPositionCriteria), typeof(PlayerSearchQualityCriteria), typeof(PlayerSearchValueCriteria) })
+		{
+			GameObject p = Child(criteria, picker.Name, picker);
+			Call(p, "Previous", p.GetComponent(picker), "Previous");
+			Call(p, "Next", p.GetComponent(picker), "Next");
+		}
+		foreach (string m in new[] { "ApplyFilter", "ApplyFitlerAndSearch", "ClearFilters" })
+			Call(transfers, m, transfers.GetComponent<PlayerSearchFunctions>(), m);
 		PlayerList(transfers, "Results", typeof(PlayerSearchPlayerStatsTable), typeof(PlayersTableRow));
 		Values["Navigation.TransfersPrefab"] = transfers.GetComponent<RectTransform>();
 

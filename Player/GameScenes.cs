@@ -53,6 +53,7 @@ public static partial class GameScenes
 		Press(Under(ui, "InputDialog"), "OK", () => InputDialog.Instance.OKButtonClick());
 		Press(Under(ui, "PreMatchWagerResponseDialog"), "Accept", () => PreMatchWagerResponseDialog.Instance.Accept());
 		Press(Under(ui, "PreMatchWagerResponseDialog"), "Reject", () => PreMatchWagerResponseDialog.Instance.Reject());
+		Press(Under(ui, "PreMatchWagerRequestDialog"), "Send", () => PreMatchWagerController.Instance.SendWagerRequest());
 		Values["QuestionDialog.button0Text"] = Press(Under(ui, "QuestionDialog"), "Button0", () => QuestionDialog.Instance.OnButton(0)).GetComponentInChildren<UIText>();
 		Values["QuestionDialog.button1Text"] = Press(Under(ui, "QuestionDialog"), "Button1", () => QuestionDialog.Instance.OnButton(1)).GetComponentInChildren<UIText>();
 		Child(Press(Under(ui, "SplashStageInfoDialog"), "Button1", () => SplashStageInfoDialog.Instance.OKButtonClick()), "Image");
@@ -217,8 +218,9 @@ public static partial class GameScenes
 		if (!HUDService.Exists)
 			UnityEngine.Object.DontDestroyOnLoad(Root("HUD", typeof(HUDService)));
 		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
-		// toggles are wired by SettingsManager, sign-out and linking are AccountManager's calls
+		// toggles are wired by SettingsManager, its sign-out button calls AccountManager
 		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));
+		Call(settings, "SignOut", settings.GetComponent<AccountManager>(), "SignOut");
 		foreach (string toggle in new[] { "MusicToggle", "SoundEffectsToggle", "MeasurementsToggle" })
 			Child(settings, toggle, typeof(Toggle));
 		Values["Navigation.SettingsPrefab"] = settings.GetComponent<RectTransform>();

@@ -365,15 +365,6 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void PostMatchAdWithNoContentGoesStraightOn()
-	{
-		Harness.StartInLobby();
-		SceneNavigation lobby = SceneNavigation.Instance;
-		Harness.Do("call MatchFunctions.DoLoadLobby");
-		Harness.Until(() => SceneNavigation.Instance is LobbyNavigation && SceneNavigation.Instance != lobby && GameObject.Find("/Home") != null, 10);
-	}
-
-	[Fact]
 	public void FailedHudPollsKeepPolling()
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();

@@ -104,7 +104,7 @@ public class MatchTests
 		Assert.Equal(before, Battle.Setup.teams[Side].teamTactics.mentality);
 		Harness.Do("click /PreMatch/Setup/Wager/PlaceWagerButton");
 		Harness.Do("type /UI/PreMatchWagerRequestDialog/WagerInput 1000");
-		Harness.Do("call PreMatchWagerFunctions.SendWagerRequest");
+		Harness.Do("click /UI/PreMatchWagerRequestDialog/Send");
 		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);
 		Assert.Equal(1000, Battle.Wager);
 		KickOff();
@@ -243,7 +243,7 @@ public class MatchTests
 		ToPreMatch();
 		Battles.Abort(Battle.Ref);
 		Harness.Until(() => Harness.Screen.Contains(Language.Get("BODY_OPPONENT_DISCONNECTED")), 30);
-		Harness.Do("call DismissableDialog.Hide");
+		Harness.Do("click /UI/DismissableDialog/OK");
 		Harness.Until(() => In<LobbyNavigation>() && !MatchGlobals.Exists, 30);
 
 		ToPreMatch();

@@ -236,7 +236,7 @@ public class SplashTests
 		Harness.Do("click /Canvas/Settings(Clone)/MeasurementsToggle");
 		Assert.NotEqual(units, UnitsManager.Instance.GetSelectedUnits());
 
-		Harness.Do("call AccountManager.SignOut");
+		Harness.Do("click /Canvas/Settings(Clone)/SignOut");
 		Harness.Until(() => SceneNavigation.Instance is SplashNavigation && Showing("/Splash/Guest"));
 		Assert.Equal("", PlayerPrefs.GetString("EditorUsername"));
 		Assert.Null(GameGlobals.Instance.LocalUser);

@@ -186,7 +186,7 @@ public class SquadTests
 	public void PlayerSearchBasicAndAdvancedWithCriteriaOrderAndPages()
 	{
 		Harness.StartInLobby();
-		Harness.Do("call LobbyFunctions.ShowPlayerSearchBasic");
+		Harness.Do("click /Home/ShowPlayerSearchBasic");
 		Harness.Do("wait 1");
 		Assert.True(PlayerSearchPages.playersContainer.Players.Count >= 20);
 		Assert.Contains(PlayerSearchPages.playersContainer.Players[0].BasePlayer.lastName, Harness.Screen);
@@ -195,7 +195,7 @@ public class SquadTests
 		Assert.Contains("MinInput \"18\"", Harness.Screen);
 		Harness.Do("type MinInput 25");
 		Harness.Do("type MaxInput 27");
-		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("click /Canvas/Transfers(Clone)/ApplyFitlerAndSearch");
 		Harness.Do("click /Canvas/Transfers(Clone)/Results/SortAge");
 		Harness.Do("wait 1");
 		int[] ages = PlayerSearchManager.Instance.Players.Select(p => p.BasePlayer.age).ToArray();
@@ -207,10 +207,13 @@ public class SquadTests
 		string name = PlayerSearchManager.Instance.Players[0].BasePlayer.firstName;
 		Harness.Do("click /Canvas/Transfers(Clone)/Fields/First name");
 		Harness.Do("type TextInput " + name);
-		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("click /Canvas/Transfers(Clone)/ApplyFitlerAndSearch");
 		Harness.Do("wait 1");
 		int named = Teams.Catalogue.Count(b => b.isLegend == 0 && b.age >= 25 && b.age <= 27 && b.firstName == name);
 		Assert.Equal(Enumerable.Repeat(name, named), PlayerSearchManager.Instance.Players.Select(p => p.BasePlayer.firstName));
+		Harness.Do("click /Canvas/Transfers(Clone)/Fields/Position");
+		Harness.Do("click /Canvas/Transfers(Clone)/Criteria/PlayerSearchPositionCriteria/Next");
+		Assert.Contains("UISelectedPositionText \"" + SquadPlayerPositionCell.GetText((privivan.MatchSupport.Tactics.PlayerPosition)1) + "\"", Harness.Screen);
 	}
 
 	[Fact]
@@ -218,7 +221,7 @@ public class SquadTests
 	{
 		User user = Harness.StartInLobby();
 		Harness.Do("click /UI/NavigationMenuBar/TransferButton");
-		Harness.Do("call PlayerSearchFunctions.ApplyFitlerAndSearch");
+		Harness.Do("click /Canvas/Transfers(Clone)/ApplyFitlerAndSearch");
 		Harness.Do("wait 1");
 		PlayersTableRow row = GameObject.Find("/Canvas/Transfers(Clone)/Results").GetComponentsInChildren<PlayersTableRow>()
 			.First(r => r.SelectedPlayer.BasePlayer.value < 1000000 && !Squad(user).Any(tp => tp.basePlayerID == r.SelectedPlayer.BasePlayer.playerID));
@@ -263,7 +266,7 @@ public class SquadTests
 		Harness.Do("click " + editor + "StageAway");
 		Harness.Do("call PagesTeamStrip.set_Strip 3");
 		Harness.Do("click " + editor + "Next");
-		Harness.Do("call LobbyNavigation.ShowUserPictureEditor");
+		Harness.Do("click /Header/EditPicture");
 		Assert.Contains("UITeamNameText \"" + user.userName + "\"", Harness.Screen);
 		Harness.Do("type " + editor + "UITeamNameText Boss" + user.id);
 		Harness.Do("call PagesAvatar.set_CurAvatar 2");
