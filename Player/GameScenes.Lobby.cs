@@ -145,7 +145,9 @@ public static partial class GameScenes
 		Values["Packs.ItemPrefab"] = pack.GetComponent<PrizePacksItem>();
 		Child(packs, "Packs", typeof(PrizePacksTable));
 		Child(dialogs, "PrizePackResultDialog", typeof(PrizePackResultDialog));
-		Values["PrizePackResultDialog.grades"] = Array.ConvertAll(new int[5], i => new PrizePackResultDialog.GradeSpecifics());
+		// as Unity serializes them, the grades' strings are never null, so a pack opens with its animation
+		Values["PrizePackResultDialog.grades"] = Array.ConvertAll(new int[5], i => new PrizePackResultDialog.GradeSpecifics { animationState = "" });
+		With[typeof(PrizePackResultItem)] = new[] { typeof(LayoutElement) };
 		Elements["PrizePackResultDialog.cardGradeColors"] = Enum.GetValues(typeof(privivan.gameLobbyLib.PrizeGrade)).Length;
 	}
 

@@ -66,6 +66,8 @@ public static partial class GameScenes
 	static void Splash()
 	{
 		Shared();
+		// the HUD starts with the lobby (see Lobby); one left running by a sign-out goes with that session
+		ManualSingleton<HUDService>.Destroy();
 		GameObject nav = Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
 			typeof(AccountManager), typeof(SplashAudioClips));
 		Child(nav, "loadingMessage", typeof(UIText), typeof(CanvasGroup));

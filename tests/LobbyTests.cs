@@ -106,7 +106,11 @@ public class LobbyTests
 	[Fact]
 	public void FriendChallengeWaitingAtLogInIsShownInTheLobbyAndDeclined()
 	{
-		Harness.Start();
+		// a log-in after a sign-out, when the first session's HUD has been running
+		Harness.StartInLobby();
+		Harness.Do("click /UI/NavigationMenuBar/SettingsButton");
+		Harness.Do("click /Canvas/Settings(Clone)/SignOut");
+		Harness.Until(() => GameObject.Find("/Splash/Login") != null);
 		User u = Harness.NewUser(), other = Harness.NewUser();
 		int id = int.Parse(Get("client/hudService/sendNewChallenge?fromUserID=" + other.id + "&toUserID=" + u.id));
 		PlayerPrefs.SetString("EditorUsername", u.userName);
@@ -218,6 +222,11 @@ public class LobbyTests
 		Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)/openButton");
 		Harness.Until(() => Shows("PrizePackResultDialog"), 10);
 		Assert.Equal(new[] { 4 }, GameServer.Shop.Unopened(u.id));
+		// the way back is shown once the cards are revealed
+		Harness.Until(() => NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
+		Harness.Do("click /UI/NavigationMenuBar/BackButton");
+		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
+		Assert.Contains("PrizePackDialog", Harness.Screen);
 	}
 
 	[Fact]
