@@ -94,6 +94,8 @@ public static partial class GameScenes
 			Call(p, "Previous", p.GetComponent(picker), "Previous");
 			Call(p, "Next", p.GetComponent(picker), "Next");
 		}
+		foreach (string m in new[] { "ApplyFilter", "ApplyFitlerAndSearch", "ClearFilters" })
+			Call(transfers, m, transfers.GetComponent<PlayerSearchFunctions>(), m);
 		PlayerList(transfers, "Results", typeof(PlayerSearchPlayerStatsTable), typeof(PlayersTableRow));
 		Values["Navigation.TransfersPrefab"] = transfers.GetComponent<RectTransform>();
 

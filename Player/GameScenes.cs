@@ -66,6 +66,8 @@ public static partial class GameScenes
 	static void Splash()
 	{
 		Shared();
+		// the HUD starts with the lobby (see Lobby); one left running by a sign-out goes with that session
+		ManualSingleton<HUDService>.Destroy();
 		GameObject nav = Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
 			typeof(AccountManager), typeof(SplashAudioClips));
 		Child(nav, "loadingMessage", typeof(UIText), typeof(CanvasGroup));
@@ -218,8 +220,9 @@ public static partial class GameScenes
 		if (!HUDService.Exists)
 			UnityEngine.Object.DontDestroyOnLoad(Root("HUD", typeof(HUDService)));
 		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
-		// toggles are wired by SettingsManager, sign-out and linking are AccountManager's calls
+		// toggles are wired by SettingsManager, its sign-out button calls AccountManager
 		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));
+		Call(settings, "SignOut", settings.GetComponent<AccountManager>(), "SignOut");
 		foreach (string toggle in new[] { "MusicToggle", "SoundEffectsToggle", "MeasurementsToggle" })
 			Child(settings, toggle, typeof(Toggle));
 		Values["Navigation.SettingsPrefab"] = settings.GetComponent<RectTransform>();

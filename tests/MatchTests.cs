@@ -349,6 +349,8 @@ public class MatchTests
 		var rewards = GameObject.Find("/Rewards/RewardPlayersTable").GetComponentsInChildren<PostMatchRewardPlayer>();
 		Assert.Equal(LocalTeamLoader.Instance.Team.Players.Count, rewards.Length);
 		Assert.All(rewards, r => Assert.Matches("^[0-9]+/[0-9]+$", r.upgradeText.text));
+		// Job 22: the user is one the post-match ad is shown to; with no ad content the next match goes on.
+		Assert.Equal("On", GameGlobals.Instance.LocalUser.displayAdverts);
 		Harness.Do("click /Rewards/NextMatch");
 		Harness.Until(() => In<PreMatchNavigation>() && MatchMaking.Instance.IsMatching && GameNavigation.showMatchmaking, 30);
 		Harness.Until(() => MatchMakingRobotDialog.Exists && MatchMakingRobotDialog.Instance.gameObject.activeInHierarchy, 60);
