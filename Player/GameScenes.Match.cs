@@ -11,7 +11,8 @@ public static partial class GameScenes
 		With[typeof(MatchTeamScores)] = With[typeof(MatchTeamScore)] = With[typeof(MatchWinLose)] = With[typeof(MatchSelectedFilterName)] = new[] { typeof(UIText) };
 		With[typeof(MatchTimelineEvent)] = new[] { typeof(LayoutElement) };
 		With[typeof(PenaltyTakersTable)] = new[] { typeof(CanvasGroup) };
-		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions));
+		// The commentary is loaded here too: a change posted by the countdown's ready-up starts the playback before the match scene is up.
+		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions), typeof(MatchCommentaryStrings));
 		Root("Header");
 		Root("Footer");
 		GameObject pre = Root("PreMatch", typeof(PreMatchInOutAnimationController));

@@ -43,6 +43,8 @@ public static class Harness
 		EngineHost.Reset();
 		// a new start of the game: the waiting dialog's override count is a static that outlives scenes
 		typeof(WaitingDialog).GetField("overrided", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+		// and so is the commentary's loaded flag
+		typeof(MatchCommentaryStrings).GetProperty("Loaded").SetValue(null, false);
 		EngineHost.DataPath = dataPath;
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);

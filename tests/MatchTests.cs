@@ -118,7 +118,8 @@ public class MatchTests
 		Harness.Do("click /UI/PreMatchWagerRequestDialog/Send");
 		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);
 		Assert.Equal(1000, Battle.Wager);
-		KickOff();
+		// Left to the countdown, the ready-up is the automatic one: the match kicks off and plays.
+		Harness.Until(() => In<MatchNavigation>(), 120);
 		Assert.True(Battle.Started);
 		// Queued before kick-off, the change is applied and posted when the first list ends.
 		Harness.Until(() => Battle.Setup.teams[Side].teamTactics.mentality == pick, 60);
@@ -330,7 +331,11 @@ public class MatchTests
 		// This match is the day's third: its daily challenge is completed.
 		Users.Records[user.id].DayPlayed = 2;
 		KickOff();
+		// A change made in the last passage of play, posted once it ends, still leads to the post-match.
+		Harness.Until(() => Battle.Played[Side] == Battle.Events.matchEventData.Count - 1, 900);
+		Harness.Do("click /MatchTactics/Mentality/" + (Battle.Setup.teams[Side].teamTactics.mentality == Tactics.Mentality.defensive ? Tactics.Mentality.attacking : Tactics.Mentality.defensive));
 		PlayOut();
+		Assert.Equal(1, Battle.Changes);
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
 		var last = Battle.Events.matchEventData.Last().teamStats;
 		int result = Math.Sign(last[Side].goals - last[1 - Side].goals);

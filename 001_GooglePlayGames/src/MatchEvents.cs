@@ -374,10 +374,11 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 				}
 			}
             // A replacement list resumes where the previous run stopped instead of replaying
-            // earlier entries.
+            // earlier entries; one that arrives after the last entry has begun has none left.
             if(eventListIndex < nextEventListIndex)
             {
                 eventListIndex = nextEventListIndex;
+                continue;
             }
 			// Entries the server has already passed are skipped, but their stats are still applied
 			// so the totals stay current.
