@@ -47,6 +47,9 @@ public class DeveloperTests
 		Assert.True(Run<Matchmaking2PlayersTest>());
 		Assert.True(Run<WaitForMatchStatusTest>(t => t.Status = privivan.gameLobbyLib.BattleSyncNotice.BATTLE_STATUS.BATTLE_PART1));
 		Assert.True(Run<WaitForMatchStateTest>(t => t.Client = ServerTest.Clients.UserB));
+		// Once the match is on, the scene also holds the countdown that pauses the playback at a score banner.
+		SceneKit.Root("Countdown", typeof(MatchCountdownCircle));
+		SceneKit.Finish();
 		Assert.True(Run<ReceiveEventsTest>());
 		Assert.True(Run<ReceiveEventsTest>(t => t.Client = ServerTest.Clients.UserB));
 		Assert.True(Run<RegisterCommentaryOutputTest>(t => t.UserB = true));

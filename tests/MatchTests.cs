@@ -66,6 +66,8 @@ public class MatchTests
 		Assert.Equal(MatchRules.MatchType.BattleMode, Battle.Type);
 		Assert.True(Battle.Users[1].robot);
 		Harness.Until(() => Harness.Screen.Contains(Battle.Setup.teams[1].teamName) && Harness.Screen.Contains(Language.Get("FOUNDOPPONENT")), 30);
+		// The robot readies in the pre-match, and its side's label shows it.
+		Harness.Until(() => Text("/PreMatch/Matchmaking/remoteReadyButton") == Language.Get("BUTTON_READY"), 30);
 	}
 
 	[Fact]
@@ -302,10 +304,14 @@ public class MatchTests
 		PlayOut();
 		Assert.True(MatchServerConnection.Instance.OpponentDisconnected);
 		Assert.True(MatchEvents.Instance.LocalWinStatus() > 0);
-		// The side that stayed wins on walk-over: a win's rewards, and the win counted.
+		// The side that stayed wins on walk-over: a win's rewards, and the win counted, booked from the list where play stopped.
 		var rows = Rewards(() => false, 10);
-		Assert.Contains("MATCH_WON", rows);
+		Assert.Contains("Match won", rows);
 		Assert.Equal(1, Users.Records[user.id].Won);
+		var stopped = Battle.Events.matchEventData[Battle.Played.Max()].teamStats;
+		var booked = Teams.FindTeam(user.activeUserTeamID).teamStats;
+		Assert.Equal(stopped[Side].goals + ":" + stopped[Side].shotsOffTarget, booked.goals + ":" + booked.shotsOffTarget);
+		Assert.Equal(stopped[1 - Side].goals == 0, rows.Contains("Clean sheet"));
 	}
 
 	/// <summary>Goes on to the rewards screen and gathers the names of its rows until done, or for the seconds given.</summary>

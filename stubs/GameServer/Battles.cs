@@ -49,7 +49,7 @@ namespace GameServer
 
 	public static class Battles
 	{
-		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, PollGoneSeconds = 5, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60, RankUpCoins = 10;
+		public const int PenaltyPauseSeconds = 20, PreMatchSeconds = 60, RobotOfferSeconds = 8, RobotReadySeconds = 10, PollGoneSeconds = 5, QueueSeconds = 90, DisconnectSeconds = 20, AbortSeconds = 60, RankUpCoins = 10;
 		public static readonly MatchType Friendly = MatchType.FriendMode;
 		public static readonly Dictionary<string, Battle> All = new Dictionary<string, Battle>();
 		static readonly List<User> robots = new List<User>();
@@ -145,7 +145,7 @@ namespace GameServer
 			b.Setup.teams[1] = MatchTeamOf(away);
 			for (int s = 0; s < 2; s++)
 				if (b.Users[s].robot)
-					b.Connected[s] = b.Resumed[s] = true;
+					b.Connected[s] = true;
 			b.Events = Simulation.Run(b, 0, -1);
 			All[b.Ref] = b;
 			return b;
@@ -239,12 +239,15 @@ namespace GameServer
 					b.Aborted = true;
 				b.BothConnected = b.BothConnected ?? Program.Now;
 				n.countDown = Math.Max(0, PreMatchSeconds - (int)(Program.Now - b.BothConnected.Value).TotalSeconds);
+				// A robot readies a moment into the pre-match, once its opponent's screen can show it.
+				for (int s = 0; s < 2; s++)
+					b.Resumed[s] |= b.Users[s].robot && n.countDown <= PreMatchSeconds - RobotReadySeconds;
 				if (b.Aborted)
 					n.battleStatus = BATTLE_STATUS.TERMINATED_HOST_DISCONNECTED;
 				else if (otherHuman && otherGone > DisconnectSeconds)
 					n.battleStatus = BATTLE_STATUS.CHALLENGER_CONNECTION_ISSUE;
 				else if (!(b.Resumed[0] && b.Resumed[1]) && n.countDown > 0)
-					n.battleStatus = BATTLE_STATUS.PRE_BATTLE;
+					n.battleStatus = b.Resumed[0] ? BATTLE_STATUS.PRE_BATTLE_HOST_READY : b.Resumed[1] ? BATTLE_STATUS.PRE_BATTLE_CHALLENGER_READY : BATTLE_STATUS.PRE_BATTLE;
 				else
 					b.Started = true;
 				if (!b.Started)
@@ -309,7 +312,8 @@ namespace GameServer
 			if (b.Finished)
 				return;
 			b.Finished = true;
-			EventList last = b.Events.matchEventData.Last();
+			// Booked from the list where play stopped (the last one of a match played out).
+			EventList last = b.Events.matchEventData[Math.Max(0, b.Played.Max())];
 			// An abandoned battle goes to the side that stayed, on walk-over.
 			var o = new MatchOutcome { matchStatus = !b.Aborted ? last.matchStatus : b.LastSeen[0] >= b.LastSeen[1] ? MatchSettings.MatchStatus.HOME_WON_ON_WALK_OV : MatchSettings.MatchStatus.AWAY_WON_ON_WALK_OV };
 			o.banReports.Clear(); o.injuryReports.Clear(); o.matchAchievements.Clear(); o.userAchievements.Clear(); o.playerAchievements.Clear();
@@ -355,11 +359,11 @@ namespace GameServer
 					u.userCoins += RankUpCoins;
 					o.levelAchievements.Add(new LevelAchievement { userID = u.id, rankReached = (int)u.userRank, coinsEarned = RankUpCoins });
 				}
-				o.matchAchievements.Add(new MatchAchievement { userTeamID = team.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = result > 0 ? "MATCH_WON" : result == 0 ? "MATCH_DRAWN" : "MATCH_LOST", coinsEarned = reward.coins, fundsEarned = reward.funds, repeatable = true } });
+				o.matchAchievements.Add(new MatchAchievement { userTeamID = team.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = result > 0 ? "Match won" : result == 0 ? "Match drawn" : "Match lost", coinsEarned = reward.coins, fundsEarned = reward.funds, repeatable = true } });
 				if (cleanSheet)
 				{
 					u.userCoins += 2;
-					o.userAchievements.Add(new UserAchievement { userID = u.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = "CLEAN_SHEET", coinsEarned = 2, fundsEarned = 0, repeatable = true } });
+					o.userAchievements.Add(new UserAchievement { userID = u.id, earnedAcheivement = new PRIVIVANAchievement { achievementName = "Clean sheet", coinsEarned = 2, fundsEarned = 0, repeatable = true } });
 				}
 				// A daily challenge completed by this match gives its cash and its pack.
 				var daily = Social.Daily(u).progressItems;

@@ -353,6 +353,9 @@ namespace GameServer
 					ActionEvent goal = ev(PlayerAction.Shot, Result.goal, "Shot/Goal/Scored", at);
 					goal.playerAssisting = maker.teamPlayerID;
 					goal.playerTwo = maker.teamPlayerID;
+					// The score banner comes on after the goal and goes off again, each a pause of play.
+					goal.commentaryText.Add(Line(r, "Shot/Goal/Scored", at, PlayerAction.Shot, Result.goal, Trigger.ScoreBannerOn));
+					goal.commentaryText.Add(Line(r, "Shot/Goal/Scored", at, PlayerAction.Shot, Result.goal, Trigger.ScoreBannerOff));
 					l.matchEvents.Add(goal);
 					r.Team[at].goals++; r.Team[at].shotsOnTarget++;
 					sRunner.goals++; sRunner.shotsOnTarget++; sMaker.assists++;
