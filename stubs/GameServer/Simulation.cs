@@ -94,6 +94,7 @@ namespace GameServer
 			{
 				eventID = r.Lists.Count, matchMinute = minute, matchSecond = second, matchStatus = MatchStatus.matchIncomplete,
 				preCommentaryText = new List<ActionEvent>(), matchEvents = new List<ActionEvent>(), postCommentaryText = new List<ActionEvent>(),
+				preCommentaryAnimationTrigger = r.Lists.Count > 0 && r.Lists.Last().matchEvents.Any(e => e.actionResult == Result.goal) ? Trigger.ScoreBannerOff : Trigger.None,
 			};
 			r.Lists.Add(l);
 			return l;
@@ -353,9 +354,8 @@ namespace GameServer
 					ActionEvent goal = ev(PlayerAction.Shot, Result.goal, "Shot/Goal/Scored", at);
 					goal.playerAssisting = maker.teamPlayerID;
 					goal.playerTwo = maker.teamPlayerID;
-					// The score banner comes on after the goal and goes off again, each a pause of play.
+					// The score banner comes on at the goal and goes off as the next passage begins (the new score shown).
 					goal.commentaryText.Add(Line(r, "Shot/Goal/Scored", at, PlayerAction.Shot, Result.goal, Trigger.ScoreBannerOn));
-					goal.commentaryText.Add(Line(r, "Shot/Goal/Scored", at, PlayerAction.Shot, Result.goal, Trigger.ScoreBannerOff));
 					l.matchEvents.Add(goal);
 					r.Team[at].goals++; r.Team[at].shotsOnTarget++;
 					sRunner.goals++; sRunner.shotsOnTarget++; sMaker.assists++;
