@@ -50,8 +50,13 @@ public class DeveloperTests
 		Assert.True(Run<ReceiveEventsTest>());
 		Assert.True(Run<ReceiveEventsTest>(t => t.Client = ServerTest.Clients.UserB));
 		Assert.True(Run<RegisterCommentaryOutputTest>(t => t.UserB = true));
+		// the script compares a line once both clients hold it
+		int[] lines = new int[2];
+		ServerTest.ClientA.MatchEvents.OnCommentary += (ae, ct) => lines[0] += ae != null && ct != null ? 1 : 0;
+		ServerTest.ClientB.MatchEvents.OnCommentary += (ae, ct) => lines[1] += ae != null && ct != null ? 1 : 0;
 		Assert.True(Run<TacticalChangeTest>());
 		Harness.Until(() => ServerTest.ClientA.MatchEvents.State == MatchEvents.States.PostMatch && ServerTest.ClientB.MatchEvents.State == MatchEvents.States.PostMatch, 600);
+		Assert.True(lines.Min() > 0, "no commentary line was compared");
 		Assert.True(Run<Matchmaking1PlayerTest>());
 	}
 
@@ -134,7 +139,7 @@ public class DeveloperTests
 		go.SetActive(true);
 		EngineHost.RunUntil(() => IntegrationTest.Results.Count > before, timeout);
 		go.SetActive(false);
-		IntegrationTest.Result result = IntegrationTest.Results.Skip(before).FirstOrDefault(r => r.Test == null || r.Test == go);
+		IntegrationTest.Result result = IntegrationTest.Results.Skip(before).FirstOrDefault(r => r.Test == go || r.Test == null && r.Reporter == typeof(T));
 		Assert.True(result == null || result.Passed, typeof(T).Name + " failed: " + (result == null ? "" : result.Message));
 		return result == null ? (bool?)null : true;
 	}

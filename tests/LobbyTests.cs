@@ -214,7 +214,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void CoinsForMoneyAreRefusedByBilling()
+	public void CoinsForMoneyAreRefusedByBillingAndAddedWhenPaid()
 	{
 		User u = Harness.StartInLobby();
 		int coins = Server(u).userCoins;
@@ -223,6 +223,10 @@ public class LobbyTests
 		Assert.Contains("DismissableDialog", Harness.Screen);
 		Assert.DoesNotContain("PURCHASEFAILUREREASON", Harness.Screen);
 		Assert.Equal(coins, Server(u).userCoins);
+		Harness.Do("click /UI/DismissableDialog/OK");
+		UnityEngine.Purchasing.StandardPurchasingModule.TestPaysNextPurchase = true;
+		Harness.Do("click /Dialogs/ShopDialog/CoinsShop/ShopCoinsItem(Clone)/BuyButton");
+		Harness.Until(() => Server(u).userCoins == coins + 100, 10);
 	}
 
 	[Fact]
@@ -259,12 +263,11 @@ public class LobbyTests
 
 
 	[Fact]
-	public void HomeShowsRankProgressAndTeamHistory()
+	public void HomeShowsRankProgress()
 	{
 		User u = Harness.StartInLobby();
 		string bar = Harness.Screen.Substring(Harness.Screen.IndexOf("RankProgress"));
 		Assert.Contains("UINumber \"" + (int)u.userRank + "\"", bar.Substring(0, bar.IndexOf("TeamHistory")));
-		Assert.Contains("TeamHistory", Harness.Screen);
 	}
 
 	[Fact]

@@ -9,15 +9,22 @@ public static class IntegrationTest
     {
         /// <summary>The reporting test's GameObject (null when none was given).</summary>
         public GameObject Test;
+        /// <summary>The script whose code reported a pass given without its object.</summary>
+        public System.Type Reporter;
         public bool Passed;
         public string Message;
     }
 
     public static readonly List<Result> Results = new List<Result>();
 
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static void Pass()
     {
-        Record(null, true, null);
+        // given without its object: the script whose code reported (a handler written inside it belongs to its outermost class)
+        System.Type reporter = new System.Diagnostics.StackFrame(1).GetMethod().DeclaringType;
+        while (reporter.DeclaringType != null)
+            reporter = reporter.DeclaringType;
+        Results.Add(new Result { Reporter = reporter, Passed = true });
     }
 
     public static void Pass(GameObject go)
