@@ -73,7 +73,7 @@ public class ShopPackItem : MonoBehaviour {
             costString += " <sprite name=\"Coins\">";
             ManualSingleton<QuestionDialog>.Instance.Show(
                 string.Format(Language.Get("CONFIRM_BUY_PACK"), set.title, costString),
-                Language.Get("BUTTON_CANCEL"), Language.Get("BUTTON_BUY") + " " + costString,
+                Language.Get("BUTTON_CANCEL"), string.Format(Language.Get("BUTTON_BUY"), costString),
                 OnBuyAnswer, Language.Get("TITLE_CONFIRM"), null, DialogDisplayStyles.ShowPrevious);
         }
     }
