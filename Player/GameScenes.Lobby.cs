@@ -69,7 +69,8 @@ public static partial class GameScenes
 		Call(find, "BackButton", menu, "OnBack");
 		GameObject friends = Child(find, "FriendsList", typeof(FriendsTable), typeof(ScrollRect));
 		row = Row(friends, "FriendRowPrefab", "FriendRow", typeof(FriendRow));
-		Call(row, "VSButton", row.GetComponent<FriendRow>(), "SendChallenge");
+		// the challenge button shows for a friend who is online
+		Values["FriendRow.vsVisibility"] = new[] { Call(row, "VSButton", row.GetComponent<FriendRow>(), "SendChallenge") };
 		Call(row, "Manager", row.GetComponent<FriendRow>(), "OnClickManager");
 		row = Row(friends, "FriendRequestRowPrefab", "FriendRequestRow", typeof(FriendRequestRow));
 		Call(row, "Open", row.GetComponent<FriendRequestRow>(), "ShowRequest");
@@ -124,6 +125,20 @@ public static partial class GameScenes
 		Values["ShopDialog.packs"] = Items(shop, "PacksShop", typeof(ShopPacksTable), typeof(ShopPackItem));
 		Values["ShopDialog.badges"] = Items(shop, "BadgesShop", typeof(ShopBadgeTable), typeof(ShopBadgeItem));
 		Values["ShopDialog.avatars"] = Items(shop, "AvatarsShop", typeof(ShopAvatarTable), typeof(ShopAvatarItem));
+		// an item's full price and its sale price (with why) are shown in turn, as it is on sale or not
+		foreach (string list in new[] { "PacksShop", "AvatarsShop" })
+		{
+			GameObject item = ((Component)Values[list + ".ItemPrefab"]).gameObject;
+			Values[item.name + ".notSaleVisible"] = new[] { Child(item, "Price") };
+			Values[item.name + ".saleVisible"] = new[] { Child(item, "Sale") };
+		}
+		foreach (string item in new[] { "ShopPackItem.", "ShopSaleItem." })
+		{
+			Paths[item + "cost"] = "Price/cost";
+			Paths[item + "cost2"] = "Price/cost2";
+			Paths[item + "saleCost"] = "Sale/saleCost";
+			Paths[item + "saleDescription"] = "Sale/saleDescription";
+		}
 		GameObject legends = Child(shop, "LegendsShop", typeof(LegendPlayerSearchPages), typeof(RectTransform));
 		GameObject legend = Child(legends, "LegendPage", typeof(PSBPage));
 		Call(legend, "buyVisibility", legend.GetComponent<PSBPage>(), "Buy");
@@ -148,6 +163,12 @@ public static partial class GameScenes
 		// as Unity serializes them, the grades' strings are never null, so a pack opens with its animation
 		Values["PrizePackResultDialog.grades"] = Array.ConvertAll(new int[5], i => new PrizePackResultDialog.GradeSpecifics { animationState = "" });
 		With[typeof(PrizePackResultItem)] = new[] { typeof(LayoutElement) };
+		// a result card holds its own player card, which a player prize fills
+		GameObject result = Prefab("PrizePackResult", typeof(PrizePackResultItem));
+		GameObject card = Child(result, "Card", typeof(PlayerCard));
+		Child(card, "UIPlayerNameText", typeof(UIText));
+		Values["PrizePackResult.PlayerCard"] = card.GetComponent<PlayerCard>();
+		Values["PrizeTable.ItemPrefab"] = result.GetComponent<PrizePackResultItem>();
 		Elements["PrizePackResultDialog.cardGradeColors"] = Enum.GetValues(typeof(privivan.gameLobbyLib.PrizeGrade)).Length;
 	}
 

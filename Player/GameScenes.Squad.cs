@@ -76,8 +76,21 @@ public static partial class GameScenes
 
 		GameObject basic = SquadPrefab("PlayerSearchBasic", typeof(RectTransform));
 		GameObject pages = Child(basic, "Pages", typeof(PSBPages), typeof(RectTransform));
-		Child(pages, "Page", typeof(PSBPage));
-		Child(pages, "allTabs", typeof(PSBTabGroup));
+		// a card opens the player's dialog; its buy button buys him
+		GameObject page = Child(pages, "Page", typeof(PSBPage));
+		Call(page, null, page.GetComponent<PSBPage>(), "Select");
+		Call(page, "buyVisibility", page.GetComponent<PSBPage>(), "Buy");
+		Call(pages, "searchButton", pages.GetComponent<PSBPages>(), "StartSearch");
+		// a filter tab per star level, one at a time, each asking for players of its quality (no tab disables another)
+		GameObject tabs = Child(pages, "allTabs", typeof(PSBTabGroup));
+		Values["allTabs.allowAllDeselected"] = true;
+		foreach (privivan.MatchSupport.MatchPlayer.PlayerStarLevel level in Enum.GetValues(typeof(privivan.MatchSupport.MatchPlayer.PlayerStarLevel)))
+		{
+			Values[level + ".criterias"] = new[] { new PSBTab.Criteria { field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.QUALITY, compareValue = level.ToString() } };
+			Values[level + ".disabledBy"] = null;
+			GameObject t = Child(tabs, level.ToString(), typeof(PSBTab));
+			Call(t, null, t.GetComponent<PSBTab>(), "OnSelect");
+		}
 		Values["Navigation.PlayerSearchBasicPrefab"] = basic.GetComponent<RectTransform>();
 
 		GameObject transfers = SquadPrefab("Transfers", typeof(RectTransform), typeof(PlayerSearchFunctions));

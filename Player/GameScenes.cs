@@ -291,7 +291,10 @@ public static partial class GameScenes
 		Elements["SplashDraft.cardBacks"] = Enum.GetValues(typeof(SplashDraftPlayer.QualityDesc)).Length;
 		Elements["SplashDraft.playerTypes"] = Enum.GetValues(typeof(DraftedBasePlayer.DraftPlayerType)).Length - 1;
 		Elements["SelectedGlobals.qualityIcons"] = Elements["SelectedGlobals.qualityCenter"] = Elements["SelectedGlobals.QualityFull"] = Elements["SelectedGlobals.QualityHalf"] = 5;
-		Elements["SelectedGlobals.PositionColors"] = Enum.GetValues(typeof(privivan.MatchSupport.Tactics.PlayerPosition)).Length;
+		// a colour per position (GK to FR, the penalty taker, none) by group: keeper, defence, midfield, attack
+		Color keeper = new Color(1f, 0.8f, 0f), defence = new Color(0.3f, 0.6f, 1f), midfield = new Color(0.3f, 0.8f, 0.3f), attack = new Color(1f, 0.35f, 0.35f);
+		Values["Globals.PositionColors"] = new[] { keeper, defence, defence, defence, midfield, midfield, midfield, midfield, midfield, midfield, midfield, midfield, midfield,
+			attack, attack, attack, Color.grey, Color.grey };
 		Elements["TeamFormation.defaultBGCol"] = Elements["TeamFormationSub.defaultBGCol"] = Elements["TeamTactic.defaultBGCol"] = 2;
 		Elements["TeamTacticDelta.Arrows"] = Elements["TeamTacticDelta.Glows"] = 5;
 		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;

@@ -241,6 +241,19 @@ public class LobbyTests
 		Harness.Do("click /UI/NavigationMenuBar/BackButton");
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
 		Assert.Contains("PrizePackDialog", Harness.Screen);
+		// a legendary pack's prize is most often a player, who shows on the result's own card
+		for (int i = 0; i < 9; i++)
+			GameServer.Shop.AddPack(u.id, PrizePackQuality.LEGENDARY);
+		for (int tries = 0; ; tries++)
+		{
+			Assert.True(tries < 10);
+			Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
+			Harness.Until(() => Shows("PrizePackResult(Clone)") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
+			if (PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0].prizeCategory == PrizeCategory.PLAYERS)
+				break;
+			Harness.Do("click /UI/NavigationMenuBar/BackButton");
+		}
+		Assert.True(UnityEngine.Object.FindObjectOfType<PrizePackResultItem>().PlayerCard.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -297,6 +310,9 @@ public class LobbyTests
 		Harness.Do("wait 1");
 		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
 		Harness.Do("click /Dialogs/ShopDialog/OpenPacks");
+		// the silver pack is on sale: only its sale price shows
+		Assert.Contains("saleCost \"25\"", Harness.Screen);
+		Assert.DoesNotContain("cost \"30\"", Harness.Screen);
 		Harness.Do("click /Dialogs/ShopDialog/PacksShop/ShopPackItem(Clone)/BuyButton");
 		Assert.Contains("CoinsShop", Harness.Screen);
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
@@ -316,6 +332,10 @@ public class LobbyTests
 		Befriend(u, other);
 		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
+		// an offline friend can't be challenged; once his game polls the HUD he is online
+		Assert.DoesNotContain("VSButton", Harness.Screen);
+		Get("client/hudService/poll?userID=" + other.id);
+		Harness.Until(() => Shows("VSButton"), 15);
 		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
 		Harness.Until(() => sent() != null, 10);
@@ -334,6 +354,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser"));
 		Befriend(u, other);
+		Get("client/hudService/poll?userID=" + other.id);
 		Harness.Do("call LobbyFunctions.ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
@@ -436,6 +457,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser")), third = Harness.NewUser();
 		Befriend(u, other);
+		Get("client/hudService/poll?userID=" + other.id);
 		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");

@@ -37,6 +37,8 @@ public class SquadTests
 	{
 		User user = InSquad();
 		Assert.Equal(18, Local.Players.Count);
+		// position labels are coloured by group, the keeper's amber
+		Assert.Contains("<color=#FFCC00FF>GK</color>", Harness.Screen);
 		foreach (TeamPlayer tp in Squad(user).Where(p => p.status == PlayerStatus.OnPitch))
 			Assert.Contains("\"" + Teams.Catalogue.First(b => b.playerID == tp.basePlayerID).lastName.Substring(0, 4), Harness.Screen);
 		Assert.All(Squad(user), tp => Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Players", tp.basePlayerID.ToString()))));
@@ -185,11 +187,25 @@ public class SquadTests
 	[Fact]
 	public void PlayerSearchBasicAndAdvancedWithCriteriaOrderAndPages()
 	{
-		Harness.StartInLobby();
+		User user = Harness.StartInLobby();
 		Harness.Do("click /Home/ShowPlayerSearchBasic");
 		Harness.Do("wait 1");
 		Assert.True(PlayerSearchPages.playersContainer.Players.Count >= 20);
 		Assert.Contains(PlayerSearchPages.playersContainer.Players[0].BasePlayer.lastName, Harness.Screen);
+		// a quality tab and the search button ask for gold players; a card opens its player, its buy button buys him
+		const string basic = "/Canvas/PlayerSearchBasic(Clone)/Pages/";
+		Harness.Do("click " + basic + "allTabs/Gold");
+		Harness.Do("click " + basic + "searchButton");
+		Harness.Do("wait 1");
+		Assert.True(PlayerSearchPages.playersContainer.Players.Count > 0 && PlayerSearchPages.playersContainer.Players.All(p => p.BasePlayer.calcPlayerStarLevel(null) == PlayerStarLevel.Gold));
+		PSBPage page = GameObject.Find(basic).GetComponentsInChildren<PSBPage>()[0];
+		Harness.Do("click " + PathOf(page));
+		Assert.Contains("\"" + page.player.BasePlayer.GetLongName().ToUpper() + "\"", Harness.Screen);
+		Harness.Do("click /UI/NavigationMenuBar/BackButton");
+		Harness.Do("click " + PathOf(page) + "/buyVisibility");
+		Harness.Do("click /UI/QuestionDialog/Button1");
+		Harness.Until(() => page.boughtVisibility.activeSelf, 10);
+		Assert.Contains(Squad(user), tp => tp.basePlayerID == page.player.BasePlayer.playerID);
 		Harness.Do("click /UI/NavigationMenuBar/TransferButton");
 		Harness.Do("click /Canvas/Transfers(Clone)/Fields/Age");
 		Assert.Contains("MinInput \"18\"", Harness.Screen);
