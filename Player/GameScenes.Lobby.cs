@@ -125,7 +125,7 @@ public static partial class GameScenes
 		Values["ShopDialog.packs"] = Items(shop, "PacksShop", typeof(ShopPacksTable), typeof(ShopPackItem));
 		Values["ShopDialog.badges"] = Items(shop, "BadgesShop", typeof(ShopBadgeTable), typeof(ShopBadgeItem));
 		Values["ShopDialog.avatars"] = Items(shop, "AvatarsShop", typeof(ShopAvatarTable), typeof(ShopAvatarItem));
-		// an item's full price and its sale price (with why) are shown in turn, as it is on sale or not
+		// an item's price, or on sale its full price beside the sale price (with why)
 		foreach (string list in new[] { "PacksShop", "AvatarsShop" })
 		{
 			GameObject item = ((Component)Values[list + ".ItemPrefab"]).gameObject;
@@ -134,7 +134,7 @@ public static partial class GameScenes
 		}
 		foreach (string item in new[] { "ShopPackItem.", "ShopSaleItem." })
 		{
-			Paths[item + "cost"] = "Price/cost";
+			Paths[item + "cost"] = "Sale/cost";
 			Paths[item + "cost2"] = "Price/cost2";
 			Paths[item + "saleCost"] = "Sale/saleCost";
 			Paths[item + "saleDescription"] = "Sale/saleDescription";

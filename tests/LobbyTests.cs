@@ -310,9 +310,9 @@ public class LobbyTests
 		Harness.Do("wait 1");
 		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
 		Harness.Do("click /Dialogs/ShopDialog/OpenPacks");
-		// the silver pack is on sale: only its sale price shows
-		Assert.Contains("saleCost \"25\"", Harness.Screen);
-		Assert.DoesNotContain("cost \"30\"", Harness.Screen);
+		// the silver pack is on sale: its full price beside the sale price, not as a plain price
+		Assert.Contains("cost \"30\"\n          saleCost \"25\"", Harness.Screen);
+		Assert.DoesNotContain("cost2 \"30\"", Harness.Screen);
 		Harness.Do("click /Dialogs/ShopDialog/PacksShop/ShopPackItem(Clone)/BuyButton");
 		Assert.Contains("CoinsShop", Harness.Screen);
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
