@@ -58,8 +58,8 @@ public class LobbyTests
 	{
 		GameServer.Social.AddNews("Transfer window opens", "Clubs may buy and sell.");
 		GameServer.Social.AddNews("Transfer window closes", "The squads are set.");
-		Harness.StartInLobby();
-		Assert.Equal(GameServer.Social.News.Last().heading, GameObject.Find("/Home/Headline/UIHeadlineText").GetComponent<UIText>().text);
+		User u = Harness.StartInLobby();
+		Assert.Equal(GameServer.Social.News.First().heading, GameObject.Find("/Home/Headline/UIHeadlineText").GetComponent<UIText>().text);
 		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
 		// the ticker moves on: the next article comes in behind the first
 		Harness.Until(() => System.Text.RegularExpressions.Regex.Matches(Harness.Screen, "NewsTickerItem\\(Clone\\) \"").Count > 1, 10);
@@ -69,20 +69,38 @@ public class LobbyTests
 		int shown = pips.SelectedIndex;
 		Harness.Do("wait " + (NewsService.Instance.CycleTime + 1));
 		Assert.NotEqual(shown, pips.SelectedIndex);
+		// news added later arrives at the next log-in
+		GameServer.Social.AddNews("Season starts", "The first round is on Saturday.");
+		Harness.Do("click /UI/NavigationMenuBar/SettingsButton");
+		Harness.Do("click /Canvas/Settings(Clone)/SignOut");
+		Harness.Until(() => GameObject.Find("/Splash/Login") != null);
+		PlayerPrefs.SetString("EditorUsername", u.userName);
+		PlayerPrefs.SetString("EditorPassword", u.password);
+		Harness.Do("click /Splash/Login");
+		Harness.Until(() => NewsService.Instance.NewsArticles.Any(a => a.heading == "Season starts"), 15);
 	}
 
 	[Fact]
-	public void FriendsSearchInviteAndAccept()
+	public void FriendsSearchInviteDeclinedThenAccepted()
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.toUserID == other.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_INVITE);
+		Action invite = () =>
+		{
+			Harness.Do("type /FindFriend/searchText " + other.userName);
+			Harness.Do("click /FindFriend/searchButton");
+			Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
+			Harness.Do("click /FindFriend/SearchResults/AddFriendRow(Clone)/Button");
+			Harness.Until(() => sent() != null && Shows("\"Invite sent\""), 10);
+		};
 		Harness.Do("click /Home/ShowFindFriend");
-		Harness.Do("type /FindFriend/searchText " + other.userName);
-		Harness.Do("click /FindFriend/searchButton");
-		Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
-		Harness.Do("click /FindFriend/SearchResults/AddFriendRow(Clone)/Button");
-		Harness.Until(() => GameServer.Social.Messages.Values.Any(m => m.fromUserID == u.id && m.toUserID == other.id), 10);
-		int id = GameServer.Social.Messages.Values.First(m => m.fromUserID == u.id && m.toUserID == other.id).messageID;
-		Get("client/friends/acceptFriendsInvite?messageID=" + id);
+		invite();
+		// the other's game declines the invite, then deletes it: the sent row goes
+		Get("client/friends/rejectFriendsInvite?messageID=" + sent().messageID);
+		Get("client/hudService/removeMessage?userID=" + other.id + "&messageID=" + sent().messageID);
+		Harness.Until(() => !Shows("\"Invite sent\""), 10);
+		invite();
+		Get("client/friends/acceptFriendsInvite?messageID=" + sent().messageID);
 		Harness.Until(() => HUDService.Instance.Friends.Any(f => f.id == other.id), 10);
 		Harness.Do("wait 1");
 		Assert.Contains("FriendRow(Clone)", Harness.Screen);
@@ -241,6 +259,17 @@ public class LobbyTests
 		Harness.Do("click /UI/NavigationMenuBar/BackButton");
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
 		Assert.Contains("PrizePackDialog", Harness.Screen);
+		// a Legendary pack's player (six in ten) joins the squad, and the prize holds his team player id
+		Prize won = null;
+		for (int i = 0; i < 10 && won?.prizeCategory != PrizeCategory.PLAYERS; i++)
+		{
+			Harness.Do("call PrizePacksService.DebugAddPack {\"id\":4}");
+			Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
+			Harness.Until(() => Shows("PrizePackResultDialog") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
+			won = PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0];
+			Harness.Do("click /UI/NavigationMenuBar/BackButton");
+		}
+		Harness.Until(() => LocalTeamLoader.Instance.Team.Players.Any(p => p.UserPlayer.teamPlayerID.ToString() == won.value && p.BasePlayer.firstName + " " + p.BasePlayer.lastName == won.title), 10);
 	}
 
 	[Fact]

@@ -23,13 +23,26 @@ public class NewsService : ManualSingleton<NewsService>
 
     void Start()
     {
-        ManualSingleton<GameGlobals>.Instance.OnLoginSuccess += Refresh;
-        ManualSingleton<GameGlobals>.Instance.OnRegisterSuccess += Refresh;
+        RegisterEvents();
 
         if (ManualSingleton<GameGlobals>.Instance.IsLoggedIn)
         {
             Refresh();
         }
+    }
+
+    void OnLevelWasLoaded(int level)
+    {
+        // The waiting scene drops the login listeners; every other scene adds them again.
+        if (Scenes.IsWaiting(level)) return;
+
+        RegisterEvents();
+    }
+
+    void RegisterEvents()
+    {
+        ManualSingleton<GameGlobals>.Instance.OnLoginSuccess += Refresh;
+        ManualSingleton<GameGlobals>.Instance.OnRegisterSuccess += Refresh;
     }
 
     void Refresh()

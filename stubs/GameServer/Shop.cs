@@ -80,7 +80,7 @@ namespace GameServer
 			return owned[userID];
 		}
 
-		/// <summary>Gives the prize: funds, coins, a player of about the given rating, a badge or an avatar.</summary>
+		/// <summary>Gives the prize: funds, coins, a player of about the given rating (the prize then holds his team player id), a badge or an avatar.</summary>
 		public static void Grant(User u, Prize prize)
 		{
 			int value = int.Parse(prize.value);
@@ -97,7 +97,7 @@ namespace GameServer
 					if (pool.Count > 0)
 					{
 						BasePlayer b = pool[Program.Rng.Next(pool.Count)];
-						Teams.AddPlayer(team, b);
+						prize.value = Teams.AddPlayer(team, b).teamPlayerID.ToString();
 						Teams.Rate(team);
 						prize.title = b.firstName + " " + b.lastName;
 					}

@@ -79,10 +79,10 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The client reads the lowest id as the latest article, so ids count down as news comes in.</summary>
+		/// <summary>Ids count up as news comes in: the client asks for the articles above its highest id.</summary>
 		public static void AddNews(string heading, string content, NewsArticlesResponse.REDIRECTION_TYPE redirection = NewsArticlesResponse.REDIRECTION_TYPE.NONE)
 		{
-			News.Add(new NewsArticlesResponse.NewsArticle { articleID = int.MaxValue - News.Count, heading = heading, content = content, redirection = redirection, dateDescription = Program.Now.ToString("d MMM yyyy"), externalURL = "", image = "" });
+			News.Add(new NewsArticlesResponse.NewsArticle { articleID = News.Count + 1, heading = heading, content = content, redirection = redirection, dateDescription = Program.Now.ToString("d MMM yyyy"), externalURL = "", image = "" });
 		}
 
 		/// <summary>This month's challenge: tiers of games played, won and goals, with the user's progress.</summary>
@@ -196,6 +196,9 @@ namespace GameServer
 				if (m.toUserID != u && m.fromUserID != u)
 					throw new Fail(403, "NOT_YOUR_MESSAGE", "Message " + m.messageID + " is not the user's");
 				Messages.Remove(m.messageID);
+				// the other side of an invite drops it on a deletion notice that carries its id
+				if (m.type == MESSAGE_TYPE.NEW_FRIENDS_INVITE)
+					Send(MESSAGE_TYPE.MESSAGE_DELETED, Users.Find(u), Users.Find(m.toUserID == u ? m.fromUserID : m.toUserID), m.messageID.ToString());
 				return Program.Json(new Message { success = true });
 			});
 			Program.Get(app, "client/hudService/sendNewChallenge", c =>

@@ -315,9 +315,9 @@ namespace GameServer
 				case "PHYSICAL": return b.calcPhysicalDisplayRating(null);
 				case "CLUB_NAME": return b.clubName;
 				case "BEHAVIOR": return b.behavior;
-				// as the client's squad table reads Role, Rating and the attributes' average
+				// as the client's squad table reads Role, Rating (on the 0-20 scale of its search criteria) and the attributes' average
 				case "mostCommonRole": return (int)b.position[0];
-				case "rating": return b.calcAverageAttributeRating(null);
+				case "rating": return b.calcAverageAttributeRating(null) * MatchSettings.ATTRIBUTE_CAP / MatchSettings.RATING_RANGE;
 				case "overall": return b.calcAverageAllAttributes(null);
 			}
 			string plain = field.Replace("_", "");
