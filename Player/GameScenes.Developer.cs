@@ -21,7 +21,7 @@ public static partial class GameScenes
 	static void Development()
 	{
 		Shared();
-		Root("Navigation", typeof(DevelopmentNavigation));
+		Root("Navigation", typeof(DevelopmentNavigation), typeof(BackOnEscape));
 		Root("Header");
 		Root("Footer");
 		GameObject editor = Root("LobbyTeamDetailsEditor", typeof(LobbyTeamDetailsEditor));

@@ -10,7 +10,7 @@ public static partial class GameScenes
 	static void LobbyScreens()
 	{
 		GameObject nav = Root("Navigation", typeof(LobbyNavigation), typeof(LobbyFunctions), typeof(NavigationFunctions), typeof(FriendSearchFunctions),
-			typeof(LobbyAudioClips), typeof(InviteFriends), typeof(LeagueManager));
+			typeof(LobbyAudioClips), typeof(InviteFriends), typeof(LeagueManager), typeof(BackOnEscape));
 		Values["Navigation.provider"] = "facebook";
 		Values["Navigation.Friends"] = null;
 		LobbyFunctions f = nav.GetComponent<LobbyFunctions>();

@@ -11,7 +11,7 @@ public static partial class GameScenes
 		With[typeof(MatchTeamScores)] = With[typeof(MatchTeamScore)] = With[typeof(MatchWinLose)] = With[typeof(MatchSelectedFilterName)] = new[] { typeof(UIText) };
 		With[typeof(MatchTimelineEvent)] = new[] { typeof(LayoutElement) };
 		With[typeof(PenaltyTakersTable)] = new[] { typeof(CanvasGroup) };
-		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions));
+		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions), typeof(BackOnEscape));
 		Root("Header");
 		Root("Footer");
 		GameObject pre = Root("PreMatch", typeof(PreMatchInOutAnimationController));
@@ -55,7 +55,7 @@ public static partial class GameScenes
 			if (table == "RemoteTable")
 				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
 		}
-		Root("Navigation", typeof(MatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(MatchCommentaryStrings));
+		Root("Navigation", typeof(MatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(MatchCommentaryStrings), typeof(BackOnEscape));
 		// The pitch where each action is drawn: markers with its icons, a line or a curve between them.
 		With[typeof(UILineRenderer)] = new[] { typeof(Image) };
 		Elements["CubicBezierRenderer.LineRenderers"] = 3;
@@ -143,7 +143,7 @@ public static partial class GameScenes
 	/// <summary>After the match (job 41).</summary>
 	static void PostMatchScreens()
 	{
-		Root("Navigation", typeof(PostMatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips));
+		Root("Navigation", typeof(PostMatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(BackOnEscape));
 		Root("Header");
 		Root("Footer");
 		Root("MatchHeader", typeof(MatchTeamScores));

@@ -69,7 +69,7 @@ public static partial class GameScenes
 		// the HUD starts with the lobby (see Lobby); one left running by a sign-out goes with that session
 		ManualSingleton<HUDService>.Destroy();
 		GameObject nav = Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
-			typeof(AccountManager), typeof(SplashAudioClips));
+			typeof(AccountManager), typeof(SplashAudioClips), typeof(BackOnEscape));
 		Child(nav, "loadingMessage", typeof(UIText), typeof(CanvasGroup));
 		Root("Header");
 		Root("Footer");
@@ -182,13 +182,15 @@ public static partial class GameScenes
 		return Child(details, name, typeof(TeamDetailsEditorStageVisibility));
 	}
 
-	/// <summary>The summary entry that registers a group of stages (SplashSummary.Get, SelectRegistrationStage).</summary>
+	/// <summary>The summary entry that registers a group of stages (SplashSummary.Get, SelectRegistrationStage),
+	/// a button calling its OnClicked.</summary>
 	static GameObject Summary(GameObject details, string name, Type type, RegistrationStages filled, RegistrationStages after, params Stages[] stages)
 	{
 		Values[name + ".whenSelected"] = stages;
 		Values[name + ".filledStage"] = filled;
 		Values[name + ".canEnterAfterStage"] = after;
-		return Child(details, name, type == typeof(SplashSummaryQuestion) ? new[] { type } : new[] { typeof(SplashSummary), type });
+		GameObject go = Child(details, name, type == typeof(SplashSummaryQuestion) ? new[] { type } : new[] { typeof(SplashSummary), type });
+		return Call(go, null, go.GetComponent<SplashSummary>(), "OnClicked");
 	}
 
 	static System.Collections.Generic.List<SplashDraftAnswer.Card> Cards(DraftedBasePlayer.DraftPlayerType type, int number, params PlayerDepth[] rows)
@@ -220,9 +222,13 @@ public static partial class GameScenes
 		if (!HUDService.Exists)
 			UnityEngine.Object.DontDestroyOnLoad(Root("HUD", typeof(HUDService)));
 		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
-		// toggles are wired by SettingsManager, its sign-out button calls AccountManager
+		// toggles are wired by SettingsManager, which its terms and privacy buttons call; its link and
+		// sign-out buttons call AccountManager
 		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));
-		Call(settings, "SignOut", settings.GetComponent<AccountManager>(), "SignOut");
+		foreach (string account in new[] { "LinkFacebook", "LinkGoogle", "SignOut" })
+			Call(settings, account, settings.GetComponent<AccountManager>(), account);
+		foreach (string page in new[] { "ShowTermsAndConditions", "ShowPrivacyPolicy" })
+			Call(settings, page, settings.GetComponent<SettingsManager>(), page);
 		foreach (string toggle in new[] { "MusicToggle", "SoundEffectsToggle", "MeasurementsToggle" })
 			Child(settings, toggle, typeof(Toggle));
 		Values["Navigation.SettingsPrefab"] = settings.GetComponent<RectTransform>();

@@ -35,6 +35,9 @@ public class LobbyTests
 		Assert.DoesNotContain("ShowLeaderboards", Harness.Screen);
 		Harness.Do("click /UI/NavigationMenuBar/BackButton");
 		Assert.Contains("ShowLeaderboards", Harness.Screen);
+		Harness.Do("click /Home/ShowLeaderboards");
+		Harness.Do("key Escape");
+		Assert.Contains("ShowLeaderboards", Harness.Screen);
 		Harness.Do("click /Home/ShowMatchTypes");
 		Harness.Do("click /MatchTypes/ShowTournaments");
 		Assert.Contains("Coming soon", Harness.Screen);
@@ -323,6 +326,16 @@ public class LobbyTests
 		Harness.Until(() => Shows("Challenge declined"), 15);
 		Harness.Do("click /UI/DismissableDialog/OK");
 		int first = sent().messageID;
+		// the device Back key leaves the wait, and the menu bar it gives back cancels the challenge
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => sent().messageID != first && Shows("WaitingDialog"), 10);
+		Harness.Do("key Escape");
+		Assert.DoesNotContain("WaitingDialog", Harness.Screen);
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Harness.Until(() => sent().status == MESSAGE_STATUS.FRIENDS_CHALLENGE_CANCELED, 10);
+		first = sent().messageID;
+		Harness.Do("click /Home/ShowFindFriend");
+		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
 		Harness.Until(() => sent().messageID != first, 10);
 		Get("client/hudService/challengeResponse?userID=" + other.id + "&respondingToMessageID=" + sent().messageID + "&challengeResponse=ACCEPTED");

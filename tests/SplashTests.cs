@@ -146,6 +146,10 @@ public class SplashTests
 		Assert.Equal((int)RegistrationStages.AvatarSet, Server.registrationProgress);
 		Assert.Equal(GameGlobals.Instance.LocalUser.avatar_id, Server.avatar_id);
 		Assert.Equal(manager, PlayerPrefs.GetString("EditorUsername"));
+		// a tap on a summary goes back to the stage last visited in it
+		Next("/UI/SplashStageInfoDialog/Button1");
+		Next("/NewTeamBadge/SumStrips");
+		Assert.Equal(TeamDetailsEditor.Stages.Away, TeamDetailsEditor.Instance.CurrentStage);
 	}
 
 	[Theory]
@@ -243,6 +247,13 @@ public class SplashTests
 		var units = UnitsManager.Instance.GetSelectedUnits();
 		Harness.Do("click /Canvas/Settings(Clone)/MeasurementsToggle");
 		Assert.NotEqual(units, UnitsManager.Instance.GetSelectedUnits());
+		// the sign-in stand-ins refuse the links; the terms and privacy pages open in the browser
+		Harness.Do("click /Canvas/Settings(Clone)/LinkFacebook");
+		Harness.Do("click /Canvas/Settings(Clone)/LinkGoogle");
+		Assert.Empty(Server.userSocial);
+		Harness.Do("click /Canvas/Settings(Clone)/ShowTermsAndConditions");
+		Harness.Do("click /Canvas/Settings(Clone)/ShowPrivacyPolicy");
+		Assert.Equal(new[] { "http://www.sportsapp.example/termsofservice", "http://www.sportsapp.example/privacypolicy" }, EngineHost.OpenedUrls);
 
 		Harness.Do("click /Canvas/Settings(Clone)/SignOut");
 		Harness.Until(() => SceneNavigation.Instance is SplashNavigation && Showing("/Splash/Guest"));

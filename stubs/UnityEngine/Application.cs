@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Application, PlayerPrefs (kept in a file under
-// persistentDataPath), Debug, Screen, Input (no input), SystemInfo, WWW.EscapeURL.
+// persistentDataPath), Debug, Screen, Input (the host's taps and key presses), SystemInfo, WWW.EscapeURL.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,11 +95,13 @@ namespace UnityEngine
         public Quaternion attitude { get { return Quaternion.identity; } }
     }
 
-    /// <summary>No keyboard or mouse input reaches the game; touches are the host's taps.</summary>
+    /// <summary>No mouse input reaches the game; touches are the host's taps, keysDown the keys it
+    /// presses for a frame.</summary>
     public static class Input
     {
         public static readonly Gyroscope gyro = new Gyroscope();
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static KeyCode[] keysDown = new KeyCode[0];
+        public static bool GetKeyDown(KeyCode key) { return Array.IndexOf(keysDown, key) >= 0; }
         public static bool anyKeyDown { get { return false; } }
         public static Vector3 mousePosition { get { return new Vector3(-Screen.width, -Screen.height, 0); } }
         public static int touchCount { get { return touches.Length; } }
