@@ -12,7 +12,7 @@ public static partial class GameScenes
 		With[typeof(MatchTimelineEvent)] = new[] { typeof(LayoutElement) };
 		With[typeof(PenaltyTakersTable)] = new[] { typeof(CanvasGroup) };
 		// The commentary is loaded here too: a change posted by the countdown's ready-up starts the playback before the match scene is up.
-		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions), typeof(MatchCommentaryStrings));
+		Root("Navigation", typeof(PreMatchNavigation), typeof(MatchFunctions), typeof(PreMatchWagerFunctions), typeof(BackOnEscape), typeof(MatchCommentaryStrings));
 		Root("Header");
 		Root("Footer");
 		GameObject pre = Root("PreMatch", typeof(PreMatchInOutAnimationController));
@@ -56,7 +56,7 @@ public static partial class GameScenes
 			if (table == "RemoteTable")
 				t.GetComponent<PenaltyTakersTable>().TeamType = Team.Types.Remote;
 		}
-		Root("Navigation", typeof(MatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(MatchCommentaryStrings));
+		Root("Navigation", typeof(MatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(MatchCommentaryStrings), typeof(BackOnEscape));
 		// The pitch where each action is drawn: markers with its icons, a line or a curve between them.
 		With[typeof(UILineRenderer)] = new[] { typeof(Image) };
 		Elements["CubicBezierRenderer.LineRenderers"] = 3;
@@ -144,7 +144,7 @@ public static partial class GameScenes
 	/// <summary>After the match (job 41).</summary>
 	static void PostMatchScreens()
 	{
-		Root("Navigation", typeof(PostMatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips));
+		Root("Navigation", typeof(PostMatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(BackOnEscape));
 		Root("Header");
 		Root("Footer");
 		Root("MatchHeader", typeof(MatchTeamScores));

@@ -69,7 +69,7 @@ public static partial class GameScenes
 		// the HUD starts with the lobby (see Lobby); one left running by a sign-out goes with that session
 		ManualSingleton<HUDService>.Destroy();
 		GameObject nav = Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
-			typeof(AccountManager), typeof(SplashAudioClips));
+			typeof(AccountManager), typeof(SplashAudioClips), typeof(BackOnEscape));
 		Child(nav, "loadingMessage", typeof(UIText), typeof(CanvasGroup));
 		Root("Header");
 		Root("Footer");
@@ -182,13 +182,15 @@ public static partial class GameScenes
 		return Child(details, name, typeof(TeamDetailsEditorStageVisibility));
 	}
 
-	/// <summary>The summary entry that registers a group of stages (SplashSummary.Get, SelectRegistrationStage).</summary>
+	/// <summary>The summary entry that registers a group of stages (SplashSummary.Get, SelectRegistrationStage),
+	/// a button calling its OnClicked.</summary>
 	static GameObject Summary(GameObject details, string name, Type type, RegistrationStages filled, RegistrationStages after, params Stages[] stages)
 	{
 		Values[name + ".whenSelected"] = stages;
 		Values[name + ".filledStage"] = filled;
 		Values[name + ".canEnterAfterStage"] = after;
-		return Child(details, name, type == typeof(SplashSummaryQuestion) ? new[] { type } : new[] { typeof(SplashSummary), type });
+		GameObject go = Child(details, name, type == typeof(SplashSummaryQuestion) ? new[] { type } : new[] { typeof(SplashSummary), type });
+		return Call(go, null, go.GetComponent<SplashSummary>(), "OnClicked");
 	}
 
 	static System.Collections.Generic.List<SplashDraftAnswer.Card> Cards(DraftedBasePlayer.DraftPlayerType type, int number, params PlayerDepth[] rows)
@@ -220,9 +222,13 @@ public static partial class GameScenes
 		if (!HUDService.Exists)
 			UnityEngine.Object.DontDestroyOnLoad(Root("HUD", typeof(HUDService)));
 		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
-		// toggles are wired by SettingsManager, its sign-out button calls AccountManager
+		// toggles are wired by SettingsManager, which its terms and privacy buttons call; its link and
+		// sign-out buttons call AccountManager
 		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));
-		Call(settings, "SignOut", settings.GetComponent<AccountManager>(), "SignOut");
+		foreach (string account in new[] { "LinkFacebook", "LinkGoogle", "SignOut" })
+			Call(settings, account, settings.GetComponent<AccountManager>(), account);
+		foreach (string page in new[] { "ShowTermsAndConditions", "ShowPrivacyPolicy" })
+			Call(settings, page, settings.GetComponent<SettingsManager>(), page);
 		foreach (string toggle in new[] { "MusicToggle", "SoundEffectsToggle", "MeasurementsToggle" })
 			Child(settings, toggle, typeof(Toggle));
 		Values["Navigation.SettingsPrefab"] = settings.GetComponent<RectTransform>();
@@ -291,7 +297,10 @@ public static partial class GameScenes
 		Elements["SplashDraft.cardBacks"] = Enum.GetValues(typeof(SplashDraftPlayer.QualityDesc)).Length;
 		Elements["SplashDraft.playerTypes"] = Enum.GetValues(typeof(DraftedBasePlayer.DraftPlayerType)).Length - 1;
 		Elements["SelectedGlobals.qualityIcons"] = Elements["SelectedGlobals.qualityCenter"] = Elements["SelectedGlobals.QualityFull"] = Elements["SelectedGlobals.QualityHalf"] = 5;
-		Elements["SelectedGlobals.PositionColors"] = Enum.GetValues(typeof(privivan.MatchSupport.Tactics.PlayerPosition)).Length;
+		// a colour per position (GK to FR, the penalty taker, none) by group: keeper, defence, midfield, attack
+		Color keeper = new Color(1f, 0.8f, 0f), defence = new Color(0.3f, 0.6f, 1f), midfield = new Color(0.3f, 0.8f, 0.3f), attack = new Color(1f, 0.35f, 0.35f);
+		Values["Globals.PositionColors"] = new[] { keeper, defence, defence, defence, midfield, midfield, midfield, midfield, midfield, midfield, midfield, midfield, midfield,
+			attack, attack, attack, Color.grey, Color.grey };
 		Elements["TeamFormation.defaultBGCol"] = Elements["TeamFormationSub.defaultBGCol"] = Elements["TeamTactic.defaultBGCol"] = 2;
 		Elements["TeamTacticDelta.Arrows"] = Elements["TeamTacticDelta.Glows"] = 5;
 		Elements["PagesTeamBadge.greyColors"] = Elements["PagesAvatar.greyColors"] = Elements["PagesTeamStrip.greyColors"] = 4;

@@ -35,6 +35,9 @@ public class LobbyTests
 		Assert.DoesNotContain("ShowLeaderboards", Harness.Screen);
 		Harness.Do("click /UI/NavigationMenuBar/BackButton");
 		Assert.Contains("ShowLeaderboards", Harness.Screen);
+		Harness.Do("click /Home/ShowLeaderboards");
+		Harness.Do("key Escape");
+		Assert.Contains("ShowLeaderboards", Harness.Screen);
 		Harness.Do("click /Home/ShowMatchTypes");
 		Harness.Do("click /MatchTypes/ShowTournaments");
 		Assert.Contains("Coming soon", Harness.Screen);
@@ -58,8 +61,8 @@ public class LobbyTests
 	{
 		GameServer.Social.AddNews("Transfer window opens", "Clubs may buy and sell.");
 		GameServer.Social.AddNews("Transfer window closes", "The squads are set.");
-		Harness.StartInLobby();
-		Assert.Equal(GameServer.Social.News.Last().heading, GameObject.Find("/Home/Headline/UIHeadlineText").GetComponent<UIText>().text);
+		User u = Harness.StartInLobby();
+		Assert.Equal(GameServer.Social.News.First().heading, GameObject.Find("/Home/Headline/UIHeadlineText").GetComponent<UIText>().text);
 		Assert.Contains("NewsTickerItem(Clone) \"", Harness.Screen);
 		// the ticker moves on: the next article comes in behind the first
 		Harness.Until(() => System.Text.RegularExpressions.Regex.Matches(Harness.Screen, "NewsTickerItem\\(Clone\\) \"").Count > 1, 10);
@@ -69,20 +72,38 @@ public class LobbyTests
 		int shown = pips.SelectedIndex;
 		Harness.Do("wait " + (NewsService.Instance.CycleTime + 1));
 		Assert.NotEqual(shown, pips.SelectedIndex);
+		// news added later arrives at the next log-in
+		GameServer.Social.AddNews("Season starts", "The first round is on Saturday.");
+		Harness.Do("click /UI/NavigationMenuBar/SettingsButton");
+		Harness.Do("click /Canvas/Settings(Clone)/SignOut");
+		Harness.Until(() => GameObject.Find("/Splash/Login") != null);
+		PlayerPrefs.SetString("EditorUsername", u.userName);
+		PlayerPrefs.SetString("EditorPassword", u.password);
+		Harness.Do("click /Splash/Login");
+		Harness.Until(() => NewsService.Instance.NewsArticles.Any(a => a.heading == "Season starts"), 15);
 	}
 
 	[Fact]
-	public void FriendsSearchInviteAndAccept()
+	public void FriendsSearchInviteDeclinedThenAccepted()
 	{
 		User u = Harness.StartInLobby(), other = Harness.NewUser();
+		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.toUserID == other.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_INVITE);
+		Action invite = () =>
+		{
+			Harness.Do("type /FindFriend/searchText " + other.userName);
+			Harness.Do("click /FindFriend/searchButton");
+			Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
+			Harness.Do("click /FindFriend/SearchResults/AddFriendRow(Clone)/Button");
+			Harness.Until(() => sent() != null && Shows("\"Invite sent\""), 10);
+		};
 		Harness.Do("click /Home/ShowFindFriend");
-		Harness.Do("type /FindFriend/searchText " + other.userName);
-		Harness.Do("click /FindFriend/searchButton");
-		Harness.Until(() => Shows("UINameText \"" + other.userName + "\""), 10);
-		Harness.Do("click /FindFriend/SearchResults/AddFriendRow(Clone)/Button");
-		Harness.Until(() => GameServer.Social.Messages.Values.Any(m => m.fromUserID == u.id && m.toUserID == other.id), 10);
-		int id = GameServer.Social.Messages.Values.First(m => m.fromUserID == u.id && m.toUserID == other.id).messageID;
-		Get("client/friends/acceptFriendsInvite?messageID=" + id);
+		invite();
+		// the other's game declines the invite, then deletes it: the sent row goes
+		Get("client/friends/rejectFriendsInvite?messageID=" + sent().messageID);
+		Get("client/hudService/removeMessage?userID=" + other.id + "&messageID=" + sent().messageID);
+		Harness.Until(() => !Shows("\"Invite sent\""), 10);
+		invite();
+		Get("client/friends/acceptFriendsInvite?messageID=" + sent().messageID);
 		Harness.Until(() => HUDService.Instance.Friends.Any(f => f.id == other.id), 10);
 		Harness.Do("wait 1");
 		Assert.Contains("FriendRow(Clone)", Harness.Screen);
@@ -214,7 +235,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void CoinsForMoneyAreRefusedByBilling()
+	public void CoinsForMoneyAreRefusedByBillingAndAddedWhenPaid()
 	{
 		User u = Harness.StartInLobby();
 		int coins = Server(u).userCoins;
@@ -223,6 +244,10 @@ public class LobbyTests
 		Assert.Contains("DismissableDialog", Harness.Screen);
 		Assert.DoesNotContain("PURCHASEFAILUREREASON", Harness.Screen);
 		Assert.Equal(coins, Server(u).userCoins);
+		Harness.Do("click /UI/DismissableDialog/OK");
+		UnityEngine.Purchasing.StandardPurchasingModule.TestPaysNextPurchase = true;
+		Harness.Do("click /Dialogs/ShopDialog/CoinsShop/ShopCoinsItem(Clone)/BuyButton");
+		Harness.Until(() => Server(u).userCoins == coins + 100, 10);
 	}
 
 	[Fact]
@@ -241,6 +266,23 @@ public class LobbyTests
 		Harness.Do("click /UI/NavigationMenuBar/BackButton");
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
 		Assert.Contains("PrizePackDialog", Harness.Screen);
+		// a legendary pack's prize is most often a player: he joins the squad under the prize's team player id and shows on the result's own card
+		for (int i = 0; i < 9; i++)
+			GameServer.Shop.AddPack(u.id, PrizePackQuality.LEGENDARY);
+		Prize won = null;
+		for (int tries = 0; won?.prizeCategory != PrizeCategory.PLAYERS; tries++)
+		{
+			Assert.True(tries < 10);
+			if (won != null)
+				Harness.Do("click /UI/NavigationMenuBar/BackButton");
+			Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
+			Harness.Until(() => Shows("PrizePackResult(Clone)") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
+			won = PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0];
+		}
+		Harness.Until(() => LocalTeamLoader.Instance.Team.Players.Any(p => p.UserPlayer.teamPlayerID.ToString() == won.value && p.BasePlayer.firstName + " " + p.BasePlayer.lastName == won.title), 10);
+		PlayerCard card = UnityEngine.Object.FindObjectOfType<PrizePackResultItem>().PlayerCard;
+		Assert.True(card.gameObject.activeInHierarchy);
+		Assert.Equal(won.value, card.Player.UserPlayer.teamPlayerID.ToString());
 	}
 
 	[Fact]
@@ -259,12 +301,11 @@ public class LobbyTests
 
 
 	[Fact]
-	public void HomeShowsRankProgressAndTeamHistory()
+	public void HomeShowsRankProgress()
 	{
 		User u = Harness.StartInLobby();
 		string bar = Harness.Screen.Substring(Harness.Screen.IndexOf("RankProgress"));
 		Assert.Contains("UINumber \"" + (int)u.userRank + "\"", bar.Substring(0, bar.IndexOf("TeamHistory")));
-		Assert.Contains("TeamHistory", Harness.Screen);
 	}
 
 	[Fact]
@@ -297,6 +338,9 @@ public class LobbyTests
 		Harness.Do("wait 1");
 		Harness.Do("click /UI/NavigationMenuBar/ShopButton");
 		Harness.Do("click /Dialogs/ShopDialog/OpenPacks");
+		// the silver pack is on sale: its full price beside the sale price, not as a plain price
+		Assert.Contains("cost \"30\"\n          saleCost \"25\"", Harness.Screen);
+		Assert.DoesNotContain("cost2 \"30\"", Harness.Screen);
 		Harness.Do("click /Dialogs/ShopDialog/PacksShop/ShopPackItem(Clone)/BuyButton");
 		Assert.Contains("CoinsShop", Harness.Screen);
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
@@ -316,6 +360,10 @@ public class LobbyTests
 		Befriend(u, other);
 		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
+		// an offline friend can't be challenged; once his game polls the HUD he is online
+		Assert.DoesNotContain("VSButton", Harness.Screen);
+		Get("client/hudService/poll?userID=" + other.id);
+		Harness.Until(() => Shows("VSButton"), 15);
 		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
 		Harness.Until(() => sent() != null, 10);
@@ -323,6 +371,16 @@ public class LobbyTests
 		Harness.Until(() => Shows("Challenge declined"), 15);
 		Harness.Do("click /UI/DismissableDialog/OK");
 		int first = sent().messageID;
+		// the device Back key leaves the wait, and the menu bar it gives back cancels the challenge
+		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
+		Harness.Until(() => sent().messageID != first && Shows("WaitingDialog"), 10);
+		Harness.Do("key Escape");
+		Assert.DoesNotContain("WaitingDialog", Harness.Screen);
+		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
+		Harness.Until(() => sent().status == MESSAGE_STATUS.FRIENDS_CHALLENGE_CANCELED, 10);
+		first = sent().messageID;
+		Harness.Do("click /Home/ShowFindFriend");
+		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
 		Harness.Until(() => sent().messageID != first, 10);
 		Get("client/hudService/challengeResponse?userID=" + other.id + "&respondingToMessageID=" + sent().messageID + "&challengeResponse=ACCEPTED");
@@ -334,6 +392,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser"));
 		Befriend(u, other);
+		Get("client/hudService/poll?userID=" + other.id);
 		Harness.Do("call LobbyFunctions.ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
@@ -436,6 +495,7 @@ public class LobbyTests
 	{
 		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser")), third = Harness.NewUser();
 		Befriend(u, other);
+		Get("client/hudService/poll?userID=" + other.id);
 		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
