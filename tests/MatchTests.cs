@@ -66,6 +66,8 @@ public class MatchTests
 		Assert.Equal(MatchRules.MatchType.BattleMode, Battle.Type);
 		Assert.True(Battle.Users[1].robot);
 		Harness.Until(() => Harness.Screen.Contains(Battle.Setup.teams[1].teamName) && Harness.Screen.Contains(Language.Get("FOUNDOPPONENT")), 30);
+		// The robot readies in the pre-match, and its side's label shows it.
+		Harness.Until(() => Text("/PreMatch/Matchmaking/remoteReadyButton") == Language.Get("BUTTON_READY"), 30);
 	}
 
 	[Fact]
@@ -118,7 +120,8 @@ public class MatchTests
 		Harness.Do("click /UI/PreMatchWagerRequestDialog/Send");
 		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);
 		Assert.Equal(1000, Battle.Wager);
-		KickOff();
+		// Left to the countdown, the ready-up is the automatic one: the match kicks off and plays.
+		Harness.Until(() => In<MatchNavigation>(), 120);
 		Assert.True(Battle.Started);
 		// Queued before kick-off, the change is applied and posted when the first list ends.
 		Harness.Until(() => Battle.Setup.teams[Side].teamTactics.mentality == pick, 60);
@@ -301,10 +304,14 @@ public class MatchTests
 		PlayOut();
 		Assert.True(MatchServerConnection.Instance.OpponentDisconnected);
 		Assert.True(MatchEvents.Instance.LocalWinStatus() > 0);
-		// The side that stayed wins on walk-over: a win's rewards, and the win counted.
+		// The side that stayed wins on walk-over: a win's rewards, and the win counted, booked from the list where play stopped.
 		var rows = Rewards(() => false, 10);
-		Assert.Contains("MATCH_WON", rows);
+		Assert.Contains("Match won", rows);
 		Assert.Equal(1, Users.Records[user.id].Won);
+		var stopped = Battle.Events.matchEventData[Battle.Played.Max()].teamStats;
+		var booked = Teams.FindTeam(user.activeUserTeamID).teamStats;
+		Assert.Equal(stopped[Side].goals + ":" + stopped[Side].shotsOffTarget, booked.goals + ":" + booked.shotsOffTarget);
+		Assert.Equal(stopped[1 - Side].goals == 0, rows.Contains("Clean sheet"));
 	}
 
 	/// <summary>Goes on to the rewards screen and gathers the names of its rows until done, or for the seconds given.</summary>
@@ -330,7 +337,11 @@ public class MatchTests
 		// This match is the day's third: its daily challenge is completed.
 		Users.Records[user.id].DayPlayed = 2;
 		KickOff();
+		// A change made in the last passage of play, posted once it ends, still leads to the post-match.
+		Harness.Until(() => Battle.Played[Side] == Battle.Events.matchEventData.Count - 1, 900);
+		Harness.Do("click /MatchTactics/Mentality/" + (Battle.Setup.teams[Side].teamTactics.mentality == Tactics.Mentality.defensive ? Tactics.Mentality.attacking : Tactics.Mentality.defensive));
 		PlayOut();
+		Assert.Equal(1, Battle.Changes);
 		Assert.Equal(Battle.Outcome.matchStatus, MatchEvents.Instance.MatchOutcome.matchStatus);
 		var last = Battle.Events.matchEventData.Last().teamStats;
 		int result = Math.Sign(last[Side].goals - last[1 - Side].goals);
