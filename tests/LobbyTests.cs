@@ -388,19 +388,6 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void ChallengingAFriendWithoutATeamShowsTheServersText()
-	{
-		User u = Harness.StartInLobby(), other = JsonManager.Deserialize<User>(Get("public/registration/createGuestUser"));
-		Befriend(u, other);
-		Get("client/hudService/poll?userID=" + other.id);
-		Harness.Do("call LobbyFunctions.ShowFindFriend");
-		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
-		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
-		Harness.Until(() => Shows("WebRequestErrorDialog"), 10);
-		Assert.Contains("UIMessageText \"" + other.userName + " has no drafted team yet\"", Harness.Screen);
-	}
-
-	[Fact]
 	public void LeaderboardPagesOnToTheSecondPage()
 	{
 		while (GameServer.Users.All.Values.Count(x => !x.robot) < 30)
@@ -499,7 +486,8 @@ public class LobbyTests
 		Harness.Do("click /Home/ShowFindFriend");
 		Harness.Until(() => Shows("FriendRow(Clone)"), 15);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
-		Harness.Until(() => Shows("has no drafted team yet"), 10);
+		Harness.Until(() => Shows("WebRequestErrorDialog"), 10);
+		Assert.Contains("UIMessageText \"" + other.userName + " has no drafted team yet\"", Harness.Screen);
 		Harness.Do("click /UI/WebRequestErrorDialog/OK");
 		Get("client/friends/sendFriendsInvite?userID=" + third.id + "&friendUserID=" + u.id);
 		Harness.Until(() => Shows("FriendRequestRow(Clone)"), 15);
