@@ -163,8 +163,10 @@ public static partial class GameScenes
 		// as Unity serializes them, the grades' strings are never null, so a pack opens with its animation
 		Values["PrizePackResultDialog.grades"] = Array.ConvertAll(new int[5], i => new PrizePackResultDialog.GradeSpecifics { animationState = "" });
 		With[typeof(PrizePackResultItem)] = new[] { typeof(LayoutElement) };
-		// a result card holds its own player card, which a player prize fills
+		// a result card holds its own player card, which a player prize fills; the player's value and nationality sit on it and hide with it
 		GameObject result = Prefab("PrizePackResult", typeof(PrizePackResultItem));
+		foreach (string field in new[] { "PlayerValue", "flag", "nationalityText" })
+			Paths["PrizePackResultItem." + field] = "Card/" + field;
 		GameObject card = Child(result, "Card", typeof(PlayerCard));
 		Child(card, "UIPlayerNameText", typeof(UIText));
 		Values["PrizePackResult.PlayerCard"] = card.GetComponent<PlayerCard>();

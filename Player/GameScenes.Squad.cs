@@ -89,6 +89,10 @@ public static partial class GameScenes
 			Values[level + ".criterias"] = new[] { new PSBTab.Criteria { field = PlayerSearch.SEARCHABLE_BASEPLAYER_FIELDS.QUALITY, compareValue = level.ToString() } };
 			Values[level + ".disabledBy"] = null;
 			GameObject t = Child(tabs, level.ToString(), typeof(PSBTab));
+			// the tab's label, text placed on it with its quality's name
+			LocalizedText label = Child(t, "Label", typeof(UIText), typeof(LocalizedText)).GetComponent<LocalizedText>();
+			label.Key = "QUALITY_" + (int)level;
+			Values[level + ".UINameText"] = label.GetComponent<UIText>();
 			Call(t, null, t.GetComponent<PSBTab>(), "OnSelect");
 		}
 		Values["Navigation.PlayerSearchBasicPrefab"] = basic.GetComponent<RectTransform>();

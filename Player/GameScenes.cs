@@ -20,6 +20,8 @@ public static partial class GameScenes
 	{
 		Fields();
 		ClipEvents();
+		// the back key goes back one step before an open dialog hides on it (and would step back again)
+		EngineHost.ExecutionOrder[typeof(BackOnEscape)] = -1;
 		EngineHost.RegisterScene("Splash", Splash);
 		EngineHost.RegisterScene("Lobby", Lobby);
 		EngineHost.RegisterScene("PreMatch", PreMatch);
@@ -69,7 +71,7 @@ public static partial class GameScenes
 		// the HUD starts with the lobby (see Lobby); one left running by a sign-out goes with that session
 		ManualSingleton<HUDService>.Destroy();
 		GameObject nav = Root("Navigation", typeof(SplashNavigation), typeof(SplashLogin), typeof(SplashRegister), typeof(SplashRegisterFunctions), typeof(SplashFunctions),
-			typeof(AccountManager), typeof(SplashAudioClips), typeof(BackOnEscape));
+			typeof(AccountManager), typeof(SplashAudioClips));
 		Child(nav, "loadingMessage", typeof(UIText), typeof(CanvasGroup));
 		Root("Header");
 		Root("Footer");

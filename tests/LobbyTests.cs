@@ -41,6 +41,9 @@ public class LobbyTests
 		Harness.Do("click /Home/ShowMatchTypes");
 		Harness.Do("click /MatchTypes/ShowTournaments");
 		Assert.Contains("Coming soon", Harness.Screen);
+		// the Back key closes a dialog and no more: the screen under it stays
+		Harness.Do("key Escape");
+		Assert.True(Shows("ShowTournaments") && !Shows("Coming soon"));
 		Harness.Do("click /UI/NavigationMenuBar/HomeButton");
 		Assert.Contains("ShowLeaderboards", Harness.Screen);
 	}
@@ -267,7 +270,7 @@ public class LobbyTests
 		Assert.DoesNotContain("PrizePackResultDialog", Harness.Screen);
 		Assert.Contains("PrizePackDialog", Harness.Screen);
 		// a legendary pack's prize is most often a player: he joins the squad under the prize's team player id and shows on the result's own card
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < 19; i++)
 			GameServer.Shop.AddPack(u.id, PrizePackQuality.LEGENDARY);
 		Prize won = null;
 		for (int tries = 0; won?.prizeCategory != PrizeCategory.PLAYERS; tries++)
@@ -283,6 +286,16 @@ public class LobbyTests
 		PlayerCard card = UnityEngine.Object.FindObjectOfType<PrizePackResultItem>().PlayerCard;
 		Assert.True(card.gameObject.activeInHierarchy);
 		Assert.Equal(won.value, card.Player.UserPlayer.teamPlayerID.ToString());
+		// a later card that is no player shows no player's value
+		for (int tries = 0; won.prizeCategory == PrizeCategory.PLAYERS; tries++)
+		{
+			Assert.True(tries < 10);
+			Harness.Do("click /UI/NavigationMenuBar/BackButton");
+			Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
+			Harness.Until(() => Shows("PrizePackResult(Clone)") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
+			won = PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0];
+		}
+		Assert.False(UnityEngine.Object.FindObjectOfType<PrizePackResultItem>().PlayerValue.gameObject.activeInHierarchy);
 	}
 
 	[Fact]

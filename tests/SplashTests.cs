@@ -247,9 +247,14 @@ public class SplashTests
 		var units = UnitsManager.Instance.GetSelectedUnits();
 		Harness.Do("click /Canvas/Settings(Clone)/MeasurementsToggle");
 		Assert.NotEqual(units, UnitsManager.Instance.GetSelectedUnits());
-		// the sign-in stand-ins refuse the links; the terms and privacy pages open in the browser
-		Harness.Do("click /Canvas/Settings(Clone)/LinkFacebook");
-		Harness.Do("click /Canvas/Settings(Clone)/LinkGoogle");
+		// the sign-in stand-ins refuse the links, and each refusal falls back to the linked profile's avatar; the terms and privacy pages open in the browser
+		foreach (string provider in new[] { "Facebook", "Google" })
+		{
+			var linked = new privivan.gameLobbyLib.UserSocial { provider = provider.ToLower() };
+			GameGlobals.Instance.LocalUser.userSocial = new System.Collections.Generic.List<privivan.gameLobbyLib.UserSocial> { linked };
+			Harness.Do("click /Canvas/Settings(Clone)/Link" + provider);
+			Assert.Same(linked, GameGlobals.Instance.UserSocial);
+		}
 		Assert.Empty(Server.userSocial);
 		Harness.Do("click /Canvas/Settings(Clone)/ShowTermsAndConditions");
 		Harness.Do("click /Canvas/Settings(Clone)/ShowPrivacyPolicy");

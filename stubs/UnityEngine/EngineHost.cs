@@ -134,7 +134,16 @@ namespace UnityEngine
 
         // ---- life cycle ----
 
-        internal static void Register(MonoBehaviour mb) { behaviours.Add(mb); }
+        /// <summary>The project's script execution order: a type's place among the behaviours (default 0, lower runs first).</summary>
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
+        static int Order(MonoBehaviour mb) { int order; return ExecutionOrder.TryGetValue(mb.GetType(), out order) ? order : 0; }
+
+        internal static void Register(MonoBehaviour mb)
+        {
+            int before = behaviours.FindIndex(b => Order(b) > Order(mb));
+            behaviours.Insert(before < 0 ? behaviours.Count : before, mb);
+        }
 
         internal static void ActivateTree(Transform t)
         {
