@@ -273,28 +273,26 @@ public class LobbyTests
 		for (int i = 0; i < 19; i++)
 			GameServer.Shop.AddPack(u.id, PrizePackQuality.LEGENDARY);
 		Prize won = null;
-		for (int tries = 0; won?.prizeCategory != PrizeCategory.PLAYERS; tries++)
+		// opens the packs one after another (back to the list between them) until a card is a player's, or is not
+		Action<bool> openUntilPlayer = player =>
 		{
-			Assert.True(tries < 10);
-			if (won != null)
-				Harness.Do("click /UI/NavigationMenuBar/BackButton");
-			Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
-			Harness.Until(() => Shows("PrizePackResult(Clone)") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
-			won = PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0];
-		}
+			for (int tries = 0; (won?.prizeCategory == PrizeCategory.PLAYERS) != player; tries++)
+			{
+				Assert.True(tries < 10);
+				if (won != null)
+					Harness.Do("click /UI/NavigationMenuBar/BackButton");
+				Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
+				Harness.Until(() => Shows("PrizePackResult(Clone)") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
+				won = PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0];
+			}
+		};
+		openUntilPlayer(true);
 		Harness.Until(() => LocalTeamLoader.Instance.Team.Players.Any(p => p.UserPlayer.teamPlayerID.ToString() == won.value && p.BasePlayer.firstName + " " + p.BasePlayer.lastName == won.title), 10);
 		PlayerCard card = UnityEngine.Object.FindObjectOfType<PrizePackResultItem>().PlayerCard;
 		Assert.True(card.gameObject.activeInHierarchy);
 		Assert.Equal(won.value, card.Player.UserPlayer.teamPlayerID.ToString());
 		// a later card that is no player shows no player's value
-		for (int tries = 0; won.prizeCategory == PrizeCategory.PLAYERS; tries++)
-		{
-			Assert.True(tries < 10);
-			Harness.Do("click /UI/NavigationMenuBar/BackButton");
-			Harness.Do("click /Dialogs/PrizePackDialog/Packs/PrizePack(Clone)#5/openButton");
-			Harness.Until(() => Shows("PrizePackResult(Clone)") && NavigationMenuBar.Instance.BackButton.gameObject.activeInHierarchy, 10);
-			won = PrizePackResultDialog.Instance.PrizeTable.PrizeList.List[0];
-		}
+		openUntilPlayer(false);
 		Assert.False(UnityEngine.Object.FindObjectOfType<PrizePackResultItem>().PlayerValue.gameObject.activeInHierarchy);
 	}
 
