@@ -302,6 +302,11 @@ public class BasePlayerLoader : ManualSingleton<BasePlayerLoader>
 
         {
             BasePlayer player = JsonManager.Deserialize<BasePlayer>(jsonString);
+            if (player == null)
+            {
+                File.Delete(filename);
+                return null;
+            }
             BasePlayers[player.playerID] = player;
             return player;
         }
