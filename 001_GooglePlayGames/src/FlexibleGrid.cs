@@ -30,9 +30,9 @@ public class FlexibleGrid : UIBehaviour, ILayoutController, ILayoutGroup
 		Columns = Mathf.Clamp(Columns, 1, int.MaxValue);
 		
 		// Margins and padding are fractions of the parent rect, not pixels. For example, Columns =
-		// 3 and ColumnMargin = 0.02 give a column step of 0.353.
-		float columnSize = ColumnMargin + (1f / Columns);
-		float rowSize = RowMargin + (1f / Rows);
+		// 3 and ColumnMargin = 0.02 give a column step of 0.34.
+		float columnSize = (1f + ColumnMargin) / Columns;
+		float rowSize = (1f + RowMargin) / Rows;
 		
 		int rows = Rows;
 		int columns = Columns;
@@ -72,7 +72,7 @@ public class FlexibleGrid : UIBehaviour, ILayoutController, ILayoutGroup
                 // Zeroed offsets let the anchors alone set each child's rect, stretched across its
                 // cell.
                 child.anchorMin = new Vector2(columnSize * indexR + PaddingLeft, rowSize * indexC + PaddingBottom);
-				child.anchorMax = new Vector2(columnSize * (indexR + 1) - PaddingRight, rowSize * (indexC + 1) - PaddingTop);
+				child.anchorMax = new Vector2(columnSize * (indexR + 1) - ColumnMargin - PaddingRight, rowSize * (indexC + 1) - RowMargin - PaddingTop);
 
 				childIndex++;
 			}
