@@ -15,6 +15,7 @@ public class GyroscopeParallax : MonoBehaviour {
 
 	void Start()
 	{
+		startPosition = transform.localPosition;
 		// Starts disabled, so Update runs only once something enables this component.
 		this.enabled = false;
 	}
