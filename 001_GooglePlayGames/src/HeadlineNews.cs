@@ -25,4 +25,10 @@ public class HeadlineNews : MonoBehaviour {
 		UIContentText.text = latestArticle.content; 
 	}
 
+	void OnDestroy()
+	{
+		if (ManualSingleton<NewsService>.Exists)
+			ManualSingleton<NewsService>.Instance.OnUpdated -= OnNewsServiceUpdated;
+	}
+
 }
