@@ -40,10 +40,11 @@ public class InputDialog : MessageDialog<InputDialog>
 	public void OKButtonClick()
 	{
 		// The dialog is hidden before the handler runs, so the handler may show another dialog;
-		// the handler is then cleared so it fires once.
+		// the handler is cleared before it runs so it fires once.
 		Hide();
-		if (OnOKButtonClick != null)
-			OnOKButtonClick();
+		var handler = OnOKButtonClick;
 		OnOKButtonClick = null;
+		if (handler != null)
+			handler();
 	}
 }
