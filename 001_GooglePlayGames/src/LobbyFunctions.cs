@@ -63,7 +63,10 @@ public class LobbyFunctions : MonoBehaviour
         // 0.333 delay.
         if (ManualSingleton<SceneNavigation>.Instance is LobbyNavigation)
         {
-            ManualSingleton<HUDService>.Instance.CancelActiveChallenge();
+            if (ManualSingleton<HUDService>.Exists)
+            {
+                ManualSingleton<HUDService>.Instance.CancelActiveChallenge();
+            }
             (ManualSingleton<SceneNavigation>.Instance as LobbyNavigation).ShowHome();
         }
         else
