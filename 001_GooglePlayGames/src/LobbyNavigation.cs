@@ -74,6 +74,8 @@ public class LobbyNavigation : SceneNavigation
         yield return DailyChallenge;
     }
 
+    bool firstScreenShown;
+
     void Start()
     {
         HideAll();
@@ -96,6 +98,17 @@ public class LobbyNavigation : SceneNavigation
         // Covers the case where every source was already loaded before Start, so no update event
         // will arrive.
         TryShowFirstScreen();
+
+        StartCoroutine(WaitForNews());
+    }
+
+    IEnumerator WaitForNews()
+    {
+        while (!NewsService.Instance.NewsArticlesAvailable)
+            yield return null;
+
+        if (!firstScreenShown)
+            TryShowFirstScreen();
     }
 
     /// <summary>
@@ -123,6 +136,8 @@ public class LobbyNavigation : SceneNavigation
             LocalTeamLoader.Instance.UserAvailable
         )
         {
+            firstScreenShown = true;
+
             // Unsubscribe before navigating so later data refreshes do not reset the screen the
             // user has moved to.
             LocalTeamLoader.Instance.OnUserPlayersUpdated -= TryShowFirstScreen;
