@@ -24,6 +24,10 @@ public class MatchCountdownCircle : ManualSingleton<MatchCountdownCircle>
     // Methods
     private void Start()
     {
+        if (ManualSingleton<VersionInfoLoader>.Instance.VersionInfoAvailable)
+        {
+            OnVerisonInfoUpdated();
+        }
         // Only PreMatch listens to server countdown updates here; FirstHalf hides the circle until
         // a pause event turns it on.
         switch (ManualSingleton<MatchEvents>.Instance.State)
@@ -43,8 +47,8 @@ public class MatchCountdownCircle : ManualSingleton<MatchCountdownCircle>
         // States not listed leave MaxCountdown at 0, so the fill ratio in Refresh would divide by
         // zero.
         countdownTime = MaxCountdown;
-        // Server values replace the 30-second defaults, but MaxCountdown was already set above
-        // from the defaults, so a change only affects later pause events.
+        // Server values replace the 30-second defaults; MaxCountdown was set above from them when
+        // available, and a later change only affects later pause events.
         ManualSingleton<VersionInfoLoader>.Instance.OnVerisonInfoUpdated += OnVerisonInfoUpdated;
         if (ManualSingleton<VersionInfoLoader>.Instance.VersionInfoAvailable)
         {
