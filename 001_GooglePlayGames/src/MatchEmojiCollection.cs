@@ -62,6 +62,7 @@ public class MatchEmojiCollection : EnumPrefabCollection<MatchEmoji>
     {
         // The toggle closes the picker first; the emoji is sent at once and no selection is kept.
         Toggle.isOn = false;
-        ManualSingleton<MatchServerConnection>.Instance.SendEmoji((BattleSyncNotice.MESSAGE_CHAT)value);
+        if (ManualSingleton<MatchServerConnection>.Instance != null)
+            ManualSingleton<MatchServerConnection>.Instance.SendEmoji((BattleSyncNotice.MESSAGE_CHAT)value);
     }
 }
