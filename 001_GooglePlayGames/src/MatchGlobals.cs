@@ -157,6 +157,10 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
     private void RegisterEvents()
     {
         // Register for Match Events
+        Events.OnStatsReceived -= OnStatsReceived;
+        Events.OnPenaltyTakersReceived -= OnPenaltyTakersReceived;
+        Events.OnPenaltyShootOutActionStarted -= OnPenaltyShootOutActionStarted;
+        Events.OnPenaltyShootOutActionEnded -= OnPenaltyShootOutActionEnded;
         Events.OnStatsReceived += OnStatsReceived;
         Events.OnPenaltyTakersReceived += OnPenaltyTakersReceived;
         Events.OnPenaltyShootOutActionStarted += OnPenaltyShootOutActionStarted;
@@ -280,8 +284,8 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
 
     /// <summary>
     /// At most one setup request runs at a time. A repeat call returns the coroutine already
-    /// running, so callers can yield on it. The field is cleared only at the end of
-    /// RequestSetupSuccess.
+    /// running, so callers can yield on it. The field is cleared at the end of
+    /// RequestSetupSuccess, or when it returns early because a loader had no team.
     /// </summary>
     public Coroutine RefreshSetup()
     {
@@ -328,6 +332,7 @@ public class MatchGlobals : ManualSingleton<MatchGlobals> {
             // If the Team data wasn't availble
             if (HomeTeam == null || AwayTeam == null) {
                 // Stop, it means the loaders weren't available, so we'll use them when they are
+                setupLoading = null;
                 return;
             }
             // Reset penalty data
