@@ -271,7 +271,9 @@ public class MatchHeaderAnimationHandler : MonoBehaviour {
     public void PlayCommentaryOut() {
         // Every event pauses commentary until PlayCommentaryIn, even when the panel is already
         // hidden.
-        myLock = MatchEvents.Instance.PauseCommentary();
+        if (myLock == null) {
+            myLock = MatchEvents.Instance.PauseCommentary();
+        }
         if (commentaryVisible) {
             commentaryVisible = false;
             Commentary.Animator.SetTrigger("Out");
