@@ -39,7 +39,7 @@ public class MatchTacticsChangeCountdown : ManualSingleton<MatchTacticsChangeCou
 	/// </summary>
 	public static void SubstitutionChangeMade()
 	{
-		if(MatchEvents.Instance.State == MatchEvents.States.Penalities || MatchServerConnection.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.BATTLE_PART4)
+		if(Instance != null && (MatchEvents.Instance.State == MatchEvents.States.Penalities || MatchServerConnection.Instance.BattleStatus == BattleSyncNotice.BATTLE_STATUS.BATTLE_PART4))
 		{
 			if(!Instance.penaltyChangeMade)
 			{
