@@ -149,7 +149,8 @@ public class MatchTeamRatings : MonoBehaviour
 	
 	void OnEnable()
 	{
-		Refresh();
+		if(Team.GetLoader(TeamType).MatchTeamAvailable)
+			Refresh();
 	}
 
 	void OnDisable()
