@@ -51,6 +51,7 @@ public class MonthlyChallengeUI : MonoBehaviour
 		public void SetChallengeIndex (int index)
 		{
 				ChallengeIndex = index;
+				practiceChallenge = null;
 				if (ManualSingleton<ChallengeService>.Instance.ChallengesAvailable)
 						Refresh ();
 		}
