@@ -109,9 +109,8 @@ public class PagesAvatar : MonoBehaviour
 		{
 			if (pages != null)
 			{
-				// This sets the full count, including the social slot, even when that slot is
-				// hidden.
-				pages.numPages = AvatarDefinitions.Unlocked.Count;
+				// This sets the count, leaving out the social slot when that slot is hidden.
+				SetNumPages();
 				int index = GetPageFromAvatarID(value);
 				pages.SetTo(index);
 			}
