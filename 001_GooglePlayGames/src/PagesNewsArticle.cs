@@ -62,7 +62,7 @@ public class PagesNewsArticle : MonoBehaviour
 
 				// Display page reduced to the article range; for example page 7 with 3 articles
 				// gives 1.
-				float step = DisplayScrollPages.curPage % DisplayScrollPages.numPages;
+				float step = Mathf.Repeat (DisplayScrollPages.curPage, DisplayScrollPages.numPages);
 
 				// Follows the selection strip only when nothing is moving, so the two do not fight
 				// while easing.
