@@ -363,8 +363,9 @@ public class PlayerSearchManager : AutoSingleton<PlayerSearchManager>
         if (newSearchRequest != null)
         {
             // The running search is stopped so RequestNewPlayerSearch does not return it early and
-            // the new sort is used. The field is not cleared here.
+            // the new sort is used. The field is cleared here.
             StopCoroutine(newSearchRequest);
+            newSearchRequest = null;
         }
 
         sortDirection = reversed;
