@@ -52,7 +52,9 @@ public class PlayersStatsTable : PlayersTable {
     }
 
     virtual protected void OnFilterSelected(PlayersTableFilter filter) {
-        Deselect(SelectedFilter);
+        if (SelectedFilter != null) {
+            Deselect(SelectedFilter);
+        }
 
         // Compared before SelectedFilter is reassigned: clicking the current column toggles
         // direction, while a new column keeps the current direction.
