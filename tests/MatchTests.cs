@@ -116,6 +116,10 @@ public class MatchTests
 		Harness.Do("click /PreMatch/Setup/Tactics/Mentality/" + pick);
 		Assert.Equal(before, Battle.Setup.teams[Side].teamTactics.mentality);
 		Harness.Do("click /PreMatch/Setup/Wager/PlaceWagerButton");
+		// Typed key by key, an amount below the minimum stays in the field while it is written.
+		Harness.Do("type /UI/PreMatchWagerRequestDialog/WagerInput 2");
+		Harness.Do("type /UI/PreMatchWagerRequestDialog/WagerInput 25");
+		Assert.Equal("25", PreMatchWagerRequestDialog.Instance.WagerInput.text);
 		Harness.Do("type /UI/PreMatchWagerRequestDialog/WagerInput 1000");
 		Harness.Do("click /UI/PreMatchWagerRequestDialog/Send");
 		Harness.Until(() => Battle.WagerState == BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED && Harness.Screen.Contains(Language.GetEnum(BattleSyncNotice.WAGER_STATUS.WAGER_ACCEPTED) + " 1000"), 30);

@@ -111,7 +111,8 @@ public class PreMatchWagerController : ManualSingleton<PreMatchWagerController> 
     }
 
 	public void SendWagerRequest() {
-        commitedWager = PreMatchWagerRequestDialog.Instance.WagerAmount;
+        // Typing leaves amounts below MinWager in the field, so the amount sent is clamped here.
+        commitedWager = Mathf.Clamp(PreMatchWagerRequestDialog.Instance.WagerAmount, MinWager, MaxWager);
 		SetWagerStatus(BattleSyncNotice.WAGER_STATUS.WAGER_AWAITING_RESPONSE);
 
 		PreMatchWagerRequestDialog.Instance.Hide();

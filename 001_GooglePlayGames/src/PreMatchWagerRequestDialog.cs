@@ -29,7 +29,8 @@ public class PreMatchWagerRequestDialog : MessageDialog<PreMatchWagerRequestDial
 	private void OnInputChanged(string value)
 	{
         int amount;
-        if (int.TryParse(value, out amount)) {
+        // Only the upper bound is applied while typing, so partial amounts below MinWager can be entered.
+        if (int.TryParse(value, out amount) && PreMatchWagerController.Exists && amount > PreMatchWagerController.Instance.MaxWager) {
             WagerAmount = amount;
         }
 	}
