@@ -65,6 +65,7 @@ public class PrizePacksItem : MonoBehaviour
             timerCR = null;
         }
 
+        PrizePacksService.Instance.OnUnopenedPrizePacksUpdated -= OnUnopenedPrizePacksUpdated;
         if (showTimer)
         {
             timerCR = StartCoroutine(UpdateTimer());
