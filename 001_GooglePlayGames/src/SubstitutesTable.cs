@@ -19,6 +19,7 @@ public class SubstitutesTable : PlayersStatsTable
     PlayerCard draggingPlayerCard = null;
     GameObject canUpgrade = null;
     float headerHeight = 0;
+    bool headerShown = false;
 
     protected override void Start()
     {
@@ -72,6 +73,7 @@ public class SubstitutesTable : PlayersStatsTable
         if (Header && MatchTacticsChangeCountdown.Instance.AllowSubChanges())
         {
             Header.Show(true, OnAutoScroll);
+            headerShown = true;
 
             var vlg = Header.GetComponentInParent<VerticalLayoutGroup>();
             var layout = Header.GetComponentInChildren<LayoutElement>();
@@ -105,8 +107,9 @@ public class SubstitutesTable : PlayersStatsTable
         if (team != Team.Get(TeamType))
             return;
 
-        if (Header)
+        if (Header && headerShown)
         {
+            headerShown = false;
             Header.Show(false);
             Canvas.ForceUpdateCanvases();
 
