@@ -186,7 +186,7 @@ public class Team
 			if (ManualSingleton<MatchGlobals>.Instance != null)
            		return MatchTeamAvailable && MatchTeam.teamTactics != null;
 			else
-           		return UserTeamsAvailable && ActiveUserTeam.teamTactics != null; 
+           		return UserTeamsAvailable && ActiveUserTeamAvailable && ActiveUserTeam.teamTactics != null; 
 		} 
 	}
 	
@@ -363,10 +363,10 @@ public class Team
 		if (!UserTeamsAvailable)
 			return;
 
-		// Find returns null if no team has the user's active ID. The teamTactics access on the
-		// next line would then throw.
+		// Find returns null if no team has the user's active ID. Tactics are then only defaulted
+		// when a team was found.
 		ActiveUserTeam = UserTeams.Find(delegate(UserTeam team) { return team.id == User.activeUserTeamID; });
-		if (ActiveUserTeam.teamTactics == null)
+		if (ActiveUserTeam != null && ActiveUserTeam.teamTactics == null)
 		{
 			ActiveUserTeam.teamTactics = new Tactics();
 		}
