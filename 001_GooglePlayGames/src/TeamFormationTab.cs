@@ -38,11 +38,17 @@ public class TeamFormationTab : Tab {
     }
     ITeamLoader teamLoader = Team.GetLoader(TeamType);
     teamLoader.OnTacticsUpdated += OnTacticsUpdated;
+    TeamTacticQueue.onQueueChanged -= OnTacticsUpdated;
     TeamTacticQueue.onQueueChanged += OnTacticsUpdated;
     // Catches tactics that arrived before this handler was added.
     if (teamLoader.TacticsAvailable) {
       OnTacticsUpdated();
     }
+  }
+
+  private void OnEnable() {
+    TeamTacticQueue.onQueueChanged -= OnTacticsUpdated;
+    TeamTacticQueue.onQueueChanged += OnTacticsUpdated;
   }
 
   private void OnDisable() {
