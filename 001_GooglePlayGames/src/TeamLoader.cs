@@ -73,6 +73,7 @@ public class TeamLoader<T> : ManualSingleton<T>, ITeamLoader where T:TeamLoader<
         this.Team.ClearEvents();
       }
     } else {
+      DeregisterTeamEvents();
       RegisterTeamEvents();
     }
   }
