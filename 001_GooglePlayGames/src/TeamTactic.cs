@@ -59,8 +59,8 @@ public class TeamTactic : EnumPrefabCollectionItem {
       }
       // Move if possible
       if (highlight != null) {
-        // The highlight is positioned over this item and sized to its background.
-        highlight.Highlight(transform as RectTransform, defaultBG.transform as RectTransform);
+        // The highlight is positioned over this item and sized to its background, or to the item without one.
+        highlight.Highlight(transform as RectTransform, (defaultBG ? defaultBG.transform : transform) as RectTransform);
       }
       // A selected item updates the impact arrows on every refresh, not only on click.
       UpdateDelta();
