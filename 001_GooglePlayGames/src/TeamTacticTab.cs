@@ -58,11 +58,18 @@ public class TeamTacticTab : Tab
 
         var team = Team.GetLoader(TeamType);
         team.OnTacticsUpdated += OnTacticsUpdated;
+        TeamTacticQueue.onQueueChanged -= OnTacticsUpdated;
         TeamTacticQueue.onQueueChanged += OnTacticsUpdated;
         // The event only reports later updates, so tactics that are already loaded are shown now.
         if (team.TacticsAvailable) OnTacticsUpdated();
     }
 
+
+    void OnEnable()
+    {
+        TeamTacticQueue.onQueueChanged -= OnTacticsUpdated;
+        TeamTacticQueue.onQueueChanged += OnTacticsUpdated;
+    }
 
     void OnDisable()
     {
