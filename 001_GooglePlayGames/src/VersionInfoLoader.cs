@@ -34,7 +34,7 @@ public class VersionInfoLoader : ManualSingleton<VersionInfoLoader>
 
 	/// <summary>
 	/// Entering the waiting scene drops every OnVerisonInfoUpdated subscriber; other scenes
-	/// re-register Refresh, so each such load adds another Refresh subscription.
+	/// re-register Refresh, which keeps a single Refresh subscription.
 	/// </summary>
 	void OnLevelWasLoaded(int level)
 	{
@@ -50,7 +50,9 @@ public class VersionInfoLoader : ManualSingleton<VersionInfoLoader>
 
 	void RegisterEvents ()
 	{
+		AutoSingleton<ApplicationEvents>.Instance.ApplicationResume -= Refresh;
 		AutoSingleton<ApplicationEvents>.Instance.ApplicationResume += Refresh;
+		ManualSingleton<ConfigSettings>.Instance.OnDataAvailable -= Refresh;
 		ManualSingleton<ConfigSettings>.Instance.OnDataAvailable += Refresh;
 	}
 
