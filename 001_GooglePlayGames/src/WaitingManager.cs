@@ -67,8 +67,9 @@ public class WaitingManager : AutoSingleton<WaitingManager>
 
 			if (then != null)
 			{
-				then();
+				var queued = then;
 				then = null;
+				queued();
 			}
 		}
 		else
