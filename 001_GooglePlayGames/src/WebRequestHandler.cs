@@ -100,8 +100,13 @@ public class WebRequestHandler : AutoSingleton<WebRequestHandler>
 
 	private IEnumerator LoadPredictedRequest(PredictedWebRequest predictedRequest)
 	{
+		AsyncOperation operation = predictedRequest.AsyncOperation;
 		if( ! predictedRequest.IsAvailable())
-			yield return predictedRequest.AsyncOperation;
+			yield return operation;
+
+		// A watcher for a request that has since been resent leaves it to the newer watcher.
+		if(operation != predictedRequest.AsyncOperation)
+			yield break;
 
 		// A request claimed while loading is completed here with the claimer's callbacks;
 		// otherwise it waits to be claimed.
@@ -357,7 +362,10 @@ public class WebRequestHandler : AutoSingleton<WebRequestHandler>
 				contentType = "application/x-www-form-urlencoded",
 			};
 			request.downloadHandler = new DownloadHandlerBuffer();
-			request.SetRequestHeader(AuthorizationHeader, AuthorizationValue);
+			if( ! string.IsNullOrEmpty(AuthorizationValue))
+			{
+				request.SetRequestHeader(AuthorizationHeader, AuthorizationValue);
+			}
 			yield return request.Send();
 			TotalBytesSent += request.uploadedBytes;
 
