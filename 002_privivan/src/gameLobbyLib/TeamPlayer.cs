@@ -224,7 +224,7 @@ namespace privivan.gameLobbyLib {
 		
 		/// <summary>
 		/// Rows are indexed by the star level's ordinal, with higher stars needing more points per
-		/// step. Ordinals above 5 use the top row.
+		/// step. Ordinals of 5 and above use the top row.
 		/// </summary>
 		public int[] getTrainingMilestonesForStarLevel(PlayerStarLevel playerStarLevel)
 		{
@@ -240,7 +240,7 @@ namespace privivan.gameLobbyLib {
 			
 			
 			
-			if((int)playerStarLevel > trainingMilestones.Length)
+			if((int)playerStarLevel >= trainingMilestones.Length)
 			{
 				return trainingMilestones[trainingMilestones.Length-1];
 			}else{
