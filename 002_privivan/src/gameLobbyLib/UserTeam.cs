@@ -468,7 +468,7 @@ namespace privivan.gameLobbyLib {
 		positionAdjustments[1] = new float[]{-100, 0, -90, -50, -20, -90, -60, -100, -100, -100,-100,-100,-100,-100,-100,-100};//'LEFT_WINGBACK'
 		positionAdjustments[2] = new float[]{-100, -50, 0, -50, -90, -40, -90, -100, -100, -100,-100,-100,-100,-100,-100,-100};//'CENTER_BACK'
 		positionAdjustments[3] = new float[]{-100, -50, -90, 0, -90, -40, -50, -100, -100, -100,-100,-100,-100,-100,-100,-100};//'RIGHT_WINGBACK'
-		positionAdjustments[4] = new float[]{100, -40, -90, -90, 0, -90, -50, -40, 0, -100,-100,-100,-100,-100,-100,-100};//'DEFENSIVE_MIDFIELDER'
+		positionAdjustments[4] = new float[]{-100, -40, -90, -90, 0, -90, -50, -40, 0, -100,-100,-100,-100,-100,-100,-100};//'DEFENSIVE_MIDFIELDER'
 		positionAdjustments[5] = new float[]{-100, -90, -60, -90, -50, 0, -50, -90, -50, -90,-100,-100,-100,-100,-100,-100};//'LEFT_MIDFIELD'
 		positionAdjustments[6] = new float[]{-100, -90, -90, -80, -50, -90, 0, -90, -90, -20,-100,-100,-100,-100,-100,-100};//'CENTER_MIDFIELDER'
 		positionAdjustments[7] = new float[]{-100, -90, -100, -100, -40, -90, -90, 0, -90, -90,-20,-100,-100,-100,-100,-100};//'RIGHT_MIDFIELDER'
