@@ -243,10 +243,10 @@ namespace privivan.MatchSupport {
 				List<float> playerRating      = new List<float>();
 				
 				for ( int p=0; p < players.Count; p++ ) {
-					// This indexes formationMinimum, not playerPositions, so once pre-placed
-					// players have been removed, the position scored can differ from the one
-					// assigned just below.
-					float val = getPlayerScoreForPositionStartingEleven( players[p], formationMinimum[i], positionAdjustments );
+					// This indexes playerPositions, which stays parallel to availableIndexes
+					// after pre-placed players have been removed, so the position scored is
+					// the one assigned just below.
+					float val = getPlayerScoreForPositionStartingEleven( players[p], playerPositions[i], positionAdjustments );
 					tempPlayers.Add( players[p] );	
 					playerRating.Add( val );
 				}
@@ -318,7 +318,7 @@ namespace privivan.MatchSupport {
 			playerPositionProb[ 1]  = new float[]  { -100,    0,  -90,  -50,  -20,  -90,  -60, -100, -100, -100, -100, -100, -100, -100, -100, -100 };
 			playerPositionProb[ 2]  = new float[]  { -100,  -50,    0,  -50,  -90,  -40,  -90, -100, -100, -100, -100, -100, -100, -100, -100, -100 };
 			playerPositionProb[ 3]  = new float[]  { -100,  -50,  -90,    0,  -90,  -40,  -50, -100, -100, -100, -100, -100, -100, -100, -100, -100 };
-			playerPositionProb[ 4]  = new float[]  {  100,  -40,  -90,  -90,    0,  -90,  -50,  -40,    0, -100, -100, -100, -100, -100, -100, -100 };
+			playerPositionProb[ 4]  = new float[]  { -100,  -40,  -90,  -90,    0,  -90,  -50,  -40,    0, -100, -100, -100, -100, -100, -100, -100 };
 			playerPositionProb[ 5]  = new float[]  { -100,  -90,  -60,  -90,  -50,    0,  -50,  -90,  -50,  -90, -100, -100, -100, -100, -100, -100 };
 			playerPositionProb[ 6]  = new float[]  { -100,  -90,  -90,  -80,  -50,  -90,    0,  -90,  -90,  -20, -100, -100, -100, -100, -100, -100 };
 			playerPositionProb[ 7]  = new float[]  { -100,  -90, -100, -100,  -40,  -90,  -90,    0,  -90,  -90,  -20, -100, -100, -100, -100, -100 };
