@@ -109,7 +109,7 @@ namespace privivan.MatchSupport
             positionIndexes[8] = new int[] { 0, 21, 16, 6, 1, 12, 23, 18, 8, 3, 15 };
 
             formationLists[9] = new PlayerPosition[] { PlayerPosition.GK, PlayerPosition.DC, PlayerPosition.DC, PlayerPosition.DC, PlayerPosition.DMR, PlayerPosition.DML, PlayerPosition.MC, PlayerPosition.MC, PlayerPosition.FC, PlayerPosition.FC, PlayerPosition.FC };
-            positionIndexes[9] = new int[] { 0, 16, 11, 6, 22, 2, 18, 18, 20, 15, 10 };
+            positionIndexes[9] = new int[] { 0, 16, 11, 6, 22, 2, 18, 8, 20, 15, 10 };
 
             formationLists[10] = new PlayerPosition[] { PlayerPosition.GK, PlayerPosition.DC, PlayerPosition.DC, PlayerPosition.DC, PlayerPosition.MC, PlayerPosition.MC, PlayerPosition.MC, PlayerPosition.AMR, PlayerPosition.AML, PlayerPosition.FC, PlayerPosition.FC };
             positionIndexes[10] = new int[] { 0, 16, 11, 6, 18, 13, 8, 24, 4, 20, 10 };
@@ -309,7 +309,7 @@ namespace privivan.MatchSupport
             if (formation == Formation.f451 || formation == Formation.f433 || formation == Formation.f334 || formation == Formation.f532)
                 return 3;
 
-            if (formation == Formation.f4231 || formation == Formation.f541)
+            if (formation == Formation.f4231)
                 return 1;
 
             return 2;
