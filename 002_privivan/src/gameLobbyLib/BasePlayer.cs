@@ -516,9 +516,7 @@ namespace privivan.gameLobbyLib
             playerSuitabilityList[(int)PlayerPosition.DC] = new float[] { -100, 0, -90, -50, -20, -90, -60, -100, -100, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DC
             playerSuitabilityList[(int)PlayerPosition.DL] = new float[] { -100, -50, 0, -50, -90, -40, -90, -100, -100, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DL
             playerSuitabilityList[(int)PlayerPosition.DR] = new float[] { -100, -50, -90, 0, -90, -40, -50, -100, -100, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DR
-            // This row's GK cell is +100, unlike the -100 in every other row, so a DM with GK in
-            // their list would score 2.0 when played in goal.
-            playerSuitabilityList[(int)PlayerPosition.DMC] = new float[] { 100, -40, -90, -90, 0, -90, -50, -40, 0, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DMC
+            playerSuitabilityList[(int)PlayerPosition.DMC] = new float[] { -100, -40, -90, -90, 0, -90, -50, -40, 0, -100, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DMC
             playerSuitabilityList[(int)PlayerPosition.DML] = new float[] { -100, -90, -60, -90, -50, 0, -50, -90, -50, -90, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DML
             playerSuitabilityList[(int)PlayerPosition.DMR] = new float[] { -100, -90, -90, -80, -50, -90, 0, -90, -90, -20, -100, -100, -100, -100, -100, -100 }; //PlayerPosition.DMR
             playerSuitabilityList[(int)PlayerPosition.MC] = new float[] { -100, -90, -100, -100, -40, -90, -90, 0, -90, -90, -20, -100, -100, -100, -100, -100 }; //PlayerPosition.MC
