@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using privivan.gameLobbyLib;
 using privivan.MatchSupport;
 using Pathfinding.Serialization.JsonFx;
@@ -47,5 +48,29 @@ public class LibraryTests
 		Assert.Equal(0, scorer.calcTrainingPoints(Player(Tactics.PlayerPosition.MC, 5)));
 		scorer.physicalTrainingLevel = 1;
 		Assert.Equal(0, scorer.calcTrainingUpgradePointAvailable(forward));
+	}
+
+	[Fact]
+	public void TheElevenAreArrangedEachOnTheSlotOfHisPosition()
+	{
+		// 4-4-2 with the keeper already in goal, 4-2-3-1 and 3-4-3 with nobody placed yet
+		foreach (var (formation, keeperPlaced) in new[] { (Formation.f442, true), (Formation.f4231, false), (Formation.f343, false) })
+		{
+			var team = new MatchTeam();
+			team.teamTactics.formation = formation;
+			Tactics.PlayerPosition[] positions = team.teamTactics.getPlayerPositionsForFormation(formation);
+			for (int i = 0; i < team.players.Count; i++)
+			{
+				MatchPlayer p = team.players[i];
+				foreach (var f in typeof(Attributes).GetFields())
+					if (f.FieldType == typeof(int) && !f.IsStatic) f.SetValue(p.playerAttributes, 10);
+				p.playerStatus = i < positions.Length ? MatchPlayer.PlayerStatus.OnPitch : MatchPlayer.PlayerStatus.UnusedSub;
+				p.primaryPositions.Add(positions[i % positions.Length]);
+				p.positionIndex = i == 0 && keeperPlaced ? 0 : -1;
+			}
+			team.arrangeStartingElevenForFormation();
+			Assert.All(team.players.Take(positions.Length), p => Assert.Equal(p.primaryPositions[0], p.startingPosition));
+			Assert.Equal(positions.Length, team.players.Take(positions.Length).Select(p => p.positionIndex).Distinct().Count());
+		}
 	}
 }
