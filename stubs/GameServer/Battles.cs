@@ -114,7 +114,7 @@ namespace GameServer
 		{
 			UserTeam t = Teams.FindTeam(u.activeUserTeamID);
 			var squad = Teams.Squad(t.id);
-			if (squad.Count(p => p.status == PlayerStatus.OnPitch) < 11)
+			if (squad.Count(p => p.status == PlayerStatus.OnPitch) < MatchSettings.STARTING_SIZE)
 				Teams.Place(t);
 			return new MatchTeam
 			{
