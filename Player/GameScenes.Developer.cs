@@ -5,7 +5,7 @@ using static SceneKit;
 
 public static partial class GameScenes
 {
-	/// <summary>The match's debug buttons (job 44): each a MatchDebug on its own Button.</summary>
+	/// <summary>The match's debug buttons: each a MatchDebug on its own Button.</summary>
 	static void MatchDebugButtons()
 	{
 		GameObject debug = Root("MatchDebug");
@@ -17,7 +17,7 @@ public static partial class GameScenes
 		events.GetComponent<Button>().onClick.AddListener(events.RequestCommentary);
 	}
 
-	/// <summary>The development scene: the team details editor alone (job 44).</summary>
+	/// <summary>The development scene: the team details editor alone.</summary>
 	static void Development()
 	{
 		Shared();

@@ -5,7 +5,7 @@ using static SceneKit;
 
 public static partial class GameScenes
 {
-	/// <summary>The lobby's screens (jobs 9-22): the navigator, the screens LobbyNavigation shows,
+	/// <summary>The lobby's screens: the navigator, the screens LobbyNavigation shows,
 	/// the lobby's dialogs, and the menu bar's buttons wired to LobbyFunctions.</summary>
 	static void LobbyScreens()
 	{
@@ -28,7 +28,7 @@ public static partial class GameScenes
 		GameObject manager = Child(header, "Manager", typeof(TeamUserProfile));
 		manager.GetComponent<TeamUserProfile>().TeamType = Team.Types.Local;
 		Call(manager, null, manager.GetComponent<TeamUserProfile>(), "OnClick");
-		// beside the local manager, the editor of the manager's picture (job 32)
+		// beside the local manager, the editor of the manager's picture
 		Call(header, "EditPicture", nav.GetComponent<LobbyNavigation>(), "ShowUserPictureEditor");
 		Child(header, "Prizes", typeof(PrizePackCounter));
 		Child(header, "Invites", typeof(InviteCounter));

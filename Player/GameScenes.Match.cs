@@ -5,7 +5,7 @@ using static SceneKit;
 
 public static partial class GameScenes
 {
-	/// <summary>Matchmaking and the pre-match screens (jobs 33-35).</summary>
+	/// <summary>Matchmaking and the pre-match screens.</summary>
 	static void PreMatchScreens()
 	{
 		With[typeof(MatchTeamScores)] = With[typeof(MatchTeamScore)] = With[typeof(MatchWinLose)] = With[typeof(MatchSelectedFilterName)] = new[] { typeof(UIText) };
@@ -40,7 +40,7 @@ public static partial class GameScenes
 		Wire(Child(robot, "Decline", typeof(Button)), () => MatchMakingRobotDialog.Instance.Decline());
 	}
 
-	/// <summary>The match (jobs 36-40).</summary>
+	/// <summary>The match.</summary>
 	static void MatchScreens()
 	{
 		// The taker tables: rows between a top and a bottom padding (as their table view keeps them), each
@@ -141,7 +141,7 @@ public static partial class GameScenes
 		Elements["PenaltyShootoutView.PenaltyShootoutGoalIndicators"] = 5;
 	}
 
-	/// <summary>After the match (job 41).</summary>
+	/// <summary>After the match.</summary>
 	static void PostMatchScreens()
 	{
 		Root("Navigation", typeof(PostMatchNavigation), typeof(MatchFunctions), typeof(MatchAudioClips), typeof(BackOnEscape));

@@ -7,7 +7,7 @@ using static SceneKit;
 
 public static partial class GameScenes
 {
-	/// <summary>The lobby's squad and transfer screens (jobs 23-32): the squad window (list, pitch with
+	/// <summary>The lobby's squad and transfer screens: the squad window (list, pitch with
 	/// formation dropdown and substitutes, tactics), the player dialogs, the basic and advanced player
 	/// search and the team details editor that LobbyNavigation makes from prefabs.</summary>
 	static void SquadScreens()

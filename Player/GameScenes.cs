@@ -223,7 +223,7 @@ public static partial class GameScenes
 		// the HUD starts with the lobby, logged in (HUDService.Start), and then stays
 		if (!HUDService.Exists)
 			UnityEngine.Object.DontDestroyOnLoad(Root("HUD", typeof(HUDService)));
-		// the account screen that LobbyNavigation.ShowAccount makes from its prefab (job 7); its
+		// the account screen that LobbyNavigation.ShowAccount makes from its prefab; its
 		// toggles are wired by SettingsManager, which its terms and privacy buttons call; its link and
 		// sign-out buttons call AccountManager
 		GameObject settings = Prefab("Settings", typeof(RectTransform), typeof(SettingsManager), typeof(AccountManager));

@@ -8,7 +8,7 @@ using Xunit;
 using static privivan.MatchSupport.MatchPlayer;
 using Teams = GameServer.Teams;
 
-/// <summary>Squad and transfer jobs 23-32, through the lobby's squad screens.</summary>
+/// <summary>Squad and transfer jobs, through the lobby's squad screens.</summary>
 public class SquadTests
 {
 	static List<TeamPlayer> Squad(User user) { return Teams.Players.Values.Where(p => p.teamID == user.activeUserTeamID).ToList(); }
