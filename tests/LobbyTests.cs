@@ -101,10 +101,10 @@ public class LobbyTests
 		};
 		Harness.Do("click /Home/ShowFindFriend");
 		invite();
-		// the other's game declines the invite, then deletes it: the sent row goes
+		// the other's game declines the invite: the sent row goes; then it deletes the invite
 		Get("client/friends/rejectFriendsInvite?messageID=" + sent().messageID);
-		Get("client/hudService/removeMessage?userID=" + other.id + "&messageID=" + sent().messageID);
 		Harness.Until(() => !Shows("\"Invite sent\""), 10);
+		Get("client/hudService/removeMessage?userID=" + other.id + "&messageID=" + sent().messageID);
 		invite();
 		Get("client/friends/acceptFriendsInvite?messageID=" + sent().messageID);
 		Harness.Until(() => HUDService.Instance.Friends.Any(f => f.id == other.id), 10);
@@ -378,8 +378,11 @@ public class LobbyTests
 		Func<MessageNotification> sent = () => GameServer.Social.Messages.Values.LastOrDefault(m => m.fromUserID == u.id && m.type == MESSAGE_TYPE.NEW_FRIENDS_CHALLENGE);
 		Harness.Do("click /FindFriend/FriendsList/FriendRow(Clone)/VSButton");
 		Harness.Until(() => sent() != null, 10);
+		// polled a few times while it waits, the challenge is held once, with its latest status
+		Harness.Do("wait 11");
 		Get("client/hudService/challengeResponse?userID=" + other.id + "&respondingToMessageID=" + sent().messageID + "&challengeResponse=REJECTED");
 		Harness.Until(() => Shows("Challenge declined"), 15);
+		Assert.Equal(MESSAGE_STATUS.FRIENDS_CHALLENGE_REJECTED, HUDService.Instance.Challenges.Single(m => m.messageID == sent().messageID).status);
 		Harness.Do("click /UI/DismissableDialog/OK");
 		int first = sent().messageID;
 		// the device Back key leaves the wait, and the menu bar it gives back cancels the challenge

@@ -103,7 +103,8 @@ public class AvatarService : ManualSingleton<AvatarService>
 			foreach (var premiumPicture in Avatars)
 			{
 				AvatarDefinition avatarDef = AvatarDefinitions.GetDef(premiumPicture.pictureId);
-				if (avatarDef != null)
+				// GetDef falls back to the first definition for an unknown id, so the id is compared.
+				if (avatarDef.Id == premiumPicture.pictureId)
 				{
 					// Only unlocks; an avatar reported locked is never relocked here.
 					if (!premiumPicture.locked)

@@ -104,7 +104,8 @@ public class BadgeService : ManualSingleton<BadgeService>
             foreach(var badge in Badges)
             {
             	BadgeDefinition badgeDef = BadgeDefinitions.GetDef(badge.badgeId);
-            	if(badgeDef != null)
+            	// GetDef falls back to the first definition for an unknown id, so the id is compared.
+            	if(badgeDef.Id == badge.badgeId)
             	{
             		// Only unlocks; a badge reported locked is never relocked here.
             		if(!badge.locked)

@@ -175,6 +175,8 @@ public class FlexibleTable : UIBehaviour, ILayoutController, ILayoutGroup
 					i++;
 					if (i >= numChildren) return;
 					group = (RectTransform) rectTransform.GetChild(i);
+					// The weight is the one of the child laid out, not of the skipped one.
+					itemWeight = i < DefinedItemWeights.Length && DefinedItemWeights[i] >= 0 ? DefinedItemWeights[i] : DefaultItemWeight;
 				}
 			}
 

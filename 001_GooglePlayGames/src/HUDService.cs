@@ -111,10 +111,15 @@ public class HUDService : ManualSingleton<HUDService>
 
     refreshRequest = null;
     delayedRefreshRequest = null;
+    // The next user's messages load in full, and no challenge of the previous user stays active.
+    state = States.LoadAll;
+    NewestMessageID = -1;
+    ActiveMessageID = -1;
     notifications.Clear();
     challenges.Clear();
     receivedFriendRequest.Clear();
     sentFriendRequests.Clear();
+    friends.Clear();
     Refresh();
   }
 
@@ -365,6 +370,7 @@ public class HUDService : ManualSingleton<HUDService>
           dict[key] = message;
           break;
         case MESSAGE_TYPE.FRIENDS_INVITE_ACCEPTED:
+        case MESSAGE_TYPE.FRIENDS_INVITE_REJECTED:
           // no need to keep it in local, so just remove it
           dict.Remove(key);
           break;
@@ -392,8 +398,8 @@ public class HUDService : ManualSingleton<HUDService>
 
   void HandleChallenge(MessageNotification message, bool ignoreTimedOut = true)
   {
-    // Every challenge message is appended, including repeat statuses of the same message from
-    // refresh polls.
+    // A repeat status of the same message from refresh polls replaces the one held.
+    Challenges.RemoveAll(m => m.messageID == message.messageID);
     Challenges.Add(message);
 
     switch (message.status)

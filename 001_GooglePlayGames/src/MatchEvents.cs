@@ -137,6 +137,7 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 			OnPauseTimeEvent = null;
 			OnOutcomeReceived = null;
 			OnPenaltyTakersReceived = null;
+			OnPenaltyShootoutStarted = null;
 			OnPenaltyShootOutActionStarted = null;
 			OnPenaltyShootOutActionEnded = null;
 		}
@@ -502,11 +503,11 @@ public class MatchEvents : ManualSingleton<MatchEvents>
 				yield return StartCoroutine(PerformEvents(evElist, evElist.postCommentaryText));
 			}
 
-			// The takers come from the list at eventListIndex + 1, which is already past the
-			// current entry, so a list must exist at that position.
+			// The takers come from the list after the current entry, at eventListIndex, which was
+			// already advanced past it.
 			if(evElist.postCommentaryAnimationTrigger == CommentaryText.AnimationTrigger.Penalties)
 			{
-				var penaltyEventList = eventList[eventListIndex + 1];
+				var penaltyEventList = eventList[eventListIndex];
 				OnPenaltyTakersReceived(penaltyEventList.actionEventShootout.homeTakers, penaltyEventList.actionEventShootout.awayTakers);
 			}
 

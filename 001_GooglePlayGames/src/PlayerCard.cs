@@ -77,6 +77,15 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         }
     }
 
+    void OnDestroy() {
+        if (MatchGlobals.Instance != null) {
+            MatchGlobals.Instance.OnFilterSelected -= RefreshStats;
+            MatchGlobals.Instance.OnStatsChanged -= Refresh;
+        }
+        if (SelectedGlobals.Instance != null)
+            SelectedGlobals.Instance.OnFilterSelected -= RefreshStats;
+    }
+
     void OnCommentary(ActionEvent ae, CommentaryText ct) {
         if (ae == null || Player == null || Highlight == null)
             return;
@@ -164,11 +173,6 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
             if (PlayerStatusIcon != null) {
                 PlayerStatusIcon.ShowMatchFilterValue(MatchFilter.FilterTypes.Status, Player);
             }
-            // The penalty-taking stat overrides the numerical icon only during the penalties
-            // state.
-            if (PlayerNumericalStatIcon != null && MatchEvents.Instance.State == MatchEvents.States.Penalities) {
-                PlayerNumericalStatIcon.ShowMatchFilterValue(MatchFilter.FilterTypes.PenaltyTaking, Player);
-            }
         }
         else {
             if (PlayerPositionIcon != null) {
@@ -181,6 +185,12 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
 
         // Runs after the icons above, so the filter switch can hide and re-show them.
         RefreshMatchFilter(false);
+
+        // The penalty-taking stat overrides the numerical icon only during the penalties
+        // state, so it is shown after the filter switch.
+        if (PlayerNumericalStatIcon != null && ShowingMatchFilter() && MatchEvents.Instance.State == MatchEvents.States.Penalities) {
+            PlayerNumericalStatIcon.ShowMatchFilterValue(MatchFilter.FilterTypes.PenaltyTaking, Player);
+        }
 
         SetFitnessBar(Player.GetCurrentFitness());
 
@@ -575,8 +585,9 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
             return false;
         }
 
+        // An empty slot (no player) is no substitute.
         int count = 0;
-        if (Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub)
+        if (Player != null && Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub)
             count++;
         if (other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub)
             count++;
@@ -608,7 +619,7 @@ public class PlayerCard : PlayerPosition, IPointerEnterHandler, IDropTarget, IPo
         }
 
         // A substitution needs the countdown to allow it; ordinary position swaps skip this check.
-        if (Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub
+        if (Player != null && Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub
             || other.Player.GetPlayerStatus() == MatchPlayer.PlayerStatus.UnusedSub) {
 
             if (MatchTacticsChangeCountdown.Instance != null && !MatchTacticsChangeCountdown.Instance.TryBeginSubstitution()) {

@@ -156,6 +156,8 @@ public class WebRequestQueue
             {
                 request.FailureCallback(www, request.Param);
             }
+            request.Dispose();
+            requestPool.Discard(request);
         }
     }
 

@@ -275,7 +275,7 @@ namespace GameServer
 				n.battleStatus = BATTLE_STATUS.CHALLENGER_CONNECTION_ISSUE;
 				n.countDown = Math.Max(0, AbortSeconds - (int)otherGone);
 			}
-			else if (progress + 1 < count && b.Events.matchEventData[progress + 1].penaltyShootout && (b.PenaltyPauseEnd = b.PenaltyPauseEnd ?? Program.Now.AddSeconds(PenaltyPauseSeconds)) > Program.Now)
+			else if (b.Events.matchEventData[progress].penaltyShootout && (b.PenaltyPauseEnd = b.PenaltyPauseEnd ?? Program.Now.AddSeconds(PenaltyPauseSeconds)) > Program.Now)
 			{
 				// At the line-up before the shootout both sides get time to order their takers.
 				n.battleStatus = BATTLE_STATUS.PENALTY_SHOOTOUT_PAUSE;

@@ -398,8 +398,8 @@ namespace GameServer
 		/// <summary>Five penalties each, then sudden death; takers from the teams' tactics.</summary>
 		static void Shootout(Run_ r)
 		{
-			// The call for penalties, then the line-up (the client reads the takers from the list after
-			// it), kept when the shootout is simulated again after a change of takers.
+			// The call for penalties (the client reads the takers from the list after it), kept when
+			// the shootout is simulated again after a change of takers.
 			if (!r.Lists.Any(x => x.postCommentaryAnimationTrigger == Trigger.Penalties))
 			{
 				EventList pre = List(r, MatchSettings.EXTRA_TIME, 0);
@@ -407,11 +407,6 @@ namespace GameServer
 				pre.postCommentaryText.Add(Event(-1, PlayerAction.Penalty, Result.information, Line(r, "Penalty/Shootout/Start", -1)));
 				pre.postCommentaryAnimationTrigger = Trigger.Penalties;
 				Close(r, pre);
-			}
-			if (r.Lists.Last().postCommentaryAnimationTrigger == Trigger.Penalties)
-			{
-				List(r, MatchSettings.EXTRA_TIME, 0).matchStatus = MatchStatus.penaltiesRequired;
-				Close(r, r.Lists.Last());
 			}
 			EventList l = List(r, MatchSettings.EXTRA_TIME, 0);
 			l.penaltyShootout = true;
